@@ -1,0 +1,20 @@
+// Stand-in for CoDIA's base exception (CoDIA.Infrastructure.Exceptions.CoDIAException): the response
+// code of every service answer and sequence result; the one Success instance means "no error".
+using System;
+
+namespace CoDIA.Infrastructure.Exceptions
+{
+    [Serializable]
+    public class CoDIAException : Exception
+    {
+        public static readonly CoDIAException Success = new CoDIAException("Success");
+
+        public CoDIAException() { }
+
+        public CoDIAException(string message) : base(message) { }
+
+        public CoDIAException(string message, Exception innerException) : base(message, innerException) { }
+
+        public bool IsSuccess() { return ReferenceEquals(this, Success); }
+    }
+}
