@@ -1,15 +1,12 @@
 using CoDIA.BasicDataTypes;
 using CoDIA.Extension.Frameworks.DataObjects.RulesAndDependencies.Atomics;
 using CoDIA.Extension.Interfaces.Frameworks.DataObjects;
-using ZenbeFen.Components.CoDIA.DeviceModel.Common;
 using CoDIA.Extension.Frameworks.DataObjects;
 using CoDIA.Extension.Frameworks.DataObjects.RulesAndDependencies;
 using CoDIA.Extension.Interfaces.Frameworks.DataObjects.Framework;
 using CoDIA.Extension.Frameworks.EDDDataObjects;
 using CoDIA.Extension.Frameworks.EDDDataObjects.DataObjects;
 using CoDIA.Extension.Frameworks.EDDDataObjects.GeneratedObjects;
-using ZenbeFen.Components.CoDIA.ModelingCommon;
-using DeviceModel.dTRANS_T07;
 using CoDIA.Extension.Frameworks.DataObjects.RulesAndDependencies.EDDInterpreterMock;
 using CoDIA;
 using System;

@@ -6,6 +6,7 @@ using CoDIA.Infrastructure.LogHandling;
 
 namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
 {
+    using CoDIA = global::CoDIA;
     /// <summary>
     /// This Rule shall be called for the Online method ActivateSIL. This Rule realizes the involved Rule Sequence.
     /// </summary>

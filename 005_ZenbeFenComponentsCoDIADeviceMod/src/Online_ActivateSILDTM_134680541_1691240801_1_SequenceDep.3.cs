@@ -10,7 +10,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
     /// write, picked by the sensor type in CH1_ST1 and by readWriteCounter. The step is therefore
     /// called repeatedly until the default case jumps on.
     /// </summary>
-    public class Online_ActivateSILDTM_134680541_1691240801_1_SequenceDep : SequenceRule
+    public partial class Online_ActivateSILDTM_134680541_1691240801_1_SequenceDep : SequenceRule
     {
         /// <summary>
         /// This handles leaving the sensor connection check. The branch taken depends only on
