@@ -81,6 +81,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Configuration
             public readonly ValueNavigationItem DirectEditModeType;
             public readonly ValueNavigationItem DefaultLanguageId;
             public readonly ValueNavigationItem ToolbarMenu;
+            public readonly ValueNavigationItem DtmIdentificationAreaMenu;
 
             /// <summary>
             /// Internal so that only the navigator builds this item, which keeps the parent chain
@@ -100,6 +101,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Configuration
                 DirectEditModeType = new ValueNavigationItem("DirectEditModeType", this);
                 DefaultLanguageId = new ValueNavigationItem("DefaultLanguageId", this);
                 ToolbarMenu = new ValueNavigationItem("ToolbarMenu", this);
+                DtmIdentificationAreaMenu = new ValueNavigationItem("DtmIdentificationAreaMenu", this);
             }
         }
 

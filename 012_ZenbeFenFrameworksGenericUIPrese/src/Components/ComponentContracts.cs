@@ -1,0 +1,33 @@
+using System;
+using System.Drawing;
+using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
+using ZenbeFen.Frameworks.GenericUI.Presentation.Controls;
+using ZenbeFen.Frameworks.GenericUI.Presentation.Messages;
+
+// Contracts of folder 012's namespace Presentation.Components that the folder lacks; written from their users.
+namespace ZenbeFen.Frameworks.GenericUI.Presentation.Components
+{
+	public interface IEddPresentationComponent : IGuiInteractionClient, IGuiDataComponent, IDisposable
+	{
+		IEddManagedItem ManagedItem { get; }
+		IEddPresentationComponent Parent { get; set; }
+		void RequestLayoutChangedEvent();
+		event EventHandler LayoutChanged;
+		event EventHandler LayoutControllerChanged;
+	}
+
+	public interface IEddSizablePresentationComponent : IEddPresentationComponent
+	{
+		Size Size { get; }
+	}
+
+	public interface IEddMenuManager
+	{
+		void SetRootMenuByName(string rootMenuName, EddAccessType accessType);
+		IEddManagedMenuItem RootMenuItem { get; }
+	}
+
+	public interface IDtmNavigationAreaBase : IGuiDataControl, IGuiInteractionClient
+	{
+	}
+}

@@ -1,0 +1,120 @@
+using System;
+using System.Drawing;
+using ZenbeFen.Frameworks.GenericUI.Core;
+using ZenbeFen.Frameworks.GenericUI.Presentation.Components;
+
+// GenericUI Presentation.Controls: the contracts of the controls the user interface is built from (008 has
+// the WinForms controls); missing from folder 012, written from their users.
+namespace ZenbeFen.Frameworks.GenericUI.Presentation.Controls
+{
+	public enum HelpOrigin
+	{
+		Gui,
+		DTM,
+		Device,
+		Variable,
+	}
+
+	public enum GuiPictureBoxSizeMode
+	{
+		Normal,
+		ActualSize,
+		Stretch,
+		CenterImage,
+		Zoom,
+	}
+
+	public enum GuiBarBehaviour
+	{
+		Static,
+	}
+
+	/// <summary>Settings of the progress item of the status bar.</summary>
+	public class GuiBarProgressItemSettings
+	{
+	}
+
+	public interface IGuiControl : IDisposable, IDisposedProperty
+	{
+		string Name { get; set; }
+		bool Enabled { get; set; }
+		bool Visible { get; set; }
+		event EventHandler Click;
+		event EventHandler EnabledChanged;
+		event EventHandler VisibleChanged;
+	}
+
+	public interface IGuiContainer : IGuiControl
+	{
+		void AddControl(IGuiControl control);
+	}
+
+	public interface IGuiLabel : IGuiControl
+	{
+		bool AutoSize { get; set; }
+		string Text { get; set; }
+		string ToolTip { get; set; }
+		bool LinkEnabled { get; set; }
+		event EventHandler LinkClicked;
+	}
+
+	public interface IGuiPictureBox : IGuiControl
+	{
+		Image Image { get; set; }
+		GuiPictureBoxSizeMode SizeMode { get; set; }
+		string AccessibleDescription { get; set; }
+		string ToolTip { get; set; }
+		bool DrawBorder { get; set; }
+		event EventHandler Disposed;
+	}
+
+	public interface IGuiButton : IGuiControl { }
+	public interface IGuiPanel : IGuiContainer { }
+	public interface IGuiSplitter : IGuiControl { }
+	public interface IGuiForm : IGuiContainer { }
+	public interface IGuiTabPage : IGuiContainer { }
+	public interface IGuiGroupBox : IGuiContainer { }
+	public interface IGuiLayoutController { }
+	public interface IDtmActionArea : IGuiControl { }
+	public interface IDtmStatusBar : IGuiControl { }
+	public interface IEddGraphControl : IGuiControl { }
+
+	public interface IGuiBarItem
+	{
+		bool BeginGroup { get; set; }
+		Image Glyph { get; set; }
+		bool Visible { get; set; }
+		bool Enabled { get; set; }
+	}
+
+	public interface IGuiBarButtonItem : IGuiBarItem
+	{
+		bool TextVisible { get; set; }
+		string Tooltip { get; set; }
+		event EventHandler Click;
+	}
+
+	public interface IGuiBarComboBoxItem : IGuiBarItem { }
+
+	public interface IGuiBarControl : IGuiControl
+	{
+		GuiBarBehaviour BarBehaviour { get; set; }
+	}
+
+	public interface IDtmToolBarGotoHomeItem : IGuiBarItem { }
+	public interface IDtmToolBarShowHelpItem : IGuiBarItem { }
+	public interface IDtmToolBarToggleNavigationAreaVisibilityItem : IGuiBarItem { }
+	public interface IDtmToolBarToggleIdentificationAreaVisibilityItem : IGuiBarItem { }
+	public interface IDtmToolBarToggleDisplayAreaImagesVisibilityItem : IGuiBarItem { }
+
+	public interface IEddMenuButton : IEddMenuControl, IGuiButton { }
+	public interface IEddMenuPanel : IEddMenuControl, IGuiPanel { }
+	public interface IEddMenuBarControl : IEddMenuControl, IGuiBarControl { }
+
+	public interface IEddMenuTabPage : IEddMenuControl, IGuiTabPage
+	{
+		IEddPresentationComponent PresentationComponent { get; set; }
+	}
+
+	public interface IEddVariableUnknownValuePresenter : IEddVariableValueEditor { }
+}

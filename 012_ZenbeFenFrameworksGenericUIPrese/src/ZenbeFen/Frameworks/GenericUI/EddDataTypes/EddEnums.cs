@@ -1,0 +1,147 @@
+using System;
+
+// GenericUI EddDataTypes: the enumerations of EDD values and menus (the EddDataTypes assembly is not in the
+// repository). Members are the names the GenericUI folders use; names used for one thing by different
+// folders are aliases with equal values.
+namespace ZenbeFen.Frameworks.GenericUI.EddDataTypes
+{
+	public enum EddAccessType
+	{
+		Read,
+		Write,
+		Offline,
+		FastAccess,
+	}
+
+	public enum EddEntityType
+	{
+		Var,
+		EddVariable = Var,
+		Method,
+		EddMethod = Method,
+		Source,
+		Menu,
+		Chart,
+		Graph,
+		EditDisplay,
+		LocalVariable,
+	}
+
+	public enum EddMenuItemType
+	{
+		EntityMenu,
+		StaticText,
+		Separator,
+		HorizontalSeparator,
+		VerticalSeparator,
+		LeftSeparator,
+		RightSeparator,
+		ColumnBreak,
+		RowBreak,
+		RowBrake = RowBreak,
+		EndOfGroup,
+	}
+
+	[Flags]
+	public enum EddMenuItemQualifiers
+	{
+		None = 0,
+		Weak = 0x1,
+		EddMlkb = 0x2,
+		IsHSizeUpdated = 0x4,
+	}
+
+	/// <summary>The menu qualifier flags under the names 008 and 014 use.</summary>
+	public static class EddMenuQualifiers
+	{
+		public const EddMenuItemQualifiers EddMlkb = EddMenuItemQualifiers.EddMlkb;
+		public const EddMenuItemQualifiers IsHSizeUpdated = EddMenuItemQualifiers.IsHSizeUpdated;
+	}
+
+	public enum EddLineKind
+	{
+		Solid,
+	}
+
+	[Flags]
+	public enum EddHandlingFlags
+	{
+		Compare = 0x1,
+		SaveToServer = 0x2,
+		ParsingErrors = 0x4,
+		Virtual = 0x8,
+	}
+
+	[Flags]
+	public enum EddVariableHandling
+	{
+		Write = 0x1,
+	}
+
+	public enum EddEntityStatus
+	{
+		Undefined,
+		None,
+		OK,
+		Valid,
+		Unchanged,
+		Changed,
+		Modified,
+		WrongValue,
+		AtLimit,
+		Insecure,
+		Invalid,
+		HoldInvalid,
+		Dynamic1,
+		Dynamic2,
+	}
+
+	public enum eExtendedMenuVisualization
+	{
+		DisplayAreaDefaultVisualization,
+		DisplayAreaInvisible,
+		DisplayAreaDrawBorderWithoutCaption,
+		DisplayAreadDrawBorderWithCaption,
+	}
+
+	public enum eMethodPostAction
+	{
+		None,
+		CreateNew,
+	}
+
+	/// <summary>
+	/// Type of an EDD variable value. The folders name the types in several schemes (001's converter,
+	/// 001's vector items, 008, 014); every name is its own type here, as they stand together in switches.
+	/// </summary>
+	public enum EddVariableTypeCode
+	{
+		Unknown,
+		// 001 EddVariableValueConverter
+		Integer32, Unsigned32, Float32, Integer64, Unsigned64, Float64, TemperatureFloat32, TemperatureFloat64,
+		Enumerated, BitEnumeration, AsciiString, PasswordASCII, String, Blob, IP4Address,
+		DateEDD, DateAndTimeEDD, DurationEDD, TimeEDD, TimeValueEDD,
+		// 001 EddVectorItem
+		Enum, Long, Char, Short, Integer, Int, Int64, UChar, UInt, UInt64, UInteger, ULong, UNumber, UShort,
+		Double, Float, Number, Real, Currency, Single, Ascii, ASCII, All, Bit_Enum,
+		// 008
+		None, BigInt, ScaledInt, DynamicInt, Int16, Int32, UInt8,
+		// 014
+		VTC_Unknown, VTC_Integer, VTC_SignedInteger, VTC_UnsignedInteger, VTC_FixedLengthSignedInteger,
+		VTC_FixedLengthUnsignedInteger, VTC_Float, VTC_DoublePrecisionFloat, VTC_FloatAsFixedDecimalPoint,
+		VTC_SignedNormalized, VTC_UnsignedNormalized, VTC_Enumerated, VTC_BitEnumerated, VTC_Index, VTC_String,
+		VTC_Password, VTC_Binary, VTC_Date, VTC_Time, VTC_Language,
+		VarInteger, VarFloat, VarDouble, VarEnumerationValue, VarEnumerationValues, VarBitEnumeration,
+		VarCommandConfirm, VarCommandIndicator, VarCommandSelect, VarIndex, VarBool, VarString, VarDate,
+		VarTimeDate, VarTimeValue, VarUnsigned8, VarUnsigned16, VarUnsigned24, VarUnsigned32,
+	}
+}
+
+namespace ZenbeFen.Frameworks.GenericUI.EddDataTypes.MenuItems
+{
+	public enum DisplayOptions
+	{
+		RegularImage,
+		DisplayedImageButton,
+	}
+}

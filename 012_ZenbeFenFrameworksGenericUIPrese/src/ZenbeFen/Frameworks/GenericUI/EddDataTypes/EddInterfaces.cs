@@ -1,0 +1,194 @@
+using System;
+using System.Drawing;
+using ZenbeFen.Frameworks.GenericUI.EddEntities;
+
+// GenericUI EddDataTypes: the contracts of EDD values, menu items and their parts (implemented in 001).
+namespace ZenbeFen.Frameworks.GenericUI.EddDataTypes
+{
+	public interface IEddEntityRef : IComparable
+	{
+		string EntityName { get; }
+		EddEntityType EntityType { get; }
+	}
+
+	public interface IEddMenuItem : IComparable
+	{
+		EddMenuItemType MenuItemType { get; }
+	}
+
+	public interface IEddEntityMenuItem : IEddMenuItem
+	{
+		IEddEntityRef EntityRef { get; }
+		EddMenuItemQualifiers MenuQualifiers { get; }
+		FontData LabelFont { get; }
+		eExtendedMenuVisualization MenuVisualization { get; }
+	}
+
+	public interface IEddBitEnumeratedMenuItem : IEddEntityMenuItem
+	{
+		object SingleBitMask { get; }
+	}
+
+	public interface IEddStaticTextMenuItem : IEddMenuItem
+	{
+		string Text { get; }
+		string FileName { get; }
+		Image StaticTextIcon { get; }
+		FontData FontData { get; }
+		string[] ParameterSelectedForVisibility { get; }
+		bool IsVisible { get; }
+	}
+
+	public interface IEddEditDisplayItem : IComparable
+	{
+		IEddEntityRef EntityRef { get; }
+		bool ReadOnly { get; }
+		string Label { get; }
+		string Help { get; }
+	}
+
+	public interface IEddEnumItem : IComparable
+	{
+		object Value { get; }
+		string Label { get; }
+		string Help { get; }
+		Image Icon { get; }
+	}
+
+	public interface IEddLineType : IComparable
+	{
+		EddLineKind Kind { get; }
+		int DataIndex { get; }
+	}
+
+	/// <summary>A member of an EDD collection or source.</summary>
+	public interface IEddMember : IComparable
+	{
+	}
+
+	/// <summary>The type of an EDD variable: its type code and its display scaling.</summary>
+	public interface IEddVariableType
+	{
+		EddVariableTypeCode VariableTypeCode { get; }
+		bool ScalingFactorEnabled { get; }
+		double ScalingFactor { get; }
+	}
+
+	/// <summary>A native EDD variable value with its type.</summary>
+	public interface IEddVariableValue
+	{
+		object NativeValue { get; }
+		IEddVariableType VariableType { get; }
+		EddVariableTypeCode VariableTypeCode { get; }
+		IEddVariableValueConverter Convert { get; }
+	}
+
+	/// <summary>Turns a variable value into text and other forms, and text and other forms into a value.</summary>
+	public interface IEddVariableValueConverter
+	{
+		string ToString();
+		string ToString(string ansicFormat);
+		string ToString(IEddEnumItem[] enumItems);
+		object ToNumeric();
+		object ToCompatibleValue(IEddEnumItem[] enumItems);
+		DateTime ToDateTime();
+		TimeSpan ToTimeSpan();
+		IEddVariableValue ToNativeValue(object value, string format);
+		IEddVariableValue ToNativeValue(string value, string format);
+		IEddVariableValue ToNativeValue(DateTime value);
+		IEddVariableValue ToNativeValue(TimeSpan value);
+	}
+
+	public interface IEddVector
+	{
+		string Label { get; }
+		IEddVectorItem[] Items { get; }
+	}
+
+	public interface IEddVectorItem
+	{
+		object Value { get; set; }
+		bool CanChangeValue { get; }
+		IEddVariable Variable { get; }
+	}
+
+	public interface IEddWaveFormPoint
+	{
+		double X { get; set; }
+		double Y { get; set; }
+		bool CanChangeX { get; }
+		bool CanChangeY { get; }
+		IEddVariable VariableX { get; }
+		IEddVariable VariableY { get; }
+	}
+
+	/// <summary>Font of a menu label or static text.</summary>
+	public class FontData : IComparable
+	{
+		private readonly string _FamilyName;
+		private readonly float _Size;
+		private readonly FontStyle _Style;
+
+		public FontData(string familyName, float size, FontStyle style)
+		{
+			_FamilyName = familyName ?? string.Empty;
+			_Size = size;
+			_Style = style;
+		}
+
+		public int CompareTo(object obj)
+		{
+			FontData other = obj as FontData;
+			if (other == null)
+			{
+				return 1;
+			}
+			int result = string.CompareOrdinal(_FamilyName, other._FamilyName);
+			if (result == 0) result = _Size.CompareTo(other._Size);
+			if (result == 0) result = ((int)_Style).CompareTo((int)other._Style);
+			return result;
+		}
+	}
+
+	/// <summary>Result of an EDD method: a text and what the user interface does afterwards.</summary>
+	public class MethodResult
+	{
+		private readonly string _Result;
+		private readonly eMethodPostAction _PostAction;
+
+		public MethodResult(string result, eMethodPostAction postAction)
+		{
+			_Result = result;
+			_PostAction = postAction;
+		}
+
+		public string Result
+		{
+			get { return _Result; }
+		}
+
+		public eMethodPostAction PostAction
+		{
+			get { return _PostAction; }
+		}
+	}
+
+	/// <summary>Value handed to an EDD method.</summary>
+	public class MethodValue
+	{
+	}
+}
+
+namespace ZenbeFen.Frameworks.GenericUI.EddDataTypes.MenuItems
+{
+	public interface IEddImageMenuItem : IEddEntityMenuItem
+	{
+		DisplayOptions DisplayOptions { get; }
+	}
+
+	public interface IEddMethodMenuItem : IEddEntityMenuItem
+	{
+		int Heigth { get; }
+		int Width { get; }
+	}
+}
