@@ -1,0 +1,96 @@
+// Stand-in for CoDIA's EDD data objects (CoDIA.Extension.Frameworks.EDDDataObjects.DataObjects):
+// one class per EDD variable type, and the menu object whose items rules show or hide. The EDD
+// runtime (EDDL/EDDLBuilder) creates them from the device description.
+using System.Collections.Generic;
+using System.Linq;
+using CoDIA.BasicDataTypes;
+using CoDIA.Extension.EDDDataTypes.List;
+using CoDIA.Extension.EDDDataTypes.ListItem;
+using CoDIA.Extension.Frameworks.DataObjects;
+using CoDIA.Infrastructure.Localization;
+
+namespace CoDIA.Extension.Frameworks.EDDDataObjects.DataObjects
+{
+    public class EDDEnumerated8DataObject : U8DataObject
+    {
+        public EnumItemsList Enumeration { get; internal set; }
+
+        /// <summary>The enumeration item of the current value; null when the value has no item.</summary>
+        public EnumListItem GetCurrentItem() { return Enumeration == null ? null : Enumeration.GetItems(Value).FirstOrDefault() as EnumListItem; }
+    }
+
+    public class EDDEnumerated16DataObject : U16DataObject
+    {
+        public EnumItemsList Enumeration { get; internal set; }
+
+        public EnumListItem GetCurrentItem() { return Enumeration == null ? null : Enumeration.GetItems(Value).FirstOrDefault() as EnumListItem; }
+    }
+
+    public class EDDEnumerated32DataObject : U32DataObject
+    {
+        public EnumItemsList Enumeration { get; internal set; }
+
+        public EnumListItem GetCurrentItem() { return Enumeration == null ? null : Enumeration.GetItems(Value).FirstOrDefault() as EnumListItem; }
+    }
+
+    public class EDDBitEnumerated16DataObject : U16DataObject
+    {
+        public EnumItemsList Enumeration { get; internal set; }
+    }
+
+    public class EDDU8DataObject : U8DataObject
+    {
+    }
+
+    public class EDDU16DataObject : U16DataObject
+    {
+    }
+
+    public class EDDStringASCIIDataObject : StringDataObject
+    {
+    }
+
+    public class EDDFloatDataObject : FloatDataObject
+    {
+        private LocalizedString _Unit;
+
+        /// <summary>The unit label shown with the value.</summary>
+        public LocalizedString Unit
+        {
+            get { return _Unit; }
+            set { _Unit = value; }
+        }
+    }
+
+    /// <summary>An EDD menu: its items (variables, menus or methods by name), each valid and printable or not.</summary>
+    public class EDDMenuDataObject : DataObjectBase
+    {
+        private readonly List<string> _Items = new List<string>();
+        private readonly List<bool> _Validity = new List<bool>();
+        private readonly List<bool> _Printability = new List<bool>();
+
+        internal EDDMenuDataObject(IEnumerable<string> items)
+        {
+            foreach (string item in items)
+            {
+                _Items.Add(item);
+                _Validity.Add(true);
+                _Printability.Add(true);
+            }
+        }
+
+        public IList<string> Items { get { return _Items.AsReadOnly(); } }
+
+        public override object RawValue { get { return null; } set { } }
+
+        public override CoDIAValue CoDIAValue { get { return null; } }
+
+        public void SetItemValidity(int index, bool valid) { _Validity[index] = valid; }
+
+        public void SetItemPrintability(int index, bool printable) { _Printability[index] = printable; }
+
+        public bool IsItemValid(int index) { return _Validity[index]; }
+
+        public bool IsItemPrintable(int index) { return _Printability[index]; }
+    }
+}
