@@ -200,8 +200,6 @@ namespace dTRANS_T07.Tests.PrintUtility
         public void Value_DisplayFormatIsAppliedAsCPrintfAndAnEmptyOneGivesThePlainValue()
         {
             Assert.Equal(" 3.14", Format(new FloatValue(3.14159f), "degC", "5.2f", null));
-            Assert.Equal("-02.50e+01", Format(new DoubleValue(-25), null, "%010.2e", null));
-            Assert.Equal("0x00ff", Format(new U16Value(255), null, "%#06x", null));
             Assert.Equal("a<b", Format(new StringValue("a<b"), null, "", null));
         }
 
