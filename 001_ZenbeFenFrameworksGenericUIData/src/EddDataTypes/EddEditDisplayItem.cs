@@ -110,9 +110,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes
 		}
 
 		/// <summary>
-		/// Entity references are compared with == on the interface, which checks reference
-		/// identity, not EddEntityRef.Equals. Two separate but identical references therefore make
-		/// this false, while CompareTo returns 0.
+		/// Entity references are compared by value, as CompareTo does.
 		/// </summary>
 		public override bool Equals(object obj)
 		{
@@ -122,7 +120,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes
 			IEddEditDisplayItem item = (IEddEditDisplayItem) obj;
 
 			// Compare by IEddEditDisplayItem.EntityRef
-			return (this.EntityRef == item.EntityRef
+			return (this.EntityRef.CompareTo(item.EntityRef) == 0
 				// Compare by IEddEditDisplayItem.ReadOnly
 				&& this.ReadOnly == item.ReadOnly
 				// Compare by IEddEditDisplayItem.Label

@@ -17,7 +17,6 @@ namespace ZenbeFen.Frameworks.GenericUI.Core
 		}
 
 		private static readonly DateTime Epoch = new DateTime(1972, 1, 1);
-		private const long TicksPerUnit = TimeSpan.TicksPerMillisecond / 32;
 		private ulong _Value;
 
 		public TimeHelper()
@@ -33,7 +32,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Core
 		{
 			DateTimeFormatInfo format = Format(timeSeparator, amDesignator, pmDesignator);
 			DateTime time = DateTime.ParseExact(value.Trim(), new string[] { datePattern + " " + timePattern, datePattern }, format, DateTimeStyles.AllowWhiteSpaces);
-			_Value = (ulong)((time - Epoch).Ticks / TicksPerUnit);
+			_Value = (ulong)((time - Epoch).Ticks * 32 / TimeSpan.TicksPerMillisecond);
 		}
 
 		public object Get(EddVariableTypeCode typeCode)
@@ -43,7 +42,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Core
 
 		public string ToString(EddVariableTypeCode typeCode, string datePattern, string timePattern, string amDesignator, string pmDesignator)
 		{
-			DateTime time = Epoch.AddTicks((long)_Value * TicksPerUnit);
+			DateTime time = Epoch.AddTicks((long)_Value * TimeSpan.TicksPerMillisecond / 32);
 			return time.ToString(datePattern + " " + timePattern, Format(CultureInfo.CurrentCulture.DateTimeFormat.TimeSeparator, amDesignator, pmDesignator));
 		}
 
