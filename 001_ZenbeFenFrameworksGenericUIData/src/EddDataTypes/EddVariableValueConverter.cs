@@ -422,7 +422,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes
         {
             if (nativeValue is TimeSpan)
                 return (TimeSpan) nativeValue;
-            throw new GuiArgumentException(string.Format("Failed to convert nativeValue to DateTime. The nativeValue type isn't supported: {0}.", ((nativeValue == null) ? "Null-Reference" : nativeValue.GetType().ToString())));
+            throw new GuiArgumentException(string.Format("Failed to convert nativeValue to TimeSpan. The nativeValue type isn't supported: {0}.", ((nativeValue == null) ? "Null-Reference" : nativeValue.GetType().ToString())));
         }
         /// <summary>
         /// Maps the display symbols for infinity and NaN back to the culture's symbols so
