@@ -187,7 +187,7 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuild
             }
             Type[] types = module.Assembly.GetTypes();
             Type datasetType = types.FirstOrDefault(t => t.IsDefined(typeof(DatasetAttribute), false));
-            if (datasetType != null) module.Dataset = Activator.CreateInstance(datasetType);
+            if (datasetType != null) module.Dataset = CreateDataset(datasetType, module);
             Type mainPortType = types.FirstOrDefault(t => t.IsDefined(typeof(StaticMainPortAttribute), false)) ?? typeof(MainPortBase);
             module.MainPort = (MainPortBase)Activator.CreateInstance(mainPortType);
             Prepare(module, module.MainPort, null);
@@ -218,9 +218,18 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuild
             if (dynamicPort != null) dynamicPort.MainPort = module.MainPort;
             if (!string.IsNullOrEmpty(datasetTypeName))
             {
-                ((DirectDataAccessProviderPortBase)port).Dataset = Activator.CreateInstance(FindType(module.Assembly, datasetTypeName));
+                ((DirectDataAccessProviderPortBase)port).Dataset = CreateDataset(FindType(module.Assembly, datasetTypeName), module);
             }
             module._Ports.Add(port);
+        }
+
+        /// <summary>A data set built from the module configuration (the device model's) gets it through InitializeDataset(IDictionary).</summary>
+        private static object CreateDataset(Type datasetType, Module module)
+        {
+            object dataset = Activator.CreateInstance(datasetType);
+            MethodInfo initialize = datasetType.GetMethod("InitializeDataset", new[] { typeof(IDictionary) });
+            if (initialize != null) initialize.Invoke(dataset, new object[] { module.Config });
+            return dataset;
         }
 
         private void Prepare(Module module, AbstractPort port, string portName)

@@ -1,6 +1,8 @@
 // Stand-in for CoDIA's data-set plumbing: the dataset base a device model's [Dataset] class derives
-// from, the offline/online/session menu containers and their parameter containers, and the HART
-// online session through which the online data objects are read from and written to the device.
+// from, the offline/online/session menu containers and their parameter containers (built by the EDD
+// runtime from the device description when the module builder hands over the module
+// configuration, and served through data access), and the HART online session through which the
+// online data objects are read from and written to the device.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,6 +15,7 @@ using CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework;
 using CoDIA.Extension.Frameworks.DataObjects.ProtocolSpecific.HART.SubClasses;
 using CoDIA.Frameworks.DeviceApplicationModules.EDDL.EDDLBuilder;
 using CoDIA.Infrastructure.Logging;
+using CoDIA.Services.Application.DataAccess.DataAccessService;
 using CoDIA.Services.DeviceManagementFramework.DeviceCommunication.Protocol;
 
 namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
@@ -82,6 +85,11 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
                 session.Communication = (IHartCommunication)Activator.CreateInstance(connectionType, directory);
             }
             EDDLBuilder.Build(EDDDescription.Load(directory), GetType().Assembly, this, session);
+        }
+
+        public IDataAccessServer GetService(IDataAccessClient client)
+        {
+            return new DatasetDataAccessServer(this, client);
         }
 
         /// <summary>The public DatasetParameterContainer field "Parameters" of the device model's container class, if it has one.</summary>
@@ -163,6 +171,11 @@ namespace CoDIA.Extension.Frameworks.DeviceApplicationModules.BaseModules
         public void InitializeDataset(IDictionary moduleConfig)
         {
             ((DatasetMenuContainerBase)DataObjectContainer).InitializeDataset(moduleConfig);
+        }
+
+        public IDataAccessServer GetService(IDataAccessClient client)
+        {
+            return ((DatasetMenuContainerBase)DataObjectContainer).GetService(client);
         }
     }
 }

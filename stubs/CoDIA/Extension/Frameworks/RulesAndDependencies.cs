@@ -118,10 +118,10 @@ namespace CoDIA.Extension.Frameworks.DataObjects.RulesAndDependencies
     }
 
     /// <summary>
-    /// A wizard. The runtime calls DoCalculate when the wizard is shown, on each button press
-    /// (Start) and when the reads and writes queued in one pass are done (one call with Success
-    /// or Error and the tag of the last request); and again, without a button, after the page
-    /// or one of its arguments has changed.
+    /// A wizard. The runtime calls DoCalculate when the wizard is shown, on each refresh of the
+    /// page (Refresh), on each button press (Start) and when the reads and writes queued in one
+    /// pass are done (one call with Success or Error and the tag of the last request); and again,
+    /// without a button, after each event and after the page or one of its arguments has changed.
     /// </summary>
     public abstract class SequenceRule
     {
@@ -241,7 +241,7 @@ namespace CoDIA.Extension.Frameworks.DataObjects.RulesAndDependencies
             return _ItemValidity.TryGetValue(item, out valid) && valid;
         }
 
-        /// <summary>The user interface opens the wizard: start page, one calculation, the arguments read from the device, then the Refresh event.</summary>
+        /// <summary>The user interface opens the wizard: start page, one calculation, then the first refresh of the page.</summary>
         public void Show()
         {
             _CurrentPage = 0;
@@ -255,6 +255,12 @@ namespace CoDIA.Extension.Frameworks.DataObjects.RulesAndDependencies
                 _Calculating = false;
             }
             Run(null);
+            RefreshPage();
+        }
+
+        /// <summary>The user interface refreshes the shown page (cyclically, and after the user has entered a value): the arguments are read from the device, then the Refresh event.</summary>
+        public void RefreshPage()
+        {
             _Calculating = true;
             try
             {
@@ -294,17 +300,20 @@ namespace CoDIA.Extension.Frameworks.DataObjects.RulesAndDependencies
             else Run(null);
         }
 
+        /// <summary>Calculates the event, runs the reads and writes it asks for (each batch answered by one calculation), and once all is done calculates again without a button, so that the buttons show the state the event left.</summary>
         private void Run(ButtonControl button)
         {
             Calculate(button);
+            bool settle = button != null;
             for (int events = 0; events < MaxEvents; events++)
             {
                 if (_Requests.Count > 0)
                 {
                     Calculate(RunRequests());
                 }
-                else if (_RecalculationPending)
+                else if (_RecalculationPending || settle)
                 {
+                    settle = false;
                     Calculate(null);
                 }
                 else

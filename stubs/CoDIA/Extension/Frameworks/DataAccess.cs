@@ -1,0 +1,69 @@
+// Stand-in for CoDIA's data access on a device model's data set: the data-access server a
+// DirectDataAccessProviderPortBase hands out for a menu container (offline, session or online).
+// Names are those of the description, "Parameters.<variable>" or "<variable>"/"<menu>"; a read
+// answers with the value (online, as last read from the device) and the flags, a write goes
+// through the EDD model (online: to the device). Answers reach the client inside the request.
+using System.Collections.Generic;
+using CoDIA.BasicDataTypes;
+using CoDIA.Extension.DataTypes;
+using CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework;
+using CoDIA.Infrastructure.Exceptions;
+using CoDIA.Services.Application.DataAccess;
+using CoDIA.Services.Application.DataAccess.DataAccessService;
+
+namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
+{
+    public class DatasetDataAccessServer : IDataAccessServer
+    {
+        private const string ParametersPrefix = "Parameters.";
+
+        private readonly DatasetMenuContainerBase _Container;
+        private readonly IDataAccessClient _Client;
+
+        public DatasetDataAccessServer(DatasetMenuContainerBase container, IDataAccessClient client)
+        {
+            _Container = container;
+            _Client = client;
+        }
+
+        public void ReadDataObjectsRequest(int requestID, DataReference[] dataReferences)
+        {
+            List<ReadResponseData> answers = new List<ReadResponseData>();
+            foreach (DataReference reference in dataReferences)
+            {
+                DataObjectBase dataObject = Find(reference.DataObjectReference);
+                if (dataObject == null)
+                {
+                    _Client.ReadDataObjectsResponse(requestID, new CoDIAException("Unknown data object " + reference.DataObjectReference), new ReadResponseData[0]);
+                    return;
+                }
+                DataObjectFlagsValue flags = new DataObjectFlagsValue { IsVisible = dataObject.IsVisible, IsPrintable = dataObject.IsPrintable, IsNotApplicable = !dataObject.IsAvailable };
+                answers.Add(new ReadResponseData(dataObject.CoDIAValue, reference.ClientReference, flags));
+            }
+            _Client.ReadDataObjectsResponse(requestID, CoDIAException.Success, answers.ToArray());
+        }
+
+        public void WriteDataObjectsRequest(int requestID, WriteRequestData[] writeRequestData)
+        {
+            List<int> written = new List<int>();
+            foreach (WriteRequestData request in writeRequestData)
+            {
+                DataObjectBase dataObject = Find(request.DataObjectReference);
+                if (dataObject == null || !_Container.Model.Write(dataObject, request.Value))
+                {
+                    _Client.WriteDataObjectsResponse(requestID, new CoDIAException("Writing " + request.DataObjectReference + " failed"), written.ToArray());
+                    return;
+                }
+                written.Add(request.ClientReference);
+            }
+            _Client.WriteDataObjectsResponse(requestID, CoDIAException.Success, written.ToArray());
+        }
+
+        private DataObjectBase Find(DataObjectReferenceValue reference)
+        {
+            string name = reference.Value;
+            if (name.StartsWith(ParametersPrefix)) name = name.Substring(ParametersPrefix.Length);
+            return _Container.Model[name];
+        }
+    }
+}
