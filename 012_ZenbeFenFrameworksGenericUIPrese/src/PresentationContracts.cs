@@ -31,7 +31,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
 	public interface IEddMenuPresentationComponent : IEddEntityPresentationComponent
 	{
 		IEddMenuControl MenuControl { get; }
-		IEddPresentationElement[] PresentationElements { get; }
+		IEddPresentationComponent[] PresentationElements { get; }
 		bool UseLabelOverEditorLayout { get; }
 		bool CanRenderButtonsOnDisplayArea { get; }
 		bool CanRenredPresentationElements { get; set; }

@@ -30,4 +30,28 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Components
 	public interface IDtmNavigationAreaBase : IGuiDataControl, IGuiInteractionClient
 	{
 	}
+
+	public interface IEddVariablePresentationComponent : IEddEntityPresentationComponent
+	{
+		IGuiLabel Label { get; }
+		IGuiPictureBox StatusIcon { get; }
+		IGuiPictureBox SourceIcon { get; }
+		IEddVariableValueEditor Editor { get; }
+		IGuiLabel Unit { get; }
+	}
+
+	public interface IEddMethodPresentationComponent : IEddEntityPresentationComponent
+	{
+		IEddMethodButton Button { get; }
+	}
+
+	public interface IEddStaticTextPresentationComponent : IEddPresentationComponent
+	{
+		IEddStaticText StaticText { get; }
+	}
+
+	public interface IEddSeparatorPresentationComponent : IEddPresentationComponent
+	{
+		bool IsRowBreak { get; }
+	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Drawing;
 using ZenbeFen.Frameworks.GenericUI.Core;
 using ZenbeFen.Frameworks.GenericUI.Presentation.Components;
@@ -98,7 +99,62 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Controls
 
 	public interface IGuiBarControl : IGuiControl
 	{
-		GuiBarBehaviour BarBehaviour { get; set; }
+		GuiBarBehaviour BarBehaviour { get; }
+		GuiBarItemCollection Items { get; }
+	}
+
+	/// <summary>
+	/// The items of a bar control. The bar control's implementation (008) creates the items it shows;
+	/// an unbound clone holds the same items and creates items for the same bar.
+	/// </summary>
+	public abstract class GuiBarItemCollection : IEnumerable
+	{
+		private readonly ArrayList _Items = new ArrayList();
+
+		public int Count
+		{
+			get { return _Items.Count; }
+		}
+
+		public IGuiBarItem this[int index]
+		{
+			get { return (IGuiBarItem)_Items[index]; }
+		}
+
+		public bool Contains(IGuiBarItem item)
+		{
+			return _Items.Contains(item);
+		}
+
+		public virtual void Add(IGuiBarItem item)
+		{
+			_Items.Add(item);
+		}
+
+		public virtual void Insert(int index, IGuiBarItem item)
+		{
+			_Items.Insert(index, item);
+		}
+
+		public virtual void Remove(IGuiBarItem item)
+		{
+			_Items.Remove(item);
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			return ((ArrayList)_Items.Clone()).GetEnumerator();
+		}
+
+		public abstract GuiBarItemCollection CloneUnbound();
+		public abstract IDtmToolBarGotoHomeItem CreateDtmToolBarGotoHomeItem(IGuiInteractionClient source, string onlineFunctionId, string offlineFunctionId);
+		public abstract IDtmToolBarToggleNavigationAreaVisibilityItem CreateDtmToolBarToggleNavigationAreaVisibilityItem();
+		public abstract IDtmToolBarToggleIdentificationAreaVisibilityItem CreateDtmToolBarToggleIdentificationAreaVisibilityItem();
+		public abstract IDtmToolBarToggleDisplayAreaImagesVisibilityItem CreateDtmToolBarToggleDisplayAreaImagesVisibilityItem();
+		public abstract IDtmToolBarShowHelpItem CreateDtmToolBarShowHelpItem(HelpOrigin helpOrigin);
+		public abstract IGuiBarComboBoxItem CreateEddComboBoxItem(string name, string parameterName);
+		public abstract IGuiBarButtonItem CreateButtonItem(string name);
+		public abstract IGuiBarButtonItem CreateButtonItemWithText(string name, string text);
 	}
 
 	public interface IDtmToolBarGotoHomeItem : IGuiBarItem { }

@@ -78,6 +78,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Messages
 	public interface IGuiDtmRootMenuMessage : IGuiMessage { IEddManagedMenuItem RootMenuItem { get; } }
 	public interface IGuiDtmStatusBarShowProgressMessage : IGuiMessage { GuiBarProgressItemSettings Settings { get; } }
 	public interface IGuiDtmTabbedNavigationAreaSelectedItemMessage : IGuiMessage { IEddManagedItem SelectedItem { get; } }
+	public interface IGuiDtmToolBarAddItemsMessage : IGuiMessage { GuiBarItemCollection Items { get; } }
+	public interface IGuiDtmToolBarGetItemsMessage : IGuiMessage { GuiBarItemCollection Items { get; set; } }
 	public interface IGuiDtmToolBarRemoveItemsMessage : IGuiMessage { IGuiBarItem[] Items { get; } }
 	public interface IGuiDtmDisplayAreaGetImagesVisibilityMessage : IGuiMessage { bool ImagesVisibile { get; set; } }
 	public interface IGuiDtmDisplayAreaToggleImagesVisibilityMessage : IGuiMessage { bool Visible { get; } }
