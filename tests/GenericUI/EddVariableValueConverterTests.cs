@@ -103,6 +103,10 @@ namespace dTRANS_T07.Tests.GenericUI
             IEddVariableValue dateTime = Value(DateTime.Today, EddVariableTypeCode.DateAndTimeEDD).Convert.ToNativeValue(new DateTime(2021, 3, 15, 10, 20, 30));
             Assert.Equal("03/15/2021 10:20:30", dateTime.Convert.ToString());
 
+            // EDD time: days and milliseconds since 1984; text keeps the date only when it was given.
+            Assert.Equal("01/02/1984 01:00:00", Value((3600000UL << 16) | 1UL, EddVariableTypeCode.TimeEDD).Convert.ToString());
+            Assert.Equal("01:00:00", Value("", EddVariableTypeCode.TimeEDD).Convert.ToNativeValue("01:00:00", "").NativeValue);
+
             // Time of day in 1/32 ms: half a second is 16000.
             Assert.Equal("00:00:00.50000", Value(16000u, EddVariableTypeCode.TimeValueEDD).Convert.ToString());
             Assert.Equal(115200000u, Value(0u, EddVariableTypeCode.TimeValueEDD).Convert.ToNativeValue("01:00:00", "").NativeValue);

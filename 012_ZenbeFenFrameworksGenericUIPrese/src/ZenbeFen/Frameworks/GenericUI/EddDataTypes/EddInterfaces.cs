@@ -122,20 +122,37 @@ namespace ZenbeFen.Frameworks.GenericUI.EddDataTypes
 		IEddVariable VariableY { get; }
 	}
 
-	/// <summary>Font of a menu label or static text.</summary>
+	/// <summary>
+	/// Look of a menu label or static text: style flags, a size in percent of the control's font size and
+	/// colours (Color.Empty keeps the control's colour).
+	/// </summary>
 	public class FontData : IComparable
 	{
-		private readonly string _FamilyName;
-		private readonly float _Size;
-		private readonly FontStyle _Style;
+		private readonly bool _Bold;
+		private readonly bool _Italic;
+		private readonly bool _Underline;
+		private readonly int _ModifySizeInPercent;
+		private readonly Color _TextColor;
+		private readonly Color _BackColor;
 
-		public FontData(string familyName, float size, FontStyle style)
+		public FontData(bool bold, bool italic, bool underline, int modifySizeInPercent, Color textColor, Color backColor)
 		{
-			_FamilyName = familyName ?? string.Empty;
-			_Size = size;
-			_Style = style;
+			_Bold = bold;
+			_Italic = italic;
+			_Underline = underline;
+			_ModifySizeInPercent = modifySizeInPercent;
+			_TextColor = textColor;
+			_BackColor = backColor;
 		}
 
+		public bool Bold { get { return _Bold; } }
+		public bool Italic { get { return _Italic; } }
+		public bool Underline { get { return _Underline; } }
+		public int ModifySizeInPercent { get { return _ModifySizeInPercent; } }
+		public Color TextColor { get { return _TextColor; } }
+		public Color BackColor { get { return _BackColor; } }
+
+		/// <summary>Orders by the style flags, the size, then the colours; null is smaller.</summary>
 		public int CompareTo(object obj)
 		{
 			FontData other = obj as FontData;
@@ -143,9 +160,12 @@ namespace ZenbeFen.Frameworks.GenericUI.EddDataTypes
 			{
 				return 1;
 			}
-			int result = string.CompareOrdinal(_FamilyName, other._FamilyName);
-			if (result == 0) result = _Size.CompareTo(other._Size);
-			if (result == 0) result = ((int)_Style).CompareTo((int)other._Style);
+			int result = _Bold.CompareTo(other._Bold);
+			if (result == 0) result = _Italic.CompareTo(other._Italic);
+			if (result == 0) result = _Underline.CompareTo(other._Underline);
+			if (result == 0) result = _ModifySizeInPercent.CompareTo(other._ModifySizeInPercent);
+			if (result == 0) result = _TextColor.ToArgb().CompareTo(other._TextColor.ToArgb());
+			if (result == 0) result = _BackColor.ToArgb().CompareTo(other._BackColor.ToArgb());
 			return result;
 		}
 	}
