@@ -40,17 +40,17 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
 			ushort pageNumber = CurrentPage;
 			if (button == null || button.Type == EButtonType.Refresh)
 			{
-				// Calculated without a press: the wizard is shown, or its page or an argument changed.
-				// The start page reads the SIL settings once per visit and takes Next when the wizard
-				// has been shown with the device's values (Refresh); the other pages that
-				// OnCurrentPageChanged leaves without Next take it once they have been shown.
+				// Calculated without a press (the wizard is shown, its page or an argument changed) or
+				// the page refreshed with the device's values (Refresh). The start page reads the SIL
+				// settings once per visit; the pages that OnCurrentPageChanged leaves without Next take
+				// it once they have been refreshed.
 				if (!stepRunning)
 				{
-					if (pageNumber != (ushort)PageNumbers.SILStartPage || button != null)
+					if (button != null)
 					{
 						enableNextButton = true;
 					}
-					else if (refreshCounter == 0)
+					else if (pageNumber == (ushort)PageNumbers.SILStartPage && refreshCounter == 0)
 					{
 						++refreshCounter;
 						refreshSILSettings();
