@@ -25,6 +25,14 @@ namespace dTRANS_T07.Tests.GenericUI
             public EddVariableTypeCode VariableTypeCode { get; private set; }
             public bool ScalingFactorEnabled { get; private set; }
             public double ScalingFactor { get; private set; }
+            public IEddTypeRange TypeRange { get { return null; } }
+        }
+
+        private sealed class Range : IEddRangeInterval
+        {
+            public Range(object min, object max) { Min = min; Max = max; }
+            public object Min { get; private set; }
+            public object Max { get; private set; }
         }
 
         public EddVariableValueConverterTests()
@@ -130,6 +138,23 @@ namespace dTRANS_T07.Tests.GenericUI
             Assert.Equal("5' 3\"", level.Convert.ToString("ft_in_16"));
             Assert.Equal(5.0 + 3.5 / 12, (double)level.Convert.ToNativeValue("5' 3 1/2\"", "ft_in_16").NativeValue, 10);
             Assert.Equal(-1.5, level.Convert.ToNativeValue("-1' 6\"", "ft_in_8").NativeValue);
+        }
+
+        [Fact]
+        public void UserValuesAreCheckedAgainstRangesAndTheEditFormat()
+        {
+            IEddVariableValue value = Value(12, EddVariableTypeCode.Integer32);
+            string format;
+
+            Assert.True(value.CheckRanges(new IEddRangeInterval[] { new Range(-5, 0), new Range(10L, 12.0) }));
+            Assert.False(value.CheckRanges(new IEddRangeInterval[] { new Range(-5, 0), new Range(13, null) }));
+            Assert.True(value.CheckRanges(new IEddRangeInterval[] { new Range(null, 12u) }));
+            Assert.True(value.CheckRanges(null));
+
+            Assert.True(value.CheckFormat("%04d", "0012", out format));
+            Assert.False(value.CheckFormat("%04d", "12", out format));
+            Assert.Equal("%04d", format);
+            Assert.True(value.CheckFormat("", "12", out format));
         }
 
         [Fact]

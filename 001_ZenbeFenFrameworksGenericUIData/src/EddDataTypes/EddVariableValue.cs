@@ -1,3 +1,5 @@
+using System.Globalization;
+using ZenbeFen.Frameworks.GenericUI.Core;
 using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
 
 namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes
@@ -37,6 +39,40 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes
 		public IEddVariableValueConverter Convert
 		{
 			get { return new EddVariableValueConverter(this); }
+		}
+
+		/// <summary>
+		/// True when the value shown with the format is the text the user gave (so that, e.g., leading zeros
+		/// of "%04d" were typed); no format passes. The format checked is handed back.
+		/// </summary>
+		public bool CheckFormat(string format, object userValue, out string validatedFormat)
+		{
+			validatedFormat = format;
+			if (GuiHelper.IsNullOrEmptyString(format))
+			{
+				return true;
+			}
+			return Convert.ToString(format).Trim() == System.Convert.ToString(userValue, CultureInfo.CurrentCulture).Trim();
+		}
+
+		/// <summary>True when there are no ranges or the numeric value lies in one of them (ends included).</summary>
+		public bool CheckRanges(IEddRangeInterval[] ranges)
+		{
+			if (ranges == null || ranges.Length == 0)
+			{
+				return true;
+			}
+			object value = Convert.ToNumeric();
+			foreach (IEddRangeInterval range in ranges)
+			{
+				if (value != null
+					&& (range.Min == null || GuiHelper.CompareNumerics(range.Min, value) <= 0)
+					&& (range.Max == null || GuiHelper.CompareNumerics(value, range.Max) <= 0))
+				{
+					return true;
+				}
+			}
+			return false;
 		}
 
 		public override string ToString()

@@ -66,12 +66,27 @@ namespace ZenbeFen.Frameworks.GenericUI.EddDataTypes
 	{
 	}
 
-	/// <summary>The type of an EDD variable: its type code and its display scaling.</summary>
+	/// <summary>The type of an EDD variable: its type code, its display scaling and the range of its type.</summary>
 	public interface IEddVariableType
 	{
 		EddVariableTypeCode VariableTypeCode { get; }
 		bool ScalingFactorEnabled { get; }
 		double ScalingFactor { get; }
+		IEddTypeRange TypeRange { get; }
+	}
+
+	/// <summary>The values a type holds (for a string type: Max is its length).</summary>
+	public interface IEddTypeRange
+	{
+		object Max { get; }
+		bool IsValueInRange(string value, out bool valueTooLong);
+	}
+
+	/// <summary>One interval of the valid values of a variable; a null end is open.</summary>
+	public interface IEddRangeInterval
+	{
+		object Min { get; }
+		object Max { get; }
 	}
 
 	/// <summary>A native EDD variable value with its type.</summary>
@@ -81,6 +96,8 @@ namespace ZenbeFen.Frameworks.GenericUI.EddDataTypes
 		IEddVariableType VariableType { get; }
 		EddVariableTypeCode VariableTypeCode { get; }
 		IEddVariableValueConverter Convert { get; }
+		bool CheckFormat(string format, object userValue, out string validatedFormat);
+		bool CheckRanges(IEddRangeInterval[] ranges);
 	}
 
 	/// <summary>Turns a variable value into text and other forms, and text and other forms into a value.</summary>
