@@ -190,10 +190,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
                         break;
                     case 11:
                         readWriteCounter++;
-                        // This case reads CH1_OR_S, and the next case writes CH1_CA from its
-                        // current value. So the value written for CH1_CA is the one this object
-                        // already holds, not a fresh read.
-                        ReadParameter(CH1_OR_S, EButtonType.ExitButtonType);
+                        ReadParameter(CH1_CA, EButtonType.ExitButtonType);
                         break;
                     case 12:
                         readWriteCounter++;
@@ -309,7 +306,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
                         break;
                     case 11:
                         readWriteCounter++;
-                        ReadParameter(CH1_OR_S, EButtonType.ExitButtonType);
+                        ReadParameter(CH1_CA, EButtonType.ExitButtonType);
                         break;
                     case 12:
                         readWriteCounter++;

@@ -87,6 +87,19 @@ namespace dTRANS_T07.Tests.DeviceModel
             Assert.False(Sil.Next.Enabled);
         }
 
+        [Fact]
+        public void TheSensorConnectionCheckWritesBackTheValuesTheDeviceHoldsNow()
+        {
+            Device["silSensorType1"] = (byte)4;
+            Sil.Show();
+            Forward(6);
+            Sil.RefreshPage();
+            Device["silArg30"] = 0.385f;
+            Sil.PressNext();
+            Assert.Equal(11, Sil.CurrentPage);
+            Assert.Equal(0.385f, Device.VerifiedSteps.Last()["silArg30"]);
+        }
+
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
