@@ -13,7 +13,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Core
 	{
 		public const string RequireWinFormsControlInheritanceErrorFormat = "The {0} must be derived from System.Windows.Forms.Control.";
 
-		public static bool IsNullOrEmptyString(string value)
+		public static bool IsNullOrEmptyString(this string value)
 		{
 			return value == null || value.Length == 0;
 		}
