@@ -1,5 +1,4 @@
 using CoDIA.Extension.Frameworks.DataObjects.RulesAndDependencies;
-using CoDIA.Extension.Frameworks.EDDDataObjects.DataObjects;
 using CoDIA.Extension.Interfaces.Frameworks.DataObjects.Framework;
 
 namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07

@@ -88,6 +88,23 @@ namespace dTRANS_T07.Tests.DeviceModel
         }
 
         [Fact]
+        public void NextWaitsForTheRefreshOfAPageToBeVerifiedAndPreviousIsOffWhereThereIsNoWayBack()
+        {
+            Sil.Show();
+            Assert.True(Sil.Next.Enabled);
+            Assert.False(Sil.Previous.Enabled);
+            Sil.PressNext();
+            Assert.Equal(SelectUnit, Sil.CurrentPage);
+            Assert.True(Sil.Next.Enabled);
+            Assert.False(Sil.Previous.Enabled);
+            Sil.PressNext();
+            Assert.False(Sil.Next.Enabled);
+            Assert.True(Sil.Previous.Enabled);
+            Sil.RefreshPage();
+            Assert.True(Sil.Next.Enabled);
+        }
+
+        [Fact]
         public void TheSensorConnectionCheckWritesBackTheValuesTheDeviceHoldsNow()
         {
             Device["silSensorType1"] = (byte)4;
