@@ -9,7 +9,7 @@ namespace dTRANS_T07.Tests.DeviceModel
     /// <summary>J11: the full SIL activation wizard (47 pages) on the device behind the online container.</summary>
     public class SilActivationTests : DeviceModelServer
     {
-        private const ushort SelectUnit = 1, StepSummaryUserSRPs = 42, FinalDialog = 45, ErrorDialog = 46;
+        private const ushort SelectUnit = 1, StepSummaryUserSRPs = 42, ErrorDialog = 46;
 
         private SequenceRule Sil { get { return Wizard("Online_ActivateSILDTM"); } }
 
