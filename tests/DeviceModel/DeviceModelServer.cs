@@ -1,10 +1,15 @@
 using System;
+using CoDIA.BasicDataTypes;
 using CoDIA.Extension.Frameworks.DataObjects;
 using CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework;
 using CoDIA.Extension.Frameworks.DataObjects.RulesAndDependencies;
 using CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules;
 using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.ApplicationModuleBuilder;
+using CoDIA.Infrastructure.Exceptions;
+using CoDIA.Services.Application.DataAccess;
+using CoDIA.Services.Application.DataAccess.DataAccessService;
 using dTRANS_T07.Device;
+using Xunit;
 using ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07;
 
 namespace dTRANS_T07.Tests.DeviceModel
@@ -31,6 +36,34 @@ namespace dTRANS_T07.Tests.DeviceModel
         protected DirectDataAccessProviderPortBase Port(string name)
         {
             return (DirectDataAccessProviderPortBase)DeviceModel.GetPort(name);
+        }
+
+        /// <summary>Answers of the data-access server, kept for the test.</summary>
+        private class Client : IDataAccessClient
+        {
+            public CoDIAException Result;
+            public ReadResponseData[] Values;
+
+            public void ReadDataObjectsResponse(int requestID, CoDIAException result, ReadResponseData[] dataObjects) { Result = result; Values = dataObjects; }
+
+            public void WriteDataObjectsResponse(int requestID, CoDIAException result, int[] clientReferences) { Result = result; }
+        }
+
+        /// <summary>Writes one data object through the data access of the port (as a user interface does); true on success.</summary>
+        protected bool Write(string port, string name, CoDIAValue value)
+        {
+            Client client = new Client();
+            Port(port).GetService(client).WriteDataObjectsRequest(1, new[] { new WriteRequestData(new DataObjectReferenceValue(name), 1, value) });
+            return client.Result.IsSuccess();
+        }
+
+        /// <summary>Reads one data object through the data access of the port.</summary>
+        protected ReadResponseData Read(string port, string name)
+        {
+            Client client = new Client();
+            Port(port).GetService(client).ReadDataObjectsRequest(1, new[] { new DataReference(new DataObjectReferenceValue(name), 1) });
+            Assert.True(client.Result.IsSuccess(), client.Result.Message);
+            return client.Values[0];
         }
 
         protected T Get<T>(DatasetMenuContainerBase container, string name) where T : DataObjectBase
