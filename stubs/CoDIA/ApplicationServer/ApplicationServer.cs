@@ -134,21 +134,25 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuild
                     if (!port.ServicesInitialized) Log.Warn(this, "Port " + port.GetType().Name + " of " + module.Name + " did not answer InitializeServicesRequest");
                 }
             }
+            // A module's ports are activated once the module answered its activation with success
+            // (at once, or later), or at once where the module takes no part in activation.
             foreach (Module module in _Modules)
             {
                 Module activated = module;
                 int requestId = ++_LastRequestId;
                 module.MainPort.StatemachineContribution.Responded += delegate(string step, int id, CoDIAException result)
                 {
-                    if (step == "Activate" && id == requestId) activated.Activated = result == null || result.IsSuccess();
+                    if (step == "Activate" && id == requestId && (result == null || result.IsSuccess())) ModuleActivated(activated);
                     if (step == "Deactivate") activated.Activated = false;
                 };
-                if (!module.MainPort.StatemachineContribution.Request("Activate", requestId)) module.Activated = true;
+                if (!module.MainPort.StatemachineContribution.Request("Activate", requestId)) ModuleActivated(module);
             }
-            foreach (Module module in _Modules)
-            {
-                foreach (AbstractPort port in module._Ports) port.StartActivation(true);
-            }
+        }
+
+        private static void ModuleActivated(Module module)
+        {
+            module.Activated = true;
+            foreach (AbstractPort port in module._Ports) port.StartActivation(true);
         }
 
         /// <summary>Deactivates the ports and modules, then disposes them, last module first.</summary>
