@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using CoDIA.BasicDataTypes;
 using CoDIA.Extension.Frameworks.DataObjects.RulesAndDependencies;
 using dTRANS_T07.Device;
 using Xunit;
@@ -62,7 +63,8 @@ namespace dTRANS_T07.Tests.DeviceModel
         public void ActivationWalksThePagesTheDeviceAnswersForwardAndBackAndEndsWithTheSafeParametersStored(
             byte sensorType1, byte sensorType2, byte rjType1, byte rjType2, byte driftMode, string forward, string back, string goBackCommands)
         {
-            Device["silSensorType1"] = sensorType1;
+            // the user selects sensor 1 (through the online data access); the rest is the device's configuration
+            Assert.True(Write("OnlineDataAccessPort", "Parameters.silSensorType1", new U8Value(sensorType1)));
             Device["silSensorType2"] = sensorType2;
             Device["silRjType1"] = rjType1;
             Device["silRjType2"] = rjType2;
