@@ -130,7 +130,6 @@ namespace CoDIA.Extension.Frameworks.DataObjects.ProtocolSpecific.HART.SubClasse
             if (LastResponseCode != 0)
             {
                 Log.Warn(this, "Reading " + dataObject.Tag + " failed with response code " + LastResponseCode);
-                dataObject.IsAvailable = false;
                 return false;
             }
             dataObject.RawValue = value;
