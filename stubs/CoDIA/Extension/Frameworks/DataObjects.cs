@@ -33,6 +33,11 @@ namespace CoDIA.Extension.Frameworks.DataObjects
         private bool _IsVisible = true;
         private bool _IsPrintable = true;
 
+        protected DataObjectBase()
+        {
+            IsDeviceWritable = true;
+        }
+
         /// <summary>The item name in the device description.</summary>
         public string Tag { get; internal set; }
 
@@ -61,8 +66,6 @@ namespace CoDIA.Extension.Frameworks.DataObjects
         /// <summary>The model (one container's data objects and rules) this object belongs to.</summary>
         internal EDDModel Model { get; set; }
 
-        public event EventHandler ValueChanged;
-
         /// <summary>Raised with the attribute name when a rule has changed an attribute (CalcInfo.CheckAttribute, visibility, printability).</summary>
         public event Action<DataObjectBase, string> AttributeChanged;
 
@@ -85,8 +88,6 @@ namespace CoDIA.Extension.Frameworks.DataObjects
 
         protected void OnValueChanged()
         {
-            EventHandler handler = ValueChanged;
-            if (handler != null) handler(this, EventArgs.Empty);
             if (Model != null) Model.ValueChanged(this);
         }
 

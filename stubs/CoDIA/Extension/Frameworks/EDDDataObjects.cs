@@ -52,14 +52,8 @@ namespace CoDIA.Extension.Frameworks.EDDDataObjects.DataObjects
 
     public class EDDFloatDataObject : FloatDataObject
     {
-        private LocalizedString _Unit;
-
         /// <summary>The unit label shown with the value.</summary>
-        public LocalizedString Unit
-        {
-            get { return _Unit; }
-            set { _Unit = value; }
-        }
+        public LocalizedString Unit { get; set; }
     }
 
     /// <summary>An EDD menu: its items (variables, menus or methods by name), each valid and printable or not.</summary>
