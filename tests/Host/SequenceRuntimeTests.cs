@@ -15,7 +15,8 @@ namespace dTRANS_T07.Tests.Host
     /// The generated sequence form as the code writes it (entry, proxy, impl with ExecutionPosition,
     /// WaitForResponse and PushObject/PopObject), against a server that answers after the request
     /// call returned (the sequence must suspend and be re-entered at its saved position) and that
-    /// answers inside the call (the sequence goes on inline).
+    /// answers inside the call (the sequence goes on inline); and the source form (Yield, then
+    /// ExecutionResult).
     /// </summary>
     public class SequenceRuntimeTests
     {
@@ -106,6 +107,36 @@ namespace dTRANS_T07.Tests.Host
                     context.SetSequenceResult(CoDIAException.Success, "parent got " + context.ExecutionResult.Result.ToObject());
                     return;
             }
+        }
+
+        /// <summary>Source form: a request answered at once, read after Yield, the result set for the parent.</summary>
+        [SynchronousExecutionAllowed]
+        private void Sequence_ReadLabel_Sub(SequenceContext context, string name)
+        {
+            _Server.ReadDataObjectsRequest(context.RequestIdentifier, new[] { new DataReference(new DataObjectReferenceValue(name), 7) });
+            context.Yield();
+            context.SetSequenceResult(CoDIAException.Success, new object[] { "label " + ReadDataObjectsResponse.FromResult(context.ExecutionResult).DataObjects[0].Value });
+        }
+
+        /// <summary>Source form: the child method runs inline in a child context; Yield takes over its result.</summary>
+        [SynchronousExecutionAllowed]
+        private void Sequence_ReadLabel(SequenceContext context)
+        {
+            Sequence_ReadLabel_Sub(context.NewChild(), "a");
+            context.Yield();
+            context.SetSequenceResult(CoDIAException.Success, new object[] { context.ExecutionResult.Result.ResponseParameters[0] + "!" });
+        }
+
+        [Fact]
+        public void InTheSourceFormYieldTakesOverTheAnswerAndTheResultOfAChildRunInline()
+        {
+            _Server.AnswerAtOnce = "x";
+            SequenceContext context = new SequenceContext();
+            context.ContextInformation.SequenceFunction = Sequence_ReadLabel;
+            CoRoutine.ExecuteSequence(context);
+
+            Assert.True(context.IsDisposed());
+            Assert.Equal("label x!", context.ExecutionResult.Result.ToObject());
         }
 
         [Fact]

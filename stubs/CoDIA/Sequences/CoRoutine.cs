@@ -87,6 +87,16 @@ namespace CoDIA.Infrastructure.AsynchronousExecution
             }
         }
 
+        /// <summary>A context that will not run again (its result was taken over).</summary>
+        internal static void Forget(SequenceContext context)
+        {
+            context._Disposed = true;
+            lock (_Lock)
+            {
+                _Contexts.Remove(context.RequestIdentifier);
+            }
+        }
+
         internal static void Resume(SequenceContext context)
         {
             lock (_Lock)

@@ -3,7 +3,9 @@
 // (ExecutionPosition, WaitForResponse, PushObject/PopObject, re-entered through the saved position)
 // and the source form (Yield, then ExecutionResult). A server that answers inside the request call
 // hands its answer to the context before the sequence yields; Yield takes it over and
-// WaitForResponse returns false, so the sequence goes on inline.
+// WaitForResponse returns false, so the sequence goes on inline. A child context whose sequence
+// method ran inline (source form, not started through CoRoutine) hands its result over at the
+// parent's next Yield.
 using System;
 using System.Collections.Generic;
 using CoDIA.Infrastructure.AsynchronousExecution.Implementation;
@@ -80,6 +82,7 @@ namespace CoDIA.Infrastructure.AsynchronousExecution
         private static int _LastRequestIdentifier;
 
         private readonly SequenceContext _Parent;
+        private SequenceContext _LastChild;
         private readonly int _RequestIdentifier;
         private readonly ContextInformation _ContextInformation = new ContextInformation();
         private readonly Stack<object> _SavedObjects = new Stack<object>();
@@ -97,6 +100,7 @@ namespace CoDIA.Infrastructure.AsynchronousExecution
         public SequenceContext(SequenceContext parent)
         {
             _Parent = parent;
+            if (parent != null) parent._LastChild = this;
             _RequestIdentifier = System.Threading.Interlocked.Increment(ref _LastRequestIdentifier);
             CoRoutine.Register(this);
         }
@@ -129,7 +133,10 @@ namespace CoDIA.Infrastructure.AsynchronousExecution
 
         public object PopObject() { return _SavedObjects.Pop(); }
 
-        /// <summary>Takes over the answer that arrived for this context (a server's or a child sequence's).</summary>
+        /// <summary>
+        /// Takes over the answer that arrived for this context (a server's or a finished child
+        /// sequence's), or the result of the last child whose sequence method ran inline.
+        /// </summary>
         public void Yield()
         {
             _ResponseTaken = false;
@@ -139,6 +146,13 @@ namespace CoDIA.Infrastructure.AsynchronousExecution
                 _ArrivedResponse = null;
                 _ResponseTaken = true;
             }
+            else if (_LastChild != null && !_LastChild._Started)
+            {
+                _ExecutionResult = new ExecutionResult(_LastChild.FinalResult);
+                CoRoutine.Forget(_LastChild);
+                _ResponseTaken = true;
+            }
+            _LastChild = null;
         }
 
         /// <summary>
