@@ -65,6 +65,9 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
 		#endregion
 
 		#region //---- Sensor types (one code space for sensor 1 and sensor 2)
+		// The handlers fix 3 (Van Dusen pages), 240 and 247 (PolyNiCu pages) and the menu rules 251 (no
+		// sensor); the other codes are chosen: RTDs 1 to 9, resistances 10 to 12, thermocouples 128 to
+		// 135, mV 160.
 		/// <summary>Callendar-Van Dusen platinum sensor: the one type the wizard sends to the Van Dusen pages.</summary>
 		public const byte PtRes100DIN = 3;
 		public const byte PtRes500 = 4;
@@ -116,6 +119,8 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
 		#endregion
 
 		#region //---- Sensor offsets and reference junction
+		// Chosen: the code only compares with these (3 = fixed value follows from the handlers, which
+		// send reference-junction type 3 to the FixedRjValue pages).
 		public const byte ThreeQuarterOfPercentPlusOneKelvin = 2;
 
 		/// <summary>Value of the sensor offset enumeration entry with the given text, -1 for an unknown text.</summary>
