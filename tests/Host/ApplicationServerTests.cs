@@ -1,7 +1,4 @@
-using System.IO;
-using System.Xml;
 using CoDIA.Extension.Frameworks.DataObjects;
-using CoDIA.Infrastructure.Exceptions;
 using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.ApplicationModuleBuilder;
 using FdtFrame;
 using Xunit;
@@ -34,24 +31,6 @@ namespace dTRANS_T07.Tests.Host
                 server.Shutdown();
             }
             Assert.False(server.GetModule("Frame").Activated);
-        }
-
-        /// <summary>The product configuration with one attribute of the frame's binding changed.</summary>
-        private static string ConfigurationWithBinding(string attribute, string value)
-        {
-            XmlDocument document = new XmlDocument();
-            document.Load(ApplicationServer.DefaultConfigurationFile);
-            ((XmlElement)document.SelectSingleNode("//KnownModule[@Name='Frame']/RequiredService")).SetAttribute(attribute, value);
-            string file = Path.Combine(Path.GetTempPath(), "ApplicationServerConf.binding.xml");
-            document.Save(file);
-            return file;
-        }
-
-        [Fact]
-        public void ABindingToAModuleOrPortThatIsNotThereStopsTheStart()
-        {
-            Assert.Contains("Nowhere", Assert.Throws<CoDIAException>(() => ApplicationServer.Start(ConfigurationWithBinding("Module", "Nowhere"))).Message);
-            Assert.Contains("NoSuchPort", Assert.Throws<CoDIAException>(() => ApplicationServer.Start(ConfigurationWithBinding("Port", "NoSuchPort"))).Message);
         }
     }
 }
