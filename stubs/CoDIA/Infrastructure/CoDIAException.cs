@@ -15,6 +15,12 @@ namespace CoDIA.Infrastructure.Exceptions
 
         public CoDIAException(string message, Exception innerException) : base(message, innerException) { }
 
+        public CoDIAException(ExceptionClassification classification, string message) : base(message) { Classification = classification; }
+
+        protected CoDIAException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context) { }
+
+        public ExceptionClassification Classification { get; protected set; }
+
         public bool IsSuccess() { return ReferenceEquals(this, Success); }
     }
 }
