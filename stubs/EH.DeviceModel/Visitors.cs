@@ -1,0 +1,25 @@
+// Stand-in for the maker's device-model file library: the visitors a DEH block transfer hands to
+// the device model's upload or download (EH.DeviceModel.DataAccess.Visitors). The reader visitor
+// gives the values of a .deh file for a download, the writer visitor takes the uploaded values.
+using System.Collections;
+using EH.DeviceModel.DataAccess.Data.FileStructure;
+
+namespace EH.DeviceModel.DataAccess.Visitors
+{
+    public class DEHReaderVisitor
+    {
+        public DEHReaderVisitor(DEHFile file, Hashtable nameMapping, string uploadMenu, string[] headerOptions)
+        {
+            File = file;
+        }
+
+        public DEHFile File { get; private set; }
+    }
+
+    public class DEHWriterVisitor
+    {
+        public DEHWriterVisitor(Hashtable nameMapping, string debugFile)
+        {
+        }
+    }
+}
