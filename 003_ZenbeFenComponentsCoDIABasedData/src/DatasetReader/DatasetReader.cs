@@ -21,6 +21,8 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.DatasetReader
     using CoDIA.Services.Application.DataAccess;
     using CoDIA.Services.Application.DataAccess.DataAccessService;
     using CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAccessService;
+    using DataAccessClientData = CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAccessService.DataAccessClientData;
+    using ParameterBlockDataTransferClientData = CoDIA.Extension.Services.Implementation.Application.Communication.ParameterBlockDataTransferService.ParameterBlockDataTransferClientData;
 
     using ZenbeFen.Components.CoDIABased.DatasetComparison.BO.Helpers;
 

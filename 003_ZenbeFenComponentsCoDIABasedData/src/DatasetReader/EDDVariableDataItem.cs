@@ -14,6 +14,7 @@ using CoDIA.Infrastructure.RequestIdentifiers;
 using CoDIA.Frameworks.DataObjects;
 using CoDIA.Extension.Frameworks.DataObjects;
 using CoDIA.Services.Application.DataAccess;
+using DataAccessService = CoDIA.Services.Application.DataAccess.DataAccessService;
 using CoDIA.Services.Application.DataAccess.Backbone;
 using CoDIA.Services.Application.EDDDataAccess.Backbone;
 using System.Text;

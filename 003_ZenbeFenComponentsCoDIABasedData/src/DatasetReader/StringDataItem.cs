@@ -3,6 +3,7 @@ using CoDIA.Frameworks.DeviceApplicationModules;
 using CoDIA.Frameworks.DeviceApplicationModules.DataItems.StandardBaseModule;
 using CoDIA.Infrastructure.DesignByContract;
 using CoDIA.Services.Application.DataAccess;
+using DataAccessService = CoDIA.Services.Application.DataAccess.DataAccessService;
 using CoDIA.Services.ManufacturingDefinitions.DataTypes;
 
 

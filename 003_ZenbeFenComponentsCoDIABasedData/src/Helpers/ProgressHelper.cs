@@ -1,6 +1,7 @@
 using System.Text;
 using ZenbeFen.Components.CoDIABased.DatasetComparison.BO.Resources;
 using CoDIA.BasicDataTypes;
+using CoDIA.BasicDataTypes.Strings;
 using CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules;
 using CoDIA.Infrastructure.DesignByContract;
 using CoDIA.Infrastructure.Localization;

@@ -13,6 +13,7 @@ using ZenbeFen.Components.CoDIABased.DatasetComparison.Service;
 using ZenbeFen.Components.CoDIABased.DatasetComparison.Service.ComparisonTree;
 using ZenbeFen.Components.CoDIABased.DatasetComparison.Service.Exceptions;
 using CoDIA.BasicDataTypes;
+using CoDIA.BasicDataTypes.Strings;
 using CoDIA.Extension.DataTypes;
 using CoDIA.Extension.EDDDataTypes.List;
 using CoDIA.Extension.EDDDataTypes.ListItem;
@@ -29,7 +30,9 @@ using CoDIA.Services.Application.DataAccess;
 using CoDIA.Services.Application.DataAccess.DataAccessService;
 using CoDIA.Services.Application.UserInteraction.FunctionExecutionService;
 using CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAccessService;
+using DataAccessClientData = CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAccessService.DataAccessClientData;
 using EH.DeviceModel.DataAccess.Data;
+using BinaryHeader = EH.DeviceModel.DataAccess.Data.BinaryHeader;
 
 namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.Managers
 {
@@ -1033,6 +1036,7 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.Managers
         /// </summary>
         private void Sequence_SendErrorMessage(SequenceContext context, LocalizedStringValue message)
         {
+            context = context ?? new SequenceContext();
             LocalizedStringValue title = new LocalizedStringValue(LocalizableStrings.GetLocalizedString(_ModuleMainPort.ResourceManager, LocalizableStrings.Id.CaptionErrorMessage));
             _ModuleMainPort.MessagingRequiredService.MessagingServer.ShowErrorMessageRequest(context.RequestIdentifier, title, message);
             context.Yield();

@@ -7,6 +7,7 @@ using CoDIA.Services.AbstractService;
 using CoDIA.Services.Application.UserInteraction.MessagingService;
 using CoDIA.Services.Application.DataAccess.BaseSubscriptionService;
 using CoDIA.Services.Application.DataAccess.DataAccessService;
+using CoDIA.Services.Application.UserInteraction.FunctionExecutionService;
 using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.Interfaces.Attributes;
 using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.Interfaces;
 using CoDIA.Infrastructure.DesignByContract;

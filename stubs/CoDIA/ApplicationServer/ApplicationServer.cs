@@ -21,6 +21,7 @@ using System.Xml;
 using CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules;
 using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.Interfaces.Attributes;
 using CoDIA.Infrastructure.Exceptions;
+using CoDIA.Infrastructure.AsynchronousExecution;
 using CoDIA.Infrastructure.Logging;
 using CoDIA.Services.AbstractService;
 
@@ -91,6 +92,13 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuild
         public IList<ModuleFunction> Functions { get { return _Functions.AsReadOnly(); } }
 
         public Module GetModule(string name) { return _Modules.FirstOrDefault(m => m.Name == name); }
+
+        /// <summary>Answers the request (continues the sequence waiting for it) once the delay has passed.</summary>
+        public void DelayRequest(int requestId, string moduleName, TimeSpan delay)
+        {
+            if (delay > TimeSpan.Zero) System.Threading.Thread.Sleep(delay);
+            CoRoutine.ContinueSequence(requestId);
+        }
 
         /// <summary>Builds, wires and activates every module of the configuration file.</summary>
         public static ApplicationServer Start(string configurationFile)

@@ -3,6 +3,7 @@
 // ToXmlString() the same text escaped for an XML attribute value.
 using System;
 using System.Globalization;
+using System.Linq;
 using CoDIA.Infrastructure.Localization;
 using CoDIA.Infrastructure.Text;
 
@@ -54,7 +55,18 @@ namespace CoDIA.BasicDataTypes
     public class DateTimeValue : CoDIATypedValue<DateTime> { public DateTimeValue(DateTime value) : base(value) { } }
 
     /// <summary>The name of a data object, e.g. "DeviceApplicationInformation.DeviceName".</summary>
-    public class DataObjectReferenceValue : CoDIATypedValue<string> { public DataObjectReferenceValue(string value) : base(value) { } }
+    public class DataObjectReferenceValue : CoDIATypedValue<string>
+    {
+        public DataObjectReferenceValue(string value) : base(value) { }
+
+        /// <summary>The reference below the given one by the names of the path, e.g. (A, {B, C}) gives A.B.C.</summary>
+        public DataObjectReferenceValue(DataObjectReferenceValue parent, string[] path) : base(string.Join(".", new[] { parent.Value }.Concat(path))) { }
+
+        /// <summary>The number of names of the path, and each name.</summary>
+        public int Length { get { return Value.Split('.').Length; } }
+
+        public string this[int index] { get { return Value.Split('.')[index]; } }
+    }
 
     public class LocalizedStringValue : CoDIAValue
     {

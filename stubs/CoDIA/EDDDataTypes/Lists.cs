@@ -22,7 +22,7 @@ namespace CoDIA.Extension.EDDDataTypes.List
         IBitEnumListItem[] GetItems(uint value);
     }
 
-    public class EnumItemsList : CoDIAValue, IEnumItemsList
+    public class EnumItemsList : EDDListType, IEnumItemsList
     {
         private readonly IEnumListItem[] _Items;
 
@@ -49,7 +49,7 @@ namespace CoDIA.Extension.EDDDataTypes.List
         public override string ToString() { return "EnumItemsList(" + _Items.Length + ")"; }
     }
 
-    public class BitEnumItemsList : CoDIAValue, IBitEnumItemsList
+    public class BitEnumItemsList : EDDListType, IBitEnumItemsList
     {
         private readonly IBitEnumListItem[] _Items;
 
@@ -93,6 +93,12 @@ namespace CoDIA.Extension.EDDDataTypes.List
         public MenuListItem[] GetCompleteList() { return (MenuListItem[])_Items.Clone(); }
         public bool[] GetValidities() { return (bool[])_Validities.Clone(); }
         public bool[] GetIsPrintableFlags() { return (bool[])_IsPrintableFlags.Clone(); }
+
+        /// <summary>Fails (DbC) when the index is outside the flags of a menu's items.</summary>
+        public static void CheckIfIndexNotOutOfRange(object caller, int index, bool[] flags)
+        {
+            CoDIA.Infrastructure.DesignByContract.DbC.Require(caller, flags != null && index >= 0 && index < flags.Length, "Menu item index out of range: " + index);
+        }
 
         public override string ToString() { return "MenuItemsList(" + _Items.Length + ")"; }
     }

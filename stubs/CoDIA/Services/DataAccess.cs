@@ -104,6 +104,13 @@ namespace CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAcces
 
         public ReadResponseData[] DataObjects { get; private set; }
 
+        /// <summary>The value read for the client reference, or null.</summary>
+        public CoDIAValue GetValue(int clientReference)
+        {
+            ReadResponseData data = Array.Find(DataObjects, d => d != null && d.ClientReference == clientReference);
+            return data == null ? null : data.Value;
+        }
+
         public static ReadDataObjectsResponse FromResult(ExecutionResult result)
         {
             return (ReadDataObjectsResponse)result.Result;

@@ -12,11 +12,11 @@ using CoDIA.Extension.DataTypes;
 using CoDIA.Infrastructure.AsynchronousExecution;
 using ZenbeFen.Components.CoDIABased.DatasetComparison.BO.StateMachine;
 using CoDIA.Infrastructure.AsynchronousExecution.Implementation;
-using CoDIA.Infrastructure.AsynchronousExecution.CoRoutine;
 using ZenbeFen.Components.CoDIABased.DatasetComparison.BO.Services;
 using ZenbeFen.Components.CoDIABased.DatasetComparison.BO.Managers;
 using ZenbeFen.Components.CoDIABased.EH.OneClickPrint.Services;
 using ZenbeFen.Components.CoDIABased.EH.OneClickPrint.Services.OneClickPrintCatalogService;
+using OneClickPrintCatalogService = ZenbeFen.Components.CoDIABased.EH.OneClickPrint.Services.OneClickPrintCatalogService;
 
 namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.StateMachine.InitializationStateMachine
 {

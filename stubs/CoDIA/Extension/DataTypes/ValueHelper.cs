@@ -17,6 +17,16 @@ namespace CoDIA.Extension.DataTypes
             return PrintInch(feet, 16);
         }
 
+        public static string PrintInch8(CoDIA.BasicDataTypes.CoDIAValue feet)
+        {
+            return PrintInch(Convert.ToDouble(feet.BoxedValue, CultureInfo.InvariantCulture), 8);
+        }
+
+        public static string PrintInch16(CoDIA.BasicDataTypes.CoDIAValue feet)
+        {
+            return PrintInch(Convert.ToDouble(feet.BoxedValue, CultureInfo.InvariantCulture), 16);
+        }
+
         /// <summary>Rounds to the nearest 1/denominator inch and reduces the fraction.</summary>
         private static string PrintInch(double feet, int denominator)
         {

@@ -12,7 +12,7 @@ namespace CoDIA.Extension.EDDDataTypes
         public string Name { get; private set; }
 
         public DataObjectReferenceValue Items { get { return new DataObjectReferenceValue(Name + ".Items"); } }
-        public DataObjectReferenceValue Label { get { return new DataObjectReferenceValue(Name + ".Label"); } }
+        public EDDFieldReferenceValue Label { get { return new EDDFieldReferenceValue(Name, "Label"); } }
         public DataObjectReferenceValue Validity { get { return new DataObjectReferenceValue(Name + ".Validity"); } }
         public DataObjectReferenceValue Style { get { return new DataObjectReferenceValue(Name + ".Style"); } }
         public DataObjectReferenceValue Flags { get { return new DataObjectReferenceValue(Name + ".Flags"); } }
