@@ -151,7 +151,7 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.DatasetReader
     			context.BreakAfterYield = true;
     		}
     		
-    		context.ExecutionResult.IsSuccessful();
+    		context.SetSequenceResult(context.ExecutionResult.Result);
     		context.ExecutionState = SequenceContext.SequenceExecutionState.Finished;
     		return;
     	}

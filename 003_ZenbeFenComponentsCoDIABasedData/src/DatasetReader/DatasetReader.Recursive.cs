@@ -16,7 +16,7 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.DatasetReader
     using DataAccessClientData = CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAccessService.DataAccessClientData;
 
     /// <summary>
-    /// The tree walk of the DatasetReader: reads the items named by the references, makes a data item
+    /// The tree walk of the DatasetReader: reads the descriptions of the items named by the references, makes a data item
     /// of each (a menu, a variable, or the text of a menu's text entry, which is not read), reads the
     /// items' fields, and goes down into each menu's entries in their order, so a menu's children
     /// stand at the index of their references. Stops when the read is canceled or aborted.
@@ -25,6 +25,9 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.DatasetReader
     {
         /// <summary>Client reference of a menu entry that is a text, not a data object (see EDDMenuDataItem).</summary>
         private const int TextEntryClientReference = 1;
+
+        /// <summary>Appended to an item's name, it names the item's description (EDDMenu or EDDVariable), not its value.</summary>
+        private const string ItemDescriptionSuffix = ".EDDItem";
 
         private readonly RequestIdentifierFactory _ClientReferencesFactory = new RequestIdentifierFactory();
 
@@ -50,7 +53,7 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.DatasetReader
                 }
                 else
                 {
-                    toRead.Add(new DataReference(itemsToRead[i].DataObjectReference, i));
+                    toRead.Add(new DataReference(new DataObjectReferenceValue(itemsToRead[i].DataObjectReference.Value + ItemDescriptionSuffix), i));
                 }
             }
 

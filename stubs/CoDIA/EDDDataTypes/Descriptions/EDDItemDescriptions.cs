@@ -15,7 +15,7 @@ namespace CoDIA.Extension.EDDDataTypes
 
     /// <summary>
     /// What a read of a variable's data object returns. It names the variable's attributes as data
-    /// objects of their own: "&lt;variable&gt;.Flags", ".Label", ".Unit", ".Value", ".Validity".
+    /// objects of their own: "&lt;variable&gt;.Flags", ".Label", ".Unit", ".Validity"; its value is read by its name.
     /// </summary>
     public class EDDVariable : CoDIAValue
     {
@@ -26,7 +26,7 @@ namespace CoDIA.Extension.EDDDataTypes
         public EDDFieldReferenceValue Flags { get { return new EDDFieldReferenceValue(Name, "Flags"); } }
         public EDDFieldReferenceValue Label { get { return new EDDFieldReferenceValue(Name, "Label"); } }
         public EDDFieldReferenceValue Unit { get { return new EDDFieldReferenceValue(Name, "Unit"); } }
-        public EDDFieldReferenceValue Value { get { return new EDDFieldReferenceValue(Name, "Value"); } }
+        public DataObjectReferenceValue Value { get { return new DataObjectReferenceValue(Name); } }
         public EDDFieldReferenceValue Validity { get { return new EDDFieldReferenceValue(Name, "Validity"); } }
 
         public override object BoxedValue { get { return Name; } }

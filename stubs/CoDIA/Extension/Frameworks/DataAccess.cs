@@ -32,6 +32,13 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
             foreach (DataReference reference in dataReferences)
             {
                 DataObjectBase dataObject = Find(reference.DataObjectReference);
+                CoDIAValue attribute;
+                DataObjectFlagsValue attributeFlags;
+                if (dataObject == null && EDDItemAttributes.TryRead(_Container.Model, reference.DataObjectReference.Value, out attribute, out attributeFlags))
+                {
+                    answers.Add(new ReadResponseData(attribute, reference.ClientReference, attributeFlags));
+                    continue;
+                }
                 if (dataObject == null)
                 {
                     _Client.ReadDataObjectsResponse(requestID, new CoDIAException("Unknown data object " + reference.DataObjectReference), new ReadResponseData[0]);

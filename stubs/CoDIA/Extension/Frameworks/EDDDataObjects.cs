@@ -77,7 +77,8 @@ namespace CoDIA.Extension.Frameworks.EDDDataObjects.DataObjects
 
         public override object RawValue { get { return null; } set { } }
 
-        public override CoDIAValue CoDIAValue { get { return null; } }
+        /// <summary>A read of the menu gives its description (EDDMenu).</summary>
+        public override CoDIAValue CoDIAValue { get { return new CoDIA.Extension.EDDDataTypes.EDDMenu(Tag); } }
 
         public void SetItemValidity(int index, bool valid) { _Validity[index] = valid; }
 
