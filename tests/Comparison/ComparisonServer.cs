@@ -1,9 +1,21 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using CoDIA.Extension.EDDDataTypes;
+using CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules;
+using CoDIA.Infrastructure.AsynchronousExecution;
+using CoDIA.Infrastructure.Localization;
+using CoDIA.Services.Application.DataAccess.DataAccessService;
+using CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAccessService;
+using EH.DeviceModel.DataAccess.Data;
+using EH.DeviceModel.DataAccess.Data.BinaryHeader;
+using EH.DeviceModel.DataAccess.Data.FileStructure;
+using EH.DeviceModel.DataAccess.Manager;
 using CoDIA.BasicDataTypes;
 using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.ApplicationModuleBuilder;
 using CoDIA.Infrastructure.Exceptions;
 using CoDIA.Services.Application.UserInteraction.FunctionExecutionService;
+using Xunit;
 using ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07;
 using ZenbeFen.Components.CoDIABased.DatasetComparison.BO.Ports;
 using ZenbeFen.Components.CoDIABased.DatasetComparison.Service;
@@ -28,6 +40,9 @@ namespace dTRANS_T07.Tests.Comparison
 
         protected Module Module { get { return Server.GetModule("DatasetComparison"); } }
 
+        /// <summary>The error messages the frame showed.</summary>
+        protected IList<string> Messages { get { return ((FdtFrame.FrameMessagingPort)Server.GetModule("Frame").GetPort("MessagingPort")).Messages; } }
+
         protected OfflineDeviceModelDataset Offline
         {
             get { return (OfflineDeviceModelDataset)((Dataset)Server.GetModule("DeviceModel").Dataset).DataObjectContainer; }
@@ -37,6 +52,31 @@ namespace dTRANS_T07.Tests.Comparison
         protected void Compare(params DatasetMetaInformation[] datasets)
         {
             Functions.InvokeFunctionRequest(1, new FunctionIdentifier("CMP_StartCompare"), new ComparisonParameters(datasets));
+        }
+
+        /// <summary>
+        /// Saves the offline data set's comparison menu into a .deh file (as Save/Restore does, through
+        /// the device-model file library) for the given manufacturer; its meta information for a comparison.
+        /// </summary>
+        protected FileDatasetMetaInformation SaveFile(string name, string manufacturer)
+        {
+            IResourceManager resources = new DefaultTextResourceManager();
+            IDataAccessServer offline = ((DirectDataAccessProviderPortBase)Server.GetModule("DeviceModel").GetPort("OfflineDataAccessPort")).GetService(new DataAccessClient());
+            HeaderData header = new HeaderData();
+            header.Sequence_ReadHeaderData(new SequenceContext(), offline, resources, "TT-101", 0, FileType.Full, null, manufacturer, new U16Value(4711), "2", "1",
+                null, "Tag", null, null, null, false, false, false, false, false);
+            DataReader reader = new DataReader(resources, null, FileType.Full, false, null, null, null);
+            reader.AddRootMenu("ComparisonParameters");
+            ProgressInterval all = new ProgressInterval(0, 100);
+            reader.Sequence_ReadUploadMenu(new SequenceContext(), offline, new EDDMenu("ComparisonParameters"), new ProgressManagerConnector(), all);
+            reader.Sequence_ReadDeviceModelMenu(new SequenceContext(), offline, new EDDMenu("ComparisonParameters"), new ProgressManagerConnector(), all);
+            DEHFile file = new DEHFile(header, resources, reader, new DEHFileConfigurationContainer(FileType.Full, 1, new DeviceVersion("2.1"), Protocol.HART));
+            file.CreateDocument();
+            string directory = Path.Combine(Path.GetTempPath(), "dtrans-comparison-tests");
+            Directory.CreateDirectory(directory);
+            string path = Path.Combine(directory, name);
+            Assert.True(file.Save(path));
+            return new FileDatasetMetaInformation(DatasetMetaInformation.EDatasetType.SaveRestoreFileDataset, new FileInfo(path));
         }
 
         protected static DatasetMetaInformation Dataset(DatasetMetaInformation.EDatasetType type)

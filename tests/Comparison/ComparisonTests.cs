@@ -2,6 +2,7 @@ using CoDIA.Extension.Frameworks.DataObjects;
 using Xunit;
 using ZenbeFen.Components.CoDIABased.DatasetComparison.Service;
 using ZenbeFen.Components.CoDIABased.DatasetComparison.Service.ComparisonTree;
+using ZenbeFen.Components.CoDIABased.DatasetComparison.Service.Exceptions;
 
 namespace dTRANS_T07.Tests.Comparison
 {
@@ -22,6 +23,43 @@ namespace dTRANS_T07.Tests.Comparison
             Assert.Equal(ComparisonTreeNode.ParityState.nonParity, Parameter(Client.Tree.TreeRootNode, "DV_Var1_UpperLimit").Parity);
             Assert.Equal(ComparisonTreeNode.ParityState.parity, Parameter(Client.Tree.TreeRootNode, "DV_Var1_LowerLimit").Parity);
             Assert.Equal(ComparisonTreeNode.ParityState.parity, Parameter(Client.Tree.TreeRootNode, "Tag").Parity);
+        }
+
+        [Fact]
+        public void SaveRestoreFilesCompareWithEachOtherAndWithTheDeviceModelsDataSets()
+        {
+            FileDatasetMetaInformation saved = SaveFile("saved.deh", "42");
+            ((DataObjectBase)Offline.Model["DV_Var1_LowerLimit"]).RawValue = -100f;
+            FileDatasetMetaInformation changed = SaveFile("changed.deh", "42");
+
+            Compare(saved, changed);
+            Assert.True(Client.FinishedResult.IsSuccess(), Client.FinishedResult.Message);
+            Assert.Equal(ComparisonTreeNode.ParityState.nonParity, Parameter(Client.Tree.TreeRootNode, "DV_Var1_LowerLimit").Parity);
+            Assert.Equal(ComparisonTreeNode.ParityState.parity, Parameter(Client.Tree.TreeRootNode, "DV_Var1_UpperLimit").Parity);
+
+            Compare(Dataset(DatasetMetaInformation.EDatasetType.DeviceOfflineDataset), changed);
+            Assert.True(Client.FinishedResult.IsSuccess(), Client.FinishedResult.Message);
+            Assert.Equal(ComparisonTreeNode.ParityState.parity, Client.Tree.TreeRootNode.Parity);
+
+            Compare(saved, Dataset(DatasetMetaInformation.EDatasetType.DeviceOnlineDataset));
+            Assert.True(Client.FinishedResult.IsSuccess(), Client.FinishedResult.Message);
+            Assert.Equal(ComparisonTreeNode.ParityState.parity, Parameter(Client.Tree.TreeRootNode, "DV_Var1_LowerLimit").Parity);
+        }
+
+        [Fact]
+        public void InvalidParametersAMissingFileAndAFileOfAnotherDeviceGiveTheModulesErrors()
+        {
+            Compare(Dataset(DatasetMetaInformation.EDatasetType.DeviceOfflineDataset));
+            Assert.IsType<InvalidComparisonParametersException>(Client.InvokeResult);
+
+            FileDatasetMetaInformation missing = new FileDatasetMetaInformation(DatasetMetaInformation.EDatasetType.SaveRestoreFileDataset, new System.IO.FileInfo("missing.deh"));
+            Compare(Dataset(DatasetMetaInformation.EDatasetType.DeviceOfflineDataset), missing);
+            Assert.IsType<ComparisonFailedException>(Client.FinishedResult);
+
+            Compare(Dataset(DatasetMetaInformation.EDatasetType.DeviceOfflineDataset), SaveFile("other.deh", "99"));
+            Assert.IsType<ComparisonFailedException>(Client.FinishedResult);
+            Assert.Null(Client.Tree);
+            Assert.Contains(Messages, message => message.Contains("does not belong to this device"));
         }
     }
 }
