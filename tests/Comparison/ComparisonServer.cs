@@ -98,9 +98,12 @@ namespace dTRANS_T07.Tests.Comparison
             return null;
         }
 
+        /// <summary>Set by a test that shut the server down itself.</summary>
+        protected bool ShutDown;
+
         public void Dispose()
         {
-            Server.Shutdown();
+            if (!ShutDown) Server.Shutdown();
         }
 
         /// <summary>The consumer's side of the function execution: the answers and notifications it got.</summary>

@@ -61,5 +61,33 @@ namespace dTRANS_T07.Tests.Comparison
             Assert.Null(Client.Tree);
             Assert.Contains(Messages, message => message.Contains("does not belong to this device"));
         }
+
+        /// <summary>J2</summary>
+        [Fact]
+        public void ACancelDuringTheComparisonEndsItCanceledAndAnUnknownHandleIsRefused()
+        {
+            Functions.CancelRequest(1, new ComparisonHandle());
+            Assert.IsType<InvalidComparisonHandleException>(Client.CancelResult);
+
+            Client.OnProgress = handle => { Client.OnProgress = null; Functions.CancelRequest(2, handle); };
+            Compare(Dataset(DatasetMetaInformation.EDatasetType.DeviceOfflineDataset), Dataset(DatasetMetaInformation.EDatasetType.DeviceOnlineDataset));
+
+            Assert.True(Client.CancelResult.IsSuccess());
+            Assert.IsType<ComparisonCanceledException>(Client.FinishedResult);
+            Assert.Null(Client.Tree);
+        }
+
+        /// <summary>J3</summary>
+        [Fact]
+        public void TheModuleIsActiveAfterTheStartAndAShutdownDuringAComparisonAbortsItBeforeTheModuleStops()
+        {
+            Assert.True(Module.Activated);
+            ShutDown = true;
+            Client.OnProgress = handle => { Client.OnProgress = null; Server.Shutdown(); Assert.True(Module.Activated); };
+            Compare(Dataset(DatasetMetaInformation.EDatasetType.DeviceOnlineDataset), Dataset(DatasetMetaInformation.EDatasetType.DeviceOfflineDataset));
+
+            Assert.IsType<ComparisonCanceledException>(Client.FinishedResult);
+            Assert.False(Module.Activated);
+        }
     }
 }

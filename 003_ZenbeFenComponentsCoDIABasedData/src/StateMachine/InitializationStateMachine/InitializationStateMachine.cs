@@ -9,9 +9,9 @@ using ZenbeFen.Components.CoDIABased.EH.OneClickPrint.Services;
 namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.StateMachine.InitializationStateMachine
 {
     /// <summary>
-    /// The print catalog's state machine: Uninitialized until the module's first print use, then the
-    /// catalog is built (Initializing), Closed until a client opens it, Opened, Closing while a close
-    /// waits for a running print; a closed catalog is built again for the next open. Requests that
+    /// The print catalog's state machine: Uninitialized until the module's first print use, Closed
+    /// until a client opens the catalog: then the catalog is built and sent to that client with the
+    /// status of its items (Opened); Closing while a close waits for a running print. Requests that
     /// need an open catalog are refused with an invalid handle while none is open.
     /// </summary>
     internal class InitializationStateMachine : QueuedStateMachine
@@ -19,7 +19,6 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.StateMachine.Initi
         private enum State
         {
             Uninitialized,
-            Initializing,
             Closed,
             Opened,
             Closing
@@ -48,19 +47,18 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.StateMachine.Initi
             {
                 if (_State == State.Uninitialized)
                 {
-                    _State = State.Initializing;
-                    _ActionLayer.Sequence_Initialize(null);
+                    _State = State.Closed;
                 }
             }
             else if (signal == Signals.SequenceSignals.PrintingStateMachines.StatusInitialization.Succeeded)
             {
-                _State = State.Closed;
             }
             else if (signal == Signals.OneClickPrintPort.OneClickPrintCatalogService.OpenCatalog.Request)
             {
                 if (_State == State.Closed)
                 {
                     _ActionLayer.ProcessOpenCatalog(signalContainer);
+                    _ActionLayer.Sequence_Initialize(null);
                 }
                 else
                 {
@@ -85,8 +83,7 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.StateMachine.Initi
             }
             else if (signal == Signals.SequenceSignals.PrintingStateMachines.CloseCatalog.Succeeded)
             {
-                _State = State.Initializing;
-                _ActionLayer.Sequence_Initialize(null);
+                _State = State.Closed;
             }
             else if (signal == Signals.OneClickPrintPort.OneClickPrintCatalogService.ResetStatus.Request)
             {

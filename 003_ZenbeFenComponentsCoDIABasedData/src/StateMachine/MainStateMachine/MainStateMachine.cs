@@ -79,14 +79,15 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.StateMachine.MainS
             }
             else if (signal == Signals.DatasetComparisonPort.DatasetComparisonService.AbortComparisonTrigger.Request)
             {
-                if (_State == State.Comparing || _State == State.Ready)
+                if (_State == State.Comparing)
                 {
                     _ModuleMainPort.ComparisonManager.AbortComparison(signalContainer);
                 }
                 else
                 {
+                    // No comparison runs, so no handle is valid.
                     FunctionExecutionProvidedService sender = signalContainer.Sender as FunctionExecutionProvidedService;
-                    sender.Client.CancelResponse(signalContainer.SignalIdentifier, new CannotCancelComparisonException(), signalContainer.Arguments[0] as FunctionInstanceHandle);
+                    sender.Client.CancelResponse(signalContainer.SignalIdentifier, new InvalidComparisonHandleException(), signalContainer.Arguments[0] as FunctionInstanceHandle);
                 }
             }
             else if (signal == Signals.SequenceSignals.ComparisonCompleted.Succeeded || signal == Signals.SequenceSignals.ComparisonCompleted.Failed)
