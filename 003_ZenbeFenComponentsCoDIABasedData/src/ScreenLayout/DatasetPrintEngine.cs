@@ -153,7 +153,8 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.ScreenLayout
             List<string[]> lines = new List<string[]>();
             DataRow labels = data.Tables[TableNames.TableLabels].Rows[0];
             lines.Add(new[] { (string)data.Tables[TableNames.TableRootMenu].Rows[0][TableNames.ColumnRootMenuText] });
-            lines.Add(new[] { string.Empty, (string)labels[TableNames.Dataset1Label], (string)labels[TableNames.Dataset2Label], (string)labels[TableNames.Legend] });
+            lines.Add(new[] { (string)labels[TableNames.Legend] });
+            lines.Add(new[] { string.Empty, (string)labels[TableNames.Dataset1Label], (string)labels[TableNames.Dataset2Label], string.Empty });
             AddLines(lines, data, 0);
             return lines;
         }
