@@ -1,4 +1,5 @@
 using System;
+using BaseSubscriptionService = CoDIA.Services.Application.DataAccess;
 using System.Text;
 using CoDIA.BasicDataTypes;
 using CoDIA.Extension.DataTypes;

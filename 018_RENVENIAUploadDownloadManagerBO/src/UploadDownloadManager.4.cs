@@ -1,4 +1,5 @@
 using System;
+using FileHeader = EH.DeviceModel.DataAccess.Data.FileStructure.FileHeader;
 using System.Collections;
 using System.IO;
 using Microsoft.Win32;

@@ -31,7 +31,7 @@ namespace RENVENIA.UploadDownloadManagerBO
             // The parameter order must match the order in which Sequence_SaveToFile passes them to
             // CoRoutine.ExecuteSequence: the function client first, then the request ID. Changing
             // either side alone breaks these casts.
-            Sequence_SaveToFile_Impl_5a6b1d91(context, (CoDIA.Services.Application.UserInteraction.FunctionExecutionService.IFunctionExecutionClient)parameters[0], (Int32)parameters[1]);
+            Sequence_SaveToFile_Impl(context, (CoDIA.Services.Application.UserInteraction.FunctionExecutionService.IFunctionExecutionClient)parameters[0], (Int32)parameters[1]);
         }
 
         private void Sequence_SaveToFile(SequenceContext context, CoDIA.Services.Application.UserInteraction.FunctionExecutionService.IFunctionExecutionClient func_client, Int32 requestID)

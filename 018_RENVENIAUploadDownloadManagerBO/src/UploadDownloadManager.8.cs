@@ -1,6 +1,9 @@
 namespace RENVENIA.UploadDownloadManagerBO
 {
     using System;
+    using DataAccessService = CoDIA.Services.Application.DataAccess.DataAccessService;
+    using UploadDownloadService = CoDIA.Services.Application.Communication.UploadDownloadService;
+    using DataAccessClientData = CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAccessService.DataAccessClientData;
     using System.Diagnostics;
     using System.IO;
     using EH.DeviceModel.DataAccess.Common.Configuration.XML;

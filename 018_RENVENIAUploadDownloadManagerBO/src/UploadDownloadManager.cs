@@ -1,4 +1,5 @@
 using System;
+using U16DataObject = CoDIA.Frameworks.BasicDataObjects.U16DataObject;
 using System.Collections;
 
 using CoDIA.Frameworks.BasicDataObjects;
@@ -161,6 +162,7 @@ namespace RENVENIA.UploadDownloadManagerBO
         /// parked through Wait_ShutDown and the sequence yields, so teardown never runs underneath
         /// a running upload, download or function.
         /// </summary>
+#if SEQUENCE_SOURCE_FORM // expanded in UploadDownloadManager.10.cs
         [Sequence()]
         [SynchronousExecutionAllowed]
         protected override void Sequence_ShutDown(SequenceContext context)
@@ -205,6 +207,7 @@ namespace RENVENIA.UploadDownloadManagerBO
             SequenceReturn();
         }
 
+#endif
         /// <summary>
         /// Ask the shutdown to inform the UploadDownloadManagerObject
         /// </summary>
@@ -489,6 +492,7 @@ namespace RENVENIA.UploadDownloadManagerBO
         /// Checks whether the requested function may start, then runs it as a child sequence. Save,
         /// Restore and the FDT transfers need an Idle manager.
         /// </summary>
+#if SEQUENCE_SOURCE_FORM // expanded in UploadDownloadManager.10.cs
         [Sequence()]
         public void Sequence_StartFunction(SequenceContext context,
                                         Function startFunction,
@@ -627,6 +631,7 @@ namespace RENVENIA.UploadDownloadManagerBO
             }
             SequenceReturn();
         }
+#endif
         #endregion
 
         #region interaction with DataDescriptionUI (operated via the port)

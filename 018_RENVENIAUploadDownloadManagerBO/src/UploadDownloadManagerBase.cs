@@ -49,7 +49,13 @@ namespace RENVENIA.UploadDownloadManagerBO
 			Upload_DTMspecific = 2,
 			Download_DTMspecific = 3,
 			Upload_FDT = 4,
-			Download_FDT = 5
+			Download_FDT = 5,
+			NotDefined = -1
+		}
+		/// <summary>The kinds of info text (the values of UDMgrInfoClassification).</summary>
+		public static class EInformationType
+		{
+			public const byte Plain_Text = (byte)RENVENIA.UploadDownloadManager.Common.InfoTextClassification.Normal;
 		}
 		protected enum Task : int
 		{

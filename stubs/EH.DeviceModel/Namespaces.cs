@@ -9,3 +9,12 @@ namespace EH.DeviceModel.DataAccess.Interfaces { internal static class Namespace
 namespace EH.DeviceModel.DataAccess.Services.Core.CatalogRequestService { internal static class NamespacePlaceholder { } }
 namespace EH.DeviceModel.DataAccess.Services.Core.DeviceModelValuesService { internal static class NamespacePlaceholder { } }
 namespace EH.DeviceModel.DataAccess.Services.Extensions.FileService { internal static class NamespacePlaceholder { } }
+
+namespace EH.DeviceModel.DataAccess.DataTypes
+{
+    /// <summary>Client references of the reads of a device's identification.</summary>
+    public static class DataAccessClient
+    {
+        public enum ReadClientReferences { Manufacturer, DeviceId, DeviceRevision, DdRevision }
+    }
+}

@@ -1,6 +1,7 @@
 namespace RENVENIA.UploadDownloadManagerBO.Port
 {
     using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.Interfaces.Attributes;
+    using RequiredServices = CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules.RequiredServices;
     using System;
     using CoDIA.Services.Application.Communication.UploadDownloadService;
     using CoDIA.Services.Application.Communication.UploadDownloadData;

@@ -10,6 +10,7 @@ using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.I
 using CoDIA.Infrastructure.AsynchronousExecution;
 using CoDIA.Infrastructure.AsynchronousExecution.Implementation;
 using CoDIA.Infrastructure.Exceptions;
+using CoDIA.Infrastructure.Localization;
 using CoDIA.Infrastructure.Logging;
 using CoDIA.Services.AbstractService;
 using CoDIA.Services.Application.DataAccess.BaseSubscriptionService;
@@ -63,6 +64,10 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
         public string PortName { get; internal set; }
 
         public ApplicationServer ApplicationServer { get; internal set; }
+
+        /// <summary>The texts of the module's localized strings (their default texts).</summary>
+        public IResourceManager ResourceManager { get { return _ResourceManager; } }
+        private static readonly IResourceManager _ResourceManager = new DefaultTextResourceManager();
 
         /// <summary>True once the port answered InitializeServicesRequest.</summary>
         public bool ServicesInitialized { get; private set; }

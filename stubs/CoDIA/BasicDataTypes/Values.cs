@@ -62,6 +62,9 @@ namespace CoDIA.BasicDataTypes
 
         public LocalizedStringValue(LocalizedString value) { Value = value; }
 
+        public LocalizedStringValue(string resourceNamespace, string id, string uuid, string defaultText, string metaInfo)
+            : this(new LocalizedString(resourceNamespace, id, uuid, defaultText, metaInfo)) { }
+
         public LocalizedString Value { get; private set; }
         public override object BoxedValue { get { return Value; } }
         public string ResourceNamespace { get { return Value.ResourceNamespace; } }

@@ -26,6 +26,14 @@ namespace CoDIA.Extension.EDDDataTypes.List
     {
         private readonly IEnumListItem[] _Items;
 
+        public EnumItemsList() : this(new IEnumListItem[0]) { }
+
+        public object Clone() { return new EnumItemsList((IEnumListItem[])_Items.Clone()); }
+
+        public int Count { get { return _Items.Length; } }
+
+        public IEnumListItem this[int index] { get { return _Items[index]; } }
+
         public EnumItemsList(IEnumListItem[] items)
         {
             _Items = items ?? new IEnumListItem[0];

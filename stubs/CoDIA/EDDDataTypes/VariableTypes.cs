@@ -13,5 +13,13 @@ namespace CoDIA.Extension.EDDDataTypes.VariableType
     public class Arithmetic : EDDVariableType { }
 
     /// <summary>Enumerated and bit-enumerated variables.</summary>
-    public class Enumeration : EDDVariableType { }
+    public class Enumeration : EDDVariableType
+    {
+        public Enumeration() { }
+
+        /// <summary>The type of the named variable; its item list is read as "&lt;variable&gt;.EDDEnumerationlist".</summary>
+        public Enumeration(string variable) { EnumList = new DataObjectReferenceValue(variable + ".EDDEnumerationlist"); }
+
+        public DataObjectReferenceValue EnumList { get; private set; }
+    }
 }

@@ -23,11 +23,24 @@ namespace CoDIA.Infrastructure.Logging
         public static void Fatal(object source, string message, params object[] details) { Write(Level.Fatal, source, message, details); }
         public static void Emergency(object source, string message, params object[] details) { Write(Level.Emergency, source, message, details); }
 
-        private static void Write(Level level, object source, string message, object[] details)
+        /// <summary>Whether an entry of a level would be written.</summary>
+        public static class IsEnabledFor
+        {
+            public static bool Trace(object source) { return Enabled(Level.Trace); }
+            public static bool Debug(object source) { return Enabled(Level.Debug); }
+            public static bool Warn(object source) { return Enabled(Level.Warn); }
+        }
+
+        private static bool Enabled(Level level)
         {
             Level threshold;
             if (!Enum.TryParse(Environment.GetEnvironmentVariable("CODIA_LOG_LEVEL") ?? "Warn", true, out threshold)) threshold = Level.Warn;
-            if (level < threshold) return;
+            return level >= threshold;
+        }
+
+        private static void Write(Level level, object source, string message, object[] details)
+        {
+            if (!Enabled(level)) return;
             string name = source is string || source == null ? (string)source : source.GetType().FullName;
             string line = string.Format("{0:HH:mm:ss.fff} {1} {2}: {3}", DateTime.Now, level.ToString().ToUpperInvariant(), name, message);
             if (details != null)

@@ -10,3 +10,18 @@ namespace CoDIA.Infrastructure.Localization
         Image GetImage(LocalizedImage image);
     }
 }
+
+namespace CoDIA.Infrastructure.Localization
+{
+    /// <summary>A resource manager without translations: a string's default text with its arguments.</summary>
+    public class DefaultTextResourceManager : IResourceManager
+    {
+        public string GetString(LocalizedString text)
+        {
+            if (text == null) return string.Empty;
+            return text.Arguments == null || text.Arguments.Length == 0 ? text.DefaultText : string.Format(text.DefaultText, text.Arguments);
+        }
+
+        public Image GetImage(LocalizedImage image) { return null; }
+    }
+}

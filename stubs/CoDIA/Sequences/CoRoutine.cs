@@ -22,12 +22,6 @@ namespace CoDIA.Infrastructure.AsynchronousExecution
     [AttributeUsage(AttributeTargets.Method)]
     public class SequenceImplementationAttribute : Attribute { }
 
-    [AttributeUsage(AttributeTargets.Method)]
-    public class SequenceImplementationFoundAttribute : Attribute
-    {
-        public SequenceImplementationFoundAttribute() { }
-        public SequenceImplementationFoundAttribute(SequenceSynchronizationType synchronizationType) { }
-    }
 
     public static class CoRoutine
     {
@@ -169,5 +163,15 @@ namespace CoDIA.Infrastructure.AsynchronousExecution
                 Run(next, false);
             }
         }
+    }
+}
+
+namespace CoDIA.Infrastructure.AsynchronousExecution.Implementation
+{
+    [AttributeUsage(AttributeTargets.Method)]
+    public class SequenceImplementationFoundAttribute : Attribute
+    {
+        public SequenceImplementationFoundAttribute() { }
+        public SequenceImplementationFoundAttribute(SequenceSynchronizationType synchronizationType) { }
     }
 }

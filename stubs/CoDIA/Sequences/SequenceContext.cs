@@ -58,16 +58,6 @@ namespace CoDIA.Infrastructure.AsynchronousExecution
         public SequenceFunction SequenceFunction { get; set; }
     }
 
-    public class ExecutionNotStartedException : Exception
-    {
-        public ExecutionNotStartedException() : base("The sequence was not started through its entry method.") { }
-    }
-
-    public class ExecutionFinishedException : Exception
-    {
-        public ExecutionFinishedException() : base("The sequence has already finished.") { }
-    }
-
     public class SequenceContext
     {
         /// <summary>The names the generated code sets; 2 is running, 4 finished (the code's comments).</summary>
@@ -199,5 +189,18 @@ namespace CoDIA.Infrastructure.AsynchronousExecution
                 _ArrivedResponse = response;
             }
         }
+    }
+}
+
+namespace CoDIA.Infrastructure.AsynchronousExecution.Implementation
+{
+    public class ExecutionNotStartedException : Exception
+    {
+        public ExecutionNotStartedException() : base("The sequence was not started through its entry method.") { }
+    }
+
+    public class ExecutionFinishedException : Exception
+    {
+        public ExecutionFinishedException() : base("The sequence has already finished.") { }
     }
 }

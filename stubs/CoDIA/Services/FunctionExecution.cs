@@ -33,6 +33,8 @@ namespace CoDIA.Services.Application.UserInteraction.FunctionExecutionService
         public FunctionResult() { }
 
         public FunctionResult(bool isEmpty) { }
+
+        protected virtual void OnGetHashData(ArrayList customHashFields) { }
     }
 
     /// <summary>Names one running function; two handles are equal when their hash data are.</summary>
@@ -45,7 +47,7 @@ namespace CoDIA.Services.Application.UserInteraction.FunctionExecutionService
 
         public FunctionInstanceHandle(bool unique)
         {
-            _Instance = unique ? System.Threading.Interlocked.Increment(ref _LastInstance) : 0;
+            _Instance = unique ? global::System.Threading.Interlocked.Increment(ref _LastInstance) : 0;
         }
 
         protected virtual void OnGetHashData(ArrayList customHashFields) { }

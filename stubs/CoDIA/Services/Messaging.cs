@@ -12,11 +12,16 @@ namespace CoDIA.Services.Application.UserInteraction.MessagingService
     public interface IMessagingServer : IAbstractServer
     {
         void ShowErrorMessageRequest(int requestID, LocalizedStringValue title, LocalizedStringValue message);
+
+        /// <summary>Asks the user; the answer is the button pressed (InputDialogButton).</summary>
+        void ShowInputDialogRequest(int requestID, LocalizedStringValue title, LocalizedStringValue message, InputDialogIcon icon, InputDialogButtons buttons, InputDialogButton defaultButton);
     }
 
     public interface IMessagingClient : IAbstractClient
     {
         void ShowErrorMessageResponse(int requestID, CoDIAException result);
+
+        void ShowInputDialogResponse(int requestID, CoDIAException result, InputDialogButton button);
     }
 }
 
@@ -27,6 +32,11 @@ namespace CoDIA.Services.Implementation.Clients.Application.UserInteraction.Mess
         public void ShowErrorMessageResponse(int requestID, CoDIAException result)
         {
             CoRoutine.ContinueSequence(requestID, result);
+        }
+
+        public void ShowInputDialogResponse(int requestID, CoDIAException result, InputDialogButton button)
+        {
+            CoRoutine.ContinueSequence(requestID, result, button);
         }
     }
 }

@@ -16,6 +16,8 @@ namespace RENVENIA.UploadDownloadManager.Common
         /// </summary>
         Normal,
         Warning,
-        Error
+        Error,
+        Success = Normal,
+        Busy = Normal
     }
 }
