@@ -21,6 +21,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
 		/// </summary>
 		void InitializeUserInterface();
 
+		DtmBridge.IDtmBridge GetDtmBridge();
+
 		/// <summary>
 		/// Notifies subscribers when the user interface has been initialized.
 		/// </summary>

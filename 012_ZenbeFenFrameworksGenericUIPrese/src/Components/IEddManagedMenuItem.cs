@@ -7,7 +7,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Components
 	/// Managed menu item looking interface.
 	/// </summary>
 	public interface IEddManagedMenuItem : 
-		IEddManagedEntityItem
+		IEddManagedEntityItem,
+		ZenbeFen.Frameworks.GenericUI.Core.IDisposedProperty
 	{
 		/// <summary>
 		/// Expands this managed item.

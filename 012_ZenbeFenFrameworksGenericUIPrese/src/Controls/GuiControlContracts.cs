@@ -69,12 +69,21 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Controls
 		event EventHandler Disposed;
 	}
 
-	public interface IGuiButton : IGuiControl { }
+	public interface IGuiButton : IGuiControl
+	{
+		string Text { get; set; }
+		string ToolTip { get; set; }
+		bool AutoSize { get; set; }
+	}
 	public interface IGuiPanel : IGuiContainer { }
 	public interface IGuiSplitter : IGuiControl { }
 	public interface IGuiForm : IGuiContainer { }
 	public interface IGuiTabPage : IGuiContainer { }
-	public interface IGuiGroupBox : IGuiContainer { }
+	public interface IGuiGroupBox : IGuiContainer
+	{
+		bool DrawBorder { get; set; }
+		bool ShowCaption { get; set; }
+	}
 	public interface IGuiLayoutController { }
 	public interface IDtmActionArea : IGuiControl { }
 	public interface IDtmStatusBar : IGuiControl { }
@@ -157,12 +166,6 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Controls
 		public abstract IGuiBarButtonItem CreateButtonItemWithText(string name, string text);
 	}
 
-	public interface IDtmToolBarGotoHomeItem : IGuiBarItem { }
-	public interface IDtmToolBarShowHelpItem : IGuiBarItem { }
-	public interface IDtmToolBarToggleNavigationAreaVisibilityItem : IGuiBarItem { }
-	public interface IDtmToolBarToggleIdentificationAreaVisibilityItem : IGuiBarItem { }
-	public interface IDtmToolBarToggleDisplayAreaImagesVisibilityItem : IGuiBarItem { }
-
 	public interface IEddMenuButton : IEddMenuControl, IGuiButton { }
 	public interface IEddMenuPanel : IEddMenuControl, IGuiPanel { }
 	public interface IEddMenuBarControl : IEddMenuControl, IGuiBarControl { }
@@ -173,4 +176,16 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Controls
 	}
 
 	public interface IEddVariableUnknownValuePresenter : IEddVariableValueEditor { }
+}
+
+// The special toolbar items (the toolbar and identification area logics of 014 test for them by type).
+namespace ZenbeFen.Frameworks.GenericUI.Presentation
+{
+	using ZenbeFen.Frameworks.GenericUI.Presentation.Controls;
+
+	public interface IDtmToolBarGotoHomeItem : IGuiBarItem { }
+	public interface IDtmToolBarShowHelpItem : IGuiBarItem { }
+	public interface IDtmToolBarToggleNavigationAreaVisibilityItem : IGuiBarItem { }
+	public interface IDtmToolBarToggleIdentificationAreaVisibilityItem : IGuiBarItem { }
+	public interface IDtmToolBarToggleDisplayAreaImagesVisibilityItem : IGuiBarItem { }
 }

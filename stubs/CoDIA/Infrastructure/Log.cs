@@ -23,11 +23,27 @@ namespace CoDIA.Infrastructure.Logging
         public static void Fatal(object source, string message, params object[] details) { Write(Level.Fatal, source, message, details); }
         public static void Emergency(object source, string message, params object[] details) { Write(Level.Emergency, source, message, details); }
 
-        private static void Write(Level level, object source, string message, object[] details)
+        /// <summary>Tells whether entries of a level are written (Log.IsEnabledFor.Debug(this)).</summary>
+        public static readonly EnabledLevels IsEnabledFor = new EnabledLevels();
+
+        public sealed class EnabledLevels
+        {
+            internal EnabledLevels() { }
+            public bool Trace(object source) { return Enabled(Level.Trace); }
+            public bool Debug(object source) { return Enabled(Level.Debug); }
+            public bool Info(object source) { return Enabled(Level.Info); }
+        }
+
+        private static bool Enabled(Level level)
         {
             Level threshold;
             if (!Enum.TryParse(Environment.GetEnvironmentVariable("CODIA_LOG_LEVEL") ?? "Warn", true, out threshold)) threshold = Level.Warn;
-            if (level < threshold) return;
+            return level >= threshold;
+        }
+
+        private static void Write(Level level, object source, string message, object[] details)
+        {
+            if (!Enabled(level)) return;
             string name = source is string || source == null ? (string)source : source.GetType().FullName;
             string line = string.Format("{0:HH:mm:ss.fff} {1} {2}: {3}", DateTime.Now, level.ToString().ToUpperInvariant(), name, message);
             if (details != null)

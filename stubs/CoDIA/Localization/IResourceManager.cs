@@ -7,6 +7,6 @@ namespace CoDIA.Infrastructure.Localization
     public interface IResourceManager
     {
         string GetString(LocalizedString text);
-        Image GetImage(LocalizedImage image);
+        Bitmap GetImage(LocalizedImage image);
     }
 }

@@ -34,6 +34,13 @@ namespace CoDIA.Infrastructure.Localization
 
     public class LocalizedImage
     {
+        public LocalizedImage(string resourceNamespace, string id, string uuid) : this(resourceNamespace, id)
+        {
+            Uuid = uuid;
+        }
+
+        public string Uuid { get; private set; }
+
         public LocalizedImage(string resourceNamespace, string id)
         {
             ResourceNamespace = resourceNamespace;

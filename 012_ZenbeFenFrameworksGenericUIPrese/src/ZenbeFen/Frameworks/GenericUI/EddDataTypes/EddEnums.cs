@@ -70,6 +70,13 @@ namespace ZenbeFen.Frameworks.GenericUI.EddDataTypes
 		SaveToServer = 0x2,
 		ParsingErrors = 0x4,
 		Virtual = 0x8,
+		Writeable = 0x10,
+	}
+
+	/// <summary>The handling flags under the name 014's method presentation reads.</summary>
+	public static class eDDEntityHandling
+	{
+		public const EddHandlingFlags Writeable = EddHandlingFlags.Writeable;
 	}
 
 	[Flags]
@@ -135,10 +142,8 @@ namespace ZenbeFen.Frameworks.GenericUI.EddDataTypes
 		VarCommandConfirm, VarCommandIndicator, VarCommandSelect, VarIndex, VarBool, VarString, VarDate,
 		VarTimeDate, VarTimeValue, VarUnsigned8, VarUnsigned16, VarUnsigned24, VarUnsigned32,
 	}
-}
 
-namespace ZenbeFen.Frameworks.GenericUI.EddDataTypes.MenuItems
-{
+	/// <summary>How an image menu item is shown (read by 014's image presentation).</summary>
 	public enum DisplayOptions
 	{
 		RegularImage,
