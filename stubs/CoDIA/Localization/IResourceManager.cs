@@ -7,7 +7,7 @@ namespace CoDIA.Infrastructure.Localization
     public interface IResourceManager
     {
         string GetString(LocalizedString text);
-        Image GetImage(LocalizedImage image);
+        Bitmap GetImage(LocalizedImage image);
     }
 }
 
@@ -22,6 +22,6 @@ namespace CoDIA.Infrastructure.Localization
             return text.Arguments == null || text.Arguments.Length == 0 ? text.DefaultText : string.Format(text.DefaultText, text.Arguments);
         }
 
-        public Image GetImage(LocalizedImage image) { return null; }
+        public Bitmap GetImage(LocalizedImage image) { return null; }
     }
 }
