@@ -54,6 +54,15 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
             set { ArrangedElementImpl.AutoSize = value; }
         }
 
+        protected override void OnTextChanged(EventArgs e)
+        {
+            // An auto sized button takes the size of its new text.
+            using (LayoutTransaction.CreateTransactionIf(AutoSize, ArrangedElementImpl.ParentArrangedElement, ArrangedElementImpl, PropertyNames.Text))
+            {
+                base.OnTextChanged(e);
+            }
+        }
+
         protected override void InitLayout()
         {
             base.InitLayout();

@@ -214,6 +214,10 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
 
         internal void OnStylesChanged()
         {
+            if (_ColumnStyles == null || _RowStyles == null)
+            {
+                return;
+            }
             LayoutTransaction.DoLayout(ArrangedElementImpl, ArrangedElementImpl, PropertyNames.Style);
         }
 
@@ -431,6 +435,11 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
         {
             ArrangedElement element = (ArrangedElement)container;
             TableLayoutPanel table = (TableLayoutPanel)element.Control;
+            if (table.ColumnStyles == null)
+            {
+                // Still in construction.
+                return false;
+            }
             Rectangle area = LayoutUtils.DeflateRect(table.DisplayRectangle, element.Padding);
             Grid grid = Assign(table);
             SizeTracks(table, grid, true, area.Width);
@@ -483,6 +492,10 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
         {
             ArrangedElement element = (ArrangedElement)container;
             TableLayoutPanel table = (TableLayoutPanel)element.Control;
+            if (table.ColumnStyles == null)
+            {
+                return Size.Empty;
+            }
             Grid grid = Assign(table);
             SizeTracks(table, grid, true, 0);
             SizeTracks(table, grid, false, 0);
