@@ -1,0 +1,18 @@
+using System.Windows.Forms;
+using ZenbeFen.Frameworks.GenericUI.Presentation.Controls;
+using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls;
+
+namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
+{
+    /// <summary>
+    /// The picture of an EDD image; with UseHandCursor (a linked image) it shows the hand cursor.
+    /// </summary>
+    public class EddImagePictureBox : GuiPictureBox, IEddImagePictureBox
+    {
+        public bool UseHandCursor
+        {
+            get { return Cursor == Cursors.Hand; }
+            set { Cursor = value ? Cursors.Hand : Cursors.Default; }
+        }
+    }
+}
