@@ -23,12 +23,16 @@ namespace CoDIA.Infrastructure.Logging
         public static void Fatal(object source, string message, params object[] details) { Write(Level.Fatal, source, message, details); }
         public static void Emergency(object source, string message, params object[] details) { Write(Level.Emergency, source, message, details); }
 
-        /// <summary>Whether an entry of a level would be written.</summary>
-        public static class IsEnabledFor
+        /// <summary>Tells whether entries of a level are written (Log.IsEnabledFor.Debug(this)).</summary>
+        public static readonly EnabledLevels IsEnabledFor = new EnabledLevels();
+
+        public sealed class EnabledLevels
         {
-            public static bool Trace(object source) { return Enabled(Level.Trace); }
-            public static bool Debug(object source) { return Enabled(Level.Debug); }
-            public static bool Warn(object source) { return Enabled(Level.Warn); }
+            internal EnabledLevels() { }
+            public bool Trace(object source) { return Enabled(Level.Trace); }
+            public bool Debug(object source) { return Enabled(Level.Debug); }
+            public bool Info(object source) { return Enabled(Level.Info); }
+            public bool Warn(object source) { return Enabled(Level.Warn); }
         }
 
         private static bool Enabled(Level level)
