@@ -1,6 +1,7 @@
 // Stand-in for the FDT frame's message service (the host's part): a module's error messages are
 // shown to the user by the frame; here each is written to the log and kept in Messages (title and
-// text), and answered at once, as if the user had closed the message box.
+// text), and answered at once, as if the user had closed the message box (a question with its default
+// button).
 using System.Collections.Generic;
 using CoDIA.BasicDataTypes;
 using CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules;
@@ -44,6 +45,13 @@ namespace FdtFrame
                 Log.Warn(this, text);
                 _Port._Messages.Add(text);
                 _Client.ShowErrorMessageResponse(requestID, CoDIAException.Success);
+            }
+
+            /// <summary>The frame answers a question with its default button.</summary>
+            public void ShowInputDialogRequest(int requestID, LocalizedStringValue title, LocalizedStringValue message, InputDialogIcon icon, InputDialogButtons buttons, InputDialogButton defaultButton)
+            {
+                _Port._Messages.Add(title.Value + ": " + message.Value);
+                _Client.ShowInputDialogResponse(requestID, CoDIAException.Success, defaultButton);
             }
         }
     }

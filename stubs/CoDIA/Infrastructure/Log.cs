@@ -23,12 +23,13 @@ namespace CoDIA.Infrastructure.Logging
         public static void Fatal(object source, string message, params object[] details) { Write(Level.Fatal, source, message, details); }
         public static void Emergency(object source, string message, params object[] details) { Write(Level.Emergency, source, message, details); }
 
-        /// <summary>Whether an entry of the level would be written.</summary>
+        /// <summary>Whether an entry of a level would be written.</summary>
         public static class IsEnabledFor
         {
             public static bool Trace(object source) { return Enabled(Level.Trace); }
             public static bool Debug(object source) { return Enabled(Level.Debug); }
             public static bool Warn(object source) { return Enabled(Level.Warn); }
+            public static bool Info(object source) { return Enabled(Level.Info); }
         }
 
         private static bool Enabled(Level level)

@@ -13,25 +13,6 @@ namespace CoDIA.Extension.EDDDataTypes
         public new string[] Value { get { return base.Value.Split('.'); } }
     }
 
-    /// <summary>
-    /// What a read of a variable's data object returns. It names the variable's attributes as data
-    /// objects of their own: "&lt;variable&gt;.Flags", ".Label", ".Unit", ".Validity"; its value is read by its name.
-    /// </summary>
-    public class EDDVariable : CoDIAValue
-    {
-        public EDDVariable(string name) { Name = name; }
-
-        public string Name { get; private set; }
-
-        public EDDFieldReferenceValue Flags { get { return new EDDFieldReferenceValue(Name, "Flags"); } }
-        public EDDFieldReferenceValue Label { get { return new EDDFieldReferenceValue(Name, "Label"); } }
-        public EDDFieldReferenceValue Unit { get { return new EDDFieldReferenceValue(Name, "Unit"); } }
-        public DataObjectReferenceValue Value { get { return new DataObjectReferenceValue(Name); } }
-        public EDDFieldReferenceValue Validity { get { return new EDDFieldReferenceValue(Name, "Validity"); } }
-
-        public override object BoxedValue { get { return Name; } }
-    }
-
     public class ArithmeticEDDVariable : EDDVariable
     {
         public ArithmeticEDDVariable(string name) : base(name) { }

@@ -1,31 +1,12 @@
-// Stand-in for CoDIA's connection state value (CoDIA.Extension.DataTypes): the state of the DTM's
-// connection to the device, as published by an online data set ("CommunicationInformation.ConnectionState").
+// Stand-in for CoDIA's connection state contract (CoDIA.Extension.DataTypes): a value holding the state
+// of the DTM's connection to the device (ConnectionStateValue), as published by an online data set
+// ("CommunicationInformation.ConnectionState").
 using CoDIA.BasicDataTypes;
 
 namespace CoDIA.Extension.DataTypes
 {
-    public enum EConnectionState
-    {
-        Ok,
-        Readback,
-        Comparing,
-        PrintInProgress,
-        Offline,
-        Online,
-        SrvEvent
-    }
-
     public interface IConnectionStateDataType
     {
         EConnectionState Value { get; }
-    }
-
-    public class ConnectionStateValue : CoDIAValue, IConnectionStateDataType
-    {
-        public ConnectionStateValue(EConnectionState value) { Value = value; }
-
-        public EConnectionState Value { get; private set; }
-
-        public override object BoxedValue { get { return Value; } }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for CoDIA's EDD item attributes on a device model's data set: what a data access answers
 // for "<item>.<attribute>" besides an item's value. "<item>.EDDItem" gives the item's description
 // (EDDMenu, or EDDVariable by kind: enumerated, arithmetic, text), whose fields name the attributes
-// below: ".Flags" (DataObjectFlagsValue), ".Label" (the item's name: the description has no labels),
+// below: ".Value", ".Flags" (DataObjectFlagsValue), ".Label" (the item's name: the description has no labels),
 // ".Unit", ".Validity" (a value is there), ".DisplayFormat", ".ScalingFactor" (none), ".EnumList" and
 // ".EDDEnumerationlist" (the enumeration), and for a menu ".Items" (its entries that are variables or
 // menus of the description) and ".Style".
@@ -33,6 +33,7 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
             switch (name.Substring(dot + 1))
             {
                 case "EDDItem": value = menu != null ? new EDDMenu(item.Tag) : Description(item); break;
+                case "Value": value = menu != null ? null : item.CoDIAValue; break;
                 case "Flags": value = flags; break;
                 case "Label": value = new LocalizedStringValue(new LocalizedString(null, item.Tag, null, item.Tag, null)); break;
                 case "Unit":
