@@ -23,6 +23,7 @@ namespace dTRANS_T07.Tests.Comparison
             Assert.Equal(ComparisonTreeNode.ParityState.nonParity, Parameter(Client.Tree.TreeRootNode, "DV_Var1_UpperLimit").Parity);
             Assert.Equal(ComparisonTreeNode.ParityState.parity, Parameter(Client.Tree.TreeRootNode, "DV_Var1_LowerLimit").Parity);
             Assert.Equal(ComparisonTreeNode.ParityState.parity, Parameter(Client.Tree.TreeRootNode, "Tag").Parity);
+            Assert.Equal(ComparisonTreeNode.ParityState.dynamic, Parameter(Client.Tree.TreeRootNode, "DV_Var1_Value").Parity);
         }
 
         [Fact]

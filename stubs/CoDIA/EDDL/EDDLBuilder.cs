@@ -101,6 +101,7 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.EDDL.EDDLBuilder
             }
             dataObject.Tag = (string)element.Attribute("Name");
             dataObject.IsLocal = (string)element.Attribute("Class") == "LOCAL";
+            dataObject.IsDynamic = (string)element.Attribute("Class") == "DYNAMIC";
             dataObject.RawValue = type == "STRING_ASCII" ? (object)((string)element.Attribute("Default") ?? string.Empty)
                 : Convert.ToDouble((string)element.Attribute("Default") ?? "0", CultureInfo.InvariantCulture);
             dataObject.IsAvailable = !online || dataObject.IsLocal;

@@ -44,6 +44,9 @@ namespace CoDIA.Extension.Frameworks.DataObjects
         /// <summary>A LOCAL variable of the description: it lives in the DTM only and is never read from or written to the device.</summary>
         public bool IsLocal { get; internal set; }
 
+        /// <summary>A DYNAMIC variable of the description: a measured value, which changes by itself.</summary>
+        public bool IsDynamic { get; internal set; }
+
         /// <summary>False until the value has been read from the device (online) or set from the description (offline).</summary>
         public bool IsAvailable { get; internal set; }
 

@@ -53,7 +53,7 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
 
         private static DataObjectFlagsValue Flags(DataObjectBase item)
         {
-            return new DataObjectFlagsValue { IsVisible = item.IsVisible, IsPrintable = item.IsPrintable, IsNotApplicable = !item.IsAvailable, IsDAWritable = item.IsDeviceWritable };
+            return new DataObjectFlagsValue { IsVisible = item.IsVisible, IsPrintable = item.IsPrintable, IsNotApplicable = !item.IsAvailable, IsDynamic = item.IsDynamic, IsDAWritable = item.IsDeviceWritable };
         }
 
         private static CoDIAValue Description(DataObjectBase item)
