@@ -8,7 +8,7 @@ using ZenbeFen.Frameworks.GenericUI.Commands;
 using ZenbeFen.Frameworks.GenericUI.Logic.Messages;
 using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls;
 using ZenbeFen.Frameworks.GenericUI.GenericInterfaces.Common;
-using ZenbeFen.Frameworks.GenericUI.Data.Resources.GuiResources;
+using static ZenbeFen.Frameworks.GenericUI.Data.Resources.GuiResources;
 
 namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
 {

@@ -1,3 +1,5 @@
+using ZenbeFen.Frameworks.GenericUI.Presentation.Controls;
+
 namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
 {
     /// <summary>

@@ -1,7 +1,33 @@
-// The namespaces of this assembly that its files name only in using directives: one empty type each.
+// The namespaces that this assembly's files name only in using directives and that no referenced
+// assembly has: one empty internal type each.
 namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Components { internal class NamespaceMarker { } }
 namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls.Resources { internal class NamespaceMarker { } }
 namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Internals { internal class NamespaceMarker { } }
 namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Themes { internal class NamespaceMarker { } }
 namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Tools { internal class NamespaceMarker { } }
 namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Utils { internal class NamespaceMarker { } }
+namespace CoDIA.Infrastructure.Common { internal class NamespaceMarker { } }
+namespace CoDIA.Infrastructure.Scripting { internal class NamespaceMarker { } }
+namespace ZenbeFen.Frameworks.Configuration.Logging { internal class NamespaceMarker { } }
+namespace ZenbeFen.Frameworks.GenericUI.Core.Exceptions { internal class NamespaceMarker { } }
+namespace ZenbeFen.Frameworks.GenericUI.Data.Events { internal class NamespaceMarker { } }
+namespace ZenbeFen.Frameworks.GenericUI.Data.Extensions { internal class NamespaceMarker { } }
+namespace ZenbeFen.Frameworks.GenericUI.Data.Filters { internal class NamespaceMarker { } }
+namespace ZenbeFen.Frameworks.GenericUI.Data.Resources.Common { internal class NamespaceMarker { } }
+namespace ZenbeFen.Frameworks.GenericUI.Data.Services { internal class NamespaceMarker { } }
+namespace ZenbeFen.Frameworks.GenericUI.Logic.Communication { internal class NamespaceMarker { } }
+namespace ZenbeFen.Frameworks.GenericUI.Logic.DrwiRequestResponse { internal class NamespaceMarker { } }
+namespace ZenbeFen.Frameworks.GenericUI.Logic.EddServices { internal class NamespaceMarker { } }
+namespace ZenbeFen.Frameworks.GenericUI.Logic.EventMapping { internal class NamespaceMarker { } }
+namespace ZenbeFen.Frameworks.GenericUI.Logic.Events { internal class NamespaceMarker { } }
+namespace ZenbeFen.Frameworks.GenericUI.Logic.Sessions { internal class NamespaceMarker { } }
+namespace ZenbeFen.Frameworks.GenericUI.Presentation.Commands { internal class NamespaceMarker { } }
+namespace ZenbeFen.Frameworks.GenericUI.Presentation.Controls.Layout { internal class NamespaceMarker { } }
+namespace ZenbeFen.Frameworks.GenericUI.Presentation.Controls.Plugins { internal class NamespaceMarker { } }
+namespace ZenbeFen.Frameworks.GenericUI.Presentation.Images { internal class NamespaceMarker { } }
+namespace ZenbeFen.Frameworks.GenericUI.Presentation.Interaction { internal class NamespaceMarker { } }
+namespace ZenbeFen.Frameworks.GenericUI.Presentation.Layout { internal class NamespaceMarker { } }
+namespace ZenbeFen.Frameworks.GenericUI.Presentation.Navigation { internal class NamespaceMarker { } }
+namespace ZenbeFen.Frameworks.GenericUI.Presentation.Styles { internal class NamespaceMarker { } }
+namespace ZenbeFen.Frameworks.GenericUI.Presentation.Utils { internal class NamespaceMarker { } }
+namespace ZenbeFen.Frameworks.Configuration.Logging.Log4Net { internal class NamespaceMarker { } }

@@ -19,12 +19,16 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
 	{
 		bool TabHeaderVisible { get; set; }
 		IGuiTabPage SelectedTab { get; set; }
+		int TabCount { get; }
+		IGuiTabPage GetTabPage(int index);
+		void SelectTab(int index);
+		event EventHandler Disposed;
 	}
 
-	public interface IGuiTabControlPagesNavigator : IDisposable
+	public interface IGuiTabControlPagesNavigator : IGuiControl
 	{
 		void Initialize(IDtmBridge dtmBridge);
-		void Bind(IEddMenuTabControl tabControl);
+		void Bind(IGuiTabControl tabControl);
 		void JumpToFirstPage();
 	}
 

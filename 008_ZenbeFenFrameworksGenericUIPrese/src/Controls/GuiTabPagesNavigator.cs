@@ -14,7 +14,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
     {
         private readonly GuiButton _Previous = new GuiButton();
         private readonly GuiButton _Next = new GuiButton();
-        private IEddMenuTabControl _TabControl;
+        private IGuiTabControl _TabControl;
 
         public GuiTabPagesNavigator()
         {
@@ -42,7 +42,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
         {
         }
 
-        public void Bind(IEddMenuTabControl tabControl)
+        public void Bind(IGuiTabControl tabControl)
         {
             TabControl current = _TabControl as TabControl;
             if (current != null)

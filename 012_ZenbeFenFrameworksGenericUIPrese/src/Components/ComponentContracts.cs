@@ -18,7 +18,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Components
 
 	public interface IEddSizablePresentationComponent : IEddPresentationComponent
 	{
-		Size Size { get; }
+		EddSize Size { get; }
 	}
 
 	public interface IEddMenuManager

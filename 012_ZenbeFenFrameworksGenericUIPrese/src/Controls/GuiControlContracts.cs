@@ -57,6 +57,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Controls
 		string ToolTip { get; set; }
 		bool LinkEnabled { get; set; }
 		event EventHandler LinkClicked;
+		event EventHandler TextChanged;
 	}
 
 	public interface IGuiPictureBox : IGuiControl
@@ -74,15 +75,20 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Controls
 		string Text { get; set; }
 		string ToolTip { get; set; }
 		bool AutoSize { get; set; }
+		event EventHandler TextChanged;
 	}
 	public interface IGuiPanel : IGuiContainer { }
 	public interface IGuiSplitter : IGuiControl { }
 	public interface IGuiForm : IGuiContainer { }
-	public interface IGuiTabPage : IGuiContainer { }
+	public interface IGuiTabPage : IGuiContainer
+	{
+		event EventHandler TextChanged;
+	}
 	public interface IGuiGroupBox : IGuiContainer
 	{
 		bool DrawBorder { get; set; }
 		bool ShowCaption { get; set; }
+		event EventHandler TextChanged;
 	}
 	public interface IGuiLayoutController { }
 	public interface IDtmActionArea : IGuiControl { }
@@ -91,6 +97,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Controls
 
 	public interface IGuiBarItem
 	{
+		string Name { get; set; }
 		bool BeginGroup { get; set; }
 		Image Glyph { get; set; }
 		bool Visible { get; set; }

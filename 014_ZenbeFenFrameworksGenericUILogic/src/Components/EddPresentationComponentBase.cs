@@ -206,7 +206,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
 
 		public IEddChartControl Chart { get { return _Chart; } }
 
-		public Size Size { get { return Size.Empty; } }
+		public EddSize Size { get { return new EddSize(); } }
 
 		protected override void InitializeComponent()
 		{
@@ -237,7 +237,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
 
 		public IEddGraphControl Graph { get { return _Graph; } }
 
-		public Size Size { get { return Size.Empty; } }
+		public EddSize Size { get { return new EddSize(); } }
 
 		protected override void InitializeComponent()
 		{
