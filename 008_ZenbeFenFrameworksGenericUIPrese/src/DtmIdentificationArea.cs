@@ -147,7 +147,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
 
         public DtmIdentificationAreaPictureBox()
         {
-            SizeMode = PictureBoxSizeMode.Zoom;
+            base.SizeMode = PictureBoxSizeMode.Zoom;
             Width = 120;
         }
 

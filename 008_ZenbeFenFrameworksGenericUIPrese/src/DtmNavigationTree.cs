@@ -458,7 +458,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
     {
       if (message is IGuiInitializeDataControlMessage)
       {
-        if (!this.IsInitialized)
+        if (!((IGuiDataComponent)this).IsInitialized)
         {
           this.Initialize((message as IGuiInitializeDataControlMessage).DtmBridge);
         }

@@ -29,7 +29,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
             _List.Dock = DockStyle.Fill;
             _List.CheckOnClick = true;
             _List.IntegralHeight = false;
-            _List.BorderStyle = BorderStyle.None;
+            _List.BorderStyle = System.Windows.Forms.BorderStyle.None;
             _List.ItemCheck += OnItemCheck;
             Controls.Add(_List);
             BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.Default;

@@ -39,5 +39,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
 		bool UseLabelOverEditorLayout { get; }
 		bool CanRenderButtonsOnDisplayArea { get; }
 		bool CanRenredPresentationElements { get; set; }
+		int ColumnCount { get; }
+		IEddMenuLayout ParentLayoutContainer { get; set; }
 	}
 }

@@ -52,6 +52,12 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.Resources
 			public static readonly LocalizedString UnitColumnCaption = Text("NavigationTree.UnitColumnCaption", "Unit");
 		}
 
+		public static class DtmToolBarItems
+		{
+			public static readonly LocalizedString GotoHomeItemText = Text("DtmToolBarItems.GotoHomeItemText", "Home");
+			public static readonly LocalizedString GotoHomeItemTooltip = Text("DtmToolBarItems.GotoHomeItemTooltip", "Go to the start menu");
+		}
+
 		public static class Images
 		{
 			public static class Common

@@ -39,7 +39,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
             Inactive = 1,
             Active = 2,
             Success = 3,
-            Error = 4
+            Error = 4,
+            Busy = 5
         };
 
         /// <summary>
@@ -321,7 +322,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
             {
                 // Equality test, so a handling value with any further flag set counts as not
                 // Virtual.
-                newVal        = (_DataSourceVariable.Handling == EddHandlingFlags.Virtual) &&
+                newVal        = (_DataSourceVariable.Handling == EddVariableHandling.Virtual) &&
                                 (_DataSourceVariable.StateMachine.ParallelStates.Enabled) &&
                                 (_DataSourceVariable.StateMachine.ParallelStates.Valid) &&
                                 (!_DataSourceVariable.StateMachine.ParallelStates.Readonly);

@@ -14,17 +14,21 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Components
 		void RequestLayoutChangedEvent();
 		event EventHandler LayoutChanged;
 		event EventHandler LayoutControllerChanged;
+		void AssignLayoutController(IGuiLayoutController layoutController);
+		bool IsDisposed { get; }
 	}
 
 	public interface IEddSizablePresentationComponent : IEddPresentationComponent
 	{
 		EddSize Size { get; }
+		event EventHandler SizeChanged;
 	}
 
 	public interface IEddMenuManager
 	{
 		void SetRootMenuByName(string rootMenuName, EddAccessType accessType);
 		IEddManagedMenuItem RootMenuItem { get; }
+		bool DisplayVariablesInNavigationArea { get; }
 	}
 
 	public interface IDtmNavigationAreaBase : IGuiDataControl, IGuiInteractionClient

@@ -174,7 +174,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Controls
 	}
 
 	public interface IEddMenuButton : IEddMenuControl, IGuiButton { }
-	public interface IEddMenuPanel : IEddMenuControl, IGuiPanel { }
+	public interface IEddMenuPanel : IEddMenuControl, IGuiPanel, IEddMenuLayout { }
 	public interface IEddMenuBarControl : IEddMenuControl, IGuiBarControl { }
 
 	public interface IEddMenuTabPage : IEddMenuControl, IGuiTabPage

@@ -219,7 +219,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
 		}
 
 		/// <summary>Gets true if the menu is visible in the display area.</summary>
-		Boolean IEddManagedItem.IsVisibleInDisplayArea
+		public Boolean IsVisibleInDisplayArea
 		{ get; set; }
 
 		IEddMenuItem IEddManagedItem.MenuItem

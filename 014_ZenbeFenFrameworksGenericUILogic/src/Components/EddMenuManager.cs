@@ -45,6 +45,12 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
 
 		internal EddAccessType RootAccessInternal { get; set; }
 
+		/// <summary>Whether the navigation tree shows the variables of the root menu's tree.</summary>
+		public bool DisplayVariablesInNavigationArea
+		{
+			get { return _RootMenuItem != null && _RootMenuItem.DisplayVariablesInNavigationArea; }
+		}
+
 		public IEddManagedMenuItem RootMenuItem
 		{
 			get { return _RootMenuItem; }

@@ -208,6 +208,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
 
 		public EddSize Size { get { return new EddSize(); } }
 
+		public event EventHandler SizeChanged;
+
 		protected override void InitializeComponent()
 		{
 			_Chart = DtmBridge.GuiControlFactory.CreateEddChartControl();
@@ -238,6 +240,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
 		public IEddGraphControl Graph { get { return _Graph; } }
 
 		public EddSize Size { get { return new EddSize(); } }
+
+		public event EventHandler SizeChanged;
 
 		protected override void InitializeComponent()
 		{

@@ -136,11 +136,17 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.EddEntities
 		private EddEntityStatus _EntityStatus = EddEntityStatus.Valid;
 		private EddEntitySignal _LastSignal;
 		private string _Style = string.Empty;
+		private System.Drawing.Image _ParameterImage;
+
+		public EddVariable(IEddEntityRef entityRef, EddMenuItemQualifiers menuQualifiers)
+			: this(entityRef, menuQualifiers, null)
+		{
+		}
 
 		public EddVariable(IEddEntityRef entityRef, EddMenuItemQualifiers menuQualifiers, EddMenu parentEntity)
 			: base(entityRef, menuQualifiers, parentEntity)
 		{
-			DbC.Require(this, entityRef.EntityType == EddEntityType.Var, "The 'entityRef' argument must refer to a variable.");
+			DbC.Require(this, entityRef.EntityType == EddEntityType.Var || entityRef.EntityType == EddEntityType.LocalVariable, "The 'entityRef' argument must refer to a variable.");
 			_LabelProperty = new EddLabelProperty(this);
 			_HelpProperty = new EddHelpProperty(this);
 			_HelpLinkProperty = new EddHelpLinkProperty(this);
@@ -175,6 +181,13 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.EddEntities
 		public IEddEnumItem[] EnumItems { get { return _EnumItems; } }
 		public IEddRangeInterval[] Ranges { get { return _Ranges; } }
 		public EddVariableHandling Handling { get { return _Handling; } }
+
+		/// <summary>The image the EDD gives the variable (a wizard button shows it).</summary>
+		public System.Drawing.Image ParameterImage
+		{
+			get { return _ParameterImage; }
+			set { if (_ParameterImage != value) { _ParameterImage = value; Raise(ParameterImageChanged); } }
+		}
 		public string StatusHelp { get { return string.Empty; } }
 
 		/// <summary>The variable's custom style (XML, see TopLevelObjectStyle).</summary>
@@ -191,6 +204,14 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.EddEntities
 
 		public event EventHandler VariableValueChanged;
 		public event EventHandler VariableValueTypeCodeChanged;
+		public event EventHandler HandlingChanged;
+		public event EventHandler ParameterImageChanged;
+
+		/// <summary>Tells the value's listeners about the current value (e.g. right after they subscribed).</summary>
+		public void PerformVariableValueChanged()
+		{
+			Raise(VariableValueChanged);
+		}
 		public event EventHandler UnitChanged;
 		public event EventHandler DisplayFormatChanged;
 		public event EventHandler EditFormatChanged;
@@ -291,7 +312,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.EddEntities
 			IEddEnumItem[] enumItems = observer.EnumItems ?? new IEddEnumItem[0];
 			if (!SameItems(_EnumItems, enumItems)) { _EnumItems = enumItems; Raise(EnumItemsChanged); }
 			_Ranges = observer.Ranges ?? new IEddRangeInterval[0];
-			if (_Handling != observer.Handling) { _Handling = observer.Handling; UpdateReadonlyState(); }
+			if (_Handling != observer.Handling) { _Handling = observer.Handling; UpdateReadonlyState(); Raise(HandlingChanged); }
 			if (EntityState == EddEntityState.DisplayStart && observer.Value != null && !Equals(observer.Value.NativeValue, _VariableValue.NativeValue))
 			{
 				VariableValue = observer.Value;

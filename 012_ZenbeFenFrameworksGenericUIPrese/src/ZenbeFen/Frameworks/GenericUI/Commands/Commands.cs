@@ -31,6 +31,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Commands
 	public interface IDtmFunctionInvokeCommand
 	{
 		void Execute();
+		void Execute(object[] arguments);
 		event GuiCommandFinishedEventHandler Finished;
 	}
 

@@ -38,5 +38,6 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge
 
 	public interface IDtmPluginConnector
 	{
+		void Release();
 	}
 }

@@ -83,6 +83,8 @@ namespace ZenbeFen.Frameworks.GenericUI.EddDataTypes
 	public enum EddVariableHandling
 	{
 		Write = 0x1,
+		Read = 0x2,
+		Virtual = 0x4,
 	}
 
 	public enum EddEntityStatus

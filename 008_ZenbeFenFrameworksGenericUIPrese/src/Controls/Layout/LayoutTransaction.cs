@@ -2,7 +2,9 @@ using System;
 using System.Windows.Forms;
 using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls.Layout;
 
-namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls.Internal
+using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls.Internal;
+
+namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls.Layout
 {
     /// <summary>
     /// Suspends the layout of an element while a property changes and lays it out once at the end

@@ -2,7 +2,9 @@ using System;
 using System.Drawing;
 using ZenbeFen.Frameworks.GenericUI.Presentation.Controls;
 
-namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls.Internal
+using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls.Internal;
+
+namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls.Layout
 {
     /// <summary>Size and padding arithmetic of the layout.</summary>
     public static class LayoutUtils

@@ -1,7 +1,9 @@
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls.Internal
+using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls.Internal;
+
+namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls.Layout
 {
     /// <summary>
     /// Arranges the children of a container element.

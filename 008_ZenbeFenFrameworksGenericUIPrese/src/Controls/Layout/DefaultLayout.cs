@@ -4,7 +4,9 @@ using System.Windows.Forms;
 using ZenbeFen.Frameworks.GenericUI.Presentation.Controls;
 using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls.Layout;
 
-namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls.Internal
+using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls.Internal;
+
+namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls.Layout
 {
     /// <summary>
     /// The default layout: docked children take the edges of the container's display rectangle (last

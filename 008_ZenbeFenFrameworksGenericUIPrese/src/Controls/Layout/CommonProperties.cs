@@ -3,7 +3,9 @@ using System.Windows.Forms;
 using ZenbeFen.Frameworks.GenericUI.Presentation.Controls;
 using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls.Layout;
 
-namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls.Internal
+using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls.Internal;
+
+namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls.Layout
 {
     /// <summary>
     /// The layout properties of an arranged element, kept in its property store: auto size and its
