@@ -14,6 +14,8 @@ using CoDIA.Services.Application.DataAccess;
 using CoDIA.Services.Application.DataAccess.DataAccessService;
 using CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAccessService;
 using ZenbeFen.Components.CoDIAbased.RENVENIA.AboutBoxDialog.Resources;
+using DataAccessService = CoDIA.Services.Application.DataAccess.DataAccessService;
+using DataAccessClientData = CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAccessService.DataAccessClientData;
 
 namespace ZenbeFen.Components.CoDIAbased.RENVENIA.AboutBoxDialog
 {
@@ -896,7 +898,7 @@ namespace ZenbeFen.Components.CoDIAbased.RENVENIA.AboutBoxDialog
 		        // If the response to the access mode request is not there yet, all locals are
 		        // saved and the method returns; the runner calls back with position 1, which
 		        // resumes at case 1 below.
-		        if ( !context.WaitForResponse(1) )
+		        if ( context.WaitForResponse(1) )
 		        {
 		          context.BreakAfterYield = true;
 		          context.PushObject(dataObjectNameDeviceName);
@@ -953,7 +955,7 @@ namespace ZenbeFen.Components.CoDIAbased.RENVENIA.AboutBoxDialog
 		        context.Yield();
 		        // Same save-and-return pattern as the first request; resumption continues at case
 		        // 2 with the read response in the execution result.
-		        if ( !context.WaitForResponse(2) )
+		        if ( context.WaitForResponse(2) )
 		        {
 		          context.BreakAfterYield = true;
 		          context.PushObject(dataObjectNameDeviceName);

@@ -11,7 +11,7 @@ using CoDIA.Infrastructure.Logging;
 
 namespace CoDIA.Infrastructure.AsynchronousExecution
 {
-    public enum SequenceSynchronizationType { SynchronousExecution, RequestInBackground, BySuspension, RequestResponse, Detached }
+    public enum SequenceSynchronizationType { SynchronousExecution, RequestInBackground, BySuspension, RequestResponse, Detached, Unspecified }
 
     [AttributeUsage(AttributeTargets.Method)]
     public class SynchronousExecutionAllowedAttribute : Attribute { }

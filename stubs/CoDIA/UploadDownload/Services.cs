@@ -199,7 +199,8 @@ namespace CoDIA.Services.Application.DataAccess.DataAccessService
         Direct = 0, OPERATIONAL = 0,
         Reset,
         Restore,
-        StandardParameterization
+        StandardParameterization,
+        Write
     }
 
     public class CannotWriteDataObjectException : CoDIAException
