@@ -263,7 +263,20 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
 			if (staticText != null) return new EddManagedStaticTextItem(staticText, this);
 			if (menuItem is IEddImageMenuItem) return new EddManagedImageItem((IEddEntityMenuItem)menuItem, this);
 			IEddEntityMenuItem entityItem = menuItem as IEddEntityMenuItem;
-			if (entityItem == null) return new EddManagedSeparatorItem(menuItem, this);
+			if (entityItem == null)
+			{
+				switch (menuItem.MenuItemType)
+				{
+					case EddMenuItemType.LeftSeparator:
+					case EddMenuItemType.RightSeparator:
+					case EddMenuItemType.HorizontalSeparator:
+					case EddMenuItemType.VerticalSeparator:
+					case EddMenuItemType.EndOfGroup:
+						return new EddManagedSeparatorItem(menuItem, this);
+					default:
+						return null;
+				}
+			}
 			switch (entityItem.EntityRef.EntityType)
 			{
 				case EddEntityType.Menu: return new EddManagedMenuItem(entityItem, this);

@@ -17,8 +17,10 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.EddEntities
 {
 	/// <summary>An EDD menu: label, help, items and validity.</summary>
 	public class EddMenu : EddMenuableEntity, IEddLabelProperty, IEddHelpProperty, IEddMenuItemsProperty,
-		IEddValidityProperty, IEddEntityStateMachineSupport, IEddMenuQualifiersProperty
+		IEddValidityProperty, IEddEntityStateMachineSupport, IEddMenuQualifiersProperty, IObservableProperty
 	{
+		private IEddStyleObserver _StyleObserver;
+
 		private readonly EddLabelProperty _LabelProperty;
 		private readonly EddHelpProperty _HelpProperty;
 		private readonly EddMenuItemsProperty _MenuItemsProperty;
@@ -81,6 +83,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.EddEntities
 			InitializeObservableProperty(_HelpProperty);
 			InitializeObservableProperty(_MenuItemsProperty);
 			InitializeObservableProperty(_ValidityProperty);
+			InitializeObservableProperty(this);
 		}
 
 		protected override void OnDeinitialize()
@@ -89,6 +92,30 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.EddEntities
 			DeinitializeObservableProperty(_HelpProperty);
 			DeinitializeObservableProperty(_MenuItemsProperty);
 			DeinitializeObservableProperty(_ValidityProperty);
+			DeinitializeObservableProperty(this);
+		}
+
+		// The menu's own observable property: its style.
+		Type IObservableProperty.GetExpectedObserverType() { return typeof(IEddStyleObserver); }
+
+		IObserver IObservableProperty.Observer
+		{
+			get { return _StyleObserver; }
+			set
+			{
+				if (_StyleObserver != null) _StyleObserver.ValueChanged -= OnStyleObserverValueChanged;
+				_StyleObserver = value as IEddStyleObserver;
+				if (_StyleObserver != null)
+				{
+					_StyleObserver.ValueChanged += OnStyleObserverValueChanged;
+					OnStyleObserverValueChanged(_StyleObserver, EventArgs.Empty);
+				}
+			}
+		}
+
+		private void OnStyleObserverValueChanged(object sender, EventArgs e)
+		{
+			Style = _StyleObserver.Value;
 		}
 
 		public string Label { get { return _LabelProperty.Label; } set { _LabelProperty.Label = value; } }

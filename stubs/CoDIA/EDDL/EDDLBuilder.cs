@@ -42,7 +42,7 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.EDDL.EDDLBuilder
             }
             foreach (XElement menu in description.Menus)
             {
-                model.Add(new EDDMenuDataObject(EDDDescription.Names(menu, "Items")) { Tag = (string)menu.Attribute("Name"), IsAvailable = true });
+                model.Add(new EDDMenuDataObject(EDDDescription.Names(menu, "Items")) { Tag = (string)menu.Attribute("Name"), Label = (string)menu.Attribute("Label"), Style = (string)menu.Attribute("Style"), IsAvailable = true });
             }
             if (online) model.Upload();
 
@@ -101,6 +101,9 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.EDDL.EDDLBuilder
             }
             dataObject.Tag = (string)element.Attribute("Name");
             dataObject.IsLocal = (string)element.Attribute("Class") == "LOCAL";
+            dataObject.Label = (string)element.Attribute("Label");
+            dataObject.MinValue = (double?)element.Attribute("Min");
+            dataObject.MaxValue = (double?)element.Attribute("Max");
             dataObject.RawValue = type == "STRING_ASCII" ? (object)((string)element.Attribute("Default") ?? string.Empty)
                 : Convert.ToDouble((string)element.Attribute("Default") ?? "0", CultureInfo.InvariantCulture);
             dataObject.IsAvailable = !online || dataObject.IsLocal;

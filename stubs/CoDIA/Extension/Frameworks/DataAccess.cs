@@ -59,6 +59,12 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
             _Client.WriteDataObjectsResponse(requestID, CoDIAException.Success, written.ToArray());
         }
 
+        /// <summary>The EDD runtime of the container (its data objects and methods), for the user interface's observers.</summary>
+        public global::CoDIA.Frameworks.DeviceApplicationModules.EDDL.EDDLBuilder.EDDModel Model
+        {
+            get { return _Container.Model; }
+        }
+
         private DataObjectBase Find(DataObjectReferenceValue reference)
         {
             string name = reference.Value;

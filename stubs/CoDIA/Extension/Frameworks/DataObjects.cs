@@ -49,6 +49,13 @@ namespace CoDIA.Extension.Frameworks.DataObjects
 
         public bool IsDeviceWritable { get; set; }
 
+        /// <summary>The item's label in the description (none: the user interface shows the name).</summary>
+        public string Label { get; internal set; }
+
+        /// <summary>The lowest and highest value the description allows (none: the type's range).</summary>
+        public double? MinValue { get; internal set; }
+        public double? MaxValue { get; internal set; }
+
         public LocalizedStringValue Help { get; set; }
 
         public bool IsVisible

@@ -75,6 +75,9 @@ namespace CoDIA.Extension.Frameworks.EDDDataObjects.DataObjects
 
         public IList<string> Items { get { return _Items.AsReadOnly(); } }
 
+        /// <summary>The menu's EDD style (WINDOW, DIALOG, PAGE, GROUP, MENU, TABLE ...), null when the description gives none.</summary>
+        public string Style { get; internal set; }
+
         public override object RawValue { get { return null; } set { } }
 
         public override CoDIAValue CoDIAValue { get { return null; } }

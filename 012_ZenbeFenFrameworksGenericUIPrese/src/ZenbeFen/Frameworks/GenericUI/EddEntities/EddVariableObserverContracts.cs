@@ -32,3 +32,12 @@ namespace ZenbeFen.Frameworks.GenericUI.EddEntities.Properties
 		void Execute();
 	}
 }
+
+namespace ZenbeFen.Frameworks.GenericUI.EddEntities.Properties
+{
+	/// <summary>The EDD style of a menu (WINDOW, DIALOG, PAGE, GROUP, MENU, TABLE ...; empty: none given).</summary>
+	public interface IEddStyleObserver : IObserver, IDisposedProperty
+	{
+		string Value { get; }
+	}
+}

@@ -1,0 +1,112 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Threading;
+using CoDIA.BasicDataTypes;
+using Xunit;
+using ZenbeFen.Frameworks.GenericUI.Core;
+using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
+using ZenbeFen.Frameworks.GenericUI.Logic.Components;
+using ZenbeFen.Frameworks.GenericUI.Logic.EddEntities;
+using ZenbeFen.Frameworks.GenericUI.Presentation.Components;
+
+namespace dTRANS_T07.Tests.GenericUI.Logic
+{
+    /// <summary>J7/J12, J8, J9: the menu manager of the started user interface over the device model's data.</summary>
+    public class MenuManagerTests : IDisposable
+    {
+        private GenericUIHost _Host;
+
+        public MenuManagerTests()
+        {
+            Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+        }
+
+        public void Dispose()
+        {
+            if (_Host != null) _Host.Dispose();
+        }
+
+        private EddManagedMenuItem Root(string port, EddAccessType access)
+        {
+            _Host = new GenericUIHost(port);
+            _Host.Ui.InitializeUserInterface();
+            _Host.Ui.DtmRootMenuManager.SetRootMenuByName("offline_root_menu", access);
+            return (EddManagedMenuItem)_Host.Ui.DtmRootMenuManager.RootMenuItem;
+        }
+
+        private static string Name(IEddManagedItem item)
+        {
+            IEddManagedEntityItem entityItem = item as IEddManagedEntityItem;
+            return entityItem != null ? entityItem.Entity.EntityName : item.MenuItem.MenuItemType.ToString();
+        }
+
+        [Fact]
+        public void J7_J12_TheDeviceMenuBecomesManagedItemsInMenuOrderVisibleByItemValidity()
+        {
+            EddManagedMenuItem root = Root("OfflineDataAccessPort", EddAccessType.Offline);
+
+            Assert.Equal("Parameters", root.Entity.Label);
+            Assert.True(root.StyleHelper.IsWindowStyle);
+            // The method of the menu is held by the online data set only.
+            Assert.Equal(new[] { "Tag", "sensorType_global", "DV_Var0_Unit", "DV_Var0_LowerLimit", "HorizontalSeparator", "Sensor2" }, root.ChildItems.Select(Name));
+            Assert.IsType<EddManagedVariableItem>(root.ChildItems[0]);
+            Assert.IsType<EddManagedSeparatorItem>(root.ChildItems[4]);
+            EddManagedMenuItem sensor2 = Assert.IsType<EddManagedMenuItem>(root.ChildItems[5]);
+            Assert.True(sensor2.StyleHelper.IsGroupStyle);
+            Assert.Equal("Sensor 2", sensor2.Entity.Label);
+            Assert.Equal(new[] { "sensorType2", "sensorConnection2" }, sensor2.ChildItems.Select(Name));
+            Assert.True(sensor2.ChildItems.All(item => item.IsVisible));
+
+            // "No sensor": the device model's rule makes the menu's items 1 and 2 invalid.
+            _Host.Offline.Model.Write(_Host.Offline.Model["sensorType_global"], new U8Value(251));
+
+            Assert.True(sensor2.ChildItems[0].IsVisible);
+            Assert.False(sensor2.ChildItems[1].IsVisible);
+        }
+
+        [Fact]
+        public void J8_AnEditIsCheckedWrittenThroughTheDataAccessOrCancelled()
+        {
+            EddManagedMenuItem root = Root("OfflineDataAccessPort", EddAccessType.Offline);
+            EddVariable lower = ((EddManagedVariableItem)root.ChildItems[3]).Entity;
+            Assert.Equal("Lower range value:", lower.Label);
+            Assert.Equal(-200f, lower.VariableValue.NativeValue);
+
+            lower.BeginEdit();
+            Assert.Equal(EddEntityState.DisplayFormattedEdit_1, lower.EntityState);
+            Assert.Throws<GuiInvalidOperationException>(() => lower.VariableValue.Convert.ToNativeValue("12.5 K", ""));
+            Assert.False(lower.VariableValue.Convert.ToNativeValue("900", "").CheckRanges(lower.Ranges));
+            lower.VariableValue = lower.VariableValue.Convert.ToNativeValue("-50.5", "");
+            Assert.True(lower.VariableValue.CheckRanges(lower.Ranges));
+            lower.EndEdit();
+
+            Assert.Equal(EddEntityState.DisplayStart, lower.EntityState);
+            Assert.Equal(-50.5f, _Host.Offline.Model["DV_Var0_LowerLimit"].RawValue);
+
+            lower.BeginEdit();
+            lower.VariableValue = lower.VariableValue.Convert.ToNativeValue("10", "");
+            lower.CancelEdit();
+
+            Assert.Equal(-50.5f, lower.VariableValue.NativeValue);
+            Assert.Equal(EddEntityStatus.Valid, lower.EntityStatus);
+            Assert.Equal(-50.5f, _Host.Offline.Model["DV_Var0_LowerLimit"].RawValue);
+        }
+
+        [Fact]
+        public void J9_ExecuteRunsTheDeviceModelsMethodAndHandsItsResultOn()
+        {
+            EddManagedMenuItem root = Root("OnlineDataAccessPort", EddAccessType.Read);
+            EddMethod method = root.ChildItems.OfType<EddManagedMethodItem>().Single().Entity;
+            Assert.NotEqual((EddHandlingFlags)0, method.Handling & eDDEntityHandling.Writeable);
+            _Host.Online.Model.Write(_Host.Online.Model["Tag"], new StringValue("TT-909"));
+
+            method.Execute();
+            _Host.Online.Model.GetMethod("Online_ResetConfigChanged").PressNext();
+
+            Assert.Equal("Online_ResetConfigChanged", method.MethodResult.Result);
+            Assert.Equal(eMethodPostAction.CreateNew, method.MethodResult.PostAction);
+            Assert.Equal((ushort)0, (ushort)((dTRANS_T07.Device.Transmitter)_Host.Online.Model.Session.Communication)["fieldDeviceStatus"]);
+        }
+    }
+}
