@@ -70,6 +70,13 @@ namespace dTRANS_T07.Tests.GenericUI.Logic
             public override string GetLanguageId { get { return "en"; } }
         }
 
+        /// <summary>The host's resources: the default texts and blank 16x16 images.</summary>
+        public sealed class BlankResources : IResourceManager
+        {
+            public string GetString(LocalizedString text) { return text.DefaultText; }
+            public Bitmap GetImage(LocalizedImage image) { return new Bitmap(16, 16); }
+        }
+
         public sealed class Bridge : IDtmBridge
         {
             private readonly IDtmUserInterface _Ui;
@@ -87,7 +94,7 @@ namespace dTRANS_T07.Tests.GenericUI.Logic
             public bool IsInitialized { get { return true; } }
             public bool PrivateDialogsAllowed { get { return false; } }
             public IGuiConfiguration GuiConfiguration { get { return _Configuration; } }
-            public IResourceManager ResourceManager { get { return null; } }
+            public IResourceManager ResourceManager { get { return new BlankResources(); } }
             public IDtmUserInterface DtmUserInterface { get { return _Ui; } }
             public IGuiControlFactory GuiControlFactory { get { return null; } }
             public IDtmInfo DtmInfo { get { return _Info; } }

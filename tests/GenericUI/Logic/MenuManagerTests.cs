@@ -108,5 +108,23 @@ namespace dTRANS_T07.Tests.GenericUI.Logic
             Assert.Equal(eMethodPostAction.CreateNew, method.MethodResult.PostAction);
             Assert.Equal((ushort)0, (ushort)((dTRANS_T07.Device.Transmitter)_Host.Online.Model.Session.Communication)["fieldDeviceStatus"]);
         }
+
+        [Fact]
+        public void J15_TheComponentCollectionFindsAndMovesComponentsByManagedItem()
+        {
+            EddManagedMenuItem root = Root("OfflineDataAccessPort", EddAccessType.Offline);
+            IEddPresentationComponent separator = root.ChildItems[4].CreatePresentation();
+            IEddPresentationComponent sensor2 = root.ChildItems[5].CreatePresentation();
+            EddPresentationComponentCollection components = new EddPresentationComponentCollection();
+            components.Add(separator);
+            components.Add(sensor2);
+
+            Assert.Equal(1, components.IndexOf(root.ChildItems[5], 0));
+            Assert.Equal(-1, components.IndexOf(root.ChildItems[4], 1));
+            components.ChangeIndex(1, 0);
+
+            Assert.Same(sensor2, components[0]);
+            Assert.Same(separator, components[root.ChildItems[4]]);
+        }
     }
 }
