@@ -25,8 +25,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
     using ZenbeFen.Frameworks.GenericUI.Presentation.Components;
     using ZenbeFen.Frameworks.GenericUI.Presentation.Controls;
     using ZenbeFen.Frameworks.GenericUI.Presentation.Messages;
-    using CoDIA.Infrastructure.DesignByContract;
-    using CoDIA.Infrastructure.Logging;
+    using global::CoDIA.Infrastructure.DesignByContract;
+    using global::CoDIA.Infrastructure.Logging;
 
 
     [ToolboxItem(false)]

@@ -10,13 +10,17 @@
 // with the module: its [PortDefinition] class, or the framework class Type; Dataset names the class
 // of the data set the port serves, if not the module's) and <RequiredService Alias Module [Port]>
 // (binds the alias to that module's port, or to its main port); and <Function Name Module Label>
-// elements, the DTM's functions the frame offers.
+// elements, the DTM's functions the frame offers. A KnownModule's ControlAssembly names the assembly of
+// its [Control] class where that is not the module's own; the [Control] is created, paired with the
+// module's [ControlPort] and the port activated when the frame opens it (OpenControl), the port
+// deactivated when the frame closes it (CloseControl).
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using System.Xml;
 using CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules;
 using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.Interfaces.Attributes;
@@ -67,6 +71,9 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuild
         public bool Activated { get; internal set; }
 
         public IEnumerable<AbstractPort> Ports { get { return _Ports; } }
+
+        /// <summary>The module's [ControlPort], if it has one.</summary>
+        public AbstractPort ControlPort { get; internal set; }
 
         public AbstractPort GetPort(string portName)
         {
@@ -152,12 +159,38 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuild
         private static void ModuleActivated(Module module)
         {
             module.Activated = true;
-            foreach (AbstractPort port in module._Ports) port.StartActivation(true);
+            foreach (AbstractPort port in module._Ports.Where(p => p != module.ControlPort)) port.StartActivation(true);
+        }
+
+        /// <summary>
+        /// Creates the module's [Control] on the calling (user interface) thread, pairs it with the
+        /// module's [ControlPort] and activates the port.
+        /// </summary>
+        public Control OpenControl(string moduleName)
+        {
+            Module module = RequireModule(moduleName);
+            if (module.ControlType == null || module.ControlPort == null) throw new CoDIAException("Module " + moduleName + " has no [Control] with a [ControlPort]");
+            Control control = (Control)Activator.CreateInstance(module.ControlType);
+            module.ControlPort.Control = control;
+            module.ControlPort.StartActivation(true);
+            return control;
+        }
+
+        /// <summary>Deactivates the module's [ControlPort] and disposes its [Control].</summary>
+        public void CloseControl(string moduleName)
+        {
+            Module module = RequireModule(moduleName);
+            Control control = module.ControlPort == null ? null : module.ControlPort.Control as Control;
+            if (control == null) return;
+            module.ControlPort.StartActivation(false);
+            module.ControlPort.Control = null;
+            control.Dispose();
         }
 
         /// <summary>Deactivates the ports and modules, then disposes them, last module first.</summary>
         public void Shutdown()
         {
+            foreach (Module module in _Modules) CloseControl(module.Name);
             for (int i = _Modules.Count - 1; i >= 0; i--)
             {
                 foreach (AbstractPort port in _Modules[i]._Ports) port.StartActivation(false);
@@ -195,7 +228,8 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuild
             Type mainPortType = types.FirstOrDefault(t => t.IsDefined(typeof(StaticMainPortAttribute), false)) ?? typeof(MainPortBase);
             module.MainPort = (MainPortBase)Activator.CreateInstance(mainPortType);
             Prepare(module, module.MainPort, null);
-            module.ControlType = types.FirstOrDefault(t => t.IsDefined(typeof(ControlAttribute), false));
+            Type[] controlTypes = entry.HasAttribute("ControlAssembly") ? LoadAssembly(entry.GetAttribute("ControlAssembly")).GetTypes() : types;
+            module.ControlType = controlTypes.FirstOrDefault(t => t.IsDefined(typeof(ControlAttribute), false));
             foreach (XmlElement port in entry.SelectNodes("Port"))
             {
                 AddPort(module, port.GetAttribute("Name"), port.GetAttribute("Type"), port.GetAttribute("Dataset"));
@@ -205,6 +239,7 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuild
                 AbstractPort port = (AbstractPort)Activator.CreateInstance(controlPortType);
                 Prepare(module, port, controlPortType.Name);
                 module._Ports.Add(port);
+                module.ControlPort = port;
             }
             return module;
         }

@@ -65,6 +65,9 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
 
         public ApplicationServer ApplicationServer { get; internal set; }
 
+        /// <summary>The [Control] the application server paired with this [ControlPort] while it is open.</summary>
+        public object Control { get; internal set; }
+
         /// <summary>The texts of the module's localized strings (their default texts).</summary>
         public IResourceManager ResourceManager { get { return _ResourceManager; } }
         private static readonly IResourceManager _ResourceManager = new DefaultTextResourceManager();

@@ -41,6 +41,8 @@ namespace CoDIA.Infrastructure.Localization
 
         public string Uuid { get; private set; }
 
+        public LocalizedImage(string resourceNamespace, string id, string uuid, string description) : this(resourceNamespace, id, uuid) { }
+
         public LocalizedImage(string resourceNamespace, string id)
         {
             ResourceNamespace = resourceNamespace;

@@ -4,3 +4,5 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.Entities { internal static class Na
 namespace ZenbeFen.Frameworks.GenericUI.LocalResources { internal static class NamespacePlaceholder { } }
 namespace ZenbeFen.Frameworks.GenericUI.Configuration.Core.Structure { internal static class NamespacePlaceholder { } }
 namespace ZenbeFen.Frameworks.Customstyles { internal static class NamespacePlaceholder { } }
+namespace ZenbeFen.Frameworks.GenericUI.DeviceConnection { internal static class NamespacePlaceholder { } }
+namespace ZenbeFen.Frameworks.GenericUI.HmiInterfaces { internal static class NamespacePlaceholder { } }

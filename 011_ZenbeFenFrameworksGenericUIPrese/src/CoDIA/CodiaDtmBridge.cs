@@ -1,0 +1,282 @@
+using System;
+using System.IO;
+using global::CoDIA.Infrastructure.AsynchronousExecution;
+using global::CoDIA.Infrastructure.DesignByContract;
+using global::CoDIA.Infrastructure.Localization;
+using global::CoDIA.Infrastructure.Logging;
+using global::CoDIA.Services.Application.UserInteraction.FunctionExecutionService;
+using global::CoDIA.Services.Implementation.Clients.Application.UserInteraction.FunctionExecutionService.FunctionExecutionClientData;
+using ZenbeFen.Frameworks.Configuration;
+using ZenbeFen.Frameworks.GenericUI.Commands;
+using ZenbeFen.Frameworks.GenericUI.Configuration;
+using ZenbeFen.Frameworks.GenericUI.Data.DtmDataTypes;
+using ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA.CodiaLayer;
+using ZenbeFen.Frameworks.GenericUI.DtmDataTypes;
+using ZenbeFen.Frameworks.GenericUI.GenericInterfaces.Common;
+using ZenbeFen.Frameworks.GenericUI.Logic.Messages;
+using ZenbeFen.Frameworks.GenericUI.Presentation;
+using ZenbeFen.Frameworks.GenericUI.Presentation.CoDIA;
+using ZenbeFen.Frameworks.GenericUI.Presentation.Controls;
+
+// The GenericUI DTM bridge on CoDIA (missing from the repo; written from its users 016, 004, 015, 019 and
+// the IDtmBridge contract): what the user interface gets from the DTM through its control port.
+namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA
+{
+	/// <summary>
+	/// The bridge of a <see cref="CodiaDtmUserInterfaceBase"/>: the GUI configuration (the file the module
+	/// configuration names with the attribute GuiConfiguration, relative to the program), the port's
+	/// resource manager and services, the control factory the configuration names, the DTM state and the
+	/// command factory (help, invoke and cancel a DTM function).
+	/// </summary>
+	public class CodiaDtmBridge : IDtmBridge, IDtmCommandFactory
+	{
+		private readonly CodiaDtmUserInterfaceBase _UserInterface;
+		private IGuiConfiguration _GuiConfiguration;
+		private IGuiControlFactory _GuiControlFactory;
+		private CodiaDtmInfo _DtmInfo;
+
+		public CodiaDtmBridge(CodiaDtmUserInterfaceBase userInterface)
+		{
+			DbC.RequireParameterNotNull(this, userInterface);
+			_UserInterface = userInterface;
+		}
+
+		public CodiaControlPort ControlPort
+		{
+			get { return _UserInterface.ControlPort; }
+		}
+
+		public ServiceManager ServiceManager
+		{
+			get { return ControlPort.ServiceManager; }
+		}
+
+		public bool IsDisposed
+		{
+			get { return _UserInterface.IsDisposed || ControlPort == null || ControlPort.IsDisposed; }
+		}
+
+		public bool IsInitialized
+		{
+			get { return ControlPort != null; }
+		}
+
+		/// <summary>The frame lets the DTM open its own dialogs (help).</summary>
+		public bool PrivateDialogsAllowed
+		{
+			get { return true; }
+		}
+
+		public IGuiConfiguration GuiConfiguration
+		{
+			get
+			{
+				if (_GuiConfiguration == null)
+				{
+					string file = ControlPort.GetConfigAttribute("GuiConfiguration");
+					DbC.Require(this, !string.IsNullOrEmpty(file), "The module configuration names no GuiConfiguration file.");
+					_GuiConfiguration = new GuiConfiguration(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file));
+				}
+				return _GuiConfiguration;
+			}
+		}
+
+		public IResourceManager ResourceManager
+		{
+			get { return ControlPort.ResourceManager; }
+		}
+
+		public IDtmUserInterface DtmUserInterface
+		{
+			get { return _UserInterface; }
+		}
+
+		public IGuiControlFactory GuiControlFactory
+		{
+			get
+			{
+				if (_GuiControlFactory == null)
+				{
+					_GuiControlFactory = (IGuiControlFactory)GuiConfiguration.PresentationSettings.GuiControlFactoryReference.CreateInstance();
+				}
+				return _GuiControlFactory;
+			}
+		}
+
+		public IDtmInfo DtmInfo
+		{
+			get { return _DtmInfo ?? (_DtmInfo = new CodiaDtmInfo(this)); }
+		}
+
+		public IDtmCommandFactory DtmCommandFactory
+		{
+			get { return this; }
+		}
+
+		/// <summary>EDD methods are run by the observer manager's method observers; there is no separate factory.</summary>
+		public IEddCommandFactory EddCommandFactory
+		{
+			get { return null; }
+		}
+
+		public IObserverManager ObserverManager
+		{
+			get { return ServiceManager.DataAccessService.Client; }
+		}
+
+		/// <summary>The DTM declares no functions of its own to the user interface.</summary>
+		public IDtmFunction DtmFunction(string functionId)
+		{
+			return null;
+		}
+
+		public IDtmShowHelpCommand CreateDtmShowHelpCommand(HelpOrigin origin, string helpContext)
+		{
+			return new ShowHelpCommand(this, helpContext);
+		}
+
+		public IDtmShowErrorMessageCommand CreateDtmShowErrorMessageCommand(string message)
+		{
+			return new ShowErrorMessageCommand(message);
+		}
+
+		public IDtmFunctionInvokeCommand CreateDtmFunctionInvokeCommand(string functionId)
+		{
+			return new FunctionCommand(this, functionId, null);
+		}
+
+		public IDtmFunctionCancelCommand CreateDtmFunctionCancelCommand(GuiCommandFinishedEventArgs functionHandle)
+		{
+			FunctionFinishedEventArgs function = functionHandle as FunctionFinishedEventArgs;
+			return new FunctionCommand(this, null, function == null ? null : function.FunctionHandle);
+		}
+
+		/// <summary>The DTM state: the frame's user (module attribute UserRole) on the port's data source.</summary>
+		private sealed class CodiaDtmInfo : DtmInfo
+		{
+			private readonly CodiaDtmBridge _Bridge;
+
+			public CodiaDtmInfo(CodiaDtmBridge bridge)
+			{
+				_Bridge = bridge;
+				string role = bridge.ControlPort.GetConfigAttribute("UserRole");
+				ReplaceUserRoleId(string.IsNullOrEmpty(role) ? DtmUserRole.UNKNOWN : (DtmUserRole)Enum.Parse(typeof(DtmUserRole), role));
+				SetDataSource(new DtmDataSourceInfo(DtmDataSourceType.Device, DtmDataSourceState.Online));
+			}
+
+			public override GuiBarProgressItemSettings ProgressBarSettings
+			{
+				get { return null; }
+			}
+
+			public override string GetLanguageId
+			{
+				get { return _Bridge.GuiConfiguration.DtmSettings.DefaultLanguageId.Name; }
+			}
+		}
+
+		/// <summary>Shows the DTM's help file (HelpSettings.DtmHelpFile of the GUI configuration) at the context.</summary>
+		private sealed class ShowHelpCommand : IDtmShowHelpCommand
+		{
+			private readonly CodiaDtmBridge _Bridge;
+			private readonly string _HelpContext;
+
+			public ShowHelpCommand(CodiaDtmBridge bridge, string helpContext)
+			{
+				_Bridge = bridge;
+				_HelpContext = helpContext;
+			}
+
+			public void Execute()
+			{
+				GuiConfigurationBase configuration = (GuiConfigurationBase)_Bridge.GuiConfiguration;
+				ValueItem file = new GuiConfigurationNavigator(configuration.GlobalConfigurationSection)._DtmHelpSettings.DtmHelpFile.Value;
+				string path = file == null ? null : configuration.LocateFile(file.Value.ToString());
+				if (path == null)
+				{
+					Log.Warn(this, "The GUI configuration names no help file that exists.");
+					return;
+				}
+				_Bridge.DtmUserInterface.SendMessage(new GuiDtmShowHelpMessage(null, path, _HelpContext));
+			}
+		}
+
+		private sealed class ShowErrorMessageCommand : IDtmShowErrorMessageCommand
+		{
+			private readonly string _Message;
+
+			public ShowErrorMessageCommand(string message)
+			{
+				_Message = message;
+			}
+
+			public void Execute()
+			{
+				Log.Error(this, _Message);
+			}
+		}
+
+		/// <summary>The handle of a started DTM function, handed on to cancel it.</summary>
+		private sealed class FunctionFinishedEventArgs : GuiCommandFinishedEventArgs
+		{
+			public FunctionFinishedEventArgs(FunctionInstanceHandle functionHandle)
+			{
+				FunctionHandle = functionHandle;
+			}
+
+			public FunctionInstanceHandle FunctionHandle { get; private set; }
+		}
+
+		/// <summary>
+		/// Invokes a DTM function (a function id) or cancels a started one (a handle) on the port's function
+		/// execution service; finished when the service answered.
+		/// </summary>
+		private sealed class FunctionCommand : IDtmFunctionInvokeCommand, IDtmFunctionCancelCommand
+		{
+			private readonly CodiaDtmBridge _Bridge;
+			private readonly string _FunctionId;
+			private readonly FunctionInstanceHandle _FunctionHandle;
+
+			public FunctionCommand(CodiaDtmBridge bridge, string functionId, FunctionInstanceHandle functionHandle)
+			{
+				_Bridge = bridge;
+				_FunctionId = functionId;
+				_FunctionHandle = functionHandle;
+			}
+
+			public event GuiCommandFinishedEventHandler Finished;
+
+			public void Execute()
+			{
+				SequenceContext context = new SequenceContext();
+				context.ContextInformation.SequenceFunction = Sequence_Execute;
+				CoRoutine.ExecuteSequence(context);
+			}
+
+			private void Sequence_Execute(SequenceContext context)
+			{
+				IFunctionExecutionServer server = _Bridge.ServiceManager.FunctionExecutionService.Server;
+				FunctionInstanceHandle handle = _FunctionHandle;
+				if (server == null)
+				{
+					Log.Error(this, "No function execution service is bound to the user interface's port.");
+				}
+				else if (_FunctionId != null)
+				{
+					server.InvokeFunctionRequest(context.RequestIdentifier, new FunctionIdentifier(_FunctionId), new FunctionParameters());
+					context.Yield();
+					InvokeFunctionResponse response = context.ExecutionResult.Result as InvokeFunctionResponse;
+					handle = response == null ? null : response.FunctionHandle;
+					if (!context.ExecutionResult.IsSuccessful()) Log.Error(this, "The DTM function " + _FunctionId + " did not start.");
+				}
+				else if (handle != null)
+				{
+					server.CancelRequest(context.RequestIdentifier, handle);
+					context.Yield();
+				}
+				GuiCommandFinishedEventHandler finished = Finished;
+				if (finished != null) finished(this, new FunctionFinishedEventArgs(handle));
+			}
+		}
+	}
+}
