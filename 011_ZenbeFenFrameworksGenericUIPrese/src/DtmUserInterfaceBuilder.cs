@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using global::CoDIA.Infrastructure.DesignByContract;
@@ -13,7 +14,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
 	/// 011's DtmUserInterfaceBase, 014's DtmUserInterfaceLogic and the builders of 004, 015 and 019, which
 	/// add their own embedded layouts by name). A layout is an XML document
 	/// <c>&lt;UserInterfaceLayout&gt;</c> whose <c>&lt;Area Type=".." Dock=".." [Width] [Height]&gt;</c> elements
-	/// name the control factory's <c>Create&lt;Type&gt;</c> method; each area joins the user interface's
+	/// name the control factory's <c>Create&lt;Type&gt;</c> method (or, with <c>Class</c>, a module's own control class); each area joins the user interface's
 	/// message exchange and is docked in the order given. The stock layouts are the names of
 	/// <see cref="DtmUserInterfaceLayoutType"/>, embedded beside this class.
 	/// </summary>
@@ -43,7 +44,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
 			foreach (XmlElement area in document.DocumentElement.SelectNodes("Area"))
 			{
 				string type = area.GetAttribute("Type");
-				IGuiControl control = (IGuiControl)typeof(IGuiControlFactory).GetMethod("Create" + type).Invoke(factory, null);
+				IGuiControl control = area.HasAttribute("Class") ? CreateControl(area.GetAttribute("Class"), out type)
+					: (IGuiControl)typeof(IGuiControlFactory).GetMethod("Create" + type).Invoke(factory, null);
 				control.Name = type;
 				Control winFormsControl = (Control)control;
 				winFormsControl.Dock = (DockStyle)Enum.Parse(typeof(DockStyle), area.GetAttribute("Dock"));
@@ -53,6 +55,14 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
 				if (client != null) client.Initialize(userInterface);
 				userInterface.AddControl(control);
 			}
+		}
+
+		/// <summary>A module's own area: the control class of the full name, from the loaded assemblies.</summary>
+		private static IGuiControl CreateControl(string className, out string name)
+		{
+			Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className)).First(t => t != null);
+			name = type.Name;
+			return (IGuiControl)Activator.CreateInstance(type);
 		}
 
 		/// <summary>The layout of the given name: a stock layout (<see cref="DtmUserInterfaceLayoutType"/>), or null.</summary>

@@ -10,10 +10,12 @@ using global::CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework;
 using global::CoDIA.Extension.Frameworks.DataObjects.RulesAndDependencies;
 using global::CoDIA.Extension.Frameworks.EDDDataObjects.DataObjects;
 using global::CoDIA.Frameworks.DeviceApplicationModules.EDDL.EDDLBuilder;
+using global::CoDIA.Infrastructure.AsynchronousExecution;
 using global::CoDIA.Infrastructure.Exceptions;
 using global::CoDIA.Infrastructure.Logging;
 using global::CoDIA.Services.Application.DataAccess;
 using global::CoDIA.Services.Application.DataAccess.DataAccessService;
+using global::CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAccessService.DataAccessClientData;
 using ZenbeFen.Frameworks.GenericUI.Core;
 using ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes;
 using ZenbeFen.Frameworks.GenericUI.Data.EddEntities;
@@ -40,6 +42,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA
 		private int _RequestId;
 		private CoDIAException _LastResult;
 		private ReadResponseData[] _LastRead;
+		private bool _Reading;
 
 		/// <summary>The data access the observers read and write through (the port's server for this client).</summary>
 		public IDataAccessServer DataAccess { get; set; }
@@ -101,7 +104,9 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA
 			flags = null;
 			if (DataAccess == null) return null;
 			_LastRead = null;
+			_Reading = true;
 			DataAccess.ReadDataObjectsRequest(++_RequestId, new[] { new DataReference(new DataObjectReferenceValue(ParametersPrefix + name), 1) });
+			_Reading = false;
 			if (_LastResult == null || !_LastResult.IsSuccess() || _LastRead == null || _LastRead.Length == 0) return null;
 			flags = _LastRead[0].Flags as DataObjectFlagsValue;
 			return _LastRead[0].Value;
@@ -117,8 +122,14 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA
 			return _LastResult != null && _LastResult.IsSuccess();
 		}
 
+		/// <summary>The answer of a read of another user of the bridge's data access (not the observers') resumes its sequence.</summary>
 		public void ReadDataObjectsResponse(int requestID, CoDIAException result, ReadResponseData[] dataObjects)
 		{
+			if (!_Reading)
+			{
+				CoRoutine.ContinueSequence(requestID, new ReadDataObjectsResponse(requestID, result, dataObjects));
+				return;
+			}
 			_LastResult = result;
 			_LastRead = dataObjects;
 		}

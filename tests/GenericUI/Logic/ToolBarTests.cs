@@ -23,7 +23,7 @@ namespace dTRANS_T07.Tests.GenericUI.Logic
 
         private class Item : IGuiBarItem
         {
-            public string Name;
+            public string Name { get; set; }
             public string Parameter;
             public bool BeginGroup { get; set; }
             public Image Glyph { get; set; }
