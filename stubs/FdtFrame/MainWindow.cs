@@ -1,5 +1,7 @@
 // Stand-in for the FDT frame's main window: the DTM loaded through the application server, named by
-// its device tag, with the DTM's functions from the configuration listed beneath it.
+// its device tag, with the DTM's user interfaces (modules with a [Control]) and its functions from the
+// configuration listed beneath it. A user interface opens (double click or Enter) in a window of its
+// own; closing that window closes the user interface (its control port is deactivated).
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -10,9 +12,11 @@ namespace FdtFrame
     public class MainWindow : Form
     {
         private readonly TreeView _Project = new TreeView();
+        private readonly ApplicationServer _Server;
 
         public MainWindow(ApplicationServer server)
         {
+            _Server = server;
             Text = "FDT frame - dTRANS T07 DTM";
             ClientSize = new Size(520, 360);
             _Project.Dock = DockStyle.Fill;
@@ -20,12 +24,42 @@ namespace FdtFrame
             FrameMainPort frame = server.Modules.Select(m => m.MainPort).OfType<FrameMainPort>().FirstOrDefault();
             string tag = frame != null ? frame.DeviceTag : null;
             TreeNode dtm = _Project.Nodes.Add("dTRANS T07" + (string.IsNullOrEmpty(tag) ? string.Empty : " (" + tag + ")"));
+            foreach (Module module in server.Modules.Where(m => m.ControlType != null))
+            {
+                dtm.Nodes.Add(module.Name).Tag = module;
+            }
             foreach (ModuleFunction function in server.Functions)
             {
                 TreeNode node = dtm.Nodes.Add(string.IsNullOrEmpty(function.Label) ? function.Name : function.Label);
                 node.Tag = function;
             }
             dtm.Expand();
+            _Project.NodeMouseDoubleClick += delegate(object sender, TreeNodeMouseClickEventArgs e) { Open(e.Node); };
+            _Project.KeyDown += delegate(object sender, KeyEventArgs e) { if (e.KeyCode == Keys.Enter) Open(_Project.SelectedNode); };
+        }
+
+        /// <summary>Opens the user interface of a module in a window of its own (once; an open one is activated).</summary>
+        public Form OpenUserInterface(Module module)
+        {
+            Form open = OwnedForms.FirstOrDefault(f => f.Tag == module);
+            if (open != null)
+            {
+                open.Activate();
+                return open;
+            }
+            Form window = new Form { Text = module.Name + " - dTRANS T07", ClientSize = new Size(1000, 700), Tag = module, Owner = this };
+            Control userInterface = _Server.OpenControl(module.Name);
+            userInterface.Dock = DockStyle.Fill;
+            window.Controls.Add(userInterface);
+            window.FormClosed += delegate { _Server.CloseControl(module.Name); };
+            window.Show();
+            return window;
+        }
+
+        private void Open(TreeNode node)
+        {
+            Module module = node == null ? null : node.Tag as Module;
+            if (module != null) OpenUserInterface(module);
         }
     }
 }

@@ -189,9 +189,12 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
             return (IDataAccessServer)ApplicationServer.CallGetService(Dataset, client, typeof(IDataAccessServer));
         }
 
+        /// <summary>The data set's subscription server; null (with a warning) where the data set serves none.</summary>
         public virtual IBaseSubscriptionServer GetService(IBaseSubscriptionClient client)
         {
-            return (IBaseSubscriptionServer)ApplicationServer.CallGetService(Dataset, client, typeof(IBaseSubscriptionServer));
+            MethodInfo serves = Dataset.GetType().GetMethod("GetService", new[] { typeof(IBaseSubscriptionClient) });
+            if (serves == null) Log.Warn(this, Dataset.GetType().Name + " serves no subscriptions");
+            return serves == null ? null : (IBaseSubscriptionServer)ApplicationServer.CallGetService(Dataset, client, typeof(IBaseSubscriptionServer));
         }
     }
 }
