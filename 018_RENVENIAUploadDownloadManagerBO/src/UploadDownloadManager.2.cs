@@ -299,7 +299,7 @@ namespace RENVENIA.UploadDownloadManagerBO
     {
       // The path is built with a backslash separator, so a directory name that already ends in one
       // gives a doubled separator.
-      string FQFilename = directoryname + "\\" + filename;
+      string FQFilename = System.IO.Path.Combine( directoryname , filename );
 
       Log.Debug( this , "Find out the dataset in file " + FQFilename );
 

@@ -433,7 +433,7 @@ namespace RENVENIA.UploadDownloadManagerBO
       string commonDocuments = obj.ToString();
       // The path is always "<Common Documents>\DTM\Export", whether or not the folder already
       // exists.
-      string path = commonDocuments + @"\DTM\Export";
+      string path = Path.Combine(commonDocuments, "DTM", "Export");
 
       Log.Trace(this, "Proposed directory is " + path);
 

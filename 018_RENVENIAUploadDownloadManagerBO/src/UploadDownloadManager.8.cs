@@ -281,7 +281,7 @@ namespace RENVENIA.UploadDownloadManagerBO
 
             #region Switch-clauses for corresponding Identifiers
             //Get the filepath for the file which should be open
-            rampFilenamePath = DataSet.Root.LoadFile.DirectoryName.Value + @"\" + DataSet.Root.LoadFile.FileName.Value;
+            rampFilenamePath = Path.Combine(DataSet.Root.LoadFile.DirectoryName.Value, DataSet.Root.LoadFile.FileName.Value);
 
             //Check if this file exists, if not do nothing
             if (!System.IO.File.Exists(rampFilenamePath))

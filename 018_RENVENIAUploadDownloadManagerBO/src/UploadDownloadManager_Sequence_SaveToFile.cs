@@ -156,7 +156,7 @@ namespace RENVENIA.UploadDownloadManagerBO
                         // The directory and file name are joined with a single backslash exactly
                         // as they are stored. The value is computed once and carried across
                         // yields, so later changes to the dataset do not affect the target path.
-                        path = DataSet.Root.SaveFile.DirectoryName.Value + "\\" + DataSet.Root.SaveFile.FileName.Value;
+                        path = System.IO.Path.Combine(DataSet.Root.SaveFile.DirectoryName.Value, DataSet.Root.SaveFile.FileName.Value);
 
                         // Before calling the main part of this sequence, the main port must be initialized
                         if (this.WaitUntilInitialized(context.RequestIdentifier))

@@ -97,6 +97,7 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuild
         {
             XmlDocument document = new XmlDocument();
             document.Load(configurationFile);
+            ShellFolders.Provide();
             ApplicationServer server = new ApplicationServer();
             server.Build(document.DocumentElement);
             return server;

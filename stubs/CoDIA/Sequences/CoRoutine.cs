@@ -73,6 +73,18 @@ namespace CoDIA.Infrastructure.AsynchronousExecution
             return new AsyncResult(CoDIAException.Success, response);
         }
 
+        /// <summary>
+        /// Runs the work after the sequences now running have yielded (at once when none runs):
+        /// how a stand-in server sends a notification that must come after its response.
+        /// </summary>
+        internal static void Post(SequenceFunction work)
+        {
+            SequenceContext context = new SequenceContext();
+            context.ContextInformation.SequenceFunction = work;
+            context._Started = true;
+            Resume(context);
+        }
+
         internal static void Register(SequenceContext context)
         {
             lock (_Lock)

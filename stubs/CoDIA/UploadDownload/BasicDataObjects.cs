@@ -1,7 +1,8 @@
 // Stand-in for CoDIA's basic data objects (CoDIA.Frameworks.BasicDataObjects): a module's own data
 // set as a tree of containers whose public fields are the data objects (created by the container
 // when left null), named by their path ("LoadFile.FileName"); data access on it (reads, writes of
-// [DAWritable] objects) and subscription (the current values at once, then each change).
+// [DAWritable] objects) and subscription (the current values once the subscriber has its answer,
+// then each change).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -9,6 +10,7 @@ using System.Reflection;
 using CoDIA.BasicDataTypes;
 using CoDIA.Frameworks.BasicDataObjects;
 using CoDIA.Frameworks.BasicDataObjects.Framework;
+using CoDIA.Infrastructure.AsynchronousExecution;
 using CoDIA.Infrastructure.Exceptions;
 using CoDIA.Infrastructure.Localization;
 using CoDIA.Services.Application.DataAccess;
@@ -231,7 +233,7 @@ namespace CoDIA.Frameworks.BasicDataObjects.Framework
         internal BasicDataObjectContainerBase Root { get; private set; }
     }
 
-    /// <summary>Subscription on a data set: answers, then publishes the current values and each change.</summary>
+    /// <summary>Subscription on a data set: answers, then publishes the current values (after the subscriber has yielded) and each change.</summary>
     internal class DatasetSubscriptionServer : IBaseSubscriptionServer
     {
         private static int _LastSubscription;
@@ -274,7 +276,7 @@ namespace CoDIA.Frameworks.BasicDataObjects.Framework
             {
                 current[i] = new SubscriptionData(objects[i].VariantValue, dataReferences[i].ClientReference, false, null);
             }
-            _Client.PublishNotification(id, current);
+            CoRoutine.Post(delegate { _Client.PublishNotification(id, current); });
         }
 
         public void UnsubscribeRequest(int requestID, int subscriptionId)

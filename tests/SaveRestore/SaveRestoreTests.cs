@@ -1,0 +1,112 @@
+using System.Collections;
+using System.IO;
+using CoDIA.BasicDataTypes;
+using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.ApplicationModuleBuilder;
+using CoDIA.Infrastructure.AsynchronousExecution;
+using CoDIA.Infrastructure.Exceptions;
+using CoDIA.Services.Application.DataAccess;
+using CoDIA.Services.Application.DataAccess.DataAccessService;
+using CoDIA.Services.Application.UserInteraction.FunctionExecutionService;
+using dTRANS_T07.Tests.DeviceModel;
+using EH.DeviceModel.DataAccess.Data;
+using EH.DeviceModel.DataAccess.Data.BinaryHeader;
+using EH.DeviceModel.DataAccess.Data.FileStructure;
+using RENVENIA.UploadDownloadManagerBO.Data;
+using RENVENIA.UploadDownloadManagerBO.Port;
+using Xunit;
+
+namespace dTRANS_T07.Tests.SaveRestore
+{
+    /// <summary>The Save/Restore business object (folder 018) in the DTM started as the frame starts it.</summary>
+    public class SaveRestoreTests : DeviceModelServer
+    {
+        private readonly string _Directory = Path.Combine(Path.GetTempPath(), "udm-" + System.Guid.NewGuid().ToString("N"));
+
+        public SaveRestoreTests() { Directory.CreateDirectory(_Directory); }
+
+        private Module Udm { get { return Server.GetModule("UploadDownloadManagerBO"); } }
+
+        private UDMDataRoot Data { get { return ((UDMDataSet)Udm.Dataset).Root; } }
+
+        private class FunctionClient : IFunctionExecutionClient
+        {
+            public CoDIAException Started;
+            public CoDIAException Finished;
+
+            public void InvokeFunctionResponse(int requestID, CoDIAException result, FunctionInstanceHandle functionHandle) { Started = result; }
+            public void CancelResponse(int requestID, CoDIAException result, FunctionInstanceHandle functionHandle) { }
+            public void ProgressNotification(FunctionInstanceHandle functionHandle, LocalizedStringValue text, uint percent) { }
+            public void FunctionFinishedNotification(CoDIAException result, FunctionInstanceHandle functionHandle, FunctionResult functionResult) { Finished = result; }
+        }
+
+        private class DataClient : IDataAccessClient
+        {
+            public CoDIAException Result;
+            public void ReadDataObjectsResponse(int requestID, CoDIAException result, ReadResponseData[] dataObjects) { Result = result; }
+            public void WriteDataObjectsResponse(int requestID, CoDIAException result, int[] clientReferences) { Result = result; }
+        }
+
+        /// <summary>Writes the module's data objects through its data port, as the Save/Restore user interface does.</summary>
+        private void WriteModule(params object[] nameValuePairs)
+        {
+            DataClient client = new DataClient();
+            WriteRequestData[] data = new WriteRequestData[nameValuePairs.Length / 2];
+            for (int i = 0; i < data.Length; i++)
+            {
+                data[i] = new WriteRequestData(new DataObjectReferenceValue((string)nameValuePairs[2 * i]), i, (CoDIAValue)nameValuePairs[2 * i + 1]);
+            }
+            ((DataAccessServerPort)Udm.GetPort("UDM_DataAccessServerPort")).GetService(client).WriteDataObjectsRequest(1, data);
+            Assert.True(client.Result.IsSuccess(), client.Result.Message);
+        }
+
+        private FunctionClient Invoke(string function)
+        {
+            FunctionClient client = new FunctionClient();
+            ((FunctionExecutionServerPort)Udm.GetPort("FunctionExecutionPort")).GetService(client).InvokeFunctionRequest(1, new FunctionIdentifier(function), null);
+            return client;
+        }
+
+        private string Save(string fileName)
+        {
+            WriteModule("SaveFile.FileName", new StringValue(fileName), "SaveFile.DirectoryName", new StringValue(_Directory));
+            FunctionClient client = Invoke("SaveFile");
+            Assert.True(client.Finished.IsSuccess(), client.Finished.Message);
+            return Path.Combine(_Directory, fileName);
+        }
+
+        private FileDataset Load(string path)
+        {
+            FileDataset file = new FileDataset(new Hashtable());
+            Assert.True(file.LoadFile(path, Protocol.HART).IsSuccess());
+            return file;
+        }
+
+        [Fact]
+        public void B12_TheModuleStartsWithItsPortsProposesAFileAndShutsDown()
+        {
+            Assert.True(Udm.Activated);
+            Assert.EndsWith(".deh", Data.ProposedFile.FileName.Value);
+            Assert.True(Directory.Exists(Data.ProposedFile.DirectoryName.Value));
+        }
+
+        [Fact]
+        public void B1_SaveWritesTheDeviceModelsValuesToAFile()
+        {
+            Assert.True(Write("OfflineDataAccessPort", "Parameters.Tag", new StringValue("TT-SAVED")));
+            FileDataset file = Load(Save("saved.deh"));
+            Assert.Equal("TT-SAVED", file.GetData("$.Tag").ToString());
+            Assert.Equal("3", file.GetData("$.sensorType_global").ToString());
+            Assert.Equal(new[] { "Setup" }, file.MainMenuNames);
+        }
+
+        [Fact]
+        public void B1_SaveWithUploadFirstWritesTheDevicesValues()
+        {
+            Device.WriteVariable("Tag", "TT-DEVICE");
+            WriteModule("Upload", new BooleanValue(true));
+            FileDataset file = Load(Save("uploaded.deh"));
+            Assert.Equal("TT-DEVICE", file.GetData("$.Tag").ToString());
+            Assert.Equal("TT-DEVICE", Offline.Model["Tag"].CoDIAValue.ToString());
+        }
+    }
+}
