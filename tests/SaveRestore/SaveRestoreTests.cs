@@ -59,11 +59,14 @@ namespace dTRANS_T07.Tests.SaveRestore
             Assert.True(client.Result.IsSuccess(), client.Result.Message);
         }
 
+        /// <summary>The function port keeps the client of its first consumer: one client serves the test.</summary>
+        private readonly FunctionClient _FunctionClient = new FunctionClient();
+
         private FunctionClient Invoke(string function)
         {
-            FunctionClient client = new FunctionClient();
-            ((FunctionExecutionServerPort)Udm.GetPort("FunctionExecutionPort")).GetService(client).InvokeFunctionRequest(1, new FunctionIdentifier(function), null);
-            return client;
+            _FunctionClient.Finished = null;
+            ((FunctionExecutionServerPort)Udm.GetPort("FunctionExecutionPort")).GetService(_FunctionClient).InvokeFunctionRequest(1, new FunctionIdentifier(function), null);
+            return _FunctionClient;
         }
 
         private string Save(string fileName)
@@ -107,6 +110,58 @@ namespace dTRANS_T07.Tests.SaveRestore
             FileDataset file = Load(Save("uploaded.deh"));
             Assert.Equal("TT-DEVICE", file.GetData("$.Tag").ToString());
             Assert.Equal("TT-DEVICE", Offline.Model["Tag"].CoDIAValue.ToString());
+        }
+
+        private void ChooseFile(string path)
+        {
+            WriteModule("LoadFile.FileName", new StringValue(Path.GetFileName(path)), "LoadFile.DirectoryName", new StringValue(Path.GetDirectoryName(path)));
+        }
+
+        [Fact]
+        public void B2_RestoreWritesTheFilesValuesBackIntoTheDeviceModel()
+        {
+            Assert.True(Write("OfflineDataAccessPort", "Parameters.Tag", new StringValue("TT-FILE")));
+            string path = Save("restore.deh");
+            Assert.True(Write("OfflineDataAccessPort", "Parameters.Tag", new StringValue("TT-CHANGED")));
+            ChooseFile(path);
+            FunctionClient client = Invoke("RestoreFile");
+            Assert.True(client.Finished.IsSuccess(), client.Finished.Message);
+            Assert.Equal("TT-FILE", Offline.Model["Tag"].CoDIAValue.ToString());
+        }
+
+        [Fact]
+        public void B2_RestoreWithDownloadAfterWritesTheValuesToTheDevice()
+        {
+            Assert.True(Write("OfflineDataAccessPort", "Parameters.Tag", new StringValue("TT-FILE")));
+            string path = Save("download.deh");
+            ChooseFile(path);
+            WriteModule("Download", new BooleanValue(true));
+            FunctionClient client = Invoke("RestoreFile");
+            Assert.True(client.Finished.IsSuccess(), client.Finished.Message);
+            Assert.Equal("TT-FILE", Device["Tag"]);
+        }
+
+        [Fact]
+        public void B3_VerifyingAChosenFileTellsARightAnotherAndADamagedFile()
+        {
+            ChooseFile(Save("right.deh"));
+            Assert.NotEqual(2, Data.UDMgrInfoClassification.Value);
+
+            HeaderData header = new HeaderData();
+            header.Sequence_ReadHeaderData(new SequenceContext(), null, null, "", 0, FileType.Binary, new string[0], "99", new StringValue("1"), "1", "1",
+                "", "", "", "", "", false, false, false, false, false);
+            DEHFile other = new DEHFile(header, new DEHFileConfigurationContainer(FileType.Binary, 1, new DeviceVersion("1.0"), Protocol.HART));
+            other.CreateDocument();
+            string otherPath = Path.Combine(_Directory, "other.deh");
+            Assert.True(other.Save(otherPath));
+            ChooseFile(otherPath);
+            Assert.Equal(2, Data.UDMgrInfoClassification.Value);
+            Assert.StartsWith("File content not compatible", Data.UDMgrInfo.Value.DefaultText);
+
+            string damaged = Path.Combine(_Directory, "damaged.deh");
+            File.WriteAllText(damaged, "not a save/restore file");
+            ChooseFile(damaged);
+            Assert.Contains("corrupt", Data.UDMgrInfo.Value.DefaultText);
         }
     }
 }

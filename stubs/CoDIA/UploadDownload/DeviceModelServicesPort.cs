@@ -7,8 +7,9 @@
 //    and "DatasetState.ModifiedInDevice", "CommunicationInformation.ConnectionState";
 //  - subscription to those (the current values once the subscriber has its answer, then each
 //    change made through this port);
-//  - upload (device values into the offline data set) and download (offline values to the
-//    device), answered at once and finished after the caller has yielded;
+//  - upload (device values into the offline data set) and download (offline values of the
+//    parameters below the menu the module attribute DownloadMenu names, to the device), answered
+//    at once and finished after the caller has yielded;
 //  - function execution: a function named in the module configuration as
 //    Function.<name> = "<module>.<port>:<function>" is handed to that port's function server.
 using System;
@@ -41,8 +42,10 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
         private const string OfflineChangedName = "DatasetState.OfflineDatasetChangedSinceLastUpDownload";
         private const string ModifiedInDeviceName = "DatasetState.ModifiedInDevice";
         private const string ConnectionStateName = "CommunicationInformation.ConnectionState";
+        private const string RestoreActiveName = "DatasetState.RestoreActive";
 
         private bool _OfflineChanged;
+        private bool _RestoreActive;
 
         public DeviceModelServicesPort() : base(false) { }
 
@@ -77,6 +80,7 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
             {
                 case OfflineChangedName: return new BooleanValue(_OfflineChanged);
                 case ModifiedInDeviceName: return new BooleanValue(false);
+                case RestoreActiveName: return new BooleanValue(_RestoreActive);
                 case ConnectionStateName: return new ConnectionStateValue(EConnectionState.Online);
             }
             DataObjectBase dataObject = Offline[name];
@@ -115,6 +119,12 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
         internal bool Write(string name, CoDIAValue value)
         {
             if (name.StartsWith(ParametersPrefix)) name = name.Substring(ParametersPrefix.Length);
+            if (name == RestoreActiveName && value is BooleanValue)
+            {
+                _RestoreActive = ((BooleanValue)value).Value;
+                OnChanged(name);
+                return true;
+            }
             DataObjectBase dataObject = Offline[name];
             if (dataObject == null || dataObject is EDDMenuDataObject || value == null || !Offline.Write(dataObject, value)) return false;
             _OfflineChanged = true;
@@ -142,11 +152,11 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
             return success;
         }
 
-        /// <summary>Offline values to the device (all, or the listed ones).</summary>
+        /// <summary>Offline values to the device (the parameters below the module's DownloadMenu, or the listed ones).</summary>
         internal bool Download(string[] names, Action<uint> progress)
         {
             bool success = true;
-            List<DataObjectBase> objects = Objects(names);
+            List<DataObjectBase> objects = Objects(names ?? MenuParameters(GetConfigAttribute("DownloadMenu"), new List<string>()).ToArray());
             for (int i = 0; i < objects.Count; i++)
             {
                 DataObjectBase device = Online[objects[i].Tag];
@@ -172,6 +182,18 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
             if (port == null) return null;
             target = parts.Length > 1 ? parts[1] : function;
             return (IFunctionExecutionServer)ApplicationServer.CallGetService(port, client, typeof(IFunctionExecutionServer));
+        }
+
+        private List<string> MenuParameters(string menu, List<string> found)
+        {
+            EDDMenuDataObject menuObject = Offline[menu] as EDDMenuDataObject;
+            if (menuObject == null) return found;
+            foreach (string item in menuObject.Items)
+            {
+                if (Offline[item] is EDDMenuDataObject) MenuParameters(item, found);
+                else if (Offline[item] != null && !found.Contains(item)) found.Add(item);
+            }
+            return found;
         }
 
         private List<DataObjectBase> Objects(string[] names)
