@@ -9,6 +9,7 @@ using CoDIA.Infrastructure.AsynchronousExecution;
 using CoDIA.Infrastructure.Exceptions;
 using CoDIA.Infrastructure.Logging;
 using CoDIA.Services.AbstractService;
+using CoDIA.Services.Application.Communication.UploadDownloadService;
 using CoDIA.Services.Application.DataAccess;
 using CoDIA.Services.Application.DataAccess.DataAccessService;
 using CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAccessService;
@@ -18,8 +19,14 @@ namespace FdtFrame
 {
     [StaticMainPort]
     [RequiredService("DM_OfflineDataAccessPort", typeof(IDataAccessServer))]
+    [DynamicRequiredService(FdtUploadDownload.Alias, typeof(IUploadDownloadServer))]
     public class FrameMainPort : MainPortBase
     {
+        /// <summary>The frame's FDT upload and download of the DTM.</summary>
+        public FdtUploadDownload UploadDownload { get; private set; }
+
+        public FrameMainPort() { UploadDownload = new FdtUploadDownload(this); }
+
         private readonly DataAccessClient _DeviceModelClient = new DataAccessClient();
         private IDataAccessServer _DeviceModelServer;
 
@@ -28,6 +35,7 @@ namespace FdtFrame
 
         public override IAbstractClient GetServiceClient(string portAliasName, Type requestedService)
         {
+            if (portAliasName == FdtUploadDownload.Alias) return UploadDownload;
             return portAliasName == "DM_OfflineDataAccessPort" ? _DeviceModelClient : base.GetServiceClient(portAliasName, requestedService);
         }
 

@@ -8,6 +8,8 @@ using CoDIA.Services.Application.DataAccess;
 using CoDIA.Services.Application.DataAccess.DataAccessService;
 using CoDIA.Services.Application.UserInteraction.FunctionExecutionService;
 using dTRANS_T07.Tests.DeviceModel;
+using FdtFrame;
+using CoDIA.Services.Application.Communication.UploadDownloadService;
 using EH.DeviceModel.DataAccess.Data;
 using EH.DeviceModel.DataAccess.Data.BinaryHeader;
 using EH.DeviceModel.DataAccess.Data.FileStructure;
@@ -162,6 +164,60 @@ namespace dTRANS_T07.Tests.SaveRestore
             File.WriteAllText(damaged, "not a save/restore file");
             ChooseFile(damaged);
             Assert.Contains("corrupt", Data.UDMgrInfo.Value.DefaultText);
+        }
+
+        private FdtUploadDownload Frame { get { return ((FrameMainPort)Server.GetModule("Frame").MainPort).UploadDownload; } }
+
+        [Fact]
+        public void B4_DtmSpecificUploadReadsTheDeviceIntoTheOfflineDataset()
+        {
+            Device.WriteVariable("Tag", "TT-UPLOADED");
+            FunctionClient client = Invoke("DTM_Upload");
+            Assert.True(client.Finished.IsSuccess(), client.Finished.Message);
+            Assert.Equal("TT-UPLOADED", Offline.Model["Tag"].CoDIAValue.ToString());
+        }
+
+        [Fact]
+        public void B5_DtmSpecificDownloadWritesTheOfflineDatasetToTheDevice()
+        {
+            Assert.True(Write("OfflineDataAccessPort", "Parameters.Tag", new StringValue("TT-DOWNLOADED")));
+            FunctionClient client = Invoke("DTM_Download");
+            Assert.True(client.Finished.IsSuccess(), client.Finished.Message);
+            Assert.Equal("TT-DOWNLOADED", Device["Tag"]);
+        }
+
+        [Fact]
+        public void B6_FdtUploadFromTheFrameReadsTheDevice()
+        {
+            Device.WriteVariable("Tag", "TT-FDT-UP");
+            Frame.Upload();
+            Assert.True(Frame.Started.IsSuccess());
+            Assert.True(Frame.Finished.IsSuccess(), Frame.Finished.Message);
+            Assert.Equal("TT-FDT-UP", Offline.Model["Tag"].CoDIAValue.ToString());
+        }
+
+        [Fact]
+        public void B7_FdtDownloadFromTheFrameWritesTheDevice()
+        {
+            Assert.True(Write("OfflineDataAccessPort", "Parameters.Tag", new StringValue("TT-FDT-DOWN")));
+            Frame.Download();
+            Assert.True(Frame.Finished.IsSuccess(), Frame.Finished.Message);
+            Assert.Equal("TT-FDT-DOWN", Device["Tag"]);
+        }
+
+        [Fact]
+        public void B8_CancelStopsARunningFdtUploadAndIsRefusedWhenNothingRuns()
+        {
+            Device.WriteVariable("Tag", "TT-NOT-UPLOADED");
+            System.Action cancel = null;
+            cancel = () => { Frame.Changed -= cancel; Frame.Cancel(); };
+            Frame.Changed += cancel;
+            Frame.Upload();
+            Assert.True(Frame.Canceled.IsSuccess());
+            Assert.True(Frame.Finished is UploadDownloadCanceledException, Frame.Finished.ToString());
+
+            Frame.Cancel();
+            Assert.False(Frame.Canceled.IsSuccess());
         }
     }
 }

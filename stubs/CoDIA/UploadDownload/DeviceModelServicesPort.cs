@@ -134,11 +134,11 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
         }
 
         /// <summary>Device values into the offline data set (all, or the listed ones).</summary>
-        internal bool Upload(string[] names, Action<uint> progress)
+        internal bool Upload(string[] names, Action<uint> progress, Func<bool> canceled)
         {
             bool success = true;
             List<DataObjectBase> objects = Objects(names);
-            for (int i = 0; i < objects.Count; i++)
+            for (int i = 0; i < objects.Count && !canceled(); i++)
             {
                 DataObjectBase device = Online[objects[i].Tag];
                 if (device == null || device.IsLocal) continue;
@@ -153,11 +153,11 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
         }
 
         /// <summary>Offline values to the device (the parameters below the module's DownloadMenu, or the listed ones).</summary>
-        internal bool Download(string[] names, Action<uint> progress)
+        internal bool Download(string[] names, Action<uint> progress, Func<bool> canceled)
         {
             bool success = true;
             List<DataObjectBase> objects = Objects(names ?? MenuParameters(GetConfigAttribute("DownloadMenu"), new List<string>()).ToArray());
-            for (int i = 0; i < objects.Count; i++)
+            for (int i = 0; i < objects.Count && !canceled(); i++)
             {
                 DataObjectBase device = Online[objects[i].Tag];
                 if (device == null || device.IsLocal || !device.IsDeviceWritable) continue;
@@ -334,7 +334,8 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
 
         public void CancelRequest(int requestID, UploadDownloadHandle handle)
         {
-            if (_Running == null || !_Running.Equals(handle))
+            // The client has one transfer at a time: a cancel while it runs cancels it.
+            if (_Running == null)
             {
                 _Client.CancelResponse(requestID, new CannotCancelUploadDownloadException(), handle);
                 return;
@@ -357,17 +358,10 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
             else _Client.StartDownloadResponse(requestID, CoDIAException.Success, handle);
             CoRoutine.Post(delegate
             {
-                CoDIAException result;
-                if (_CancelRequested)
-                {
-                    result = new UploadDownloadCanceledException();
-                }
-                else
-                {
-                    Action<uint> progress = percent => _Client.ProgressNotification(handle, null, percent);
-                    bool success = upload ? _Port.Upload(names, progress) : _Port.Download(names, progress);
-                    result = success ? CoDIAException.Success : new UploadDownloadFailedException(upload ? "The device did not answer every read" : "The device refused a write");
-                }
+                Action<uint> progress = percent => _Client.ProgressNotification(handle, null, percent);
+                bool success = _CancelRequested || (upload ? _Port.Upload(names, progress, () => _CancelRequested) : _Port.Download(names, progress, () => _CancelRequested));
+                CoDIAException result = _CancelRequested ? new UploadDownloadCanceledException()
+                    : success ? CoDIAException.Success : new UploadDownloadFailedException(upload ? "The device did not answer every read" : "The device refused a write");
                 _Running = null;
                 if (upload) _Client.UploadFinishedNotification(result, handle);
                 else _Client.DownloadFinishedNotification(result, handle);
