@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using CoDIA.Frameworks.BasicDataObjects;
 using CoDIA.BasicDataTypes;
 using CoDIA.Extension.EDDDataTypes.List;
 using CoDIA.Infrastructure.AsynchronousExecution;
@@ -35,7 +37,8 @@ namespace RENVENIA.UploadDownloadManagerBO
         /// Attaches the handlers that Sequence_ShutDown detaches, proposes a file in the export
         /// directory, subscribes the device model values (SubscribedDMVariables: UDL status and its
         /// list, connection state, dataset selection, device version and revision, as far as
-        /// configured), and reads the UDL feature, the dataset selection and the download modes.
+        /// configured) and the device model's environment and device type texts mirrored into the
+        /// data set's containers of the same names, and reads the UDL feature, the dataset selection and the download modes.
         /// </summary>
         [SynchronousExecutionAllowed]
         private void Sequence_Initialize_Impl_c17bcec8(SequenceContext context)
@@ -78,6 +81,21 @@ namespace RENVENIA.UploadDownloadManagerBO
             if (!string.IsNullOrEmpty(ConfigurationManager.DeviceRevisionParameter))
             {
                 references.Add(new DataReference(new DataObjectReferenceValue(ConfigurationManager.DeviceRevisionParameter), (int)SubscribedDMVariables.sv_DeviceRevision));
+            }
+            MirrorDeviceModelData.Clear();
+            foreach (KeyValuePair<string, object> container in new KeyValuePair<string, object>[]
+            {
+                new KeyValuePair<string, object>("EnvironmentInformation", DataSet.Root.EnvironmentInformation),
+                new KeyValuePair<string, object>("DeviceTypeInformation", DataSet.Root.DeviceTypeInformation)
+            })
+            {
+                foreach (FieldInfo field in container.Value.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+                {
+                    if (field.FieldType != typeof(StringDataObject)) continue;
+                    int clientReference = GetClientReferenceID();
+                    MirrorDeviceModelData[clientReference] = container.Key + "." + field.Name;
+                    references.Add(new DataReference(new DataObjectReferenceValue(container.Key + "." + field.Name), clientReference));
+                }
             }
             ServerClientManager.BaseSubscriptionServerDeviceModel.SubscribeRequest(context.RequestIdentifier, references.ToArray());
             context.Yield(); if (context.WaitForResponse(1)) return; context.BreakAfterYield = true;

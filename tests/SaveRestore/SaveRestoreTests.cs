@@ -5,6 +5,7 @@ using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.A
 using CoDIA.Infrastructure.AsynchronousExecution;
 using CoDIA.Infrastructure.Exceptions;
 using CoDIA.Services.Application.DataAccess;
+using CoDIA.Services.Application.DataAccess.BaseSubscriptionService;
 using CoDIA.Services.Application.DataAccess.DataAccessService;
 using CoDIA.Services.Application.UserInteraction.FunctionExecutionService;
 using dTRANS_T07.Tests.DeviceModel;
@@ -218,6 +219,64 @@ namespace dTRANS_T07.Tests.SaveRestore
 
             Frame.Cancel();
             Assert.False(Frame.Canceled.IsSuccess());
+        }
+
+        private class SubscriptionClient : IBaseSubscriptionClient
+        {
+            public readonly System.Collections.Generic.List<string> Published = new System.Collections.Generic.List<string>();
+            public CoDIAException Subscribed;
+            public void SubscribeResponse(int requestID, CoDIAException result, int[] clientReferences, int subscriptionId) { Subscribed = result; }
+            public void UnsubscribeResponse(int requestID, CoDIAException result) { }
+            public void PublishNotification(int subscriptionId, SubscriptionData[] data)
+            {
+                foreach (SubscriptionData item in data) Published.Add(item.Value is LocalizedStringValue ? ((LocalizedStringValue)item.Value).DefaultText : item.Value.ToString());
+            }
+        }
+
+        [Fact]
+        public void B11_TheModulesInfoTextIsReadAndPublishedToItsSubscriber()
+        {
+            SubscriptionClient subscriber = new SubscriptionClient();
+            DataAccessServerPort port = (DataAccessServerPort)Udm.GetPort("UDM_DataAccessServerPort");
+            port.GetService((IBaseSubscriptionClient)subscriber).SubscribeRequest(1, new[] { new DataReference(new DataObjectReferenceValue("UDMgrInfo"), 0) });
+            Assert.True(subscriber.Subscribed.IsSuccess());
+            string damaged = Path.Combine(_Directory, "damaged.deh");
+            File.WriteAllText(damaged, "not a save/restore file");
+            ChooseFile(damaged);
+            Assert.Contains(subscriber.Published, text => text.Contains("corrupt"));
+
+            DataClient reader = new DataClient();
+            port.GetService(reader).WriteDataObjectsRequest(2, new[] { new WriteRequestData(new DataObjectReferenceValue("UDMgrInfo"), 0, new LocalizedStringValue()) });
+            Assert.False(reader.Result.IsSuccess());
+        }
+
+        [Fact]
+        public void B13_TheDeviceModelsStatusAndTextsAreMirroredIntoTheModule()
+        {
+            Assert.Equal(CoDIA.Extension.DataTypes.EConnectionState.Online, Data.ConnectionState.Value);
+            Assert.Equal("dTRANS T07", Data.DeviceTypeInformation.DeviceName.Value);
+            Assert.Equal("FDT frame", Data.EnvironmentInformation.ExecutionEnvironmentName.Value);
+        }
+
+        [Fact]
+        public void B14_TheFileAccessPortReadsASavedFile()
+        {
+            Assert.True(Write("OfflineDataAccessPort", "Parameters.Tag", new StringValue("TT-READ")));
+            string path = Save("read.deh");
+            FileAccessClient client = new FileAccessClient();
+            IDataAccessServer file = ((FileAccessPort)Udm.GetPort("FileAccessPort")).GetService(client);
+            file.WriteDataObjectsRequest(1, new[] { new WriteRequestData(new DataObjectReferenceValue("FileName"), 0, new StringValue(path)) });
+            Assert.True(client.Result.IsSuccess());
+            file.ReadDataObjectsRequest(2, new[] { new DataReference(new DataObjectReferenceValue("$.Tag"), 0) });
+            Assert.Equal("TT-READ", client.Values[0].Value.ToString());
+        }
+
+        private class FileAccessClient : IDataAccessClient
+        {
+            public CoDIAException Result;
+            public ReadResponseData[] Values;
+            public void ReadDataObjectsResponse(int requestID, CoDIAException result, ReadResponseData[] dataObjects) { Result = result; Values = dataObjects; }
+            public void WriteDataObjectsResponse(int requestID, CoDIAException result, int[] clientReferences) { Result = result; }
         }
     }
 }

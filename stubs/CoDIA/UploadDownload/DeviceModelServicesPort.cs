@@ -43,6 +43,8 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
         private const string ModifiedInDeviceName = "DatasetState.ModifiedInDevice";
         private const string ConnectionStateName = "CommunicationInformation.ConnectionState";
         private const string RestoreActiveName = "DatasetState.RestoreActive";
+        private const string EnvironmentPrefix = "EnvironmentInformation.";
+        private const string DeviceTypePrefix = "DeviceTypeInformation.";
 
         private bool _OfflineChanged;
         private bool _RestoreActive;
@@ -83,6 +85,7 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
                 case RestoreActiveName: return new BooleanValue(_RestoreActive);
                 case ConnectionStateName: return new ConnectionStateValue(EConnectionState.Online);
             }
+            if ((name.StartsWith(EnvironmentPrefix) || name.StartsWith(DeviceTypePrefix)) && GetConfigAttribute(name) != null) return new StringValue(GetConfigAttribute(name));
             DataObjectBase dataObject = Offline[name];
             if (dataObject is EDDMenuDataObject) return new EDDMenu(name);
             if (dataObject != null) return dataObject.CoDIAValue;
