@@ -29,6 +29,7 @@ namespace CoDIA.Infrastructure.Logging
             public static bool Trace(object source) { return Enabled(Level.Trace); }
             public static bool Debug(object source) { return Enabled(Level.Debug); }
             public static bool Warn(object source) { return Enabled(Level.Warn); }
+            public static bool Info(object source) { return Enabled(Level.Info); }
         }
 
         private static bool Enabled(Level level)
