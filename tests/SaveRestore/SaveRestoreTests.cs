@@ -256,6 +256,8 @@ namespace dTRANS_T07.Tests.SaveRestore
             Assert.Equal(CoDIA.Extension.DataTypes.EConnectionState.Online, Data.ConnectionState.Value);
             Assert.Equal("dTRANS T07", Data.DeviceTypeInformation.DeviceName.Value);
             Assert.Equal("FDT frame", Data.EnvironmentInformation.ExecutionEnvironmentName.Value);
+            Assert.True(Write("DeviceModelServicesPort", "DatasetSelection", new U16Value(1)));
+            Assert.Equal(1, Data.DTMDatasetR.Value);
         }
 
         [Fact]
@@ -277,6 +279,16 @@ namespace dTRANS_T07.Tests.SaveRestore
             public ReadResponseData[] Values;
             public void ReadDataObjectsResponse(int requestID, CoDIAException result, ReadResponseData[] dataObjects) { Result = result; Values = dataObjects; }
             public void WriteDataObjectsResponse(int requestID, CoDIAException result, int[] clientReferences) { Result = result; }
+        }
+
+        [Fact]
+        public void B10_DatasetSelectionAndDownloadModeAreWrittenToTheDeviceModel()
+        {
+            Assert.Equal(2, Data.DTMDatasetRList.Value.Count);
+            WriteModule("DTMDatasetR", new U16Value(1));
+            WriteModule("DownloadMode", new U8Value(1));
+            Assert.Equal("1", Offline.Model["DatasetSelection"].CoDIAValue.ToString());
+            Assert.Equal("1", Offline.Model["DownloadMode"].CoDIAValue.ToString());
         }
     }
 }

@@ -2,7 +2,8 @@
 // module itself is the framework's, not rebuilt): a port over the offline data set (the module's)
 // and the device (the online data set another port of the module serves) that serves
 //  - data access on the offline data set: variables by name ("Parameters.<name>" or "<name>"), a
-//    menu as an EDDMenu, "<menu>.Items" (MenuItemsList), "<variable>.EDDEnumerationlist",
+//    menu as an EDDMenu, "<menu>.Items" (MenuItemsList), a variable's description
+//    "<variable>.Base" (EDDVariable) with ".Type" and ".Value", "<variable>.EDDEnumerationlist",
 //    "<variable>.Unit", the data-set state "DatasetState.OfflineDatasetChangedSinceLastUpDownload"
 //    and "DatasetState.ModifiedInDevice", "CommunicationInformation.ConnectionState";
 //  - subscription to those (the current values once the subscriber has its answer, then each
@@ -20,6 +21,7 @@ using CoDIA.Extension.DataTypes;
 using CoDIA.Extension.EDDDataTypes;
 using CoDIA.Extension.EDDDataTypes.List;
 using CoDIA.Extension.EDDDataTypes.ListItem;
+using CoDIA.Extension.EDDDataTypes.VariableType;
 using CoDIA.Extension.Frameworks.DataObjects;
 using CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework;
 using CoDIA.Extension.Frameworks.DeviceApplicationModules.BaseModules;
@@ -94,6 +96,13 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
             dataObject = Offline[name.Substring(0, dot)];
             switch (name.Substring(dot + 1))
             {
+                case "Base":
+                    return dataObject == null || dataObject is EDDMenuDataObject ? null : new EDDVariable(dataObject.Tag);
+                case "Type":
+                    if (dataObject == null || dataObject is EDDMenuDataObject) return null;
+                    return Read(dataObject.Tag + ".EDDEnumerationlist") != null ? (CoDIAValue)new Enumeration(dataObject.Tag) : new Arithmetic();
+                case "Value":
+                    return dataObject == null || dataObject is EDDMenuDataObject ? null : dataObject.CoDIAValue;
                 case "Items":
                     EDDMenuDataObject menu = dataObject as EDDMenuDataObject;
                     if (menu == null) return null;
