@@ -45,6 +45,7 @@ namespace dTRANS_T07.Device
             _WriteBehaviours.Add(WriteConfigChangeCounter);
             AddSafetyBehaviours();
             AddSilBehaviours();
+            _WriteBehaviours.Add(WriteUploadDownloadOperation);
         }
 
         partial void AddSilBehaviours();

@@ -290,5 +290,30 @@ namespace dTRANS_T07.Tests.SaveRestore
             Assert.Equal("1", Offline.Model["DatasetSelection"].CoDIAValue.ToString());
             Assert.Equal("1", Offline.Model["DownloadMode"].CoDIAValue.ToString());
         }
+
+        [Fact]
+        public void B9_ConfirmingADownloadWithWarningsClearsTheDevicesStatus()
+        {
+            Device["UDL_STATUS"] = 1;
+            Assert.True(Write("OfflineDataAccessPort", "Parameters.UDL_STATUS", new U16Value(1)));
+            DataAccessServerPort port = (DataAccessServerPort)Udm.GetPort("UDM_DataAccessServerPort");
+            IDataAccessServer server = port.GetService(new DataClient());
+            SequenceContext write = new SequenceContext();
+            write.ContextInformation.SequenceFunction = context =>
+            {
+                if (context.ExecutionPosition == 0)
+                {
+                    server.WriteDataObjectsRequest(context.RequestIdentifier, new[] { new WriteRequestData(new DataObjectReferenceValue("ConfirmDownload"), 7, new BooleanValue(true)) });
+                    context.Yield();
+                    if (context.WaitForResponse(1)) return;
+                }
+                context.SetSequenceResult(context.ExecutionResult.Result);
+            };
+            CoRoutine.ExecuteSequence(write);
+            Assert.True(write.ExecutionResult.IsSuccessful());
+            Assert.Equal((ushort)5, Device["UDL_OPCODE"]);
+            Assert.Equal("0", Offline.Model["UDL_STATUS"].CoDIAValue.ToString());
+            Assert.Equal(0, Data.UDLStatus.Value);
+        }
     }
 }
