@@ -96,7 +96,7 @@ namespace RENVENIA.UploadDownloadManagerBO
                 _ProgressManager.ResetCurrentProgressClient();
 
                 
-                CurrentFunctionClient.FunctionFinishedNotification(
+                (CurrentFunctionClient ?? client).FunctionFinishedNotification(
                     new FunctionExecutionCanceledException(), // no parameter description, otherwise warning is shown
                     CurrentFunctionInstanceHandle,
                     new UDMFunctionResult());

@@ -35,11 +35,20 @@ namespace dTRANS_T07.Tests.SaveRestore
         {
             public CoDIAException Started;
             public CoDIAException Finished;
+            public CoDIAException Canceled;
+            public FunctionInstanceHandle Handle;
+            public System.Action OnProgress;
 
-            public void InvokeFunctionResponse(int requestID, CoDIAException result, FunctionInstanceHandle functionHandle) { Started = result; }
-            public void CancelResponse(int requestID, CoDIAException result, FunctionInstanceHandle functionHandle) { }
-            public void ProgressNotification(FunctionInstanceHandle functionHandle, LocalizedStringValue text, uint percent) { }
-            public void FunctionFinishedNotification(CoDIAException result, FunctionInstanceHandle functionHandle, FunctionResult functionResult) { Finished = result; }
+            public void InvokeFunctionResponse(int requestID, CoDIAException result, FunctionInstanceHandle functionHandle) { Started = result; Handle = functionHandle; }
+            public void CancelResponse(int requestID, CoDIAException result, FunctionInstanceHandle functionHandle) { Canceled = result; }
+            public void ProgressNotification(FunctionInstanceHandle functionHandle, LocalizedStringValue text, uint percent)
+            {
+                System.Action onProgress = OnProgress;
+                OnProgress = null;
+                if (onProgress != null) onProgress();
+            }
+            /// <summary>The first end reported since the function was started.</summary>
+            public void FunctionFinishedNotification(CoDIAException result, FunctionInstanceHandle functionHandle, FunctionResult functionResult) { Finished = Finished ?? result; }
         }
 
         private class DataClient : IDataAccessClient
@@ -219,6 +228,19 @@ namespace dTRANS_T07.Tests.SaveRestore
 
             Frame.Cancel();
             Assert.False(Frame.Canceled.IsSuccess());
+        }
+
+        [Fact]
+        public void B8_CancelOfARunningFunctionFinishesItForItsClient()
+        {
+            IFunctionExecutionServer functions = ((FunctionExecutionServerPort)Udm.GetPort("FunctionExecutionPort")).GetService(_FunctionClient);
+            _FunctionClient.OnProgress = () => functions.CancelRequest(2, _FunctionClient.Handle);
+            Invoke("DTM_Upload");
+            Assert.True(_FunctionClient.Canceled.IsSuccess());
+            Assert.IsType<FunctionExecutionCanceledException>(_FunctionClient.Finished);
+
+            functions.CancelRequest(3, _FunctionClient.Handle);
+            Assert.IsType<InvalidFunctionHandleException>(_FunctionClient.Canceled);
         }
 
         private class SubscriptionClient : IBaseSubscriptionClient
