@@ -5,6 +5,7 @@ using System.Reflection;
 using CoDIA.Frameworks.BasicDataObjects;
 using CoDIA.BasicDataTypes;
 using CoDIA.Extension.EDDDataTypes.List;
+using CoDIA.Extension.Frameworks.DataObjects.Framework.NameMapping;
 using CoDIA.Infrastructure.AsynchronousExecution;
 using CoDIA.Infrastructure.AsynchronousExecution.Implementation;
 using CoDIA.Infrastructure.Exceptions;
@@ -34,7 +35,8 @@ namespace RENVENIA.UploadDownloadManagerBO
 
         #region Sequence_Initialize
         /// <summary>
-        /// Attaches the handlers that Sequence_ShutDown detaches, proposes a file in the export
+        /// Attaches the handlers that Sequence_ShutDown detaches, reads the name mapping file (old
+        /// name = name in the device model, one a line), proposes a file in the export
         /// directory, subscribes the device model values (SubscribedDMVariables: UDL status and its
         /// list, connection state, dataset selection, device version and revision, as far as
         /// configured) and the device model's environment and device type texts mirrored into the
@@ -59,6 +61,10 @@ namespace RENVENIA.UploadDownloadManagerBO
             ServerClientManager.UploadDownloadClientDeviceModel.DownloadFinished += new UploadDownloadClient.DownloadFinishedEventHandler(UploadDownloadClientDeviceModel_DownloadFinished);
             ServerClientManager.FunctionExecutionClient.FunctionFinished += new FunctionExecutionClient.FunctionFinishedEventHandler(FunctionExecutionClient_FunctionFinished);
 
+            if (!string.IsNullOrEmpty(ConfigurationManager.NameMappingFile))
+            {
+                _NameMapping = new ReadMapping().ReadNameMapping(ConfigurationManager.NameMappingFile);
+            }
             DataSet.Root.ProposedFile.DirectoryName.Value = MakeProposedDirectory();
             DataSet.Root.ProposedFile.FileName.Value = DateTime.Now.ToString(CommonConstants.c_strDateFormatString) + "_" +
                 DateTime.Now.ToString(CommonConstants.c_strTimeFormatString) + CommonConstants.c_strSaveRestoreFileExtension;

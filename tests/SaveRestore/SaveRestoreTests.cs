@@ -102,6 +102,10 @@ namespace dTRANS_T07.Tests.SaveRestore
             Assert.True(Udm.Activated);
             Assert.EndsWith(".deh", Data.ProposedFile.FileName.Value);
             Assert.True(Directory.Exists(Data.ProposedFile.DirectoryName.Value));
+            Assert.NotNull(((UploadDownloadMainPort)Udm.MainPort).Manager);
+
+            Server.Shutdown();
+            Assert.Null(((UploadDownloadMainPort)Udm.MainPort).Manager);
         }
 
         [Fact]
