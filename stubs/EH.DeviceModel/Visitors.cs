@@ -1,6 +1,7 @@
 // Stand-in for the maker's device-model file library: the visitors a DEH block transfer hands to
-// the device model's upload or download (EH.DeviceModel.DataAccess.Visitors). The reader visitor
-// gives the values of a .deh file for a download, the writer visitor takes the uploaded values.
+// the device model's upload or download (EH.DeviceModel.DataAccess.Visitors): the reader visitor
+// holds the .deh file whose values a download writes. The device-model stand-in does no DEH block
+// transfer (the configuration's ArgumentsUpload/ArgumentsDownload are None), so nothing visits them.
 using System.Collections;
 using EH.DeviceModel.DataAccess.Data.FileStructure;
 
