@@ -1,6 +1,7 @@
 // Stand-in for the FDT frame's main window: the DTM loaded through the application server, named by
 // its device tag, with the DTM's user interfaces (modules with a [Control]) and its functions from the
-// configuration listed beneath it. A user interface opens (double click or Enter) in a window of its
+// configuration listed beneath it, and the frame's FDT upload and download of the DTM (context menu)
+// with their state in the status bar. A user interface opens (double click or Enter) in a window of its
 // own; closing that window closes the user interface (its control port is deactivated).
 using System.Drawing;
 using System.Linq;
@@ -12,6 +13,7 @@ namespace FdtFrame
     public class MainWindow : Form
     {
         private readonly TreeView _Project = new TreeView();
+        private readonly StatusBar _Status = new StatusBar();
         private readonly ApplicationServer _Server;
 
         public MainWindow(ApplicationServer server)
@@ -21,6 +23,7 @@ namespace FdtFrame
             ClientSize = new Size(520, 360);
             _Project.Dock = DockStyle.Fill;
             Controls.Add(_Project);
+            Controls.Add(_Status);
             FrameMainPort frame = server.Modules.Select(m => m.MainPort).OfType<FrameMainPort>().FirstOrDefault();
             string tag = frame != null ? frame.DeviceTag : null;
             TreeNode dtm = _Project.Nodes.Add("dTRANS T07" + (string.IsNullOrEmpty(tag) ? string.Empty : " (" + tag + ")"));
@@ -36,6 +39,21 @@ namespace FdtFrame
             dtm.Expand();
             _Project.NodeMouseDoubleClick += delegate(object sender, TreeNodeMouseClickEventArgs e) { Open(e.Node); };
             _Project.KeyDown += delegate(object sender, KeyEventArgs e) { if (e.KeyCode == Keys.Enter) Open(_Project.SelectedNode); };
+            if (frame != null)
+            {
+                // The frame's FDT commands on the DTM: upload from and download to the device.
+                _Project.ContextMenu = new ContextMenu(new[]
+                {
+                    new MenuItem("Upload from device (FDT)", delegate { frame.UploadDownload.Upload(); }),
+                    new MenuItem("Download to device (FDT)", delegate { frame.UploadDownload.Download(); })
+                });
+                frame.UploadDownload.Changed += delegate
+                {
+                    FdtUploadDownload transfer = frame.UploadDownload;
+                    _Status.Text = transfer.Finished == null ? "FDT transfer: " + transfer.Progress + " %"
+                        : "FDT transfer: " + (transfer.Finished.IsSuccess() ? "finished" : transfer.Finished.Message);
+                };
+            }
         }
 
         /// <summary>Opens the user interface of a module in a window of its own (once; an open one is activated).</summary>

@@ -104,6 +104,7 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.EDDL.EDDLBuilder
             dataObject.Label = (string)element.Attribute("Label");
             dataObject.MinValue = (double?)element.Attribute("Min");
             dataObject.MaxValue = (double?)element.Attribute("Max");
+            dataObject.IsDynamic = (string)element.Attribute("Class") == "DYNAMIC";
             dataObject.RawValue = type == "STRING_ASCII" ? (object)((string)element.Attribute("Default") ?? string.Empty)
                 : Convert.ToDouble((string)element.Attribute("Default") ?? "0", CultureInfo.InvariantCulture);
             dataObject.IsAvailable = !online || dataObject.IsLocal;

@@ -242,6 +242,8 @@ namespace CoDIA.Infrastructure.RequestIdentifiers
         private static int _Last = 1000000;
 
         public int GetNextRequestIdentifier() { return global::System.Threading.Interlocked.Increment(ref _Last); }
+
+        public int Create() { return GetNextRequestIdentifier(); }
     }
 }
 
@@ -293,10 +295,14 @@ namespace CoDIA.Extension.DataTypes
         Online,
         Connecting,
         Disconnecting,
-        Comparing
+        Comparing,
+        Ok,
+        Readback,
+        PrintInProgress,
+        SrvEvent
     }
 
-    public class ConnectionStateValue : CoDIAValue
+    public class ConnectionStateValue : CoDIAValue, IConnectionStateDataType
     {
         public ConnectionStateValue() : this(EConnectionState.Offline) { }
 
