@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Runtime.ExceptionServices;
@@ -8,6 +7,7 @@ using System.Windows.Forms;
 using System.Xml;
 using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.ApplicationModuleBuilder;
 using CoDIA.Infrastructure.AsynchronousExecution;
+using FdtFrame;
 using Xunit;
 using ZenbeFen.Components.CoDIAbased.RENVENIA.AboutBoxDialog.UserInterface;
 
@@ -16,20 +16,21 @@ namespace dTRANS_T07.Tests.AboutBox
     /// <summary>The About box (folder 015) opened from the DTM started as the frame starts it.</summary>
     public class AboutBoxTests
     {
-        /// <summary>Runs the body on a user interface (STA) thread with the DTM started from the configuration.</summary>
+        /// <summary>
+        /// Runs the body on a user interface (STA) thread with the DTM started from the configuration and
+        /// its About box opened by the frame in a window of its own.
+        /// </summary>
         private static void WithAboutBox(Action<ApplicationServer, Form> body, string configurationFile = null)
         {
             Exception error = null;
             Thread thread = new Thread(() =>
             {
                 ApplicationServer server = ApplicationServer.Start(configurationFile ?? ApplicationServer.DefaultConfigurationFile);
-                Form window = new Form { ClientSize = new Size(1000, 700) };
+                MainWindow frame = new MainWindow(server);
                 try
                 {
-                    Control userInterface = server.OpenControl("About");
-                    userInterface.Dock = DockStyle.Fill;
-                    window.Controls.Add(userInterface);
-                    window.Show();
+                    frame.Show();
+                    Form window = frame.OpenUserInterface(server.GetModule("About"));
                     Application.DoEvents();
                     body(server, window);
                 }
@@ -39,7 +40,7 @@ namespace dTRANS_T07.Tests.AboutBox
                 }
                 finally
                 {
-                    window.Dispose();
+                    frame.Dispose();
                     server.Shutdown();
                 }
             });
