@@ -80,7 +80,7 @@ namespace dTRANS_T07.Tests.AboutBox
         }
 
         [Fact]
-        public void A1_ADamagedInformationFileShowsUnknownInTheSetupFields()
+        public void A1_ADamagedInformationFileShowsUnknownInTheSetupFieldsAndTheConfigurationHidesTheCopyright()
         {
             string folder = Path.Combine(Path.GetTempPath(), "dtrans-aboutbox-damaged");
             Directory.CreateDirectory(folder);
@@ -88,6 +88,7 @@ namespace dTRANS_T07.Tests.AboutBox
             XmlDocument configuration = new XmlDocument();
             configuration.Load(ApplicationServer.DefaultConfigurationFile);
             ((XmlElement)configuration.SelectSingleNode("//Attribute[@Key='DeviceApplicationInformation.DeviceApplicationRessourcePath']")).SetAttribute("Value", folder);
+            ((XmlElement)configuration.SelectSingleNode("//Attribute[@Key='AB.CopyrightInformationVisible']")).SetAttribute("Value", "false");
             string configurationFile = Path.Combine(folder, "ApplicationServerConf.xml");
             configuration.Save(configurationFile);
 
@@ -97,6 +98,8 @@ namespace dTRANS_T07.Tests.AboutBox
                 Assert.Equal("Unknown", Text(window, "_SetupInfoVersionDisplay"));
                 Assert.Equal("Unknown", Text(window, "_SetupInfoManufacturerDisplay"));
                 Assert.Equal("dTRANS T07", Text(window, "_DeviceStringDisplayLabel"));
+                Assert.False(window.Controls.Find("_CopyrightLabel", true).Single().Visible);
+                Assert.True(window.Controls.Find("_DeviceStringDisplayLabel", true).Single().Visible);
             }, configurationFile);
         }
 
