@@ -47,6 +47,12 @@ namespace dTRANS_T07.Tests.DeviceModel
             public void ReadDataObjectsResponse(int requestID, CoDIAException result, ReadResponseData[] dataObjects) { Result = result; Values = dataObjects; }
 
             public void WriteDataObjectsResponse(int requestID, CoDIAException result, int[] clientReferences) { Result = result; }
+
+            public void SetAccessModeResponse(int requestID, CoDIAException result) { Result = result; }
+
+            public void FreezeResponse(int requestID, CoDIAException result) { Result = result; }
+
+            public void RollbackResponse(int requestID, CoDIAException result) { Result = result; }
         }
 
         /// <summary>Writes one data object through the data access of the port (as a user interface does); true on success.</summary>

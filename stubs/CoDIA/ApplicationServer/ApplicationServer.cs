@@ -19,6 +19,7 @@ using System.Linq;
 using System.Reflection;
 using System.Xml;
 using CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules;
+using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.Interfaces;
 using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.Interfaces.Attributes;
 using CoDIA.Infrastructure.Exceptions;
 using CoDIA.Infrastructure.Logging;

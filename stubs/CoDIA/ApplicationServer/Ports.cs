@@ -10,12 +10,13 @@ using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.I
 using CoDIA.Infrastructure.AsynchronousExecution;
 using CoDIA.Infrastructure.AsynchronousExecution.Implementation;
 using CoDIA.Infrastructure.Exceptions;
+using CoDIA.Infrastructure.Localization;
 using CoDIA.Infrastructure.Logging;
 using CoDIA.Services.AbstractService;
 using CoDIA.Services.Application.DataAccess.BaseSubscriptionService;
 using CoDIA.Services.Application.DataAccess.DataAccessService;
 
-namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
+namespace CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.Interfaces
 {
     /// <summary>The servers bound to a port's required aliases, by alias and server type.</summary>
     public class RequiredServices
@@ -42,7 +43,10 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
 
         private static string Key(string alias, Type type) { return alias + "|" + type.FullName; }
     }
+}
 
+namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
+{
     public abstract class AbstractPort : IModuleConfigAccess, IDisposable
     {
         protected bool _disposed;
@@ -63,6 +67,10 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
         public string PortName { get; internal set; }
 
         public ApplicationServer ApplicationServer { get; internal set; }
+
+        /// <summary>The module's texts (default texts: no translations are available).</summary>
+        public IResourceManager ResourceManager { get { return _ResourceManager; } }
+        private readonly IResourceManager _ResourceManager = new DefaultTextResourceManager();
 
         /// <summary>True once the port answered InitializeServicesRequest.</summary>
         public bool ServicesInitialized { get; private set; }

@@ -41,14 +41,14 @@ namespace CoDIA.BasicDataTypes
         public override int GetHashCode() { return Value == null ? 0 : Value.GetHashCode(); }
     }
 
-    public class U8Value : CoDIATypedValue<byte> { public U8Value(byte value) : base(value) { } }
-    public class U16Value : CoDIATypedValue<ushort> { public U16Value(ushort value) : base(value) { } }
-    public class U32Value : CoDIATypedValue<uint> { public U32Value(uint value) : base(value) { } }
-    public class I8Value : CoDIATypedValue<sbyte> { public I8Value(sbyte value) : base(value) { } }
-    public class I16Value : CoDIATypedValue<short> { public I16Value(short value) : base(value) { } }
-    public class I32Value : CoDIATypedValue<int> { public I32Value(int value) : base(value) { } }
-    public class FloatValue : CoDIATypedValue<float> { public FloatValue(float value) : base(value) { } }
-    public class DoubleValue : CoDIATypedValue<double> { public DoubleValue(double value) : base(value) { } }
+    public class U8Value : CoDIATypedValue<byte>, IU8DataType { public U8Value(byte value) : base(value) { } }
+    public class U16Value : CoDIATypedValue<ushort>, IU16DataType { public U16Value(ushort value) : base(value) { } }
+    public class U32Value : CoDIATypedValue<uint>, IU32DataType { public U32Value(uint value) : base(value) { } }
+    public class I8Value : CoDIATypedValue<sbyte>, II8DataType { public I8Value(sbyte value) : base(value) { } }
+    public class I16Value : CoDIATypedValue<short>, II16DataType { public I16Value(short value) : base(value) { } }
+    public class I32Value : CoDIATypedValue<int>, II32DataType { public I32Value(int value) : base(value) { } }
+    public class FloatValue : CoDIATypedValue<float>, NumericType { public FloatValue(float value) : base(value) { } }
+    public class DoubleValue : CoDIATypedValue<double>, NumericType { public DoubleValue(double value) : base(value) { } }
     public class BooleanValue : CoDIATypedValue<bool> { public BooleanValue(bool value) : base(value) { } }
     public class StringValue : CoDIATypedValue<string> { public StringValue(string value) : base(value) { } }
     public class DateTimeValue : CoDIATypedValue<DateTime> { public DateTimeValue(DateTime value) : base(value) { } }

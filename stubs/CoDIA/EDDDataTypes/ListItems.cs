@@ -11,6 +11,8 @@ namespace CoDIA.Extension.EDDDataTypes.ListItem
         int Index { get; }
         uint Value { get; }
         LocalizedString Description { get; }
+        LocalizedString Help { get; }
+        bool Validity { get; }
     }
 
     public interface IBitEnumListItem
@@ -19,6 +21,8 @@ namespace CoDIA.Extension.EDDDataTypes.ListItem
         /// <summary>The bit (mask) this item stands for.</summary>
         uint Value { get; }
         LocalizedString Description { get; }
+        LocalizedString Help { get; }
+        bool Validity { get; }
     }
 
     public class EnumListItem : IEnumListItem
@@ -36,6 +40,8 @@ namespace CoDIA.Extension.EDDDataTypes.ListItem
         public int Index { get; private set; }
         public uint Value { get; private set; }
         public LocalizedString Description { get; private set; }
+        public LocalizedString Help { get { return new LocalizedString(null, null, null, string.Empty, null); } }
+        public bool Validity { get { return true; } }
     }
 
     public class BitEnumListItem : EnumListItem, IBitEnumListItem
@@ -53,6 +59,8 @@ namespace CoDIA.Extension.EDDDataTypes.ListItem
     /// <summary>One entry of a menu's item list.</summary>
     public abstract class MenuListItem
     {
+        /// <summary>The item's validity in its list (set by the list).</summary>
+        public bool Validity { get; internal set; }
     }
 
     /// <summary>An entry that refers to another data object by name.</summary>

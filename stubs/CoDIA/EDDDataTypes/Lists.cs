@@ -71,7 +71,7 @@ namespace CoDIA.Extension.EDDDataTypes.List
     }
 
     /// <summary>The entries of a menu, each with its validity and printability.</summary>
-    public class MenuItemsList : CoDIAValue
+    public class MenuItemsList : CoDIAValue, IEnumerable
     {
         private readonly MenuListItem[] _Items;
         private readonly bool[] _Validities;
@@ -86,7 +86,16 @@ namespace CoDIA.Extension.EDDDataTypes.List
             _Items = items;
             _Validities = validities;
             _IsPrintableFlags = isPrintableFlags;
+            for (int i = 0; i < items.Length; i++) items[i].Validity = validities[i];
         }
+
+        public int Count { get { return _Items.Length; } }
+
+        public MenuListItem this[int index] { get { return _Items[index]; } }
+
+        public bool IsPrintable(int index) { return _IsPrintableFlags[index]; }
+
+        public IEnumerator GetEnumerator() { return _Items.GetEnumerator(); }
 
         public override object BoxedValue { get { return _Items; } }
 

@@ -24,6 +24,8 @@ namespace CoDIA.Infrastructure.Localization
         public string MetaInfo { get; private set; }
         public object[] Arguments { get; private set; }
 
+        public bool IsEmpty() { return string.IsNullOrEmpty(DefaultText) && string.IsNullOrEmpty(Id); }
+
         /// <summary>The default text with its arguments filled in ({0}, {1}, ...).</summary>
         public override string ToString()
         {

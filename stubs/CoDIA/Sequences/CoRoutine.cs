@@ -9,6 +9,16 @@ using CoDIA.Infrastructure.AsynchronousExecution.Implementation;
 using CoDIA.Infrastructure.Exceptions;
 using CoDIA.Infrastructure.Logging;
 
+namespace CoDIA.Infrastructure.AsynchronousExecution.Implementation
+{
+    [AttributeUsage(AttributeTargets.Method)]
+    public class SequenceImplementationFoundAttribute : Attribute
+    {
+        public SequenceImplementationFoundAttribute() { }
+        public SequenceImplementationFoundAttribute(SequenceSynchronizationType synchronizationType) { }
+    }
+}
+
 namespace CoDIA.Infrastructure.AsynchronousExecution
 {
     public enum SequenceSynchronizationType { SynchronousExecution, RequestInBackground, BySuspension, RequestResponse, Detached }
@@ -21,13 +31,6 @@ namespace CoDIA.Infrastructure.AsynchronousExecution
 
     [AttributeUsage(AttributeTargets.Method)]
     public class SequenceImplementationAttribute : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Method)]
-    public class SequenceImplementationFoundAttribute : Attribute
-    {
-        public SequenceImplementationFoundAttribute() { }
-        public SequenceImplementationFoundAttribute(SequenceSynchronizationType synchronizationType) { }
-    }
 
     public static class CoRoutine
     {

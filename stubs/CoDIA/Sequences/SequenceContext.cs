@@ -14,6 +14,16 @@ using CoDIA.Infrastructure.Exceptions;
 namespace CoDIA.Infrastructure.AsynchronousExecution.Implementation
 {
     public delegate void SequenceFunction(SequenceContext context);
+
+    public class ExecutionNotStartedException : Exception
+    {
+        public ExecutionNotStartedException() : base("The sequence was not started through its entry method.") { }
+    }
+
+    public class ExecutionFinishedException : Exception
+    {
+        public ExecutionFinishedException() : base("The sequence has already finished.") { }
+    }
 }
 
 namespace CoDIA.Infrastructure.AsynchronousExecution
@@ -56,16 +66,6 @@ namespace CoDIA.Infrastructure.AsynchronousExecution
     public class ContextInformation
     {
         public SequenceFunction SequenceFunction { get; set; }
-    }
-
-    public class ExecutionNotStartedException : Exception
-    {
-        public ExecutionNotStartedException() : base("The sequence was not started through its entry method.") { }
-    }
-
-    public class ExecutionFinishedException : Exception
-    {
-        public ExecutionFinishedException() : base("The sequence has already finished.") { }
     }
 
     public class SequenceContext

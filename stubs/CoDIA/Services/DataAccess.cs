@@ -56,13 +56,27 @@ namespace CoDIA.Services.Application.DataAccess.DataAccessService
         void ReadDataObjectsRequest(int requestID, DataReference[] dataReferences);
 
         void WriteDataObjectsRequest(int requestID, WriteRequestData[] writeRequestData);
+
+        void SetAccessModeRequest(int requestID, DataAccessMode accessMode);
+
+        void FreezeRequest(int requestID);
+
+        void RollbackRequest(int requestID);
     }
+
+    public enum DataAccessMode { Offline }
 
     public interface IDataAccessClient : IAbstractClient
     {
         void ReadDataObjectsResponse(int requestID, CoDIAException result, ReadResponseData[] dataObjects);
 
         void WriteDataObjectsResponse(int requestID, CoDIAException result, int[] clientReferences);
+
+        void SetAccessModeResponse(int requestID, CoDIAException result);
+
+        void FreezeResponse(int requestID, CoDIAException result);
+
+        void RollbackResponse(int requestID, CoDIAException result);
     }
 
     /// <summary>A read value with its flags (null where the object has none).</summary>
@@ -70,10 +84,10 @@ namespace CoDIA.Services.Application.DataAccess.DataAccessService
     {
         public ReadResponseData(CoDIAValue value, int clientReference, CoDIAValue flags) : base(value, clientReference)
         {
-            Flags = flags;
+            Flags = flags as IBasicDataObjectFlagsValue;
         }
 
-        public CoDIAValue Flags { get; private set; }
+        public IBasicDataObjectFlagsValue Flags { get; private set; }
     }
 
     public class WriteRequestData
@@ -97,7 +111,7 @@ namespace CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAcces
 {
     public class ReadDataObjectsResponse : AsyncResult
     {
-        public ReadDataObjectsResponse(int requestID, CoDIAException result, ReadResponseData[] dataObjects) : base(result)
+        public ReadDataObjectsResponse(int requestID, CoDIAException result, ReadResponseData[] dataObjects) : base(result, dataObjects)
         {
             DataObjects = dataObjects ?? new ReadResponseData[0];
         }
@@ -142,5 +156,11 @@ namespace CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAcces
         {
             CoRoutine.ContinueSequence(requestID, new WriteDataObjectsResponse(requestID, result, clientReferences));
         }
+
+        public void SetAccessModeResponse(int requestID, CoDIAException result) { CoRoutine.ContinueSequence(requestID, new AsyncResult(result)); }
+
+        public void FreezeResponse(int requestID, CoDIAException result) { CoRoutine.ContinueSequence(requestID, new AsyncResult(result)); }
+
+        public void RollbackResponse(int requestID, CoDIAException result) { CoRoutine.ContinueSequence(requestID, new AsyncResult(result)); }
     }
 }

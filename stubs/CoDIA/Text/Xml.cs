@@ -6,7 +6,7 @@ namespace CoDIA.Infrastructure.Text
 {
     public static class Xml
     {
-        public static string EscapeForXMLAttributeValue(string text)
+        public static string EscapeForXMLAttributeValue(this string text)
         {
             if (text == null) return null;
             StringBuilder sb = new StringBuilder(text.Length);

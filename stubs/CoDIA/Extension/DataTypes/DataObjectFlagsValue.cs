@@ -4,13 +4,14 @@ using CoDIA.BasicDataTypes;
 
 namespace CoDIA.Extension.DataTypes
 {
-    public class DataObjectFlagsValue : CoDIAValue
+    public class DataObjectFlagsValue : CoDIAValue, IBasicDataObjectFlagsValue
     {
         public bool IsVisible { get; set; }
         public bool IsPrintable { get; set; }
         public bool IsDynamic { get; set; }
         public bool IsNotApplicable { get; set; }
         public bool IsUserLevelValidityFalse { get; set; }
+        public bool IsDAWritable { get; set; }
 
         public override object BoxedValue { get { return this; } }
 

@@ -43,6 +43,13 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
             _Client.ReadDataObjectsResponse(requestID, CoDIAException.Success, answers.ToArray());
         }
 
+        /// <summary>The data objects are read and written in place: mode, freeze and rollback have nothing to change.</summary>
+        public void SetAccessModeRequest(int requestID, DataAccessMode accessMode) { _Client.SetAccessModeResponse(requestID, CoDIAException.Success); }
+
+        public void FreezeRequest(int requestID) { _Client.FreezeResponse(requestID, CoDIAException.Success); }
+
+        public void RollbackRequest(int requestID) { _Client.RollbackResponse(requestID, CoDIAException.Success); }
+
         public void WriteDataObjectsRequest(int requestID, WriteRequestData[] writeRequestData)
         {
             List<int> written = new List<int>();

@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using CoDIA.BasicDataTypes;
+using CoDIA.Infrastructure.Exceptions;
+using CoDIA.Services.Application.DataAccess;
+using CoDIA.Services.Application.DataAccess.BaseSubscriptionService;
+
+namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
+{
+  /// <summary>
+  /// Subscription of FDT parameters: the subscribed values are published at once, and again on each
+  /// Publish() (after the frame wrote through the FDTParameterPort).
+  /// </summary>
+  public class FDTParameterBaseSubscription : IBaseSubscriptionServer
+  {
+    private readonly IBaseSubscriptionClient _Client;
+    private readonly FDTParameterAdapter _Main;
+    private readonly Dictionary<int, DataReference[]> _Subscriptions = new Dictionary<int, DataReference[]>();
+    private int _LastSubscriptionId;
+
+    public FDTParameterBaseSubscription(IBaseSubscriptionClient client, FDTParameterAdapter main)
+    {
+      _Client = client;
+      _Main = main;
+    }
+
+    public void SubscribeRequest(int requestID, DataReference[] dataReferences)
+    {
+      List<int> found = new List<int>();
+      foreach (DataReference reference in dataReferences)
+      {
+        CoDIAException error;
+        FDTParameterDataAccess.Read(_Main, reference.DataObjectReference.Value, out error);
+        if (error.IsSuccess()) found.Add(reference.ClientReference);
+      }
+      int subscriptionId = ++_LastSubscriptionId;
+      _Subscriptions[subscriptionId] = dataReferences;
+      _Client.SubscribeResponse(requestID, found.Count == dataReferences.Length ? CoDIAException.Success : new CoDIAException("Unknown FDT parameter"), found.ToArray(), subscriptionId);
+      Publish(subscriptionId);
+    }
+
+    public void UnsubscribeRequest(int requestID, int subscriptionId)
+    {
+      _Client.UnsubscribeResponse(requestID, _Subscriptions.Remove(subscriptionId) ? CoDIAException.Success : new CoDIAException("Unknown subscription " + subscriptionId));
+    }
+
+    /// <summary>Publishes the current values of every subscription.</summary>
+    public void Publish()
+    {
+      foreach (int subscriptionId in new List<int>(_Subscriptions.Keys)) Publish(subscriptionId);
+    }
+
+    private void Publish(int subscriptionId)
+    {
+      List<SubscriptionData> data = new List<SubscriptionData>();
+      foreach (DataReference reference in _Subscriptions[subscriptionId])
+      {
+        CoDIAException error;
+        CoDIAValue value = FDTParameterDataAccess.Read(_Main, reference.DataObjectReference.Value, out error);
+        if (error.IsSuccess()) data.Add(new SubscriptionData(value, reference.ClientReference, true, null));
+      }
+      _Client.PublishNotification(subscriptionId, data.ToArray());
+    }
+  }
+}
