@@ -3,7 +3,8 @@
 // online session uses. A write marks the configuration changed (HART field device status bit 0x40,
 // configuration change counter) unless a behaviour of the device takes it as a command; values can
 // change only after some reads (the device needs time), and a variable can be set to answer with
-// an error response code. The safety behaviours are in the other partial files.
+// an error response code, or the device disconnected (it answers nothing). The safety behaviours are
+// in the other partial files.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -19,6 +20,12 @@ namespace dTRANS_T07.Device
         /// <summary>HART response codes the device answers with.</summary>
         public const int Success = 0, InvalidSelection = 2, InvalidData = 9, AccessRestricted = 16;
 
+        /// <summary>The code of a request the device does not answer (not a HART response code).</summary>
+        public const int NoAnswer = -1;
+
+        /// <summary>False while the device is disconnected: it answers no request.</summary>
+        public bool Connected { get; set; }
+
         /// <summary>Field device status bit: the configuration has changed.</summary>
         public const ushort ConfigurationChanged = 0x40;
 
@@ -32,6 +39,7 @@ namespace dTRANS_T07.Device
 
         public Transmitter(string descriptionDirectory)
         {
+            Connected = true;
             foreach (string file in Directory.GetFiles(descriptionDirectory, "*.xml"))
             {
                 foreach (XElement variable in XDocument.Load(file).Root.Elements("Variable").Where(v => (string)v.Attribute("Class") != "LOCAL"))
@@ -132,6 +140,7 @@ namespace dTRANS_T07.Device
 
         private int Answer(string name)
         {
+            if (!Connected) return NoAnswer;
             if (!_Values.ContainsKey(name)) return InvalidSelection;
             int code;
             return _ErrorAnswers.TryGetValue(name, out code) ? code : Success;

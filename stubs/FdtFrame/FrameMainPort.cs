@@ -1,6 +1,9 @@
 // Stand-in for the FDT frame's side of the DTM (the host module in config/ApplicationServerConf.xml):
 // the frame reads the device tag from the device model through the required alias
-// DM_OfflineDataAccessPort once the DTM is activated, to name the DTM in its window.
+// DM_OfflineDataAccessPort once the DTM is activated, to name the DTM in its window; it reads the FDT
+// tag and the bus information through the FDT parameter adapter's FDTParameterPort (FDT_ParameterPort),
+// asks its documentation ports for the FDT documentation of a menu (FDT_Online/OfflineDocumentationPort),
+// and serves the data synchronization the adapter tells of written FDT parameters.
 using System;
 using CoDIA.BasicDataTypes;
 using CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules;
@@ -12,6 +15,10 @@ using CoDIA.Infrastructure.Logging;
 using CoDIA.Services.AbstractService;
 using CoDIA.Services.Application.DataAccess;
 using CoDIA.Services.Application.DataAccess.DataAccessService;
+using CoDIA.Services.Application.DataAccess.DataSynchronizationService;
+using CoDIA.Services.Application.Documentation.FDTDocumentationService;
+using CoDIA.Services.Application.UserInteraction.FunctionExecutionService;
+using CoDIA.Services.Implementation.Clients.Application.UserInteraction.FunctionExecutionService;
 using CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAccessService;
 using CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAccessService.DataAccessClientData;
 
@@ -19,22 +26,55 @@ namespace FdtFrame
 {
     [StaticMainPort]
     [RequiredService("DM_OfflineDataAccessPort", typeof(IDataAccessServer))]
+    [RequiredService("FDT_ParameterPort", typeof(IDataAccessServer))]
+    [RequiredService("FDT_OnlineDocumentationPort", typeof(IFunctionExecutionServer))]
+    [RequiredService("FDT_OfflineDocumentationPort", typeof(IFunctionExecutionServer))]
     public class FrameMainPort : MainPortBase
     {
+        /// <summary>The FDT parameter names the frame reads (the adapter's ModuleInformation.Tag and .Bus).</summary>
+        public const string FdtTagParameter = "FDTTag", BusInformationParameter = "FDTBusInformation";
+
         private readonly DataAccessClient _DeviceModelClient = new DataAccessClient();
         private IDataAccessServer _DeviceModelServer;
+        private readonly DataAccessClient _FdtParameterClient = new DataAccessClient();
+        private IDataAccessServer _FdtParameterServer;
+        private readonly FunctionExecutionClient _OnlineDocumentationClient = new FunctionExecutionClient();
+        private readonly FunctionExecutionClient _OfflineDocumentationClient = new FunctionExecutionClient();
+        private IFunctionExecutionServer _OnlineDocumentation, _OfflineDocumentation;
+        private readonly FrameSynchronization _Synchronization = new FrameSynchronization();
 
         /// <summary>The device tag read from the device model when the DTM was activated (null if none).</summary>
         public string DeviceTag { get; private set; }
 
+        /// <summary>The FDT tag and the bus information read through the FDT parameter port when the DTM was activated.</summary>
+        public string FdtTag { get; private set; }
+
+        public string BusInformation { get; private set; }
+
+        /// <summary>The FDT parameters the DTM reported as written (data synchronization).</summary>
+        public System.Collections.Generic.List<string> ChangedParameters { get { return _Synchronization.Changed; } }
+
         public override IAbstractClient GetServiceClient(string portAliasName, Type requestedService)
         {
-            return portAliasName == "DM_OfflineDataAccessPort" ? _DeviceModelClient : base.GetServiceClient(portAliasName, requestedService);
+            switch (portAliasName)
+            {
+                case "DM_OfflineDataAccessPort": return _DeviceModelClient;
+                case "FDT_ParameterPort": return _FdtParameterClient;
+                case "FDT_OnlineDocumentationPort": return _OnlineDocumentationClient;
+                case "FDT_OfflineDocumentationPort": return _OfflineDocumentationClient;
+                default: return base.GetServiceClient(portAliasName, requestedService);
+            }
         }
+
+        /// <summary>The frame's data synchronization, handed to the DTM's FDTParameterPort.</summary>
+        public IDataSynchronizationServer GetService(IDataSynchronizationClient client) { return _Synchronization; }
 
         protected override void InitializeServicesRequest(RequiredServices requiredServices)
         {
             _DeviceModelServer = requiredServices.GetService("DM_OfflineDataAccessPort", typeof(IDataAccessServer)) as IDataAccessServer;
+            _FdtParameterServer = requiredServices.GetService("FDT_ParameterPort", typeof(IDataAccessServer), true) as IDataAccessServer;
+            _OnlineDocumentation = requiredServices.GetService("FDT_OnlineDocumentationPort", typeof(IFunctionExecutionServer), true) as IFunctionExecutionServer;
+            _OfflineDocumentation = requiredServices.GetService("FDT_OfflineDocumentationPort", typeof(IFunctionExecutionServer), true) as IFunctionExecutionServer;
             StatemachineContribution.ModuleActivateRequest += ActivateModule;
             InitializeServicesResponse();
         }
@@ -44,6 +84,8 @@ namespace FdtFrame
             SequenceContext context = new SequenceContext();
             context.ContextInformation.SequenceFunction = Sequence_ReadDeviceTag;
             CoRoutine.ExecuteSequence(context);
+            FdtTag = ReadFdtParameter(FdtTagParameter);
+            BusInformation = ReadFdtParameter(BusInformationParameter);
             StatemachineContribution.ModuleActivateResponse(requestId, CoDIAException.Success);
         }
 
@@ -61,6 +103,60 @@ namespace FdtFrame
             else
             {
                 Log.Warn(this, "Cannot read the device tag " + tagName + " from the device model");
+            }
+        }
+
+        /// <summary>Reads one FDT parameter through the FDT parameter port; null where it cannot be read.</summary>
+        public string ReadFdtParameter(string name)
+        {
+            string value = null;
+            if (_FdtParameterServer == null) return null;
+            SequenceContext context = new SequenceContext();
+            context.ContextInformation.SequenceFunction = delegate(SequenceContext c)
+            {
+                _FdtParameterServer.ReadDataObjectsRequest(c.RequestIdentifier, new[] { new DataReference(new DataObjectReferenceValue(name), 0) });
+                c.Yield();
+                ReadDataObjectsResponse response = c.ExecutionResult.Result as ReadDataObjectsResponse;
+                if (response != null && response.IsSuccessful() && response.DataObjects.Length == 1) value = response.DataObjects[0].Value.ToString();
+                else Log.Warn(this, "Cannot read the FDT parameter " + name);
+            };
+            CoRoutine.ExecuteSequence(context);
+            return value;
+        }
+
+        /// <summary>The FDT documentation of a menu of the device description, online or offline; null where the DTM gives none.</summary>
+        public string GetDocumentation(bool online, string menu)
+        {
+            IFunctionExecutionServer server = online ? _OnlineDocumentation : _OfflineDocumentation;
+            FunctionExecutionClient client = online ? _OnlineDocumentationClient : _OfflineDocumentationClient;
+            if (server == null) return null;
+            string document = null;
+            FunctionExecutionClient.FunctionFinishedEventHandler finished = delegate(CoDIAException result, FunctionInstanceHandle handle, FunctionResult functionResult)
+            {
+                FDTDocumentationResult documentation = functionResult as FDTDocumentationResult;
+                if (documentation != null) document = documentation.Document;
+                if (!result.IsSuccess()) Log.Warn(this, "The FDT documentation of " + menu + " ended with " + result.Message);
+            };
+            client.FunctionFinished += finished;
+            try
+            {
+                server.InvokeFunctionRequest(CoRoutine.UndefinedRequestIdentifier, new FunctionIdentifier("Print"), new FDTDocumentationParameters(menu));
+            }
+            finally
+            {
+                client.FunctionFinished -= finished;
+            }
+            return document;
+        }
+
+        /// <summary>Keeps the names of the FDT parameters the DTM reports as written.</summary>
+        private class FrameSynchronization : IDataSynchronizationServer
+        {
+            public readonly System.Collections.Generic.List<string> Changed = new System.Collections.Generic.List<string>();
+
+            public void DataChangedNotification(DataObjectReferenceValue[] dataObjects)
+            {
+                foreach (DataObjectReferenceValue dataObject in dataObjects) Changed.Add(dataObject.Value);
             }
         }
     }

@@ -1,5 +1,7 @@
 // Stand-in for the FDT frame's main window: the DTM loaded through the application server, named by
-// its device tag, with the DTM's functions from the configuration listed beneath it.
+// its device tag, with the DTM's functions from the configuration listed beneath it, the FDT tag and
+// the bus information the frame read through the DTM's FDT parameter port, and the FDT documentation
+// (online, offline) of the configured menu, opened in a window of its own on a double click.
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -25,7 +27,28 @@ namespace FdtFrame
                 TreeNode node = dtm.Nodes.Add(string.IsNullOrEmpty(function.Label) ? function.Name : function.Label);
                 node.Tag = function;
             }
+            if (frame != null)
+            {
+                dtm.Nodes.Add("FDT tag: " + frame.FdtTag);
+                dtm.Nodes.Add("Bus information: " + frame.BusInformation);
+                string menu = frame.GetConfigAttribute("DocumentationMenu");
+                dtm.Nodes.Add("FDT documentation online: " + menu).Tag = true;
+                dtm.Nodes.Add("FDT documentation offline: " + menu).Tag = false;
+                _Project.NodeMouseDoubleClick += delegate(object sender, TreeNodeMouseClickEventArgs e)
+                {
+                    if (e.Node.Tag is bool) ShowDocument(e.Node.Text, frame.GetDocumentation((bool)e.Node.Tag, menu));
+                };
+            }
             dtm.Expand();
+        }
+
+        /// <summary>Shows a document the DTM handed back in a window of its own.</summary>
+        public static Form ShowDocument(string title, string document)
+        {
+            Form window = new Form { Text = title, ClientSize = new Size(640, 420) };
+            window.Controls.Add(new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, Dock = DockStyle.Fill, Text = document ?? "(no document)" });
+            window.Show();
+            return window;
         }
     }
 }

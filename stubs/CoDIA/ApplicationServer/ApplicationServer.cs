@@ -3,7 +3,7 @@
 // (ApplicationServerConf.xml), loads each module's assembly, creates its classes by their CoDIA
 // attributes, hands each required alias the service of the port the configuration binds it to, and
 // runs the life cycle: Initialize, InitializeServicesRequest/Response, module activation, port
-// activation; at shutdown port deactivation, module deactivation, Dispose.
+// activation; at shutdown the release of ports, port deactivation, module deactivation, Dispose.
 //
 // Configuration: <ApplicationServerConf> holds <KnownModule Name Assembly> elements with
 // <Attribute Key Value> (the module's configuration), <Port Name [Type] [Dataset]> (a port created
@@ -156,9 +156,13 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuild
             foreach (AbstractPort port in module._Ports) port.StartActivation(true);
         }
 
-        /// <summary>Deactivates the ports and modules, then disposes them, last module first.</summary>
+        /// <summary>Asks the modules to release their ports, deactivates the ports and modules, then disposes them, last module first.</summary>
         public void Shutdown()
         {
+            for (int i = _Modules.Count - 1; i >= 0; i--)
+            {
+                _Modules[i].MainPort.StatemachineContribution.Request("ReleasePorts", ++_LastRequestId);
+            }
             for (int i = _Modules.Count - 1; i >= 0; i--)
             {
                 foreach (AbstractPort port in _Modules[i]._Ports) port.StartActivation(false);

@@ -8,6 +8,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
+using CoDIA.BasicDataTypes;
 using CoDIA.Extension.EDDDataTypes.List;
 using CoDIA.Extension.EDDDataTypes.ListItem;
 using CoDIA.Extension.Frameworks.DataObjects;
@@ -95,7 +96,7 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.EDDL.EDDLBuilder
                 case "BITENUM16": dataObject = new EDDBitEnumerated16DataObject { Enumeration = items }; break;
                 case "U8": dataObject = new EDDU8DataObject(); break;
                 case "U16": dataObject = new EDDU16DataObject(); break;
-                case "FLOAT": dataObject = new EDDFloatDataObject(); break;
+                case "FLOAT": dataObject = new EDDFloatDataObject { Unit = Unit(element), Range = Range(element) }; break;
                 case "STRING_ASCII": dataObject = new EDDStringASCIIDataObject(); break;
                 default: throw new NotSupportedException("EDD variable type " + type);
             }
@@ -105,6 +106,20 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.EDDL.EDDLBuilder
                 : Convert.ToDouble((string)element.Attribute("Default") ?? "0", CultureInfo.InvariantCulture);
             dataObject.IsAvailable = !online || dataObject.IsLocal;
             return dataObject;
+        }
+
+        /// <summary>The Unit attribute of a variable as its unit label, or null.</summary>
+        private static LocalizedString Unit(XElement element)
+        {
+            string unit = (string)element.Attribute("Unit");
+            return unit == null ? null : new LocalizedString("DeviceDescription", (string)element.Attribute("Name") + ".Unit", string.Empty, unit, "-");
+        }
+
+        /// <summary>The Min and Max attributes of a variable as its range, or null.</summary>
+        private static NumericRangeCollectionValue Range(XElement element)
+        {
+            if (element.Attribute("Min") == null || element.Attribute("Max") == null) return null;
+            return new NumericRangeCollectionValue(new NumericRange(new FloatValue((float)element.Attribute("Min")), new FloatValue((float)element.Attribute("Max"))));
         }
 
         private static Type FindClass(Assembly deviceModel, XElement element)

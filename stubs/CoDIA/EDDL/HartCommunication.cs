@@ -5,7 +5,7 @@ namespace CoDIA.Services.DeviceManagementFramework.DeviceCommunication.Protocol
 {
     public interface IHartCommunication
     {
-        /// <summary>Reads a device variable; returns the HART response code (0 = success).</summary>
+        /// <summary>Reads a device variable; returns the HART response code (0 = success; negative: the device did not answer).</summary>
         int ReadVariable(string name, out object value);
 
         /// <summary>Writes a device variable; returns the HART response code (0 = success).</summary>

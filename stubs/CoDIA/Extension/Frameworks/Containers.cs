@@ -15,6 +15,7 @@ using CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework;
 using CoDIA.Extension.Frameworks.DataObjects.ProtocolSpecific.HART.SubClasses;
 using CoDIA.Frameworks.DeviceApplicationModules.EDDL.EDDLBuilder;
 using CoDIA.Infrastructure.Logging;
+using CoDIA.Services.Application.DataAccess.BaseSubscriptionService;
 using CoDIA.Services.Application.DataAccess.DataAccessService;
 using CoDIA.Services.DeviceManagementFramework.DeviceCommunication.Protocol;
 
@@ -90,6 +91,11 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
         public IDataAccessServer GetService(IDataAccessClient client)
         {
             return new DatasetDataAccessServer(this, client);
+        }
+
+        public IBaseSubscriptionServer GetService(IBaseSubscriptionClient client)
+        {
+            return new DatasetSubscriptionServer(this, client);
         }
 
         /// <summary>The public DatasetParameterContainer field "Parameters" of the device model's container class, if it has one.</summary>
@@ -174,6 +180,11 @@ namespace CoDIA.Extension.Frameworks.DeviceApplicationModules.BaseModules
         }
 
         public IDataAccessServer GetService(IDataAccessClient client)
+        {
+            return ((DatasetMenuContainerBase)DataObjectContainer).GetService(client);
+        }
+
+        public IBaseSubscriptionServer GetService(IBaseSubscriptionClient client)
         {
             return ((DatasetMenuContainerBase)DataObjectContainer).GetService(client);
         }

@@ -2,7 +2,8 @@
 // DirectDataAccessProviderPortBase hands out for a menu container (offline, session or online).
 // Names are those of the description, "Parameters.<variable>" or "<variable>"/"<menu>"; a read
 // answers with the value (online, as last read from the device) and the flags, a write goes
-// through the EDD model (online: to the device). Answers reach the client inside the request.
+// through the EDD model (online: to the device). Answers reach the client inside the request. The
+// EDD objects (menus, their items, the attributes of variables) are read as EDDObjectAccess names them.
 using System.Collections.Generic;
 using CoDIA.BasicDataTypes;
 using CoDIA.Extension.DataTypes;
@@ -31,6 +32,18 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
             List<ReadResponseData> answers = new List<ReadResponseData>();
             foreach (DataReference reference in dataReferences)
             {
+                CoDIAValue eddObject;
+                CoDIAException eddError;
+                if (EDDObjectAccess.TryRead(_Container, reference.DataObjectReference.Value, out eddObject, out eddError))
+                {
+                    if (!eddError.IsSuccess())
+                    {
+                        _Client.ReadDataObjectsResponse(requestID, eddError, new ReadResponseData[0]);
+                        return;
+                    }
+                    answers.Add(new ReadResponseData(eddObject, reference.ClientReference, null));
+                    continue;
+                }
                 DataObjectBase dataObject = Find(reference.DataObjectReference);
                 if (dataObject == null)
                 {

@@ -54,6 +54,9 @@ namespace CoDIA.Extension.Frameworks.EDDDataObjects.DataObjects
     {
         /// <summary>The unit label shown with the value.</summary>
         public LocalizedString Unit { get; set; }
+
+        /// <summary>The ranges of the value (the description's Min and Max), or null.</summary>
+        public NumericRangeCollectionValue Range { get; set; }
     }
 
     /// <summary>An EDD menu: its items (variables, menus or methods by name), each valid and printable or not.</summary>

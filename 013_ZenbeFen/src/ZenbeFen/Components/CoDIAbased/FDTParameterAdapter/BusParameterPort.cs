@@ -132,7 +132,7 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
           // child again.
           context.Yield();
           // Wait for completion.
-          if( !context.WaitForResponse( 1 ) )
+          if( context.WaitForResponse( 1 ) )
             break;
           // The response is already there, so the sequence continues at once without waiting for a
           // resume.

@@ -5,26 +5,11 @@ using CoDIA.Infrastructure.Exceptions;
 using CoDIA.Infrastructure.Text.xml.TemplateBasedXmlBuilder;
 using CoDIA.Services.Application.DataAccess.BaseSubscriptionService;
 using CoDIA.Services.Application.DataAccess.DataAccessService;
+using CoDIA.Services.Application.Documentation.FDTDocumentationService;
 using CoDIA.Services.Application.UserInteraction.FunctionExecutionService;
 
 namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
 {
-  /// <summary>The menu whose FDT documentation the function "Print" writes.</summary>
-  public class FDTDocumentationParameters : FunctionParameters
-  {
-    public FDTDocumentationParameters(string menu) { Menu = menu; }
-
-    public string Menu { get; private set; }
-  }
-
-  /// <summary>The FDT documentation the function "Print" wrote.</summary>
-  public class FDTDocumentationResult : FunctionResult
-  {
-    public FDTDocumentationResult(string document) { Document = document; }
-
-    public string Document { get; private set; }
-  }
-
   /// <summary>
   /// The function "Print" of a documentation port: writes the FDT documentation of a menu, read
   /// through the port's data access (online or offline), and hands it to the client when done.
