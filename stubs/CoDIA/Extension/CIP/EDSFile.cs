@@ -181,11 +181,11 @@ namespace CoDIA.Extension.Frameworks.DataObjects.ProtocolSpecific.CIP.EDSFile
         {
             TriggerAndTransportMask = new TriggerAndTransportMask(EDSFileReader.Number(EDSFileReader.Field(f, 0)));
             ConnectionTypePrioMask = new ConnectionTypePrioMask(EDSFileReader.Number(EDSFileReader.Field(f, 1)));
-            O2T_RPI = EDSFileReader.Field(f, 3); O2T_Size = EDSFileReader.Field(f, 4); O2T_Format = EDSFileReader.Field(f, 5);
-            T2O_RPI = EDSFileReader.Field(f, 6); T2O_Size = EDSFileReader.Field(f, 7); T2O_Format = EDSFileReader.Field(f, 8);
-            Config1_Size = EDSFileReader.Field(f, 9); Config1_Format = EDSFileReader.Field(f, 10);
-            Config2_Size = EDSFileReader.Field(f, 11); Config2_Format = EDSFileReader.Field(f, 12);
-            Name = EDSFileReader.Field(f, 13); NameHelp = EDSFileReader.Field(f, 14); EPath = EDSFileReader.Field(f, 15);
+            O2T_RPI = EDSFileReader.Field(f, 2); O2T_Size = EDSFileReader.Field(f, 3); O2T_Format = EDSFileReader.Field(f, 4);
+            T2O_RPI = EDSFileReader.Field(f, 5); T2O_Size = EDSFileReader.Field(f, 6); T2O_Format = EDSFileReader.Field(f, 7);
+            Config1_Size = EDSFileReader.Field(f, 8); Config1_Format = EDSFileReader.Field(f, 9);
+            Config2_Size = EDSFileReader.Field(f, 10); Config2_Format = EDSFileReader.Field(f, 11);
+            Name = EDSFileReader.Field(f, 12); NameHelp = EDSFileReader.Field(f, 13); EPath = EDSFileReader.Field(f, 14);
         }
 
         public string Name, NameHelp, EPath, Config1_Size, Config1_Format, Config2_Size, Config2_Format;

@@ -50,7 +50,7 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
                     _Client.ReadDataObjectsResponse(requestID, new CoDIAException("Unknown data object " + reference.DataObjectReference), new ReadResponseData[0]);
                     return;
                 }
-                DataObjectFlagsValue flags = new DataObjectFlagsValue { IsVisible = dataObject.IsVisible, IsPrintable = dataObject.IsPrintable, IsNotApplicable = !dataObject.IsAvailable };
+                DataObjectFlagsValue flags = new DataObjectFlagsValue { IsVisible = dataObject.IsVisible, IsPrintable = dataObject.IsPrintable, IsNotApplicable = !dataObject.IsAvailable, IsDAWritable = dataObject.IsDeviceWritable };
                 answers.Add(new ReadResponseData(dataObject.CoDIAValue, reference.ClientReference, flags));
             }
             _Client.ReadDataObjectsResponse(requestID, CoDIAException.Success, answers.ToArray());

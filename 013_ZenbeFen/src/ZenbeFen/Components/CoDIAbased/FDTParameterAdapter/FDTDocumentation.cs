@@ -639,6 +639,9 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter {
                                 null,
                                 null,
                                 null);
+                            ProgressNotification(handle,value++,(uint)next);
+                            position=0;
+                            continue;
                         }
                         // The validity flags are read on their own first, so label, help, unit and
                         // value are never fetched for a variable that will not be printed.

@@ -1,0 +1,206 @@
+using System.IO;
+using CoDIA.BasicDataTypes;
+using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.ApplicationModuleBuilder;
+using CoDIA.Infrastructure.AsynchronousExecution;
+using CoDIA.Infrastructure.DesignByContractExceptions;
+using CoDIA.Services.Application.DataAccess;
+using CoDIA.Services.Application.DataAccess.BaseSubscriptionService;
+using CoDIA.Services.Extension.Fdt.Application.DataAccess.FdtChannelParameterService;
+using CoDIA.Services.Implementation.Clients.Application.DataAccess.BaseSubscriptionService;
+using dTRANS_T07.Device;
+using Xunit;
+using ZenbeFen.Components.CoDIAbased.FDTParameterAdapter;
+using CIPMapper = ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.ProtocolSpecific.CIPChannelParameterSchemaContainer.Mapper;
+
+namespace dTRANS_T07.Tests.FdtAdapter
+{
+    /// <summary>The FDT parameter adapter (013) as the start joins it: a HART device DTM, or another protocol through a configuration of its own.</summary>
+    public class FdtAdapterTests : FdtAdapterServer
+    {
+        private static readonly string Eds = Path.Combine(Data, "transmitter.eds");
+
+        [Theory]
+        [InlineData("DeviceDtm", "HART", "<SlaveAddress slaveAddress=\"0\"")]
+        [InlineData("DeviceDtm", "PB", "<MasterSlaveBus busAddress=\"0\"")]
+        [InlineData("DeviceDtm", "Profibus", "<MasterSlaveBus")]
+        [InlineData("DeviceDtm", "CDI", "<CDI address=\"0\"")]
+        [InlineData("DeviceDtm", "FF", "<H1NmaVfd")]
+        [InlineData("DeviceDtm", "FoundationFieldbus", "<H1NmaVfd")]
+        [InlineData("DeviceDtm", "ModbusTCP", "mb:ModbusTCP")]
+        [InlineData("DeviceDtm", "ModbusSerial", "mb:ModbusSerial")]
+        [InlineData("DeviceDtm", "CIP", "productName=\"CIP test transmitter\"")]
+        [InlineData("CommunicationDtm", "HART", "<BusInformation")]
+        public void TheModuleStartsForEachBusAddressAndDtmKindAndTheFrameReadsItsBusInformation(string dtmKind, string busAddress, string busInformation)
+        {
+            Start("DtmKind", dtmKind, "BusAddress", busAddress, "EDSFile", Eds);
+
+            Assert.Contains(busInformation, Frame.BusInformation);
+        }
+
+        [Theory]
+        [InlineData("DeviceDtm", "HARTx", "unknown value for ModuleConfig BusAddress := HARTx")]
+        [InlineData("DeviceDtm", null, "unset ModuleConfig: BusAddress")]
+        [InlineData("CommunicationDtm", "ModbusTCP", "ModbusTCP communication DTMs are not supported")]
+        [InlineData("GatewayDtm", "HART", "unknown value for ModuleConfig DtmKind := GatewayDtm")]
+        public void AConfigurationTheModuleDoesNotAcceptStopsTheStartWithItsOwnError(string dtmKind, string busAddress, string message)
+        {
+            DesignByContractException error = Assert.Throws<DesignByContractException>(() => Start("DtmKind", dtmKind, "BusAddress", busAddress));
+
+            Assert.Contains(message, error.Message);
+        }
+
+        [Fact]
+        public void TheBusParameterPortConnectsTheDeviceDataServicesAndTheReleaseRequestReleasesThem()
+        {
+            Start();
+            Assert.True(Main.HasConnection);
+            Assert.NotNull(Main.BaseSubscription);
+
+            Server.Shutdown();
+            Assert.False(Main.HasConnection);
+            Server = null;
+
+            Start("DataConnection", "never");
+            Assert.False(Main.HasConnection);
+        }
+
+        [Fact]
+        public void TheFrameReadsAndWritesTheFdtParametersThroughTheFdtParameterPortAndIsTold()
+        {
+            Start();
+            BaseSubscriptionClient subscriber = new BaseSubscriptionClient();
+            string published = null;
+            subscriber.Published += (id, data) => published = data[0].Value.ToString();
+            ((FDTParameterPort)Adapter.GetPort("FDTParameterPort")).GetService((IBaseSubscriptionClient)subscriber)
+                .SubscribeRequest(CoRoutine.UndefinedRequestIdentifier, new[] { new DataReference(new DataObjectReferenceValue("FDTTag"), 1) });
+
+            Assert.True(Write(FdtParameters, "FDTTag", new StringValue("TT-7")).IsSuccess());
+            Assert.True(Write(FdtParameters, "FDTBusInformation", new StringValue("<BusInformation><SlaveAddress slaveAddress=\"3\" /></BusInformation>")).IsSuccess());
+            Assert.False(Write(FdtParameters, "FDTExportedVariables", new StringValue("x")).IsSuccess());
+
+            Assert.Equal("TT-7", Read(FdtParameters, "FDTTag").ToString());
+            Assert.Contains("slaveAddress=\"3\"", Read(FdtParameters, "FDTBusInformation").ToString());
+            Assert.Equal("Unknown", Read(FdtParameters, "FDTExportedVariables").ToString());
+            Assert.Equal(string.Empty, Read(FdtParameters, "ProcessChannelIdentifiers").ToString());
+            Assert.Equal(new[] { "FDTTag", "FDTBusInformation" }, Frame.ChangedParameters);
+            Assert.Equal(string.Empty, published);
+        }
+
+        [Theory]
+        [InlineData("HART", "<BusInformation><SlaveAddress slaveAddress=\"5\" /></BusInformation>", "slaveAddress=\"5\"")]
+        [InlineData("ModbusTCP", "<BusInformation><UserDefinedBus><ModbusTCP slaveAddress=\"4\" tcpAddress=\"127.0.0.1\" tcpPort=\"5020\" /></UserDefinedBus></BusInformation>", "tcpAddress=\"127.0.0.1\" tcpPort=\"5020\"")]
+        [InlineData("ModbusSerial", "<BusInformation><UserDefinedBus><ModbusSerial slaveAddress=\"9\" /></UserDefinedBus></BusInformation>", "slaveAddress=\"9\"")]
+        [InlineData("FF", "<BusInformation><UserDefinedBus><ListOfH1NmaVfds listCount=\"1\"><H1NmaVfd selector=\"2\" nodeId=\"0\"><SMIB><VfdList listCount=\"1\"><VfdRefEntry><VfdTag vfdTag=\"VFD-1\" /></VfdRefEntry></VfdList><AddressAssignment><DeviceId devID=\"DEV-1\" /><PdTag tag=\"PD\" /></AddressAssignment></SMIB><NMIB><DlmeBasic><DlmeBasicInfo><ThisNode thisNode=\"44\" /><ThisLink thisLink=\"7\" /></DlmeBasicInfo></DlmeBasic></NMIB></H1NmaVfd></ListOfH1NmaVfds></UserDefinedBus></BusInformation>", "vfdTag=\"VFD-1\"")]
+        [InlineData("CIP", "<BusInformation><UserDefinedBus><CIPNode><CIPNodeID><ExtendedIdentifier extendedIdentifier=\"plc-2\" /></CIPNodeID></CIPNode></UserDefinedBus></BusInformation>", "extendedIdentifier=\"plc-2\"")]
+        public void TheBusInformationSetIsTheOneGot(string busAddress, string set, string got)
+        {
+            Start("BusAddress", busAddress, "EDSFile", Eds);
+
+            Assert.True(Write(FdtParameters, "FDTBusInformation", new StringValue(set)).IsSuccess());
+
+            Assert.Contains(got, Read(FdtParameters, "FDTBusInformation").ToString());
+        }
+
+        [Theory]
+        [InlineData("HART", "BusParameters.Tag")]
+        [InlineData("FF", "BusParameters.PDTag")]
+        public void TheFdtTagIsTheBusDataSetsTag(string busAddress, string tag)
+        {
+            Start("BusAddress", busAddress);
+
+            Assert.True(Write(FdtParameters, "FDTTag", new StringValue("TT-8")).IsSuccess());
+
+            Assert.Equal("TT-8", Read(BusParameters, tag).ToString());
+            Assert.Equal("TT-8", Read(FdtParameters, "FDTTag").ToString());
+        }
+
+        [Fact]
+        public void TheBusParameterPortServesTheModulesBusDataSet()
+        {
+            Start();
+
+            Assert.True(Write(BusParameters, "BusParameters.Address", new U8Value(7)).IsSuccess());
+
+            Assert.Contains("slaveAddress=\"7\"", Read(FdtParameters, "FDTBusInformation").ToString());
+            Assert.Equal("7", Read(FdtParameters, "BusParameters.Address").ToString());
+        }
+
+        [Theory]
+        [InlineData("DeviceDtm", "CIP", "Assem100;Assem150")]
+        [InlineData("DeviceDtm", "FF", "")]
+        [InlineData("DeviceDtm", "ModbusTCP", "")]
+        [InlineData("CommunicationDtm", "HART", "CH-1")]
+        public void TheProcessChannelIdentifiers(string dtmKind, string busAddress, string identifiers)
+        {
+            Start("DtmKind", dtmKind, "BusAddress", busAddress, "EDSFile", Eds);
+            if (dtmKind == "CommunicationDtm") Assert.True(ChannelParameters("CH-1", Document(ChannelParameters("CH-1", null))).IsSuccessful());
+
+            Assert.Equal(identifiers, Read(FdtParameters, "ProcessChannelIdentifiers").ToString());
+        }
+
+        [Fact]
+        public void TheHartCommunicationDtmGivesAndTakesBasicChannelParametersOfItsBusCategoryOnly()
+        {
+            Start("DtmKind", "CommunicationDtm");
+            string parameters = Document(ChannelParameters("CH-1", null));
+            Assert.Contains("FDTBasicChannel", parameters);
+
+            Assert.True(ChannelParameters("CH-1", parameters.Replace("fdt:tag=\"\"", "fdt:tag=\"Loop 1\"")).IsSuccessful());
+            Assert.Contains("fdt:tag=\"Loop 1\"", Document(ChannelParameters("CH-1", null)));
+
+            string otherBus = parameters.Replace("<FDTChannelType>", "<FDTChannelType gatewayBusCategory=\"00000000-0000-0000-0000-000000000001\">");
+            Assert.IsType<InvalidParameterException>(ChannelParameters("CH-1", otherBus).ResponseCode);
+        }
+
+        [Theory]
+        [InlineData("FF")]
+        [InlineData("ModbusTCP")]
+        [InlineData("HART")]
+        public void TheDeviceDtmsRefuseChannelParameters(string busAddress)
+        {
+            Start("BusAddress", busAddress);
+
+            Assert.IsType<InvalidParameterException>(ChannelParameters("CH-1", null).ResponseCode);
+            Assert.IsType<InvalidParameterException>(ChannelParameters("CH-1", "<FDT />").ResponseCode);
+        }
+
+        [Fact]
+        public void TheCipDtmGivesTheChannelParametersOfAnEdsAssemblyAndRefusesToSetThem()
+        {
+            Start("BusAddress", "CIP", "EDSFile", Eds);
+
+            AsyncResult got = ChannelParameters("Assem100", null);
+
+            Assert.True(got.IsSuccessful(), got.ResponseCode.Message);
+            string parameters = Document(got);
+            Assert.Equal(parameters, new CIPMapper().Serialize(new CIPMapper().Deserialize(parameters)));
+            Assert.IsType<InvalidParameterException>(ChannelParameters("Assem100", parameters).ResponseCode);
+            Assert.IsType<InvalidParameterException>(ChannelParameters("Assem999", null).ResponseCode);
+        }
+
+        [Fact]
+        public void TheFdtDocumentationOfAMenuOnlineAndOffline()
+        {
+            StartWithDescription(Path.Combine("FdtAdapter", "data", "description"));
+
+            string offline = Frame.GetDocumentation(false, "Setup");
+            Assert.Contains("name=\"Limits\"", offline);
+            Assert.Contains("Pt100 (IEC 60751)", offline);
+            Assert.Contains("name=\"Sensor break\" descriptor=\"\"/>|<fdt:EnumeratorEntry index=\"4\" name=\"Simulation active\"", offline);
+            Assert.Contains("fdt:writeAccess=\"1\"", offline);
+            Assert.Contains("<fdt:Unit name=\"degC\"/>", offline);
+            Assert.Contains("<fdt:Range min=\"-200\" max=\"850\"/>", offline);
+            Assert.Contains("value=\"-20.5\"", offline);
+
+            Transmitter device = (Transmitter)((CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework.DatasetMenuContainerBase)((CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules.DirectDataAccessProviderPortBase)Server.GetModule("DeviceModel").GetPort("OnlineDataAccessPort")).Dataset).Model.Session.Communication;
+            device["sensorType"] = (byte)4;
+            device.AnswerWithError("sensorOffset", Transmitter.AccessRestricted);
+            string online = Frame.GetDocumentation(true, "Setup");
+            Assert.Contains("Pt500", online);
+            Assert.Contains("READ ERROR ON VARIABLE NODE: sensorOffset", online);
+
+            device.Connected = false;
+            Assert.Contains("DOCUMENTATION ERROR", Frame.GetDocumentation(true, "Setup"));
+        }
+    }
+}
