@@ -3,7 +3,7 @@
 // DM_OfflineDataAccessPort once the DTM is activated, to name the DTM in its window; it reads the FDT
 // tag and the bus information through the FDT parameter adapter's FDTParameterPort (FDT_ParameterPort),
 // asks its documentation ports for the FDT documentation of a menu (FDT_Online/OfflineDocumentationPort),
-// and serves the data synchronization the adapter tells of written FDT parameters.
+// and serves the data synchronization: the adapter locks its data set at the frame while it changes it.
 using System;
 using CoDIA.BasicDataTypes;
 using CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules;
@@ -51,8 +51,8 @@ namespace FdtFrame
 
         public string BusInformation { get; private set; }
 
-        /// <summary>The FDT parameters the DTM reported as written (data synchronization).</summary>
-        public System.Collections.Generic.List<string> ChangedParameters { get { return _Synchronization.Changed; } }
+        /// <summary>How often the DTM locked and unlocked its data set to change it (data synchronization).</summary>
+        public int DatasetChanges { get { return _Synchronization.Changes; } }
 
         public override IAbstractClient GetServiceClient(string portAliasName, Type requestedService)
         {
@@ -67,7 +67,11 @@ namespace FdtFrame
         }
 
         /// <summary>The frame's data synchronization, handed to the DTM's FDTParameterPort.</summary>
-        public IDataSynchronizationServer GetService(IDataSynchronizationClient client) { return _Synchronization; }
+        public IDataSynchronizationServer GetService(IDataSynchronizationClient client)
+        {
+            _Synchronization.Client = client;
+            return _Synchronization;
+        }
 
         protected override void InitializeServicesRequest(RequiredServices requiredServices)
         {
@@ -149,14 +153,28 @@ namespace FdtFrame
             return document;
         }
 
-        /// <summary>Keeps the names of the FDT parameters the DTM reports as written.</summary>
+        /// <summary>Grants the DTM's data set lock (one at a time) and counts the changes made under it.</summary>
         private class FrameSynchronization : IDataSynchronizationServer
         {
-            public readonly System.Collections.Generic.List<string> Changed = new System.Collections.Generic.List<string>();
+            private bool _Locked;
 
-            public void DataChangedNotification(DataObjectReferenceValue[] dataObjects)
+            public IDataSynchronizationClient Client;
+
+            public int Changes;
+
+            public void LockDatasetRequest(int requestID)
             {
-                foreach (DataObjectReferenceValue dataObject in dataObjects) Changed.Add(dataObject.Value);
+                CoDIAException result = _Locked ? new CoDIAException("The data set is locked") : CoDIAException.Success;
+                _Locked = true;
+                Client.LockDatasetResponse(requestID, result);
+            }
+
+            public void UnlockDatasetRequest(int requestID)
+            {
+                CoDIAException result = _Locked ? CoDIAException.Success : new CoDIAException("The data set is not locked");
+                if (_Locked) Changes++;
+                _Locked = false;
+                Client.UnlockDatasetResponse(requestID, result);
             }
         }
     }

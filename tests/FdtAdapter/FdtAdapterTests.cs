@@ -82,7 +82,7 @@ namespace dTRANS_T07.Tests.FdtAdapter
             Assert.Contains("slaveAddress=\"3\"", Read(FdtParameters, "FDTBusInformation").ToString());
             Assert.Equal("Unknown", Read(FdtParameters, "FDTExportedVariables").ToString());
             Assert.Equal(string.Empty, Read(FdtParameters, "ProcessChannelIdentifiers").ToString());
-            Assert.Equal(new[] { "FDTTag", "FDTBusInformation" }, Frame.ChangedParameters);
+            Assert.Equal(3, Frame.DatasetChanges);
             Assert.Equal(string.Empty, published);
         }
 

@@ -68,9 +68,9 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
 
         public ApplicationServer ApplicationServer { get; internal set; }
 
-        /// <summary>The module's texts (default texts: no translations are available).</summary>
+        /// <summary>The texts of the module's localized strings (their default texts).</summary>
         public IResourceManager ResourceManager { get { return _ResourceManager; } }
-        private readonly IResourceManager _ResourceManager = new DefaultTextResourceManager();
+        private static readonly IResourceManager _ResourceManager = new DefaultTextResourceManager();
 
         /// <summary>True once the port answered InitializeServicesRequest.</summary>
         public bool ServicesInitialized { get; private set; }

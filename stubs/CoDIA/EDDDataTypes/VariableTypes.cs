@@ -28,11 +28,16 @@ namespace CoDIA.Extension.EDDDataTypes.VariableType
     /// <summary>Enumerated and bit-enumerated variables.</summary>
     public class Enumeration : EDDVariableType
     {
-        public DataObjectReferenceValue EnumList { get; set; }
+        public Enumeration() { }
+
+        /// <summary>The type of the named variable; its item list is read as "&lt;variable&gt;.EDDEnumerationlist".</summary>
+        public Enumeration(string variable) { EnumList = new DataObjectReferenceValue(variable + ".EDDEnumerationlist"); }
+
+        public DataObjectReferenceValue EnumList { get; private set; }
     }
 
-    public class Enumerated : Enumeration { }
-    public class BitEnumerated : Enumeration { }
+    public class Enumerated : Enumeration { public Enumerated(string variable) : base(variable) { } }
+    public class BitEnumerated : Enumeration { public BitEnumerated(string variable) : base(variable) { } }
 
     public class String : EDDVariableType { }
     public class ASCII : String { }

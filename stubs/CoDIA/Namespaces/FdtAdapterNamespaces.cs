@@ -39,3 +39,4 @@ namespace CoDIA.Services.Extension.Fdt.Application.DataAccess.FdtInstanceService
 namespace CoDIA.Services.Extension.Fdt.Application.DataAccess.Sequences.VariableChanged { internal static class NamespacePlaceholder { } }
 namespace CoDIA.Services.Extension.Fdt.Application.Engineering { internal static class NamespacePlaceholder { } }
 namespace CoDIA.Services.Extension.Fdt.CommunicationDtmUnitType { internal static class NamespacePlaceholder { } }
+namespace CoDIA.Services.Implementation.Clients.Application.DataAccess.DataSynchronizationService { internal static class NamespacePlaceholder { } }

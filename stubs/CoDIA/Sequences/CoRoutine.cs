@@ -9,16 +9,6 @@ using CoDIA.Infrastructure.AsynchronousExecution.Implementation;
 using CoDIA.Infrastructure.Exceptions;
 using CoDIA.Infrastructure.Logging;
 
-namespace CoDIA.Infrastructure.AsynchronousExecution.Implementation
-{
-    [AttributeUsage(AttributeTargets.Method)]
-    public class SequenceImplementationFoundAttribute : Attribute
-    {
-        public SequenceImplementationFoundAttribute() { }
-        public SequenceImplementationFoundAttribute(SequenceSynchronizationType synchronizationType) { }
-    }
-}
-
 namespace CoDIA.Infrastructure.AsynchronousExecution
 {
     public enum SequenceSynchronizationType { SynchronousExecution, RequestInBackground, BySuspension, RequestResponse, Detached }
@@ -31,6 +21,7 @@ namespace CoDIA.Infrastructure.AsynchronousExecution
 
     [AttributeUsage(AttributeTargets.Method)]
     public class SequenceImplementationAttribute : Attribute { }
+
 
     public static class CoRoutine
     {
@@ -172,5 +163,15 @@ namespace CoDIA.Infrastructure.AsynchronousExecution
                 Run(next, false);
             }
         }
+    }
+}
+
+namespace CoDIA.Infrastructure.AsynchronousExecution.Implementation
+{
+    [AttributeUsage(AttributeTargets.Method)]
+    public class SequenceImplementationFoundAttribute : Attribute
+    {
+        public SequenceImplementationFoundAttribute() { }
+        public SequenceImplementationFoundAttribute(SequenceSynchronizationType synchronizationType) { }
     }
 }

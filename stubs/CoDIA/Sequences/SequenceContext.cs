@@ -14,16 +14,6 @@ using CoDIA.Infrastructure.Exceptions;
 namespace CoDIA.Infrastructure.AsynchronousExecution.Implementation
 {
     public delegate void SequenceFunction(SequenceContext context);
-
-    public class ExecutionNotStartedException : Exception
-    {
-        public ExecutionNotStartedException() : base("The sequence was not started through its entry method.") { }
-    }
-
-    public class ExecutionFinishedException : Exception
-    {
-        public ExecutionFinishedException() : base("The sequence has already finished.") { }
-    }
 }
 
 namespace CoDIA.Infrastructure.AsynchronousExecution
@@ -199,5 +189,18 @@ namespace CoDIA.Infrastructure.AsynchronousExecution
                 _ArrivedResponse = response;
             }
         }
+    }
+}
+
+namespace CoDIA.Infrastructure.AsynchronousExecution.Implementation
+{
+    public class ExecutionNotStartedException : Exception
+    {
+        public ExecutionNotStartedException() : base("The sequence was not started through its entry method.") { }
+    }
+
+    public class ExecutionFinishedException : Exception
+    {
+        public ExecutionFinishedException() : base("The sequence has already finished.") { }
     }
 }

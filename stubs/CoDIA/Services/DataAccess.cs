@@ -56,27 +56,13 @@ namespace CoDIA.Services.Application.DataAccess.DataAccessService
         void ReadDataObjectsRequest(int requestID, DataReference[] dataReferences);
 
         void WriteDataObjectsRequest(int requestID, WriteRequestData[] writeRequestData);
-
-        void SetAccessModeRequest(int requestID, DataAccessMode accessMode);
-
-        void FreezeRequest(int requestID);
-
-        void RollbackRequest(int requestID);
     }
-
-    public enum DataAccessMode { Offline }
 
     public interface IDataAccessClient : IAbstractClient
     {
         void ReadDataObjectsResponse(int requestID, CoDIAException result, ReadResponseData[] dataObjects);
 
         void WriteDataObjectsResponse(int requestID, CoDIAException result, int[] clientReferences);
-
-        void SetAccessModeResponse(int requestID, CoDIAException result);
-
-        void FreezeResponse(int requestID, CoDIAException result);
-
-        void RollbackResponse(int requestID, CoDIAException result);
     }
 
     /// <summary>A read value with its flags (null where the object has none).</summary>
@@ -156,11 +142,5 @@ namespace CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAcces
         {
             CoRoutine.ContinueSequence(requestID, new WriteDataObjectsResponse(requestID, result, clientReferences));
         }
-
-        public void SetAccessModeResponse(int requestID, CoDIAException result) { CoRoutine.ContinueSequence(requestID, new AsyncResult(result)); }
-
-        public void FreezeResponse(int requestID, CoDIAException result) { CoRoutine.ContinueSequence(requestID, new AsyncResult(result)); }
-
-        public void RollbackResponse(int requestID, CoDIAException result) { CoRoutine.ContinueSequence(requestID, new AsyncResult(result)); }
     }
 }

@@ -32,16 +32,16 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
             List<ReadResponseData> answers = new List<ReadResponseData>();
             foreach (DataReference reference in dataReferences)
             {
-                CoDIAValue eddObject;
+                CoDIAValue eddObject, eddFlags;
                 CoDIAException eddError;
-                if (EDDObjectAccess.TryRead(_Container, reference.DataObjectReference.Value, out eddObject, out eddError))
+                if (EDDObjectAccess.TryRead(_Container, reference.DataObjectReference.Value, out eddObject, out eddFlags, out eddError))
                 {
                     if (!eddError.IsSuccess())
                     {
                         _Client.ReadDataObjectsResponse(requestID, eddError, new ReadResponseData[0]);
                         return;
                     }
-                    answers.Add(new ReadResponseData(eddObject, reference.ClientReference, null));
+                    answers.Add(new ReadResponseData(eddObject, reference.ClientReference, eddFlags));
                     continue;
                 }
                 DataObjectBase dataObject = Find(reference.DataObjectReference);
@@ -50,18 +50,11 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
                     _Client.ReadDataObjectsResponse(requestID, new CoDIAException("Unknown data object " + reference.DataObjectReference), new ReadResponseData[0]);
                     return;
                 }
-                DataObjectFlagsValue flags = new DataObjectFlagsValue { IsVisible = dataObject.IsVisible, IsPrintable = dataObject.IsPrintable, IsNotApplicable = !dataObject.IsAvailable, IsDAWritable = dataObject.IsDeviceWritable };
+                DataObjectFlagsValue flags = EDDObjectAccess.FlagsOf(dataObject);
                 answers.Add(new ReadResponseData(dataObject.CoDIAValue, reference.ClientReference, flags));
             }
             _Client.ReadDataObjectsResponse(requestID, CoDIAException.Success, answers.ToArray());
         }
-
-        /// <summary>The data objects are read and written in place: mode, freeze and rollback have nothing to change.</summary>
-        public void SetAccessModeRequest(int requestID, DataAccessMode accessMode) { _Client.SetAccessModeResponse(requestID, CoDIAException.Success); }
-
-        public void FreezeRequest(int requestID) { _Client.FreezeResponse(requestID, CoDIAException.Success); }
-
-        public void RollbackRequest(int requestID) { _Client.RollbackResponse(requestID, CoDIAException.Success); }
 
         public void WriteDataObjectsRequest(int requestID, WriteRequestData[] writeRequestData)
         {

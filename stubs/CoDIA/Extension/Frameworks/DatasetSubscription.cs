@@ -51,12 +51,6 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
             public void ReadDataObjectsResponse(int requestID, CoDIAException result, ReadResponseData[] dataObjects) { if (result.IsSuccess()) Values = dataObjects; }
 
             public void WriteDataObjectsResponse(int requestID, CoDIAException result, int[] clientReferences) { }
-
-            public void SetAccessModeResponse(int requestID, CoDIAException result) { }
-
-            public void FreezeResponse(int requestID, CoDIAException result) { }
-
-            public void RollbackResponse(int requestID, CoDIAException result) { }
         }
     }
 }

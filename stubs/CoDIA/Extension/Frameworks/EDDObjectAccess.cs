@@ -1,10 +1,9 @@
 // Stand-in for CoDIA's data access to the EDD objects of a device model's data set (what a reader of
 // the description, such as a documentation, reads): a menu's name gives its EDDMenu, "<menu>.Items"
-// its item list (a variable item names "<variable>.Variable", which gives the EDDVariable); each
-// object's attributes are read with a suffix: ".Label" (the item name: the description has no labels),
-// ".Help", ".Flags", ".Unit", ".Type", ".EnumList", ".Range", ".DisplayFormat"; the value is read by
-// the variable's name, as before; an item that names no variable of the description gives no
-// EDDVariable (null). Online, the flags of a variable are read together with its value
+// its item list (a variable item names "<variable>.Variable", which gives the EDDVariable; an item
+// that names no variable of the description gives none, null); each object's attributes are read
+// with a suffix: ".Label" (the item name: the description has no labels), ".Help", ".Flags", ".Unit",
+// ".Type", ".EDDEnumerationlist", ".Range", ".DisplayFormat", and ".Value" (the value with its flags). Online, the flags of a variable are read together with its value
 // from the device: a failed read answers with the device's response code, a device that does not
 // answer (negative code) with CannotReadDataObject_DisconnectedException.
 using System.Collections.Generic;
@@ -28,9 +27,10 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
         private const string VariableSuffix = ".Variable";
 
         /// <summary>False when the name is none of the EDD object names (the caller reads it as a value).</summary>
-        internal static bool TryRead(DatasetMenuContainerBase container, string name, out CoDIAValue value, out CoDIAException error)
+        internal static bool TryRead(DatasetMenuContainerBase container, string name, out CoDIAValue value, out CoDIAValue flags, out CoDIAException error)
         {
             value = null;
+            flags = null;
             error = CoDIAException.Success;
             DataObjectBase dataObject = container.Model[name];
             if (dataObject is EDDMenuDataObject)
@@ -49,12 +49,16 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
                 case ".Label": value = new LocalizedStringValue(new UnlocalizedString(dataObject.Tag)); break;
                 case ".Help": value = dataObject.Help ?? new LocalizedStringValue(); break;
                 case ".Flags": value = Flags(container, dataObject, out error); break;
+                case ".Value":
+                    value = dataObject.CoDIAValue;
+                    flags = FlagsOf(dataObject);
+                    break;
                 case ".Unit":
                     EDDFloatDataObject number = dataObject as EDDFloatDataObject;
                     value = new LocalizedStringValue(number == null || number.Unit == null ? new UnlocalizedString() : number.Unit);
                     break;
                 case ".Type": value = Type(dataObject); break;
-                case ".EnumList": value = EnumList(dataObject); break;
+                case ".EDDEnumerationlist": value = EnumList(dataObject); break;
                 case ".Range":
                     EDDFloatDataObject ranged = dataObject as EDDFloatDataObject;
                     value = ranged == null || ranged.Range == null ? new NumericRangeCollectionValue() : ranged.Range;
@@ -77,15 +81,20 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
                     : new CoDIAException("Reading " + dataObject.Tag + " failed with response code " + code);
                 return null;
             }
+            return FlagsOf(dataObject);
+        }
+
+        internal static DataObjectFlagsValue FlagsOf(DataObjectBase dataObject)
+        {
             return new DataObjectFlagsValue { IsVisible = dataObject.IsVisible, IsPrintable = dataObject.IsPrintable, IsNotApplicable = !dataObject.IsAvailable, IsDAWritable = dataObject.IsDeviceWritable };
         }
 
         private static EDDVariableType Type(DataObjectBase dataObject)
         {
             string variable = dataObject.Tag;
-            if (dataObject is EDDBitEnumerated16DataObject) return new BitEnumerated { EnumList = new DataObjectReferenceValue(variable + ".EnumList") };
+            if (dataObject is EDDBitEnumerated16DataObject) return new BitEnumerated(variable);
             if (dataObject is EDDEnumerated8DataObject || dataObject is EDDEnumerated16DataObject || dataObject is EDDEnumerated32DataObject)
-                return new Enumerated { EnumList = new DataObjectReferenceValue(variable + ".EnumList") };
+                return new Enumerated(variable);
             if (dataObject is FloatDataObject)
                 return new Float { RANGE = new DataObjectReferenceValue(variable + ".Range"), DISPLAY_FORMAT = new DataObjectReferenceValue(variable + ".DisplayFormat") };
             if (dataObject is StringDataObject) return new ASCII();

@@ -2,6 +2,7 @@
 // DTM named by its identifier, and the channel-parameter service through which the FDT frame reads and
 // writes a channel's parameter document (an XML string). The server answers through the client, whose
 // answer resumes the waiting sequence with the response.
+using System;
 using CoDIA.Infrastructure.AsynchronousExecution;
 using CoDIA.Infrastructure.Exceptions;
 using CoDIA.Services.AbstractService;
@@ -39,14 +40,14 @@ namespace CoDIA.Services.Extension.Fdt.Application.DataAccess.FdtChannelParamete
     {
         public FdtChannelParameterException(string message) : base(message) { }
 
-        public FdtChannelParameterException(string message, System.Exception innerException) : base(message, innerException) { }
+        public FdtChannelParameterException(string message, Exception innerException) : base(message, innerException) { }
     }
 
     public class InvalidParameterException : FdtChannelParameterException
     {
         public InvalidParameterException(string message) : base(message) { }
 
-        public InvalidParameterException(string message, System.Exception innerException) : base(message, innerException) { }
+        public InvalidParameterException(string message, Exception innerException) : base(message, innerException) { }
     }
 
     public interface IFdtChannelParameterServer : IAbstractServer

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using CoDIA.BasicDataTypes;
 using CoDIA.Frameworks.BasicDataObjects;
+using CoDIA.Frameworks.BasicDataObjects.Framework;
 using CoDIA.Infrastructure.AsynchronousExecution;
 using CoDIA.Infrastructure.Exceptions;
 using CoDIA.Services.Application.DataAccess;
@@ -55,7 +56,7 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
           error = result.ResponseCode;
           return new StringValue(string.Join(";", (result.ToObject() as string[]) ?? new string[0]));
         default:
-          ValueObject dataObject = ((FDTParameterStore)main.ModuleDataset).DataObjectContainer.Treenode.Find(name);
+          IBasicObject dataObject = ((FDTParameterStore)main.ModuleDataset).DataObjectContainer.Treenode.FindDataObject(name);
           if (dataObject == null) error = new CoDIAException("Unknown FDT parameter " + name);
           return dataObject == null ? null : dataObject.VariantValue;
       }
@@ -96,7 +97,7 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
         }
         else
         {
-          ValueObject dataObject = ((FDTParameterStore)main.ModuleDataset).DataObjectContainer.Treenode.Find(name);
+          ValueObject dataObject = ((FDTParameterStore)main.ModuleDataset).DataObjectContainer.Treenode.FindDataObject(name) as ValueObject;
           if (dataObject != null && dataObject.IsDAWritable) dataObject.VariantValue = request.Value;
           else error = new CoDIAException("FDT parameter " + name + " cannot be written");
         }
@@ -109,11 +110,5 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
       }
       _Client.WriteDataObjectsResponse(requestID, CoDIAException.Success, written.ToArray());
     }
-
-    public void SetAccessModeRequest(int requestID, DataAccessMode accessMode) { _Client.SetAccessModeResponse(requestID, CoDIAException.Success); }
-
-    public void FreezeRequest(int requestID) { _Client.FreezeResponse(requestID, CoDIAException.Success); }
-
-    public void RollbackRequest(int requestID) { _Client.RollbackResponse(requestID, CoDIAException.Success); }
   }
 }

@@ -8,8 +8,8 @@ namespace CoDIA.Services.Application.DataAccess.DataAccessService.Proxy
 {
   /// <summary>
   /// Hands the requests of a client to the inner data-access server and its answers back to the
-  /// client; after a successful write the provider's synchronization server is told which data
-  /// objects changed.
+  /// client; a write runs with the provider's data set locked at its synchronization server (the
+  /// consumer's), so that the consumer knows of the change.
   /// </summary>
   public class DataAccessSynchronizationProxy : IDataAccessServer
   {
@@ -25,7 +25,7 @@ namespace CoDIA.Services.Application.DataAccess.DataAccessService.Proxy
     }
 
     /// <summary>Runs the inner request in a sequence of its own and gives its answer.</summary>
-    private static AsyncResult Forward(System.Action<int> request)
+    private static AsyncResult Forward(global::System.Action<int> request)
     {
       AsyncResult answer = null;
       SequenceContext context = new SequenceContext();
@@ -47,23 +47,16 @@ namespace CoDIA.Services.Application.DataAccess.DataAccessService.Proxy
 
     public void WriteDataObjectsRequest(int requestID, WriteRequestData[] writeRequestData)
     {
-      WriteDataObjectsResponse answer = (WriteDataObjectsResponse)Forward(id => _Inner.WriteDataObjectsRequest(id, writeRequestData));
-      if (answer.IsSuccessful() && _Provider.Synchronization != null)
+      IDataSynchronizationServer synchronization = _Provider.Synchronization;
+      AsyncResult locked = synchronization == null ? new AsyncResult() : Forward(id => synchronization.LockDatasetRequest(id));
+      if (!locked.IsSuccessful())
       {
-        DataObjectReferenceValue[] changed = new DataObjectReferenceValue[writeRequestData.Length];
-        for (int i = 0; i < changed.Length; i++) changed[i] = writeRequestData[i].DataObjectReference;
-        _Provider.Synchronization.DataChangedNotification(changed);
+        _Client.WriteDataObjectsResponse(requestID, locked.ResponseCode, new int[0]);
+        return;
       }
+      WriteDataObjectsResponse answer = (WriteDataObjectsResponse)Forward(id => _Inner.WriteDataObjectsRequest(id, writeRequestData));
+      if (synchronization != null) Forward(id => synchronization.UnlockDatasetRequest(id));
       _Client.WriteDataObjectsResponse(requestID, answer.ResponseCode, answer.ClientReferences);
     }
-
-    public void SetAccessModeRequest(int requestID, DataAccessMode accessMode)
-    {
-      _Client.SetAccessModeResponse(requestID, Forward(id => _Inner.SetAccessModeRequest(id, accessMode)).ResponseCode);
-    }
-
-    public void FreezeRequest(int requestID) { _Client.FreezeResponse(requestID, Forward(id => _Inner.FreezeRequest(id)).ResponseCode); }
-
-    public void RollbackRequest(int requestID) { _Client.RollbackResponse(requestID, Forward(id => _Inner.RollbackRequest(id)).ResponseCode); }
   }
 }

@@ -6,6 +6,7 @@ using CoDIA.Infrastructure.AsynchronousExecution;
 using CoDIA.Services.Application.DataAccess;
 
 namespace CoDIA.Services.Application.DataAccess.DataAccessService.Utilities {
+	using System = global::System;
 
 	/// <summary>
 	/// This class enables the iteration over an arbitrary array of BasicDataObjects.
