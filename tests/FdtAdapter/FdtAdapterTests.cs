@@ -173,6 +173,7 @@ namespace dTRANS_T07.Tests.FdtAdapter
 
             Assert.True(got.IsSuccessful(), got.ResponseCode.Message);
             string parameters = Document(got);
+            Assert.Contains("memberPosition=\"1\" memberSize=\"16\"", parameters);
             Assert.Equal(parameters, new CIPMapper().Serialize(new CIPMapper().Deserialize(parameters)));
             Assert.IsType<InvalidParameterException>(ChannelParameters("Assem100", parameters).ResponseCode);
             Assert.IsType<InvalidParameterException>(ChannelParameters("Assem999", null).ResponseCode);

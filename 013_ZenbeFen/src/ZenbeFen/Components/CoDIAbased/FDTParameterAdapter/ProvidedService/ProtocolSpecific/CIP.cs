@@ -844,14 +844,12 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
 										// Every parameter referenced by an assembly member must
 										// exist in the EDS.
 										DbC.Require(this, edsParam != null, "Parameter not found in EDS: " + str3);
-                                        // The member index is halved, so members 0 and 1 both get
-                                        // index 0 and members 2 and 3 both get index 1.
-                                        assemblyMemberContainers[j] = new AssemblyMember((uint)j / 2u, assembly.Members[j].Size,
+                                        assemblyMemberContainers[j] = new AssemblyMember((uint)j, assembly.Members[j].Size,
                                             new CIPObjectAddress(new HexAddress(edsParam.LinkPath.Replace(" ", ""))));
                                         break;
 									}
 								case EDSAssemblyMember.eValueType.Valuebit: {
-                                        assemblyMemberContainers[j] = new AssemblyMember((uint)j / 2u, assembly.Members[j].Size,
+                                        assemblyMemberContainers[j] = new AssemblyMember((uint)j, assembly.Members[j].Size,
                                             new ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.ProtocolSpecific.CIPChannelParameterSchemaContainer.Constant(assembly.Members[j].ValAsUINT));
 										break;
 									}
