@@ -1,6 +1,6 @@
 // Stand-in for CoDIA's value contracts that the FDT parameter adapter (013) tests values against
 // (CoDIA.BasicDataTypes): the integer value interfaces, the numeric values (float and double) with
-// their ranges, the byte-array value, and the flags contract of a data object.
+// their ranges, and the byte-array value.
 using System.Collections;
 
 namespace CoDIA.BasicDataTypes
@@ -45,12 +45,4 @@ namespace CoDIA.BasicDataTypes
     }
 
     public class ByteArrayValue : CoDIATypedValue<byte[]> { public ByteArrayValue(byte[] value) : base(value) { } }
-
-    public interface IBasicDataObjectFlagsValue
-    {
-        bool IsPrintable { get; }
-        bool IsNotApplicable { get; }
-        bool IsUserLevelValidityFalse { get; }
-        bool IsDAWritable { get; }
-    }
 }

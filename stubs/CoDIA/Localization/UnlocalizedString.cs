@@ -1,5 +1,6 @@
 // Stand-in for CoDIA's plain strings (CoDIA.BasicDataTypes.Strings.UnlocalizedString: a text that is
-// not translated) and the resource manager's look-up by resource id with a default text.
+// not translated, with optional format arguments) and the resource manager's look-up by resource id
+// with a default text.
 using CoDIA.Infrastructure.Localization;
 
 namespace CoDIA.BasicDataTypes.Strings
@@ -8,7 +9,7 @@ namespace CoDIA.BasicDataTypes.Strings
     {
         public UnlocalizedString() : this(string.Empty) { }
 
-        public UnlocalizedString(string text) : base(null, null, null, text, null) { }
+        public UnlocalizedString(string text, params object[] arguments) : base(null, null, null, text, null, arguments) { }
     }
 }
 

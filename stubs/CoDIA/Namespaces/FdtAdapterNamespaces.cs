@@ -15,7 +15,6 @@ namespace CoDIA.Frameworks.BasicDataObjects.Framework.Exceptions { internal stat
 namespace CoDIA.Frameworks.BasicDataObjects.Framework.Exceptions.Access { internal static class NamespacePlaceholder { } }
 namespace CoDIA.Frameworks.BasicDataObjects.Framework.TransactionControl { internal static class NamespacePlaceholder { } }
 namespace CoDIA.Frameworks.BasicDataObjects.Topology { internal static class NamespacePlaceholder { } }
-namespace CoDIA.Frameworks.DataObjects { internal static class NamespacePlaceholder { } }
 namespace CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.Message { internal static class NamespacePlaceholder { } }
 namespace CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.Message.DataTypes.AddressInfo { internal static class NamespacePlaceholder { } }
 namespace CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleDataset { internal static class NamespacePlaceholder { } }

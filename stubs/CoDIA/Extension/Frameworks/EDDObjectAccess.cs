@@ -1,11 +1,12 @@
-// Stand-in for CoDIA's data access to the EDD objects of a device model's data set (what a reader of
-// the description, such as a documentation, reads): a menu's name gives its EDDMenu, "<menu>.Items"
-// its item list (a variable item names "<variable>.Variable", which gives the EDDVariable; an item
-// that names no variable of the description gives none, null); each object's attributes are read
-// with a suffix: ".Label" (the item name: the description has no labels), ".Help", ".Flags", ".Unit",
-// ".Type", ".EDDEnumerationlist", ".Range", ".DisplayFormat", and ".Value" (the value with its flags). Online, the flags of a variable are read together with its value
-// from the device: a failed read answers with the device's response code, a device that does not
-// answer (negative code) with CannotReadDataObject_DisconnectedException.
+// Stand-in for CoDIA's data access to the EDD items of a device model's data set as the FDT
+// documentation walks them (beside EDDItemAttributes, which the dataset comparison reads): a menu's
+// name gives its EDDMenu named "<menu>.Item"; "<menu>.Item.Items" its entries (a variable entry names
+// "<variable>.Item", which gives the EDDVariable; an entry the description does not hold gives none,
+// null); the attributes are read as "<item>.Item.<attribute>": Label (the item name: the description
+// has no labels), Help, Flags, Unit, Type, EDDEnumerationlist (a bit enumeration as a bit list), Range,
+// DisplayFormat, Value (with its flags). Online, the flags of a variable are read together with its
+// value from the device: a failed read answers the device's response code, a device that does not
+// answer (negative code) CannotReadDataObject_DisconnectedException.
 using System.Collections.Generic;
 using System.Linq;
 using CoDIA.BasicDataTypes;
@@ -18,56 +19,59 @@ using CoDIA.Extension.EDDDataTypes.VariableType;
 using CoDIA.Extension.Frameworks.EDDDataObjects.DataObjects;
 using CoDIA.Extension.Services.Application.DataAccess.DataAccessService;
 using CoDIA.Infrastructure.Exceptions;
-using CoDIA.Infrastructure.Localization;
 
 namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
 {
     internal static class EDDObjectAccess
     {
-        private const string VariableSuffix = ".Variable";
+        private const string ItemSuffix = ".Item";
 
-        /// <summary>False when the name is none of the EDD object names (the caller reads it as a value).</summary>
+        /// <summary>False when the name is none of these names (the caller reads it otherwise).</summary>
         internal static bool TryRead(DatasetMenuContainerBase container, string name, out CoDIAValue value, out CoDIAValue flags, out CoDIAException error)
         {
             value = null;
             flags = null;
             error = CoDIAException.Success;
-            DataObjectBase dataObject = container.Model[name];
-            if (dataObject is EDDMenuDataObject)
+            if (container.Model[name] is EDDMenuDataObject)
             {
-                value = new EDDMenu(name);
+                value = new EDDMenu(name + ItemSuffix);
                 return true;
             }
-            int dot = name.LastIndexOf('.');
-            if (dot < 0) return false;
-            dataObject = container.Model[name.Substring(0, dot)];
-            if (dataObject == null) return name.EndsWith(VariableSuffix);
-            EDDMenuDataObject menu = dataObject as EDDMenuDataObject;
-            switch (name.Substring(dot))
+            int item = name.IndexOf(ItemSuffix);
+            if (item <= 0 || (item + ItemSuffix.Length < name.Length && name[item + ItemSuffix.Length] != '.')) return false;
+            string itemName = name.Substring(0, item + ItemSuffix.Length);
+            DataObjectBase dataObject = container.Model[name.Substring(0, item)];
+            if (name == itemName)
             {
-                case VariableSuffix: value = menu == null ? new EDDVariable(dataObject.Tag) : null; break;
-                case ".Label": value = new LocalizedStringValue(new UnlocalizedString(dataObject.Tag)); break;
-                case ".Help": value = dataObject.Help ?? new LocalizedStringValue(); break;
-                case ".Flags": value = Flags(container, dataObject, out error); break;
-                case ".Value":
+                if (dataObject != null) value = dataObject is EDDMenuDataObject ? (CoDIAValue)new EDDMenu(itemName) : new EDDVariable(itemName);
+                return true;
+            }
+            if (dataObject == null) return false;
+            EDDMenuDataObject menu = dataObject as EDDMenuDataObject;
+            switch (name.Substring(itemName.Length + 1))
+            {
+                case "Label": value = new LocalizedStringValue(new UnlocalizedString(dataObject.Tag)); break;
+                case "Help": value = dataObject.Help ?? new LocalizedStringValue(); break;
+                case "Flags": value = flags = Flags(container, dataObject, out error); break;
+                case "Value":
                     value = dataObject.CoDIAValue;
                     flags = FlagsOf(dataObject);
                     break;
-                case ".Unit":
+                case "Unit":
                     EDDFloatDataObject number = dataObject as EDDFloatDataObject;
                     value = new LocalizedStringValue(number == null || number.Unit == null ? new UnlocalizedString() : number.Unit);
                     break;
-                case ".Type": value = Type(dataObject); break;
-                case ".EDDEnumerationlist": value = EnumList(dataObject); break;
-                case ".Range":
+                case "Type": value = Type(dataObject, itemName); break;
+                case "EDDEnumerationlist": value = EnumList(dataObject); break;
+                case "Range":
                     EDDFloatDataObject ranged = dataObject as EDDFloatDataObject;
                     value = ranged == null || ranged.Range == null ? new NumericRangeCollectionValue() : ranged.Range;
                     break;
-                case ".DisplayFormat": value = new StringValue(string.Empty); break;
-                case ".Items": value = menu == null ? null : Items(container, menu); break;
+                case "DisplayFormat": value = new StringValue(string.Empty); break;
+                case "Items": value = menu == null ? null : Items(container, menu); break;
                 default: return false;
             }
-            if (value == null && error.IsSuccess() && name.Substring(dot) != VariableSuffix) error = new CoDIAException("Unknown EDD object " + name);
+            if (value == null && error.IsSuccess()) error = new CoDIAException("Unknown EDD item attribute " + name);
             return true;
         }
 
@@ -86,20 +90,19 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
 
         internal static DataObjectFlagsValue FlagsOf(DataObjectBase dataObject)
         {
-            return new DataObjectFlagsValue { IsVisible = dataObject.IsVisible, IsPrintable = dataObject.IsPrintable, IsNotApplicable = !dataObject.IsAvailable, IsDAWritable = dataObject.IsDeviceWritable };
+            return new DataObjectFlagsValue { IsVisible = dataObject.IsVisible, IsPrintable = dataObject.IsPrintable, IsNotApplicable = !dataObject.IsAvailable, IsDynamic = dataObject.IsDynamic, IsDAWritable = dataObject.IsDeviceWritable };
         }
 
-        private static EDDVariableType Type(DataObjectBase dataObject)
+        private static EDDVariableType Type(DataObjectBase dataObject, string itemName)
         {
-            string variable = dataObject.Tag;
-            if (dataObject is EDDBitEnumerated16DataObject) return new BitEnumerated(variable);
-            if (dataObject is EDDEnumerated8DataObject || dataObject is EDDEnumerated16DataObject || dataObject is EDDEnumerated32DataObject)
-                return new Enumerated(variable);
-            if (dataObject is FloatDataObject)
-                return new Float { RANGE = new DataObjectReferenceValue(variable + ".Range"), DISPLAY_FORMAT = new DataObjectReferenceValue(variable + ".DisplayFormat") };
+            if (dataObject is EDDBitEnumerated16DataObject) return new BitEnumerated(itemName);
+            if (dataObject is EDDEnumerated8DataObject || dataObject is EDDEnumerated16DataObject || dataObject is EDDEnumerated32DataObject) return new Enumerated(itemName);
             if (dataObject is StringDataObject) return new ASCII();
             if (dataObject is EDDMenuDataObject) return null;
-            return new UnsignedInteger { RANGE = new DataObjectReferenceValue(variable + ".Range"), DISPLAY_FORMAT = new DataObjectReferenceValue(variable + ".DisplayFormat") };
+            Arithmetic arithmetic = dataObject is FloatDataObject ? (Arithmetic)new Float() : new UnsignedInteger();
+            arithmetic.RANGE = new DataObjectReferenceValue(itemName + ".Range");
+            arithmetic.DISPLAY_FORMAT = new DataObjectReferenceValue(itemName + ".DisplayFormat");
+            return arithmetic;
         }
 
         private static CoDIAValue EnumList(DataObjectBase dataObject)
@@ -116,14 +119,14 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
             return null;
         }
 
-        /// <summary>The menu's items with their validity and printability; a name the description does not hold stays a variable item.</summary>
+        /// <summary>The menu's entries with their validity and printability; an entry the description does not hold stays a variable entry.</summary>
         private static MenuItemsList Items(DatasetMenuContainerBase container, EDDMenuDataObject menu)
         {
             List<MenuListItem> items = new List<MenuListItem>();
-            foreach (string item in menu.Items)
+            foreach (string entry in menu.Items)
             {
-                if (container.Model[item] is EDDMenuDataObject) items.Add(new MenuMenuListItem(new DataObjectReferenceValue(item), MenuListItemAttribute.None));
-                else items.Add(new ParameterMenuListItem(new DataObjectReferenceValue(item + VariableSuffix), MenuListItemAttribute.None));
+                if (container.Model[entry] is EDDMenuDataObject) items.Add(new MenuMenuListItem(new DataObjectReferenceValue(entry), MenuListItemAttribute.None));
+                else items.Add(new ParameterMenuListItem(new DataObjectReferenceValue(entry + ItemSuffix), MenuListItemAttribute.None));
             }
             int count = menu.Items.Count;
             return new MenuItemsList(items.ToArray(), Enumerable.Range(0, count).Select(menu.IsItemValid).ToArray(), Enumerable.Range(0, count).Select(menu.IsItemPrintable).ToArray());
