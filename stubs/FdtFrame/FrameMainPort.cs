@@ -13,6 +13,7 @@ using CoDIA.Infrastructure.AsynchronousExecution;
 using CoDIA.Infrastructure.Exceptions;
 using CoDIA.Infrastructure.Logging;
 using CoDIA.Services.AbstractService;
+using CoDIA.Services.Application.Communication.UploadDownloadService;
 using CoDIA.Services.Application.DataAccess;
 using CoDIA.Services.Application.DataAccess.DataAccessService;
 using CoDIA.Services.Application.DataAccess.DataSynchronizationService;
@@ -29,10 +30,16 @@ namespace FdtFrame
     [RequiredService("FDT_ParameterPort", typeof(IDataAccessServer))]
     [RequiredService("FDT_OnlineDocumentationPort", typeof(IFunctionExecutionServer))]
     [RequiredService("FDT_OfflineDocumentationPort", typeof(IFunctionExecutionServer))]
+    [DynamicRequiredService(FdtUploadDownload.Alias, typeof(IUploadDownloadServer))]
     public class FrameMainPort : MainPortBase
     {
         /// <summary>The FDT parameter names the frame reads (the adapter's ModuleInformation.Tag and .Bus).</summary>
         public const string FdtTagParameter = "FDTTag", BusInformationParameter = "FDTBusInformation";
+
+        /// <summary>The frame's FDT upload and download of the DTM.</summary>
+        public FdtUploadDownload UploadDownload { get; private set; }
+
+        public FrameMainPort() { UploadDownload = new FdtUploadDownload(this); }
 
         private readonly DataAccessClient _DeviceModelClient = new DataAccessClient();
         private IDataAccessServer _DeviceModelServer;
@@ -56,6 +63,7 @@ namespace FdtFrame
 
         public override IAbstractClient GetServiceClient(string portAliasName, Type requestedService)
         {
+            if (portAliasName == FdtUploadDownload.Alias) return UploadDownload;
             switch (portAliasName)
             {
                 case "DM_OfflineDataAccessPort": return _DeviceModelClient;
