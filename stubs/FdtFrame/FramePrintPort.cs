@@ -9,6 +9,7 @@ using System.Drawing.Imaging;
 using System.Drawing.Printing;
 using System.IO;
 using CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules;
+using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.Interfaces;
 using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.Interfaces.Attributes;
 using CoDIA.Infrastructure.Exceptions;
 using CoDIA.Services.AbstractService;

@@ -16,7 +16,7 @@ using CoDIA.Services.AbstractService;
 using CoDIA.Services.Application.DataAccess.BaseSubscriptionService;
 using CoDIA.Services.Application.DataAccess.DataAccessService;
 
-namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
+namespace CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.Interfaces
 {
     /// <summary>The servers bound to a port's required aliases, by alias and server type.</summary>
     public class RequiredServices
@@ -43,7 +43,10 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
 
         private static string Key(string alias, Type type) { return alias + "|" + type.FullName; }
     }
+}
 
+namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
+{
     public abstract class AbstractPort : IModuleConfigAccess, IDisposable
     {
         protected bool _disposed;

@@ -200,7 +200,8 @@ namespace CoDIA.Services.Application.DataAccess.DataAccessService
         Reset,
         Restore,
         StandardParameterization,
-        Write
+        Write,
+        Offline
     }
 
     public class CannotWriteDataObjectException : CoDIAException
@@ -394,6 +395,7 @@ namespace CoDIA.Services.Application.UserInteraction.FunctionExecutionService
     {
         public FunctionExecutionCanceledException() : base("The function was canceled.") { }
         public FunctionExecutionCanceledException(string message) : base(message) { }
+        public FunctionExecutionCanceledException(string message, Exception innerException) : base(message, innerException) { }
     }
 
     public class InvalidFunctionHandleException : CoDIAException
