@@ -15,8 +15,11 @@ namespace CoDIA.Infrastructure.Localization
             foreach (System.Reflection.Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
                 if (assembly.IsDynamic) continue;
-                Stream stream = assembly.GetManifestResourceStream(name);
-                if (stream != null) return new Bitmap(stream);
+                using (Stream stream = assembly.GetManifestResourceStream(name))
+                {
+                    // A copy, so that the image does not depend on the stream it was read from.
+                    if (stream != null) using (Bitmap read = new Bitmap(stream)) return new Bitmap(read);
+                }
             }
             return null;
         }
