@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Drawing;
 using global::CoDIA.BasicDataTypes;
 using global::CoDIA.Extension.DataTypes;
 using global::CoDIA.Extension.EDDDataTypes.List;
@@ -16,6 +17,7 @@ using global::CoDIA.Services.Application.DataAccess;
 using global::CoDIA.Services.Application.DataAccess.DataAccessService;
 using ZenbeFen.Frameworks.GenericUI.Core;
 using ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes;
+using ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes.MenuItems;
 using ZenbeFen.Frameworks.GenericUI.Data.EddEntities;
 using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
 using ZenbeFen.Frameworks.GenericUI.EddEntities;
@@ -29,7 +31,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA
 	/// The DTM bridge's observer manager over a CoDIA data access (the device model's data set, as the port
 	/// hands it out to this manager as its client). It feeds the EDD entities of every GenericUI user: the
 	/// values are read and written through the data access; the items' other attributes (label, help, unit,
-	/// enumeration, ranges, handling, menu items and their validity, menu style) and the methods come from
+	/// enumeration, ranges, handling, menu items and their validity, menu style, images) and the methods come from
 	/// the data set's EDD data objects. An observer delivers its value to each new subscriber at once (the
 	/// answer of its first read) and again when the data object tells a change.
 	/// </summary>
@@ -70,6 +72,8 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA
 			if (observerType == typeof(IEddMenuItemsObserver)) return new MenuItemsObserver(this, entity);
 			if (observerType == typeof(IEddVariableObserver)) return new VariableObserver(this, entity);
 			if (observerType == typeof(IEddHandlingObserver)) return new HandlingObserver(this, entity);
+			if (observerType == typeof(IEddImagePathObserver) || observerType == typeof(IEddImageLinkObserver)
+				|| observerType == typeof(IEddImageParameterSelectedForVisibilityObserver)) return new ImageObserver(this, entity);
 			if (observerType == typeof(IEddMethodExecutionObserver) || observerType == typeof(IEddMethodResultObserver))
 			{
 				MethodObserver method;
@@ -167,6 +171,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA
 				if (dataObject != null && !_Watched.Contains(dataObject))
 				{
 					dataObject.AttributeChanged += OnAttributeChanged;
+					dataObject.ValueChanged += OnValueChanged;
 					_Watched.Add(dataObject);
 				}
 			}
@@ -188,6 +193,11 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA
 
 			private void OnAttributeChanged(DataObjectBase dataObject, string attribute)
 			{
+				OnValueChanged(dataObject);
+			}
+
+			private void OnValueChanged(DataObjectBase dataObject)
+			{
 				if (!_IsDisposed && Refresh()) RaiseValueChanged();
 			}
 
@@ -205,7 +215,11 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA
 
 			public void Dispose()
 			{
-				foreach (DataObjectBase dataObject in _Watched) dataObject.AttributeChanged -= OnAttributeChanged;
+				foreach (DataObjectBase dataObject in _Watched)
+				{
+					dataObject.AttributeChanged -= OnAttributeChanged;
+					dataObject.ValueChanged -= OnValueChanged;
+				}
 				_Watched.Clear();
 				_ValueChanged = null;
 				_IsDisposed = true;
@@ -318,10 +332,62 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA
 					case "ROWBREAK": return new EddRowBreakMenuItem();
 				}
 				DataObjectBase dataObject = Manager.DataObject(name);
+				if (dataObject is EDDImageDataObject) return new EddImageMenuItem(new EddEntityRef(name, EddEntityType.Var), EddMenuItemQualifiers.None, DisplayOptions.RegularImage);
 				if (dataObject is EDDMenuDataObject) return new EddEntityMenuItem(new EddEntityRef(name, EddEntityType.Menu), EddMenuItemQualifiers.None);
 				if (dataObject != null) return new EddEntityMenuItem(new EddEntityRef(name, EddEntityType.Var), EddMenuItemQualifiers.None);
 				if (Manager.Method(name) != null) return new EddEntityMenuItem(new EddEntityRef(name, EddEntityType.Method), EddMenuItemQualifiers.None);
 				return null;
+			}
+		}
+
+		/// <summary>
+		/// An image: its picture (the file beside the description; a blank placeholder where it is missing), the
+		/// menu or method it links to, and the parameters it is shown for ("Name" or "Name:min-max:value").
+		/// </summary>
+		private sealed class ImageObserver : ObserverBase, IEddImagePathObserver, IEddImageLinkObserver, IEddImageParameterSelectedForVisibilityObserver
+		{
+			public ImageObserver(CodiaObserverManager manager, IEddEntity entity)
+				: base(manager, entity)
+			{
+			}
+
+			private EDDImageDataObject Image
+			{
+				get { return DataObject as EDDImageDataObject; }
+			}
+
+			Image IEddImagePathObserver.Value
+			{
+				get
+				{
+					EDDImageDataObject image = Image;
+					if (image == null || string.IsNullOrEmpty(image.Path)) return null;
+					return System.IO.File.Exists(image.Path) ? System.Drawing.Image.FromFile(image.Path) : new Bitmap(16, 16);
+				}
+			}
+
+			IEddEntityRef IEddImageLinkObserver.Value
+			{
+				get
+				{
+					EDDImageDataObject image = Image;
+					if (image == null || string.IsNullOrEmpty(image.Link)) return null;
+					return new EddEntityRef(image.Link, Manager.DataObject(image.Link) is EDDMenuDataObject ? EddEntityType.Menu : EddEntityType.Method);
+				}
+			}
+
+			IEddEntityRef[] IEddImageParameterSelectedForVisibilityObserver.Value
+			{
+				get
+				{
+					EDDImageDataObject image = Image;
+					List<IEddEntityRef> parameters = new List<IEddEntityRef>();
+					if (image != null && image.Parameters != null)
+					{
+						foreach (string parameter in image.Parameters) parameters.Add(new EddEntityRef(parameter, EddEntityType.Var));
+					}
+					return parameters.ToArray();
+				}
 			}
 		}
 

@@ -79,7 +79,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
 		}
 	}
 
-	/// <summary>An entity item is visible while its entity is (its validity).</summary>
+	/// <summary>An entity item is visible while its entity is visible and valid (its validity; an image's shown state).</summary>
 	public class EddManagedEntityItemStyleHelper : EddManagedItemStyleHelper
 	{
 		public EddManagedEntityItemStyleHelper(EddManagedEntityItem item)
@@ -95,7 +95,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
 		protected override bool CalculateVisibility()
 		{
 			IEddEntityStateMachineSupport entity = Item.GetEntity() as IEddEntityStateMachineSupport;
-			return entity == null || entity.StateMachine.ParallelStates.Visible;
+			return entity == null || (entity.StateMachine.ParallelStates.Visible && entity.StateMachine.ParallelStates.Valid);
 		}
 	}
 

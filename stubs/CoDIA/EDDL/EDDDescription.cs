@@ -17,6 +17,7 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.EDDL.EDDLBuilder
             Enumerations = new List<XElement>();
             Variables = new List<XElement>();
             Menus = new List<XElement>();
+            Images = new List<XElement>();
             Rules = new List<XElement>();
             Methods = new List<XElement>();
         }
@@ -24,6 +25,8 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.EDDL.EDDLBuilder
         public List<XElement> Enumerations { get; private set; }
         public List<XElement> Variables { get; private set; }
         public List<XElement> Menus { get; private set; }
+
+        public List<XElement> Images { get; private set; }
         public List<XElement> Rules { get; private set; }
         public List<XElement> Methods { get; private set; }
 
@@ -36,6 +39,7 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.EDDL.EDDLBuilder
                 description.Enumerations.AddRange(root.Elements("Enumeration"));
                 description.Variables.AddRange(root.Elements("Variable"));
                 description.Menus.AddRange(root.Elements("Menu"));
+                description.Images.AddRange(root.Elements("Image"));
                 description.Rules.AddRange(root.Elements("Rule"));
                 description.Methods.AddRange(root.Elements("Method"));
             }

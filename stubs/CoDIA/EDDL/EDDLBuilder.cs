@@ -44,6 +44,11 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.EDDL.EDDLBuilder
             {
                 model.Add(new EDDMenuDataObject(EDDDescription.Names(menu, "Items")) { Tag = (string)menu.Attribute("Name"), Label = (string)menu.Attribute("Label"), Style = (string)menu.Attribute("Style"), IsAvailable = true });
             }
+            foreach (XElement image in description.Images)
+            {
+                model.Add(new EDDImageDataObject { Tag = (string)image.Attribute("Name"), Label = (string)image.Attribute("Label"), Path = (string)image.Attribute("Path"),
+                    Link = (string)image.Attribute("Link"), Parameters = EDDDescription.Names(image, "Parameters"), IsAvailable = true });
+            }
             if (online) model.Upload();
 
             foreach (XElement element in description.Rules.Where(r => EDDDescription.AppliesTo(r, online)))

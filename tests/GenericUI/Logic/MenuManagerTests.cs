@@ -8,11 +8,12 @@ using ZenbeFen.Frameworks.GenericUI.Core;
 using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
 using ZenbeFen.Frameworks.GenericUI.Logic.Components;
 using ZenbeFen.Frameworks.GenericUI.Logic.EddEntities;
+using ZenbeFen.Frameworks.GenericUI.Logic.Messages;
 using ZenbeFen.Frameworks.GenericUI.Presentation.Components;
 
 namespace dTRANS_T07.Tests.GenericUI.Logic
 {
-    /// <summary>J7/J12, J8, J9: the menu manager of the started user interface over the device model's data.</summary>
+    /// <summary>J7/J12, J8, J9, J10, J15: the menu manager of the started user interface over the device model's data.</summary>
     public class MenuManagerTests : IDisposable
     {
         private GenericUIHost _Host;
@@ -49,7 +50,7 @@ namespace dTRANS_T07.Tests.GenericUI.Logic
             Assert.Equal("Parameters", root.Entity.Label);
             Assert.True(root.StyleHelper.IsWindowStyle);
             // The method of the menu is held by the online data set only.
-            Assert.Equal(new[] { "Tag", "sensorType_global", "DV_Var0_Unit", "DV_Var0_LowerLimit", "HorizontalSeparator", "Sensor2" }, root.ChildItems.Select(Name));
+            Assert.Equal(new[] { "Tag", "sensorType_global", "DV_Var0_Unit", "DV_Var0_LowerLimit", "HorizontalSeparator", "Sensor2", "sensorImage" }, root.ChildItems.Select(Name));
             Assert.IsType<EddManagedVariableItem>(root.ChildItems[0]);
             Assert.IsType<EddManagedSeparatorItem>(root.ChildItems[4]);
             EddManagedMenuItem sensor2 = Assert.IsType<EddManagedMenuItem>(root.ChildItems[5]);
@@ -125,6 +126,28 @@ namespace dTRANS_T07.Tests.GenericUI.Logic
 
             Assert.Same(sensor2, components[0]);
             Assert.Same(separator, components[root.ChildItems[4]]);
+        }
+
+        [Fact]
+        public void J10_AnImageIsShownWhileOneOfItsParametersIsSelectedWithAValueInItsRanges()
+        {
+            EddManagedMenuItem root = Root("OfflineDataAccessPort", EddAccessType.Offline);
+            IEddManagedItem imageItem = Assert.IsType<EddManagedImageItem>(root.ChildItems[6]);
+            IEddPresentationComponent image = imageItem.CreatePresentation();
+            image.Initialize(_Host.Ui);
+            image.Initialize(_Host.DtmBridge);
+            Func<IEddManagedItem, bool> shownWhenSelected = parameter =>
+            {
+                _Host.Ui.SendMessage(new GuiDtmNavigationDisplaySynchronizeVariableMessage(null, parameter.ItemID));
+                return imageItem.IsVisible;
+            };
+
+            Assert.False(imageItem.IsVisible);
+            Assert.True(shownWhenSelected(root.ChildItems[1]));
+            Assert.False(shownWhenSelected(root.ChildItems[0]));
+            Assert.True(shownWhenSelected(root.ChildItems[3]));
+            _Host.Offline.Model.Write(_Host.Offline.Model["sensorType_global"], new U8Value(128));
+            Assert.False(shownWhenSelected(root.ChildItems[1]));
         }
     }
 }

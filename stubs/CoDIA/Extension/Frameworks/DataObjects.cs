@@ -93,9 +93,14 @@ namespace CoDIA.Extension.Frameworks.DataObjects
             if (handler != null) handler(this, name);
         }
 
+        /// <summary>Raised when the value has changed (after the runtime has recalculated its rules).</summary>
+        public event Action<DataObjectBase> ValueChanged;
+
         protected void OnValueChanged()
         {
             if (Model != null) Model.ValueChanged(this);
+            Action<DataObjectBase> handler = ValueChanged;
+            if (handler != null) handler(this);
         }
 
         public override string ToString() { return Tag + " = " + Convert.ToString(RawValue, CultureInfo.InvariantCulture); }

@@ -1,5 +1,5 @@
 // Stand-in for CoDIA's EDD data objects (CoDIA.Extension.Frameworks.EDDDataObjects.DataObjects):
-// one class per EDD variable type, and the menu object whose items rules show or hide. The EDD
+// one class per EDD variable type, the menu object whose items rules show or hide, and the image. The EDD
 // runtime (EDDL/EDDLBuilder) creates them from the device description.
 using System.Collections.Generic;
 using System.Linq;
@@ -89,5 +89,19 @@ namespace CoDIA.Extension.Frameworks.EDDDataObjects.DataObjects
         public bool IsItemValid(int index) { return _Validity[index]; }
 
         public bool IsItemPrintable(int index) { return _Printability[index]; }
+    }
+
+    /// <summary>An EDD image: its file, the menu or method it links to, and the parameters ("Name" or "Name:min-max:value") it is shown for.</summary>
+    public class EDDImageDataObject : DataObjectBase
+    {
+        public string Path { get; internal set; }
+
+        public string Link { get; internal set; }
+
+        public IList<string> Parameters { get; internal set; }
+
+        public override object RawValue { get { return null; } set { } }
+
+        public override CoDIAValue CoDIAValue { get { return null; } }
     }
 }
