@@ -497,9 +497,10 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA
 				}
 			}
 
+			/// <summary>Writable unless the data object is read-only on the device.</summary>
 			public EddVariableHandling Handling
 			{
-				get { return EddVariableHandling.Write; }
+				get { return DataObject != null && !DataObject.IsDeviceWritable ? 0 : EddVariableHandling.Write; }
 			}
 
 			public bool WriteValue(IEddVariableValue value)

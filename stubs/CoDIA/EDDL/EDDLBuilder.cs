@@ -47,7 +47,7 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.EDDL.EDDLBuilder
             foreach (XElement image in description.Images)
             {
                 model.Add(new EDDImageDataObject { Tag = (string)image.Attribute("Name"), Label = (string)image.Attribute("Label"), Path = (string)image.Attribute("Path"),
-                    Link = (string)image.Attribute("Link"), Parameters = EDDDescription.Names(image, "Parameters"), IsAvailable = true });
+                    Link = (string)image.Attribute("Link"), Parameters = EDDDescription.Names(image, "Parameters"), IsLocal = true, IsAvailable = true });
             }
             if (online) model.Upload();
 

@@ -14,11 +14,20 @@ namespace dTRANS_T07.Tests.GenericUI.Logic
     /// <summary>J6: the toolbar's items from the GUI configuration (DtmToolBarLogic).</summary>
     public class ToolBarTests : IDisposable
     {
-        private readonly GenericUIHost _Host = new GenericUIHost();
+        private GenericUIHost _Host;
 
         public void Dispose()
         {
             _Host.Dispose();
+        }
+
+        private ToolBar Start(string port = "OfflineDataAccessPort")
+        {
+            _Host = new GenericUIHost(port);
+            ToolBar toolBar = new ToolBar { Enabled = true };
+            toolBar.Initialize(_Host.Ui);
+            _Host.Ui.InitializeUserInterface();
+            return toolBar;
         }
 
         private class Item : IGuiBarItem
@@ -114,9 +123,7 @@ namespace dTRANS_T07.Tests.GenericUI.Logic
         [Fact]
         public void J6_TheToolBarItemsSectionBecomesComboBoxFunctionSpecialAndHomeButtonsScaledToTheHeight()
         {
-            ToolBar toolBar = new ToolBar { Enabled = true };
-            toolBar.Initialize(_Host.Ui);
-            _Host.Ui.InitializeUserInterface();
+            ToolBar toolBar = Start();
             Section section = new Section("ToolBarItems", new ConfigurationEntity[]
             {
                 Value("HomeButton", true),
@@ -142,13 +149,22 @@ namespace dTRANS_T07.Tests.GenericUI.Logic
         [Fact]
         public void TheConfigurationFilesToolBarSectionIsReadThroughTheBridge()
         {
-            ToolBar toolBar = new ToolBar { Enabled = true };
-            toolBar.Initialize(_Host.Ui);
-            _Host.Ui.InitializeUserInterface();
+            ToolBar toolBar = Start();
 
             _Host.Ui.SendMessage(new ZenbeFen.Frameworks.GenericUI.Logic.Messages.GuiDtmToolBarAddItemsFromConfigurationMessage());
 
             Assert.Equal(new[] { typeof(Home), typeof(Help) }, toolBar.Items.Cast<IGuiBarItem>().Select(item => item.GetType()));
+        }
+
+        [Fact]
+        public void TheMethodsOfAMenuBecomeButtonsThatRunThem()
+        {
+            ToolBar toolBar = Start("OnlineDataAccessPort");
+
+            _Host.Ui.SendMessage(new ZenbeFen.Frameworks.GenericUI.Logic.Messages.GuiDtmToolBarAddItemsFromMenuMessage("offline_root_menu", ZenbeFen.Frameworks.GenericUI.EddDataTypes.EddAccessType.Read));
+
+            Button method = (Button)toolBar.Items.Cast<IGuiBarItem>().Single();
+            Assert.Equal("Online_ResetConfigChanged", method.Name);
         }
     }
 }
