@@ -56,10 +56,18 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
 			UpdateVisibility();
 		}
 
+		/// <summary>The item's visibility, in the display area and on the navigation tree.</summary>
 		public void UpdateVisibility()
 		{
 			_ItemVisible = CalculateVisibility();
 			_Item.ItemVisible = _ItemVisible;
+			_Item.ItemNavTreeVisible = _ItemVisible && ShownOnNavigationTree;
+		}
+
+		/// <summary>Whether the item has a node of its own on the navigation tree.</summary>
+		protected virtual bool ShownOnNavigationTree
+		{
+			get { return true; }
 		}
 
 		/// <summary>True when the style changed; stylePageChanged tells whether the item became or stopped being a page.</summary>
@@ -145,6 +153,11 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
 		protected override void OnStyleChanged(bool stylePageChanged)
 		{
 			Item.OnStyleChanged();
+		}
+
+		protected override bool ShownOnNavigationTree
+		{
+			get { return Item.IsNavigationTreeMenu; }
 		}
 
 		private bool Is(string name)

@@ -7,6 +7,7 @@ using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
 using ZenbeFen.Frameworks.GenericUI.EddDataTypes.MenuItems;
 using ZenbeFen.Frameworks.GenericUI.EddEntities;
 using ZenbeFen.Frameworks.GenericUI.Logic.EddEntities;
+using ZenbeFen.Frameworks.GenericUI.Presentation;
 using ZenbeFen.Frameworks.GenericUI.Presentation.Components;
 
 namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
@@ -203,6 +204,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
 		/// <summary>The menu item's entity is always loaded (its items are needed to build the children).</summary>
 		protected override void OnInitialized()
 		{
+			_DisplayVariablesInNavigationArea = DtmBridge.GuiConfiguration.PresentationSettings.NavigationAreaVariablesVisible;
 			base.OnInitialized();
 			if (Entity != null && Entity.GetDtmBridge() == null)
 			{
@@ -243,6 +245,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
 					if (child == null) continue;
 					child.Initialize(InteractionManager);
 					child.Initialize(DtmBridge);
+					if (RelatedTreeNode != null) AppendNodeOf(child, RelatedTreeNode, NavigationTreeMenu);
 				}
 				child.ItemIndex = newItems.Count;
 				newItems.Add(child);
@@ -254,6 +257,52 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
 			foreach (EddManagedItem old in oldItems) old.Dispose();
 			StyleHelper.UpdateStyleAndVisibility();
 			if (changed && ChildItemsChanged != null) ChildItemsChanged(this, EventArgs.Empty);
+		}
+
+		/// <summary>A menu is a node of the navigation tree unless it is shown on its parent's page (page or group style).</summary>
+		internal bool IsNavigationTreeMenu
+		{
+			get { return ParentItem == null || !(StyleHelper.IsPageStyle || StyleHelper.IsGroupStyle); }
+		}
+
+		/// <summary>The menu whose tree node shows this menu's items: itself, or the nearest such parent.</summary>
+		private EddManagedMenuItem NavigationTreeMenu
+		{
+			get
+			{
+				EddManagedMenuItem menu = this;
+				while (!menu.IsNavigationTreeMenu) menu = menu.ParentItemInternal;
+				return menu;
+			}
+		}
+
+		/// <summary>A new tree node of the menu gets the nodes of its sub-menus and variables (those of its pages and groups too).</summary>
+		protected internal override void OnRelatedTreeNodeChanged()
+		{
+			base.OnRelatedTreeNodeChanged();
+			if (RelatedTreeNode != null) AppendChildNodes(RelatedTreeNode, this);
+		}
+
+		private void AppendChildNodes(IDtmNavigationTreeNode node, EddManagedMenuItem navigationTreeMenu)
+		{
+			foreach (EddManagedItem child in _ChildItems)
+			{
+				AppendNodeOf(child, node, navigationTreeMenu);
+			}
+		}
+
+		private static void AppendNodeOf(EddManagedItem child, IDtmNavigationTreeNode node, EddManagedMenuItem navigationTreeMenu)
+		{
+			EddManagedMenuItem menu = child as EddManagedMenuItem;
+			if (menu != null)
+			{
+				if (menu.IsNavigationTreeMenu) node.AppendNode(menu);
+				else menu.AppendChildNodes(node, navigationTreeMenu);
+			}
+			else if (child is EddManagedVariableItem && navigationTreeMenu.DisplayVariablesInNavigationArea)
+			{
+				node.AppendNode(child);
+			}
 		}
 
 		/// <summary>The managed item for one menu item; null for an item type the user interface does not show.</summary>

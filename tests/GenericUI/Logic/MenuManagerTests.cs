@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Threading;
@@ -9,6 +10,7 @@ using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
 using ZenbeFen.Frameworks.GenericUI.Logic.Components;
 using ZenbeFen.Frameworks.GenericUI.Logic.EddEntities;
 using ZenbeFen.Frameworks.GenericUI.Logic.Messages;
+using ZenbeFen.Frameworks.GenericUI.Presentation;
 using ZenbeFen.Frameworks.GenericUI.Presentation.Components;
 
 namespace dTRANS_T07.Tests.GenericUI.Logic
@@ -148,6 +150,55 @@ namespace dTRANS_T07.Tests.GenericUI.Logic
             Assert.True(shownWhenSelected(root.ChildItems[3]));
             _Host.Offline.Model.Write(_Host.Offline.Model["sensorType_global"], new U8Value(128));
             Assert.False(shownWhenSelected(root.ChildItems[1]));
+        }
+
+        /// <summary>A navigation tree node as 008's tree creates them: appending an item links it to its new node.</summary>
+        private sealed class TreeNode : IDtmNavigationTreeNode
+        {
+            public readonly List<TreeNode> Children = new List<TreeNode>();
+            public TreeNode(IEddManagedItem item) { ManagedItem = item; }
+            public IEddManagedItem ManagedItem { get; private set; }
+            public string Label { get; set; }
+            public string Value { get; set; }
+            public string Unit { get; set; }
+            public int Index { get; set; }
+            public int NavTreeIndex { get; set; }
+            public bool Expanded { get; set; }
+            public bool Visible { get; set; }
+            public int State { get; set; }
+            public bool IsAnyKeyPressed { get { return false; } }
+            public void ForceStatusChange(EddEntityStatus newStatus) { State = (int)newStatus; }
+            public void Dispose() { }
+
+            public void AppendNode(IEddManagedItem item)
+            {
+                TreeNode node = new TreeNode(item);
+                Children.Add(node);
+                item.RelatedTreeNode = node;
+            }
+        }
+
+        [Fact]
+        public void J12_TheNavigationTreeNodesFollowTheMenuItsGroupsAndTheirEntities()
+        {
+            EddManagedMenuItem root = Root("OfflineDataAccessPort", EddAccessType.Offline);
+            TreeNode tree = new TreeNode(root);
+
+            root.RelatedTreeNode = tree;
+
+            Assert.Equal("Parameters", tree.Label);
+            Assert.Equal(new[] { "Tag", "sensorType_global", "DV_Var0_Unit", "DV_Var0_LowerLimit", "sensorType2", "sensorConnection2" }, tree.Children.Select(node => Name(node.ManagedItem)));
+            TreeNode lower = tree.Children[3];
+            Assert.Equal("Lower range value:", lower.Label);
+            Assert.Equal("-200", lower.Value);
+            Assert.True(lower.Visible);
+
+            _Host.Offline.Model.Write(_Host.Offline.Model["DV_Var0_LowerLimit"], new FloatValue(-20.5f));
+            _Host.Offline.Model.Write(_Host.Offline.Model["sensorType_global"], new U8Value(251));
+
+            Assert.Equal("-20.5", lower.Value);
+            Assert.False(tree.Children[5].Visible);
+            Assert.True(tree.Children[4].Visible);
         }
     }
 }
