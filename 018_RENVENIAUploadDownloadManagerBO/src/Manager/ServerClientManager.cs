@@ -1,5 +1,6 @@
 using System;
 using CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules;
+using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.Interfaces;
 using CoDIA.Services.Application.Communication.UploadDownloadService;
 using CoDIA.Services.Application.DataAccess.BaseSubscriptionService;
 using CoDIA.Services.Application.DataAccess.DataAccessService;

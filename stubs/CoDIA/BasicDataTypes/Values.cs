@@ -3,6 +3,7 @@
 // ToXmlString() the same text escaped for an XML attribute value.
 using System;
 using System.Globalization;
+using System.Linq;
 using CoDIA.Infrastructure.Localization;
 using CoDIA.Infrastructure.Text;
 
@@ -41,20 +42,31 @@ namespace CoDIA.BasicDataTypes
         public override int GetHashCode() { return Value == null ? 0 : Value.GetHashCode(); }
     }
 
-    public class U8Value : CoDIATypedValue<byte> { public U8Value(byte value) : base(value) { } }
-    public class U16Value : CoDIATypedValue<ushort> { public U16Value(ushort value) : base(value) { } }
-    public class U32Value : CoDIATypedValue<uint> { public U32Value(uint value) : base(value) { } }
-    public class I8Value : CoDIATypedValue<sbyte> { public I8Value(sbyte value) : base(value) { } }
-    public class I16Value : CoDIATypedValue<short> { public I16Value(short value) : base(value) { } }
-    public class I32Value : CoDIATypedValue<int> { public I32Value(int value) : base(value) { } }
-    public class FloatValue : CoDIATypedValue<float> { public FloatValue(float value) : base(value) { } }
-    public class DoubleValue : CoDIATypedValue<double> { public DoubleValue(double value) : base(value) { } }
+    public class U8Value : CoDIATypedValue<byte>, IU8DataType { public U8Value(byte value) : base(value) { } }
+    public class U16Value : CoDIATypedValue<ushort>, IU16DataType { public U16Value(ushort value) : base(value) { } }
+    public class U32Value : CoDIATypedValue<uint>, IU32DataType { public U32Value(uint value) : base(value) { } }
+    public class I8Value : CoDIATypedValue<sbyte>, II8DataType { public I8Value(sbyte value) : base(value) { } }
+    public class I16Value : CoDIATypedValue<short>, II16DataType { public I16Value(short value) : base(value) { } }
+    public class I32Value : CoDIATypedValue<int>, II32DataType { public I32Value(int value) : base(value) { } }
+    public class FloatValue : CoDIATypedValue<float>, NumericType { public FloatValue(float value) : base(value) { } }
+    public class DoubleValue : CoDIATypedValue<double>, NumericType { public DoubleValue(double value) : base(value) { } }
     public class BooleanValue : CoDIATypedValue<bool> { public BooleanValue(bool value) : base(value) { } }
     public class StringValue : CoDIATypedValue<string> { public StringValue(string value) : base(value) { } }
     public class DateTimeValue : CoDIATypedValue<DateTime> { public DateTimeValue(DateTime value) : base(value) { } }
 
     /// <summary>The name of a data object, e.g. "DeviceApplicationInformation.DeviceName".</summary>
-    public class DataObjectReferenceValue : CoDIATypedValue<string> { public DataObjectReferenceValue(string value) : base(value) { } }
+    public class DataObjectReferenceValue : CoDIATypedValue<string>
+    {
+        public DataObjectReferenceValue(string value) : base(value) { }
+
+        /// <summary>The reference below the given one by the names of the path, e.g. (A, {B, C}) gives A.B.C.</summary>
+        public DataObjectReferenceValue(DataObjectReferenceValue parent, string[] path) : base(string.Join(".", new[] { parent.Value }.Concat(path))) { }
+
+        /// <summary>The number of names of the path, and each name.</summary>
+        public int Length { get { return Value.Split('.').Length; } }
+
+        public string this[int index] { get { return Value.Split('.')[index]; } }
+    }
 
     public class LocalizedStringValue : CoDIAValue
     {

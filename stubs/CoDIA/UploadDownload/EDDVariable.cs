@@ -1,6 +1,7 @@
 // Stand-in for CoDIA's EDD variable value (CoDIA.Extension.EDDDataTypes.EDDVariable): what a read of a
 // variable's description returns. It names the variable's attributes as data objects of their own:
-// "<variable>.Type" (its EDDVariableType) and "<variable>.Value" (its value).
+// "<variable>.Type" (its EDDVariableType) and "<variable>.Value" (its value), and those the dataset
+// comparison and the FDT documentation read (flags, label, help, unit, validity).
 using CoDIA.BasicDataTypes;
 
 namespace CoDIA.Extension.EDDDataTypes
@@ -14,6 +15,13 @@ namespace CoDIA.Extension.EDDDataTypes
         public DataObjectReferenceValue Type { get { return new DataObjectReferenceValue(Name + ".Type"); } }
 
         public DataObjectReferenceValue Value { get { return new DataObjectReferenceValue(Name + ".Value"); } }
+
+        /// <summary>"&lt;variable&gt;.Flags", ".Label" (its parts: the variable's name, then Label), ".Help", ".Unit", ".Validity".</summary>
+        public EDDFieldReferenceValue Flags { get { return new EDDFieldReferenceValue(Name, "Flags"); } }
+        public EDDFieldReferenceValue Label { get { return new EDDFieldReferenceValue(Name, "Label"); } }
+        public EDDFieldReferenceValue Help { get { return new EDDFieldReferenceValue(Name, "Help"); } }
+        public EDDFieldReferenceValue Unit { get { return new EDDFieldReferenceValue(Name, "Unit"); } }
+        public EDDFieldReferenceValue Validity { get { return new EDDFieldReferenceValue(Name, "Validity"); } }
 
         public override object BoxedValue { get { return Name; } }
     }

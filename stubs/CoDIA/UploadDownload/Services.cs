@@ -199,7 +199,8 @@ namespace CoDIA.Services.Application.DataAccess.DataAccessService
         Direct = 0, OPERATIONAL = 0,
         Reset,
         Restore,
-        StandardParameterization
+        StandardParameterization,
+        Offline
     }
 
     public class CannotWriteDataObjectException : CoDIAException
@@ -242,6 +243,8 @@ namespace CoDIA.Infrastructure.RequestIdentifiers
         private static int _Last = 1000000;
 
         public int GetNextRequestIdentifier() { return global::System.Threading.Interlocked.Increment(ref _Last); }
+
+        public int Create() { return GetNextRequestIdentifier(); }
     }
 }
 
@@ -293,10 +296,14 @@ namespace CoDIA.Extension.DataTypes
         Online,
         Connecting,
         Disconnecting,
-        Comparing
+        Comparing,
+        Ok,
+        Readback,
+        PrintInProgress,
+        SrvEvent
     }
 
-    public class ConnectionStateValue : CoDIAValue
+    public class ConnectionStateValue : CoDIAValue, IConnectionStateDataType
     {
         public ConnectionStateValue() : this(EConnectionState.Offline) { }
 
@@ -387,6 +394,7 @@ namespace CoDIA.Services.Application.UserInteraction.FunctionExecutionService
     {
         public FunctionExecutionCanceledException() : base("The function was canceled.") { }
         public FunctionExecutionCanceledException(string message) : base(message) { }
+        public FunctionExecutionCanceledException(string message, Exception innerException) : base(message, innerException) { }
     }
 
     public class InvalidFunctionHandleException : CoDIAException

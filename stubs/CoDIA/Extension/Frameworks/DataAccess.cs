@@ -2,7 +2,8 @@
 // DirectDataAccessProviderPortBase hands out for a menu container (offline, session or online).
 // Names are those of the description, "Parameters.<variable>" or "<variable>"/"<menu>"; a read
 // answers with the value (online, as last read from the device) and the flags, a write goes
-// through the EDD model (online: to the device). Answers reach the client inside the request.
+// through the EDD model (online: to the device). Answers reach the client inside the request. The
+// EDD objects (menus, their items, the attributes of variables) are read as EDDObjectAccess names them.
 using System.Collections.Generic;
 using CoDIA.BasicDataTypes;
 using CoDIA.Extension.DataTypes;
@@ -31,13 +32,32 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
             List<ReadResponseData> answers = new List<ReadResponseData>();
             foreach (DataReference reference in dataReferences)
             {
+                CoDIAValue eddObject, eddFlags;
+                CoDIAException eddError;
+                if (EDDObjectAccess.TryRead(_Container, reference.DataObjectReference.Value, out eddObject, out eddFlags, out eddError))
+                {
+                    if (!eddError.IsSuccess())
+                    {
+                        _Client.ReadDataObjectsResponse(requestID, eddError, new ReadResponseData[0]);
+                        return;
+                    }
+                    answers.Add(new ReadResponseData(eddObject, reference.ClientReference, eddFlags));
+                    continue;
+                }
                 DataObjectBase dataObject = Find(reference.DataObjectReference);
+                CoDIAValue attribute;
+                DataObjectFlagsValue attributeFlags;
+                if (dataObject == null && EDDItemAttributes.TryRead(_Container.Model, reference.DataObjectReference.Value, out attribute, out attributeFlags))
+                {
+                    answers.Add(new ReadResponseData(attribute, reference.ClientReference, attributeFlags));
+                    continue;
+                }
                 if (dataObject == null)
                 {
                     _Client.ReadDataObjectsResponse(requestID, new CoDIAException("Unknown data object " + reference.DataObjectReference), new ReadResponseData[0]);
                     return;
                 }
-                DataObjectFlagsValue flags = new DataObjectFlagsValue { IsVisible = dataObject.IsVisible, IsPrintable = dataObject.IsPrintable, IsNotApplicable = !dataObject.IsAvailable };
+                DataObjectFlagsValue flags = EDDObjectAccess.FlagsOf(dataObject);
                 answers.Add(new ReadResponseData(dataObject.CoDIAValue, reference.ClientReference, flags));
             }
             _Client.ReadDataObjectsResponse(requestID, CoDIAException.Success, answers.ToArray());

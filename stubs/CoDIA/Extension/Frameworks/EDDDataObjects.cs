@@ -54,6 +54,9 @@ namespace CoDIA.Extension.Frameworks.EDDDataObjects.DataObjects
     {
         /// <summary>The unit label shown with the value.</summary>
         public LocalizedString Unit { get; set; }
+
+        /// <summary>The ranges of the value (the description's Min and Max), or null.</summary>
+        public NumericRangeCollectionValue Range { get; set; }
     }
 
     /// <summary>An EDD menu: its items (variables, menus or methods by name), each valid and printable or not.</summary>
@@ -80,7 +83,8 @@ namespace CoDIA.Extension.Frameworks.EDDDataObjects.DataObjects
 
         public override object RawValue { get { return null; } set { } }
 
-        public override CoDIAValue CoDIAValue { get { return null; } }
+        /// <summary>A read of the menu gives its description (EDDMenu).</summary>
+        public override CoDIAValue CoDIAValue { get { return new CoDIA.Extension.EDDDataTypes.EDDMenu(Tag); } }
 
         public void SetItemValidity(int index, bool valid) { _Validity[index] = valid; }
 
