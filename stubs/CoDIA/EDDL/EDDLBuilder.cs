@@ -45,6 +45,11 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.EDDL.EDDLBuilder
             {
                 model.Add(new EDDMenuDataObject(EDDDescription.Names(menu, "Items")) { Tag = (string)menu.Attribute("Name"), Label = (string)menu.Attribute("Label"), Style = (string)menu.Attribute("Style"), IsAvailable = true });
             }
+            foreach (XElement image in description.Images)
+            {
+                model.Add(new EDDImageDataObject { Tag = (string)image.Attribute("Name"), Label = (string)image.Attribute("Label"), Path = (string)image.Attribute("Path"),
+                    Link = (string)image.Attribute("Link"), Parameters = EDDDescription.Names(image, "Parameters"), IsLocal = true, IsAvailable = true });
+            }
             if (online) model.Upload();
 
             foreach (XElement element in description.Rules.Where(r => EDDDescription.AppliesTo(r, online)))
@@ -104,8 +109,6 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.EDDL.EDDLBuilder
             dataObject.IsLocal = (string)element.Attribute("Class") == "LOCAL";
             dataObject.IsDynamic = (string)element.Attribute("Class") == "DYNAMIC";
             dataObject.Label = (string)element.Attribute("Label");
-            dataObject.MinValue = (double?)element.Attribute("Min");
-            dataObject.MaxValue = (double?)element.Attribute("Max");
             dataObject.RawValue = type == "STRING_ASCII" ? (object)((string)element.Attribute("Default") ?? string.Empty)
                 : Convert.ToDouble((string)element.Attribute("Default") ?? "0", CultureInfo.InvariantCulture);
             dataObject.IsAvailable = !online || dataObject.IsLocal;
