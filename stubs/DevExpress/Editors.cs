@@ -21,7 +21,7 @@ namespace DevExpress.XtraEditors
         private readonly UserLookAndFeel _LookAndFeel = new UserLookAndFeel();
         public BaseControl()
         {
-            SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.UserPaint, true);
+            SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.UserPaint | ControlStyles.SupportsTransparentBackColor, true);
         }
         public virtual BorderStyles BorderStyle { get { return _BorderStyle; } set { _BorderStyle = value; OnBorderStyleChanged(); } }
         public UserLookAndFeel LookAndFeel { get { return _LookAndFeel; } }
@@ -558,7 +558,7 @@ namespace DevExpress.XtraEditors
     /// <summary>Shows an image (EditValue) with the alignment and size mode of its Properties, or the NullText.</summary>
     public class PictureEdit : BaseEdit
     {
-        public PictureEdit() { Size = new Size(100, 96); }
+        protected override Size DefaultSize { get { return new Size(100, 96); } }
         public new RepositoryItemPictureEdit Properties { get { return (RepositoryItemPictureEdit)base.Properties; } }
         internal override RepositoryItem CreateDefaultProperties() { return new RepositoryItemPictureEdit(); }
         public event EventHandler ImageChanged;
