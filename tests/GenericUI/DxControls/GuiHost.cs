@@ -204,8 +204,9 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
             }
         }
 
-        /// <summary>Shows a control in a form, runs the message loop while the check is false (at most 10 s).</summary>
-        public static void Show(Control control, Size size, Func<bool> done, string screenshot = null)
+        /// <summary>Shows a control in a form, runs the message loop while the check is false (at most 10 s), then
+        /// takes the screenshot and runs the action while the form is shown.</summary>
+        public static void Show(Control control, Size size, Func<bool> done, string screenshot = null, Action whileShown = null)
         {
             using (Form form = new Form { ClientSize = size, StartPosition = FormStartPosition.Manual, Location = Point.Empty })
             {
@@ -226,6 +227,7 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
                         import.WaitForExit();
                     }
                 }
+                if (whileShown != null) whileShown();
                 form.Controls.Remove(control);
             }
         }

@@ -136,10 +136,13 @@ namespace ZenbeFen.Frameworks.GenericUI.EddDataTypes
 		// 008
 		None, BigInt, ScaledInt, DynamicInt, Int16, Int32, UInt8,
 		// 014
-		VTC_Unknown, VTC_Integer, VTC_SignedInteger, VTC_UnsignedInteger, VTC_FixedLengthSignedInteger,
-		VTC_FixedLengthUnsignedInteger, VTC_Float, VTC_DoublePrecisionFloat, VTC_FloatAsFixedDecimalPoint,
-		VTC_SignedNormalized, VTC_UnsignedNormalized, VTC_Enumerated, VTC_BitEnumerated, VTC_Index, VTC_String,
-		VTC_Password, VTC_Binary, VTC_Date, VTC_Time, VTC_Language,
+		// (the presentation's names of the types 001's converter knows are the same values)
+		VTC_Unknown = 1000, VTC_Integer = Integer32, VTC_SignedInteger = 1001, VTC_UnsignedInteger = Unsigned32,
+		VTC_FixedLengthSignedInteger = 1002, VTC_FixedLengthUnsignedInteger = 1003, VTC_Float = Float32,
+		VTC_DoublePrecisionFloat = Float64, VTC_FloatAsFixedDecimalPoint = 1004, VTC_SignedNormalized = 1005,
+		VTC_UnsignedNormalized = 1006, VTC_Enumerated = Enumerated, VTC_BitEnumerated = BitEnumeration, VTC_Index = 1007,
+		VTC_String = AsciiString, VTC_Password = PasswordASCII, VTC_Binary = 1008, VTC_Date = 1009, VTC_Time = 1010,
+		VTC_Language = 1011,
 		VarInteger, VarFloat, VarDouble, VarEnumerationValue, VarEnumerationValues, VarBitEnumeration,
 		VarCommandConfirm, VarCommandIndicator, VarCommandSelect, VarIndex, VarBool, VarString, VarDate,
 		VarTimeDate, VarTimeValue, VarUnsigned8, VarUnsigned16, VarUnsigned24, VarUnsigned32,
