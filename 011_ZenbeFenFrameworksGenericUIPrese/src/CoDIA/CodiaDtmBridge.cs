@@ -253,6 +253,12 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA
 				CoRoutine.ExecuteSequence(context);
 			}
 
+			/// <summary>The function execution service starts a function by its id alone; the arguments are not handed on.</summary>
+			public void Execute(object[] arguments)
+			{
+				Execute();
+			}
+
 			private void Sequence_Execute(SequenceContext context)
 			{
 				IFunctionExecutionServer server = _Bridge.ServiceManager.FunctionExecutionService.Server;
