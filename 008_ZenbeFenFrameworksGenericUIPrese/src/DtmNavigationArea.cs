@@ -41,6 +41,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
         {
             IDtmNavigationTree tree = ControlLogic.CreateDtmNavigationTree();
             tree.Initialize(DtmBridge);
+            tree.Initialize(DtmBridge.DtmUserInterface);
             Control treeControl = (Control)tree;
             treeControl.Dock = DockStyle.Fill;
             XtraTabPage page = new XtraTabPage(caption ?? string.Empty);

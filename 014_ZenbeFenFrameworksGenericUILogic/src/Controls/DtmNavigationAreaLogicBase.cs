@@ -116,6 +116,10 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Controls
 				case eReason.WizardNotRunning:
 					_Visible_WizardNotRunning = msg.NavigationAreaVisible;
 					break;
+				case eReason.Other:
+				case eReason.RuleResult:
+					// Sent by the navigation tree and the area itself, which set the visibility themselves.
+					return;
 				default:
 					DbC.Fail(this, "Unknown reason: " + reason );
 					break;

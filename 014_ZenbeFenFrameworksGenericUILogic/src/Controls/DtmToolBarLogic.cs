@@ -497,6 +497,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Controls
 					_Visible_RootMenuExist = msg.NavigationAreaVisible;
 					break;
 				case eReason.CreateInstance:
+				case eReason.Other:
+				case eReason.RuleResult:
 					break;
 				case eReason.WizardNotRunning:
 					_Visible_WizardNotRunning = msg.NavigationAreaVisible;

@@ -31,7 +31,7 @@ namespace dTRANS_T07.Tests.GenericUI.Logic
         {
             _Host = new GenericUIHost(port);
             _Host.Ui.InitializeUserInterface();
-            _Host.Ui.DtmRootMenuManager.SetRootMenuByName("offline_root_menu", access);
+            _Host.Ui.DtmRootMenuManager.SetRootMenuByName("offline_parameters", access);
             return (EddManagedMenuItem)_Host.Ui.DtmRootMenuManager.RootMenuItem;
         }
 
