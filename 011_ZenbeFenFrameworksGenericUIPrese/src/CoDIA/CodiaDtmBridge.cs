@@ -253,7 +253,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA
 				CoRoutine.ExecuteSequence(context);
 			}
 
-			/// <summary>The function parameters carry no arguments: started as Execute().</summary>
+			/// <summary>The function execution service starts a function by its id alone; the arguments are not handed on.</summary>
 			public void Execute(object[] arguments)
 			{
 				Execute();

@@ -161,7 +161,7 @@ namespace dTRANS_T07.Tests.GenericUI.Logic
         {
             ToolBar toolBar = Start("OnlineDataAccessPort");
 
-            _Host.Ui.SendMessage(new ZenbeFen.Frameworks.GenericUI.Logic.Messages.GuiDtmToolBarAddItemsFromMenuMessage("offline_root_menu", ZenbeFen.Frameworks.GenericUI.EddDataTypes.EddAccessType.Read));
+            _Host.Ui.SendMessage(new ZenbeFen.Frameworks.GenericUI.Logic.Messages.GuiDtmToolBarAddItemsFromMenuMessage("offline_parameters", ZenbeFen.Frameworks.GenericUI.EddDataTypes.EddAccessType.Read));
 
             Button method = (Button)toolBar.Items.Cast<IGuiBarItem>().Single();
             Assert.Equal("Online_ResetConfigChanged", method.Name);
