@@ -26,7 +26,7 @@ namespace CoDIA.Infrastructure.Localization
 
         public static Bitmap GetImage(this IResourceManager resourceManager, string resourceNamespace, string id, string uuid, string defaultText)
         {
-            return resourceManager.GetImage(new LocalizedImage(resourceNamespace, id, uuid));
+            return resourceManager.GetImage(new LocalizedImage(resourceNamespace, id, uuid, defaultText));
         }
     }
 }
