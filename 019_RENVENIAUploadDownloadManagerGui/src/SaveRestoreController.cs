@@ -25,13 +25,17 @@ using RENVENIA.UploadDownloadManagerGui.Port;
 using RENVENIA.UploadDownloadManagerGui.UserInterface;
 
 using ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA;
+using CodiaLayer = ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA.CodiaLayer;
+using DataAccessClientData = CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAccessService.DataAccessClientData;
+using BaseSubscriptionClientData = CoDIA.Services.Implementation.Clients.Application.DataAccess.BaseSubscriptionService.BaseSubscriptionClientData;
+using FunctionExecutionClientData = CoDIA.Services.Implementation.Clients.Application.UserInteraction.FunctionExecutionService.FunctionExecutionClientData;
 
 namespace RENVENIA.UploadDownloadManagerGui
 {
     /// <summary>
     /// Controller class for the SaveRestore functionality.
     /// </summary>
-    internal sealed class SaveRestoreController
+    internal sealed partial class SaveRestoreController
     {
         #region variables
 
@@ -176,7 +180,7 @@ namespace RENVENIA.UploadDownloadManagerGui
         /// <param name="context">The context of the sequence.</param>
         /// <param name="onPortActivateRequestId">request identifier of an asynchronous request to activate the port</param>
         [SynchronousExecutionAllowed]
-        public void Sequence_ActivatePort(SequenceContext context, int onPortActivateRequestId)
+        public void Sequence_ActivatePort_Impl(SequenceContext context, int onPortActivateRequestId)
         {
             // These locals live only for one pass; across a yield they are kept on the context's
             // object stack (pushed at YieldReturned, popped on re-entry), so any new local that
@@ -433,7 +437,7 @@ namespace RENVENIA.UploadDownloadManagerGui
         /// </summary>
         /// <param name="context">Context of the sequence to execute.</param>
         /// <param name="requestId">Request identifier of an asynchronous request to deactivate the port</param>
-        public void Sequence_DeactivatePort(SequenceContext context, int requestId)
+        public void Sequence_DeactivatePort_Impl(SequenceContext context, int requestId)
         {
             if (context.ExecutionPosition < 0)
                 throw new ExecutionNotStartedException();
@@ -559,7 +563,7 @@ namespace RENVENIA.UploadDownloadManagerGui
         /// Sequence method to perform the save functionality.
         /// </summary>
         /// <param name="context">Context of the sequence to execute.</param>
-        public void Sequence_Save(SequenceContext context, 
+        public void Sequence_Save_Impl(SequenceContext context, 
                                   SaveRestoreControl dialog)
         {
             DataAccessService.WriteRequestData nameWriteRequest = null;
@@ -765,7 +769,7 @@ namespace RENVENIA.UploadDownloadManagerGui
         /// <param name="context">Context of the sequence to execute.</param>
         /// <param name="filename">FileName to write to the BO</param>
         /// <param name="dirname">DirectoryName to write to the BO</param>
-        internal void Sequence_SetLoadFilePath(SequenceContext context, string filename, string dirname)
+        internal void Sequence_SetLoadFilePath_Impl(SequenceContext context, string filename, string dirname)
         {
             DataAccessService.WriteRequestData nameWriteRequest = null;
             DataAccessService.WriteRequestData dirNameWriteRequest = null;
@@ -848,7 +852,7 @@ namespace RENVENIA.UploadDownloadManagerGui
         /// Writes the Upload and Download flags to the BO in one request. The write result is not
         /// checked, and both parameters are stored back so they survive a yield.
         /// </summary>
-        internal void Sequence_SetUploadDownloadRequired(SequenceContext context, bool upload, bool download)
+        internal void Sequence_SetUploadDownloadRequired_Impl(SequenceContext context, bool upload, bool download)
         {
             DataAccessService.WriteRequestData uploadWriteRequest = null;
             DataAccessService.WriteRequestData downloadWriteRequest = null;
@@ -927,7 +931,7 @@ namespace RENVENIA.UploadDownloadManagerGui
         /// Sequence method to perform the restore functionality.
         /// </summary>
         /// <param name="context">Context of the sequence to execute.</param>
-        public void Sequence_Restore(SequenceContext context, SaveRestoreControl dialog)
+        public void Sequence_Restore_Impl(SequenceContext context, SaveRestoreControl dialog)
         {
             FunctionIdentifier functionIdentifier = null;
             FunctionExecutionClientData.InvokeFunctionResponse invokeFunctionResponse = null;
@@ -1075,7 +1079,7 @@ namespace RENVENIA.UploadDownloadManagerGui
         /// Sequence method to perform the ConfirmDownload functionality.
         /// </summary>
         /// <param name="context">Context of the sequence to execute.</param>
-        public void Sequence_ConfirmDownload(SequenceContext context, SaveRestoreControl dialog)
+        public void Sequence_ConfirmDownload_Impl(SequenceContext context, SaveRestoreControl dialog)
         {
             DataAccessService.WriteRequestData confirmDownloadRequest = null;
             DataAccessService.WriteRequestData[] writeRequestArray = null;
@@ -1154,7 +1158,7 @@ namespace RENVENIA.UploadDownloadManagerGui
         /// Sequence method to write the download mode to the BO.
         /// </summary>
         /// <param name="context">Context of the sequence to execute.</param>
-        public void Sequence_WriteDownloadMode(SequenceContext context, CoDIAValue value)
+        public void Sequence_WriteDownloadMode_Impl(SequenceContext context, CoDIAValue value)
         {
             DataAccessService.WriteRequestData[] writeRequestArray = null;
             DataAccessService.WriteRequestData[] writeRequestArray2 = null;
@@ -1243,7 +1247,7 @@ namespace RENVENIA.UploadDownloadManagerGui
         /// Sequence method to write the dataset selection to the BO.
         /// </summary>
         /// <param name="context">Context of the sequence to execute.</param>
-        public void Sequence_WriteDatasetSelection(SequenceContext context, CoDIAValue value)
+        public void Sequence_WriteDatasetSelection_Impl(SequenceContext context, CoDIAValue value)
         {
             DataAccessService.WriteRequestData[] writeRequestArray = null;
             DataAccessService.WriteRequestData[] writeRequestArray2 = null;

@@ -43,7 +43,7 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>An editor of one value (EditValue), with its settings in Properties.</summary>
-    public class BaseEdit : BaseControl
+    public partial class BaseEdit : BaseControl
     {
         private RepositoryItem _Properties;
         private object _EditValue;

@@ -27,6 +27,19 @@ namespace CoDIA.Infrastructure.AsynchronousExecution
     {
         public const int UndefinedRequestIdentifier = -1;
 
+        /// <summary>What the dispatcher holds: the request identifiers of the waiting sequences.</summary>
+        public static class Diagnostic
+        {
+            public static string GetSequenceStacks(out int count)
+            {
+                lock (_Lock)
+                {
+                    count = _Contexts.Count;
+                    return "Waiting sequences (request identifiers): " + string.Join(", ", _Contexts.Keys);
+                }
+            }
+        }
+
         private static readonly object _Lock = new object();
         private static readonly Dictionary<int, SequenceContext> _Contexts = new Dictionary<int, SequenceContext>();
         private static readonly Queue<SequenceContext> _Resumptions = new Queue<SequenceContext>();

@@ -204,6 +204,7 @@ namespace CoDIA.Services.Application.DataAccess.DataAccessService
 
     public class CannotWriteDataObjectException : CoDIAException
     {
+        public CannotWriteDataObjectException() : base("The data objects cannot be written.") { }
         public CannotWriteDataObjectException(string message) : base(message) { }
         public CannotWriteDataObjectException(CoDIAException innerException) : base(innerException.Message, innerException) { }
     }
@@ -379,6 +380,7 @@ namespace CoDIA.Services.Application.UserInteraction.FunctionExecutionService
 
     public class CannotExecuteFunctionException : CoDIAException
     {
+        public CannotExecuteFunctionException() : base("The function cannot be executed.") { }
         public CannotExecuteFunctionException(string message) : base(message) { }
         public CannotExecuteFunctionException(string message, Exception innerException) : base(message, innerException) { }
     }
