@@ -28,6 +28,7 @@ using CoDIA.Infrastructure.Exceptions;
 using CoDIA.Infrastructure.AsynchronousExecution;
 using CoDIA.Infrastructure.Logging;
 using CoDIA.Services.AbstractService;
+using CoDIA.Services.Application.UserInteraction.FunctionExecutionService;
 
 namespace CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.ApplicationModuleBuilder
 {
@@ -181,8 +182,22 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuild
             if (module.ControlType == null || module.ControlPort == null) throw new CoDIAException("Module " + moduleName + " has no [Control] with a [ControlPort]");
             Control control = (Control)Activator.CreateInstance(module.ControlType);
             module.ControlPort.Control = control;
+            module.ControlPort.FunctionData = new FunctionData(new FunctionInstanceHandle());
             module.ControlPort.StartActivation(true);
             return control;
+        }
+
+        /// <summary>Raised with the module's name when the function of its open [Control] is cancelled: the frame closes it.</summary>
+        public event Action<string> ControlCloseRequested;
+
+        /// <summary>Asks the frame to close the open [Control] whose function instance is the handle; false where none is.</summary>
+        public bool RequestCloseControl(FunctionInstanceHandle handle)
+        {
+            Module module = _Modules.FirstOrDefault(m => m.ControlPort != null && m.ControlPort.Control != null
+                && m.ControlPort.FunctionData != null && m.ControlPort.FunctionData.FunctionInstanceHandle == handle);
+            if (module == null) return false;
+            if (ControlCloseRequested != null) ControlCloseRequested(module.Name);
+            return true;
         }
 
         /// <summary>Deactivates the module's [ControlPort] and disposes its [Control].</summary>

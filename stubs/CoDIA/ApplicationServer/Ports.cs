@@ -68,6 +68,9 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
         /// <summary>The [Control] the application server paired with this [ControlPort] while it is open.</summary>
         public object Control { get; internal set; }
 
+        /// <summary>The function instance of the opened [Control]: cancelling it asks the frame to close it.</summary>
+        public FunctionData FunctionData { get; internal set; }
+
         /// <summary>The texts of the module's localized strings (their default texts).</summary>
         public IResourceManager ResourceManager { get { return _ResourceManager; } }
         private static readonly IResourceManager _ResourceManager = new DefaultTextResourceManager();

@@ -400,6 +400,11 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
 
         public void CancelRequest(int requestID, FunctionInstanceHandle handle)
         {
+            if (_Port.ApplicationServer.RequestCloseControl(handle))
+            {
+                _Client.CancelResponse(requestID, CoDIAException.Success, handle);
+                return;
+            }
             foreach (IFunctionExecutionServer server in _Servers.Values.Distinct())
             {
                 server.CancelRequest(requestID, handle);
