@@ -13,7 +13,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
 	/// 011's DtmUserInterfaceBase, 014's DtmUserInterfaceLogic and the builders of 004, 015 and 019, which
 	/// add their own embedded layouts by name). A layout is an XML document
 	/// <c>&lt;UserInterfaceLayout&gt;</c> whose <c>&lt;Area Type=".." Dock=".." [Width] [Height]&gt;</c> elements
-	/// name the control factory's <c>Create&lt;Type&gt;</c> method; each area joins the user interface's
+	/// name the control factory's <c>Create&lt;Type&gt;</c> method (or, with <c>Class</c>, a control class of the
+	/// module's own); each area joins the user interface's
 	/// message exchange and is docked in the order given. The stock layouts are the names of
 	/// <see cref="DtmUserInterfaceLayoutType"/>, embedded beside this class.
 	/// </summary>
@@ -43,8 +44,11 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
 			foreach (XmlElement area in document.DocumentElement.SelectNodes("Area"))
 			{
 				string type = area.GetAttribute("Type");
-				IGuiControl control = (IGuiControl)typeof(IGuiControlFactory).GetMethod("Create" + type).Invoke(factory, null);
-				control.Name = type;
+				// An area of the module's own names its control class instead ("type, assembly").
+				IGuiControl control = area.HasAttribute("Class")
+					? (IGuiControl)Activator.CreateInstance(Type.GetType(area.GetAttribute("Class"), true))
+					: (IGuiControl)typeof(IGuiControlFactory).GetMethod("Create" + type).Invoke(factory, null);
+				if (type.Length > 0) control.Name = type;
 				Control winFormsControl = (Control)control;
 				winFormsControl.Dock = (DockStyle)Enum.Parse(typeof(DockStyle), area.GetAttribute("Dock"));
 				if (area.HasAttribute("Width")) winFormsControl.Width = int.Parse(area.GetAttribute("Width"));

@@ -865,7 +865,7 @@ namespace RENVENIA.UploadDownloadManagerGui
                 {
                     szName = this._SaveFileDialog.FileName;
 
-                    int sep = szName.LastIndexOf(@"\");
+                    int sep = szName.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
                     _Controller.Dataset.Constant.FileName_Save = szName.Substring(sep + 1);
                     _Controller.Dataset.Constant.DirectoryName_Save = szName.Substring(0, sep);
                     _Controller.Dataset.Constant.FullPath_Save = szName;
@@ -903,8 +903,8 @@ namespace RENVENIA.UploadDownloadManagerGui
 
                     _RestorePage.SetDehFileName(szName);
 
-                    int sep = szName.LastIndexOf("\\");
-                    _Controller.Dataset.Constant.FileName_Restore = szName.Substring(sep);
+                    int sep = szName.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
+                    _Controller.Dataset.Constant.FileName_Restore = szName.Substring(sep + 1);
                     _Controller.Dataset.Constant.DirectoryName_Restore = szName.Substring(0, sep);
                     _Controller.Dataset.Constant.FullPath_Restore = szName;
 

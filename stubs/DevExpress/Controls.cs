@@ -196,7 +196,7 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>A panel with a caption bar (Text) above its content.</summary>
-    public class GroupControl : PanelControl
+    public partial class GroupControl : PanelControl
     {
         private readonly AppearanceObject _AppearanceCaption = new AppearanceObject();
         private bool _ShowCaption = true;

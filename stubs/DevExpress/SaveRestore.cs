@@ -1,5 +1,6 @@
 // Stand-in for DevExpress: the error text and icon of an editor (used by the Save/Restore assistant, 019).
 // A non-empty ErrorText shows the ErrorIcon (the default error icon when none is set) beside the editor.
+// An editor takes a transparent back colour (its parent shows through).
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -10,6 +11,11 @@ namespace DevExpress.XtraEditors
         private string _ErrorText = "";
         private Icon _ErrorIcon;
         private ErrorProvider _ErrorProvider;
+
+        public BaseEdit()
+        {
+            SetStyle(ControlStyles.SupportsTransparentBackColor, true);
+        }
 
         /// <summary>The icon shown for an error when the editor names none.</summary>
         public static Icon DefaultErrorIcon { get { return SystemIcons.Error; } }
@@ -38,5 +44,16 @@ namespace DevExpress.XtraEditors
             _ErrorProvider.Icon = _ErrorIcon ?? DefaultErrorIcon;
             _ErrorProvider.SetError(this, _ErrorText);
         }
+    }
+}
+
+namespace DevExpress.XtraEditors
+{
+    /// <summary>A group takes part in the designer's initialization; it has nothing to defer, so both calls are empty.</summary>
+    public partial class GroupControl : System.ComponentModel.ISupportInitialize
+    {
+        public void BeginInit() { }
+
+        public void EndInit() { }
     }
 }

@@ -21,6 +21,7 @@ using Xunit;
 namespace dTRANS_T07.Tests.SaveRestore
 {
     /// <summary>The Save/Restore business object (folder 018) in the DTM started as the frame starts it.</summary>
+    [Collection("Save/Restore")]
     public class SaveRestoreTests : DeviceModelServer
     {
         private readonly string _Directory = Path.Combine(Path.GetTempPath(), "udm-" + System.Guid.NewGuid().ToString("N"));

@@ -217,7 +217,7 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuild
             foreach (Module module in _Modules) CloseControl(module.Name);
             for (int i = _Modules.Count - 1; i >= 0; i--)
             {
-                foreach (AbstractPort port in _Modules[i]._Ports) port.StartActivation(false);
+                foreach (AbstractPort port in _Modules[i]._Ports.Where(p => p != _Modules[i].ControlPort)) port.StartActivation(false);
             }
             for (int i = _Modules.Count - 1; i >= 0; i--)
             {

@@ -419,6 +419,10 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
 
         public void ProgressNotification(FunctionInstanceHandle functionHandle, LocalizedStringValue text, uint percent) { _Client.ProgressNotification(functionHandle, text, percent); }
 
-        public void FunctionFinishedNotification(CoDIAException result, FunctionInstanceHandle functionHandle, FunctionResult functionResult) { _Client.FunctionFinishedNotification(result, functionHandle, functionResult); }
+        /// <summary>Handed on after the sequences now running have yielded: the caller has taken the invoke response first.</summary>
+        public void FunctionFinishedNotification(CoDIAException result, FunctionInstanceHandle functionHandle, FunctionResult functionResult)
+        {
+            CoRoutine.Post(delegate { _Client.FunctionFinishedNotification(result, functionHandle, functionResult); });
+        }
     }
 }
