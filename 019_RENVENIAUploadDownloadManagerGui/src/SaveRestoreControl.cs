@@ -792,6 +792,8 @@ namespace RENVENIA.UploadDownloadManagerGui
         private void _SaveRestorePage_OnBackButtonClick(object sender, EventArgs e)
         {
             this._GUIState = GUIStates.gs_Undefined;
+            // Back on the start page the finished function is over: the next one can start.
+            _Controller.CurrentFunctionState = SaveRestoreController.FunctionState.Ready;
 
             this.SuspendLayout();
 
@@ -962,6 +964,8 @@ namespace RENVENIA.UploadDownloadManagerGui
             //Start or restore or save is executed => no page change, back button, file chooser allowed
             bool executeSaveRestorState = _Controller.CurrentFunctionState == SaveRestoreController.FunctionState.Started
                 || (_Controller.CurrentFunctionState == SaveRestoreController.FunctionState.FinishedSuccess && _Controller.ConfigurationManager.EnableFinishButton == false);
+            // After a success the enabled finish (start) button closes the assistant.
+            _FunctionFinishedSucessfully = _Controller.CurrentFunctionState == SaveRestoreController.FunctionState.FinishedSuccess && _Controller.ConfigurationManager.EnableFinishButton;
             bool noSaveFilePath = _Controller.Dataset.Constant.FullPath_Save.Equals(string.Empty);
             bool noRestoreFilePath = _Controller.Dataset.Constant.FullPath_Restore.Equals(string.Empty);
 

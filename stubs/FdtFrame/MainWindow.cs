@@ -37,6 +37,12 @@ namespace FdtFrame
                 node.Tag = function;
             }
             dtm.Expand();
+            // A user interface that cancels its own function (closes itself) has its window closed.
+            server.ControlCloseRequested += delegate(string moduleName)
+            {
+                Form open = OwnedForms.FirstOrDefault(f => ((Module)f.Tag).Name == moduleName);
+                if (open != null) BeginInvoke((MethodInvoker)open.Close);
+            };
             _Project.NodeMouseDoubleClick += delegate(object sender, TreeNodeMouseClickEventArgs e) { Open(e.Node); };
             _Project.KeyDown += delegate(object sender, KeyEventArgs e) { if (e.KeyCode == Keys.Enter) Open(_Project.SelectedNode); };
             if (frame != null)

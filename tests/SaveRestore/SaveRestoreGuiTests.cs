@@ -6,11 +6,13 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using CoDIA.BasicDataTypes;
+using CoDIA.Infrastructure.AsynchronousExecution;
 using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.ApplicationModuleBuilder;
 using DevExpress.XtraEditors;
 using dTRANS_T07.Tests.DeviceModel;
 using EH.DeviceModel.DataAccess.Data;
 using EH.DeviceModel.DataAccess.Data.BinaryHeader;
+using EH.DeviceModel.DataAccess.Data.FileStructure;
 using FdtFrame;
 using RENVENIA.UploadDownloadManagerGui;
 using Xunit;
@@ -35,7 +37,6 @@ namespace dTRANS_T07.Tests.SaveRestore
             Directory.CreateDirectory(_Directory);
             _Frame = new MainWindow(Server);
             _Frame.Show();
-            Server.ControlCloseRequested += delegate(string module) { if (module == "Save / Restore") _Window.Close(); };
             _Window = _Frame.OpenUserInterface(Server.GetModule("Save / Restore"));
             _Assistant = Find<SaveRestoreControl>(_Window);
             Application.DoEvents();
@@ -155,6 +156,36 @@ namespace dTRANS_T07.Tests.SaveRestore
             Restore(path, true);
             Assert.Equal("TT-GUI-SAVED", Offline.Model["Tag"].CoDIAValue.ToString());
             Assert.Equal("TT-GUI-SAVED", Device["Tag"]);
+        }
+
+        [Fact]
+        public void G4_G5_AFileOfAnotherDeviceIsRefusedWithItsInfoTextInTheErrorColourAndIcon()
+        {
+            HeaderData header = new HeaderData();
+            header.Sequence_ReadHeaderData(new SequenceContext(), null, null, "", 0, FileType.Binary, new string[0], "99", new StringValue("1"), "1", "1",
+                "", "", "", "", "", false, false, false, false, false);
+            DEHFile other = new DEHFile(header, new DEHFileConfigurationContainer(FileType.Binary, 1, new DeviceVersion("1.0"), Protocol.HART));
+            other.CreateDocument();
+            string otherPath = Path.Combine(_Directory, "other.deh");
+            Assert.True(other.Save(otherPath));
+
+            Click(Page("_StartPage"), "RestoreDialogButton");
+            ChooseFile("_RestorePage", "_OpenFileDialog", otherPath);
+            Assert.StartsWith("File content not compatible", InfoText("_RestorePage"));
+            Assert.Equal(Color.Red, InfoBox("_RestorePage").Properties.Appearance.ForeColor);
+            Assert.Same(BaseEdit.DefaultErrorIcon, InfoBox("_RestorePage").ErrorIcon);
+            Assert.False(((SimpleButton)Field(Page("_RestorePage"), "buttonStartAction")).Enabled);
+        }
+
+        [Fact]
+        public void G6_AfterASuccessTheFinishButtonClosesTheAssistantAndItsPortIsDeactivated()
+        {
+            Save("gui-finish.deh", false);
+            Click(Page("_SavePage"), "buttonStartAction");
+            Application.DoEvents();
+            Assert.True(_Window.IsDisposed);
+            Assert.Null(Server.GetModule("Save / Restore").ControlPort.Control);
+            Assert.True((bool)Field(_Assistant, "_isPortDeactivated"));
         }
     }
 }
