@@ -36,11 +36,20 @@ namespace dTRANS_T07.Tests.SaveRestore
         {
             public CoDIAException Started;
             public CoDIAException Finished;
+            public CoDIAException Canceled;
+            public FunctionInstanceHandle Handle;
+            public System.Action OnProgress;
 
-            public void InvokeFunctionResponse(int requestID, CoDIAException result, FunctionInstanceHandle functionHandle) { Started = result; }
-            public void CancelResponse(int requestID, CoDIAException result, FunctionInstanceHandle functionHandle) { }
-            public void ProgressNotification(FunctionInstanceHandle functionHandle, LocalizedStringValue text, uint percent) { }
-            public void FunctionFinishedNotification(CoDIAException result, FunctionInstanceHandle functionHandle, FunctionResult functionResult) { Finished = result; }
+            public void InvokeFunctionResponse(int requestID, CoDIAException result, FunctionInstanceHandle functionHandle) { Started = result; Handle = functionHandle; }
+            public void CancelResponse(int requestID, CoDIAException result, FunctionInstanceHandle functionHandle) { Canceled = result; }
+            public void ProgressNotification(FunctionInstanceHandle functionHandle, LocalizedStringValue text, uint percent)
+            {
+                System.Action onProgress = OnProgress;
+                OnProgress = null;
+                if (onProgress != null) onProgress();
+            }
+            /// <summary>The first end reported since the function was started.</summary>
+            public void FunctionFinishedNotification(CoDIAException result, FunctionInstanceHandle functionHandle, FunctionResult functionResult) { Finished = Finished ?? result; }
         }
 
         private class DataClient : IDataAccessClient
@@ -94,6 +103,10 @@ namespace dTRANS_T07.Tests.SaveRestore
             Assert.True(Udm.Activated);
             Assert.EndsWith(".deh", Data.ProposedFile.FileName.Value);
             Assert.True(Directory.Exists(Data.ProposedFile.DirectoryName.Value));
+            Assert.NotNull(((UploadDownloadMainPort)Udm.MainPort).Manager);
+
+            Server.Shutdown();
+            Assert.Null(((UploadDownloadMainPort)Udm.MainPort).Manager);
         }
 
         [Fact]
@@ -222,6 +235,19 @@ namespace dTRANS_T07.Tests.SaveRestore
             Assert.False(Frame.Canceled.IsSuccess());
         }
 
+        [Fact]
+        public void B8_CancelOfARunningFunctionFinishesItForItsClient()
+        {
+            IFunctionExecutionServer functions = ((FunctionExecutionServerPort)Udm.GetPort("FunctionExecutionPort")).GetService(_FunctionClient);
+            _FunctionClient.OnProgress = () => functions.CancelRequest(2, _FunctionClient.Handle);
+            Invoke("DTM_Upload");
+            Assert.True(_FunctionClient.Canceled.IsSuccess());
+            Assert.IsType<FunctionExecutionCanceledException>(_FunctionClient.Finished);
+
+            functions.CancelRequest(3, _FunctionClient.Handle);
+            Assert.IsType<InvalidFunctionHandleException>(_FunctionClient.Canceled);
+        }
+
         private class SubscriptionClient : IBaseSubscriptionClient
         {
             public readonly System.Collections.Generic.List<string> Published = new System.Collections.Generic.List<string>();
@@ -257,6 +283,8 @@ namespace dTRANS_T07.Tests.SaveRestore
             Assert.Equal(CoDIA.Extension.DataTypes.EConnectionState.Online, Data.ConnectionState.Value);
             Assert.Equal("dTRANS T07", Data.DeviceTypeInformation.DeviceName.Value);
             Assert.Equal("FDT frame", Data.EnvironmentInformation.ExecutionEnvironmentName.Value);
+            Assert.True(Write("DeviceModelServicesPort", "DatasetSelection", new U16Value(1)));
+            Assert.Equal(1, Data.DTMDatasetR.Value);
         }
 
         [Fact]
@@ -278,6 +306,41 @@ namespace dTRANS_T07.Tests.SaveRestore
             public ReadResponseData[] Values;
             public void ReadDataObjectsResponse(int requestID, CoDIAException result, ReadResponseData[] dataObjects) { Result = result; Values = dataObjects; }
             public void WriteDataObjectsResponse(int requestID, CoDIAException result, int[] clientReferences) { Result = result; }
+        }
+
+        [Fact]
+        public void B10_DatasetSelectionAndDownloadModeAreWrittenToTheDeviceModel()
+        {
+            Assert.Equal(2, Data.DTMDatasetRList.Value.Count);
+            WriteModule("DTMDatasetR", new U16Value(1));
+            WriteModule("DownloadMode", new U8Value(1));
+            Assert.Equal("1", Offline.Model["DatasetSelection"].CoDIAValue.ToString());
+            Assert.Equal("1", Offline.Model["DownloadMode"].CoDIAValue.ToString());
+        }
+
+        [Fact]
+        public void B9_ConfirmingADownloadWithWarningsClearsTheDevicesStatus()
+        {
+            Device["UDL_STATUS"] = 1;
+            Assert.True(Write("OfflineDataAccessPort", "Parameters.UDL_STATUS", new U16Value(1)));
+            DataAccessServerPort port = (DataAccessServerPort)Udm.GetPort("UDM_DataAccessServerPort");
+            IDataAccessServer server = port.GetService(new DataClient());
+            SequenceContext write = new SequenceContext();
+            write.ContextInformation.SequenceFunction = context =>
+            {
+                if (context.ExecutionPosition == 0)
+                {
+                    server.WriteDataObjectsRequest(context.RequestIdentifier, new[] { new WriteRequestData(new DataObjectReferenceValue("ConfirmDownload"), 7, new BooleanValue(true)) });
+                    context.Yield();
+                    if (context.WaitForResponse(1)) return;
+                }
+                context.SetSequenceResult(context.ExecutionResult.Result);
+            };
+            CoRoutine.ExecuteSequence(write);
+            Assert.True(write.ExecutionResult.IsSuccessful());
+            Assert.Equal((ushort)5, Device["UDL_OPCODE"]);
+            Assert.Equal("0", Offline.Model["UDL_STATUS"].CoDIAValue.ToString());
+            Assert.Equal(0, Data.UDLStatus.Value);
         }
     }
 }

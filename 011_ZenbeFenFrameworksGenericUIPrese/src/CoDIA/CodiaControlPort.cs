@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using global::CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules;
+using global::CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.Interfaces;
 using global::CoDIA.Infrastructure.AsynchronousExecution;
 using global::CoDIA.Infrastructure.DesignByContract;
 using global::CoDIA.Services.AbstractService;

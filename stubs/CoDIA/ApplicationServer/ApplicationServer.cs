@@ -3,7 +3,7 @@
 // (ApplicationServerConf.xml), loads each module's assembly, creates its classes by their CoDIA
 // attributes, hands each required alias the service of the port the configuration binds it to, and
 // runs the life cycle: Initialize, InitializeServicesRequest/Response, module activation, port
-// activation; at shutdown port deactivation, module deactivation, Dispose.
+// activation; at shutdown the release of ports, port deactivation, module deactivation, Dispose.
 //
 // Configuration: <ApplicationServerConf> holds <KnownModule Name Assembly> elements with
 // <Attribute Key Value> (the module's configuration), <Port Name [Type] [Dataset]> (a port created
@@ -23,6 +23,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules;
+using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.Interfaces;
 using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.Interfaces.Attributes;
 using CoDIA.Infrastructure.Exceptions;
 using CoDIA.Infrastructure.AsynchronousExecution;
@@ -211,10 +212,14 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuild
             control.Dispose();
         }
 
-        /// <summary>Deactivates the ports and modules, then disposes them, last module first.</summary>
+        /// <summary>Asks the modules to release their ports, deactivates the ports and modules, then disposes them, last module first.</summary>
         public void Shutdown()
         {
             foreach (Module module in _Modules) CloseControl(module.Name);
+            for (int i = _Modules.Count - 1; i >= 0; i--)
+            {
+                _Modules[i].MainPort.StatemachineContribution.Request("ReleasePorts", ++_LastRequestId);
+            }
             for (int i = _Modules.Count - 1; i >= 0; i--)
             {
                 foreach (AbstractPort port in _Modules[i]._Ports.Where(p => p != _Modules[i].ControlPort)) port.StartActivation(false);

@@ -70,10 +70,10 @@ namespace CoDIA.Services.Application.DataAccess.DataAccessService
     {
         public ReadResponseData(CoDIAValue value, int clientReference, CoDIAValue flags) : base(value, clientReference)
         {
-            Flags = flags;
+            Flags = flags as IBasicDataObjectFlagsValue;
         }
 
-        public CoDIAValue Flags { get; private set; }
+        public IBasicDataObjectFlagsValue Flags { get; private set; }
     }
 
     public class WriteRequestData
@@ -97,7 +97,7 @@ namespace CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAcces
 {
     public class ReadDataObjectsResponse : AsyncResult
     {
-        public ReadDataObjectsResponse(int requestID, CoDIAException result, ReadResponseData[] dataObjects) : base(result)
+        public ReadDataObjectsResponse(int requestID, CoDIAException result, ReadResponseData[] dataObjects) : base(result, dataObjects)
         {
             DataObjects = dataObjects ?? new ReadResponseData[0];
         }

@@ -66,6 +66,9 @@ namespace CoDIA.Frameworks.BasicDataObjects
 
         internal bool Writable { get; set; }
 
+        /// <summary>True for a [DAWritable] data object.</summary>
+        public bool IsDAWritable { get { return Writable; } }
+
         internal event Action<ValueObject> Changed;
     }
 
@@ -159,6 +162,21 @@ namespace CoDIA.Frameworks.BasicDataObjects
 
         public IBasicDataObjectNavigation Treenode { get { return _Treenode; } }
 
+        /// <summary>The container as the top of a data set: other containers' nodes can be hung into it.</summary>
+        public IBasicDataObjectToplevelTreenode ToplevelTreenode { get { return _Treenode; } }
+
+        /// <summary>Names the container's node (its data objects are "name.field" where it is hung in) and gives the data objects their default attributes' values.</summary>
+        public void InitializeFull(string name)
+        {
+            _Treenode.Name = name;
+            foreach (FieldInfo field in GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+            {
+                DataObjectDefaultAttribute initial = (DataObjectDefaultAttribute)Attribute.GetCustomAttribute(field, typeof(DataObjectDefaultAttribute));
+                ValueObject valueObject = field.GetValue(this) as ValueObject;
+                if (initial != null && valueObject != null) valueObject.VariantValue = initial.Value;
+            }
+        }
+
         internal IEnumerable<ValueObject> AllObjects { get { return _Treenode.Objects.Values; } }
 
         internal ValueObject Find(string name)
@@ -167,9 +185,20 @@ namespace CoDIA.Frameworks.BasicDataObjects
             return _Treenode.Objects.TryGetValue(name, out found) ? found : null;
         }
 
-        private class Navigation : IBasicDataObjectNavigation
+        private class Navigation : IBasicDataObjectNavigation, IBasicDataObjectToplevelTreenode
         {
             internal readonly Dictionary<string, ValueObject> Objects = new Dictionary<string, ValueObject>();
+
+            internal string Name { get; set; }
+
+            public bool Decorating { get; set; }
+
+            /// <summary>Hangs another container's node in: its data objects are found here as "name.field".</summary>
+            public void AddSubnode(IBasicDataObjectNavigation subnode)
+            {
+                Navigation node = (Navigation)subnode;
+                foreach (KeyValuePair<string, ValueObject> child in node.Objects) Objects[node.Name + "." + child.Key] = child.Value;
+            }
 
             public IBasicObject FindDataObject(string name)
             {

@@ -199,7 +199,8 @@ namespace CoDIA.Services.Application.DataAccess.DataAccessService
         Direct = 0, OPERATIONAL = 0,
         Reset,
         Restore,
-        StandardParameterization
+        StandardParameterization,
+        Offline
     }
 
     public class CannotWriteDataObjectException : CoDIAException
@@ -395,6 +396,7 @@ namespace CoDIA.Services.Application.UserInteraction.FunctionExecutionService
     {
         public FunctionExecutionCanceledException() : base("The function was canceled.") { }
         public FunctionExecutionCanceledException(string message) : base(message) { }
+        public FunctionExecutionCanceledException(string message, Exception innerException) : base(message, innerException) { }
     }
 
     public class InvalidFunctionHandleException : CoDIAException

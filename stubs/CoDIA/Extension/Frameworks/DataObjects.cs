@@ -55,10 +55,6 @@ namespace CoDIA.Extension.Frameworks.DataObjects
         /// <summary>The item's label in the description (none: the user interface shows the name).</summary>
         public string Label { get; internal set; }
 
-        /// <summary>The lowest and highest value the description allows (none: the type's range).</summary>
-        public double? MinValue { get; internal set; }
-        public double? MaxValue { get; internal set; }
-
         public LocalizedStringValue Help { get; set; }
 
         public bool IsVisible
@@ -96,9 +92,14 @@ namespace CoDIA.Extension.Frameworks.DataObjects
             if (handler != null) handler(this, name);
         }
 
+        /// <summary>Raised when the value has changed (after the runtime has recalculated its rules).</summary>
+        public event Action<DataObjectBase> ValueChanged;
+
         protected void OnValueChanged()
         {
             if (Model != null) Model.ValueChanged(this);
+            Action<DataObjectBase> handler = ValueChanged;
+            if (handler != null) handler(this);
         }
 
         public override string ToString() { return Tag + " = " + Convert.ToString(RawValue, CultureInfo.InvariantCulture); }
