@@ -144,6 +144,10 @@ namespace dTRANS_T07.Tests.SaveRestore
             FileDataset file = new FileDataset(new Hashtable());
             Assert.True(file.LoadFile(path, Protocol.HART).IsSuccess());
             Assert.Equal("TT-GUI-DEVICE", file.GetData("$.Tag").ToString());
+            // G5: the business object's info text of the finished function, in the normal colour without an icon.
+            Assert.Equal("Saving finished successfully", InfoText("_SavePage"));
+            Assert.Equal(SystemColors.ControlText, InfoBox("_SavePage").Properties.Appearance.ForeColor);
+            Assert.Null(InfoBox("_SavePage").ErrorIcon);
         }
 
         [Fact]
