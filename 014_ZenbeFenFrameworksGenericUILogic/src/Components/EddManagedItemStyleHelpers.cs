@@ -60,6 +60,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
 		{
 			_ItemVisible = CalculateVisibility();
 			_Item.ItemVisible = _ItemVisible;
+			_Item.ItemNavTreeVisible = _ItemVisible;
 		}
 
 		/// <summary>True when the style changed; stylePageChanged tells whether the item became or stopped being a page.</summary>

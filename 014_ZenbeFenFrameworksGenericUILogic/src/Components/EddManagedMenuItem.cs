@@ -252,8 +252,29 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
 			_ChildItems.Clear();
 			_ChildItems.AddRange(newItems);
 			foreach (EddManagedItem old in oldItems) old.Dispose();
+			AppendChildNodes();
 			StyleHelper.UpdateStyleAndVisibility();
 			if (changed && ChildItemsChanged != null) ChildItemsChanged(this, EventArgs.Empty);
+		}
+
+		/// <summary>A navigation tree node for the menu brings nodes for its sub-menus (and, when the tree shows
+		/// variables, its variables).</summary>
+		protected internal override void OnRelatedTreeNodeChanged()
+		{
+			base.OnRelatedTreeNodeChanged();
+			AppendChildNodes();
+		}
+
+		private void AppendChildNodes()
+		{
+			if (RelatedTreeNode == null) return;
+			foreach (EddManagedItem child in _ChildItems)
+			{
+				if (child.RelatedTreeNode == null && (child is EddManagedMenuItem || (child is EddManagedVariableItem && DisplayVariablesInNavigationArea)))
+				{
+					RelatedTreeNode.AppendNode(child);
+				}
+			}
 		}
 
 		/// <summary>The managed item for one menu item; null for an item type the user interface does not show.</summary>
