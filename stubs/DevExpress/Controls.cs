@@ -277,7 +277,7 @@ namespace DevExpress.XtraEditors.ViewInfo
             TextFormatFlags flags = _Owner.TextFlags;
             Size proposed = (flags & TextFormatFlags.WordBreak) != 0 && ClientRect.Width > imageWidth ? new Size(ClientRect.Width - imageWidth, int.MaxValue) : new Size(int.MaxValue, int.MaxValue);
             Size text = string.IsNullOrEmpty(_Owner.Text) ? Size.Empty : TextRenderer.MeasureText(_Owner.Text, Font, proposed, flags);
-            ContentSize = new Size(text.Width + imageWidth, Math.Max(text.Height, image != null ? image.Height : 0));
+            ContentSize = new Size(text.Width + imageWidth, Math.Max(text.Height + (text.Height > 0 ? 2 : 0), image != null ? image.Height : 0));
             ImageRect = image != null ? new Rectangle(ClientRect.X, ClientRect.Y + (ClientRect.Height - image.Height) / 2, image.Width, image.Height) : Rectangle.Empty;
             TextRect = new Rectangle(ClientRect.X + imageWidth, ClientRect.Y, Math.Max(0, ClientRect.Width - imageWidth), ClientRect.Height);
             IsReady = true;

@@ -49,5 +49,26 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
             Assert.Equal(tagAt.X, sensorAt.X);
             Assert.True(editorAt.X > tagAt.X + tag.Width, "the editor stands right of its label");
         }
+    
+        /// <summary>J5: a sub-menu of the menu is shown as a group box holding its variables.</summary>
+        [Fact]
+        public void ASubMenuIsShownAsAGroupBoxWithItsVariables()
+        {
+            GuiHost host = new GuiHost();
+            host.DefineMenu("OuterMenu", "Tag", "Sensor");
+            host.DefineMenu("Sensor", "sensorType_global", "DV_Var1_Value");
+            IEddMenuPresentationComponent component = (IEddMenuPresentationComponent)host.BuildMenu("OuterMenu").CreatePresentation();
+            component.Initialize(host.UserInterface);
+            component.Initialize(host.Bridge);
+            Control panel = (Control)component.MenuControl;
+            GuiHost.Show(panel, new Size(520, 260), () => All(panel).OfType<EddMenuGroupBox>().Any(g => All(g).OfType<EddComboBox>().Any()),
+                Path.Combine(Path.GetTempPath(), "display-area-group.png"));
+
+            EddMenuGroupBox group = All(panel).OfType<EddMenuGroupBox>().Single();
+            Assert.Equal("Sensor", group.Text);
+            Assert.Contains(All(group).OfType<GuiLabel>(), l => l.Text.StartsWith("sensorType_global"));
+            Assert.Contains(All(group).OfType<EddTextBox>(), e => e.Text == "21.5");
+            Assert.True(group.Height > 40, "the group box grows to its content");
+        }
     }
 }
