@@ -3,7 +3,7 @@
 // (ApplicationServerConf.xml), loads each module's assembly, creates its classes by their CoDIA
 // attributes, hands each required alias the service of the port the configuration binds it to, and
 // runs the life cycle: Initialize, InitializeServicesRequest/Response, module activation, port
-// activation; at shutdown port deactivation, module deactivation, Dispose.
+// activation; at shutdown the release of ports, port deactivation, module deactivation, Dispose.
 //
 // Configuration: <ApplicationServerConf> holds <KnownModule Name Assembly> elements with
 // <Attribute Key Value> (the module's configuration), <Port Name [Type] [Dataset]> (a port created
@@ -19,8 +19,10 @@ using System.Linq;
 using System.Reflection;
 using System.Xml;
 using CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules;
+using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.Interfaces;
 using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.Interfaces.Attributes;
 using CoDIA.Infrastructure.Exceptions;
+using CoDIA.Infrastructure.AsynchronousExecution;
 using CoDIA.Infrastructure.Logging;
 using CoDIA.Services.AbstractService;
 
@@ -92,11 +94,19 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuild
 
         public Module GetModule(string name) { return _Modules.FirstOrDefault(m => m.Name == name); }
 
+        /// <summary>Answers the request (continues the sequence waiting for it) once the delay has passed.</summary>
+        public void DelayRequest(int requestId, string moduleName, TimeSpan delay)
+        {
+            if (delay > TimeSpan.Zero) System.Threading.Thread.Sleep(delay);
+            CoRoutine.ContinueSequence(requestId);
+        }
+
         /// <summary>Builds, wires and activates every module of the configuration file.</summary>
         public static ApplicationServer Start(string configurationFile)
         {
             XmlDocument document = new XmlDocument();
             document.Load(configurationFile);
+            ShellFolders.Provide();
             ApplicationServer server = new ApplicationServer();
             server.Build(document.DocumentElement);
             return server;
@@ -155,9 +165,13 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuild
             foreach (AbstractPort port in module._Ports) port.StartActivation(true);
         }
 
-        /// <summary>Deactivates the ports and modules, then disposes them, last module first.</summary>
+        /// <summary>Asks the modules to release their ports, deactivates the ports and modules, then disposes them, last module first.</summary>
         public void Shutdown()
         {
+            for (int i = _Modules.Count - 1; i >= 0; i--)
+            {
+                _Modules[i].MainPort.StatemachineContribution.Request("ReleasePorts", ++_LastRequestId);
+            }
             for (int i = _Modules.Count - 1; i >= 0; i--)
             {
                 foreach (AbstractPort port in _Modules[i]._Ports) port.StartActivation(false);

@@ -22,7 +22,7 @@ namespace CoDIA.Extension.EDDDataTypes.List
         IBitEnumListItem[] GetItems(uint value);
     }
 
-    public class EnumItemsList : CoDIAValue, IEnumItemsList
+    public class EnumItemsList : EDDListType, IEnumItemsList
     {
         private readonly IEnumListItem[] _Items;
 
@@ -57,7 +57,7 @@ namespace CoDIA.Extension.EDDDataTypes.List
         public override string ToString() { return "EnumItemsList(" + _Items.Length + ")"; }
     }
 
-    public class BitEnumItemsList : CoDIAValue, IBitEnumItemsList
+    public class BitEnumItemsList : EDDListType, IBitEnumItemsList
     {
         private readonly IBitEnumListItem[] _Items;
 
@@ -79,7 +79,7 @@ namespace CoDIA.Extension.EDDDataTypes.List
     }
 
     /// <summary>The entries of a menu, each with its validity and printability.</summary>
-    public class MenuItemsList : CoDIAValue
+    public class MenuItemsList : CoDIAValue, IEnumerable
     {
         private readonly MenuListItem[] _Items;
         private readonly bool[] _Validities;
@@ -94,13 +94,28 @@ namespace CoDIA.Extension.EDDDataTypes.List
             _Items = items;
             _Validities = validities;
             _IsPrintableFlags = isPrintableFlags;
+            for (int i = 0; i < items.Length; i++) items[i].Validity = validities[i];
         }
+
+        public int Count { get { return _Items.Length; } }
+
+        public MenuListItem this[int index] { get { return _Items[index]; } }
+
+        public bool IsPrintable(int index) { return _IsPrintableFlags[index]; }
+
+        public IEnumerator GetEnumerator() { return _Items.GetEnumerator(); }
 
         public override object BoxedValue { get { return _Items; } }
 
         public MenuListItem[] GetCompleteList() { return (MenuListItem[])_Items.Clone(); }
         public bool[] GetValidities() { return (bool[])_Validities.Clone(); }
         public bool[] GetIsPrintableFlags() { return (bool[])_IsPrintableFlags.Clone(); }
+
+        /// <summary>Fails (DbC) when the index is outside the flags of a menu's items.</summary>
+        public static void CheckIfIndexNotOutOfRange(object caller, int index, bool[] flags)
+        {
+            CoDIA.Infrastructure.DesignByContract.DbC.Require(caller, flags != null && index >= 0 && index < flags.Length, "Menu item index out of range: " + index);
+        }
 
         public override string ToString() { return "MenuItemsList(" + _Items.Length + ")"; }
     }

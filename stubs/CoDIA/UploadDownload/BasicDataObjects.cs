@@ -1,7 +1,8 @@
 // Stand-in for CoDIA's basic data objects (CoDIA.Frameworks.BasicDataObjects): a module's own data
 // set as a tree of containers whose public fields are the data objects (created by the container
 // when left null), named by their path ("LoadFile.FileName"); data access on it (reads, writes of
-// [DAWritable] objects) and subscription (the current values at once, then each change).
+// [DAWritable] objects) and subscription (the current values once the subscriber has its answer,
+// then each change).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -9,6 +10,7 @@ using System.Reflection;
 using CoDIA.BasicDataTypes;
 using CoDIA.Frameworks.BasicDataObjects;
 using CoDIA.Frameworks.BasicDataObjects.Framework;
+using CoDIA.Infrastructure.AsynchronousExecution;
 using CoDIA.Infrastructure.Exceptions;
 using CoDIA.Infrastructure.Localization;
 using CoDIA.Services.Application.DataAccess;
@@ -63,6 +65,9 @@ namespace CoDIA.Frameworks.BasicDataObjects
         internal string Name { get; set; }
 
         internal bool Writable { get; set; }
+
+        /// <summary>True for a [DAWritable] data object.</summary>
+        public bool IsDAWritable { get { return Writable; } }
 
         internal event Action<ValueObject> Changed;
     }
@@ -157,6 +162,21 @@ namespace CoDIA.Frameworks.BasicDataObjects
 
         public IBasicDataObjectNavigation Treenode { get { return _Treenode; } }
 
+        /// <summary>The container as the top of a data set: other containers' nodes can be hung into it.</summary>
+        public IBasicDataObjectToplevelTreenode ToplevelTreenode { get { return _Treenode; } }
+
+        /// <summary>Names the container's node (its data objects are "name.field" where it is hung in) and gives the data objects their default attributes' values.</summary>
+        public void InitializeFull(string name)
+        {
+            _Treenode.Name = name;
+            foreach (FieldInfo field in GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+            {
+                DataObjectDefaultAttribute initial = (DataObjectDefaultAttribute)Attribute.GetCustomAttribute(field, typeof(DataObjectDefaultAttribute));
+                ValueObject valueObject = field.GetValue(this) as ValueObject;
+                if (initial != null && valueObject != null) valueObject.VariantValue = initial.Value;
+            }
+        }
+
         internal IEnumerable<ValueObject> AllObjects { get { return _Treenode.Objects.Values; } }
 
         internal ValueObject Find(string name)
@@ -165,9 +185,20 @@ namespace CoDIA.Frameworks.BasicDataObjects
             return _Treenode.Objects.TryGetValue(name, out found) ? found : null;
         }
 
-        private class Navigation : IBasicDataObjectNavigation
+        private class Navigation : IBasicDataObjectNavigation, IBasicDataObjectToplevelTreenode
         {
             internal readonly Dictionary<string, ValueObject> Objects = new Dictionary<string, ValueObject>();
+
+            internal string Name { get; set; }
+
+            public bool Decorating { get; set; }
+
+            /// <summary>Hangs another container's node in: its data objects are found here as "name.field".</summary>
+            public void AddSubnode(IBasicDataObjectNavigation subnode)
+            {
+                Navigation node = (Navigation)subnode;
+                foreach (KeyValuePair<string, ValueObject> child in node.Objects) Objects[node.Name + "." + child.Key] = child.Value;
+            }
 
             public IBasicObject FindDataObject(string name)
             {
@@ -231,7 +262,7 @@ namespace CoDIA.Frameworks.BasicDataObjects.Framework
         internal BasicDataObjectContainerBase Root { get; private set; }
     }
 
-    /// <summary>Subscription on a data set: answers, then publishes the current values and each change.</summary>
+    /// <summary>Subscription on a data set: answers, then publishes the current values (after the subscriber has yielded) and each change.</summary>
     internal class DatasetSubscriptionServer : IBaseSubscriptionServer
     {
         private static int _LastSubscription;
@@ -274,7 +305,7 @@ namespace CoDIA.Frameworks.BasicDataObjects.Framework
             {
                 current[i] = new SubscriptionData(objects[i].VariantValue, dataReferences[i].ClientReference, false, null);
             }
-            _Client.PublishNotification(id, current);
+            CoRoutine.Post(delegate { _Client.PublishNotification(id, current); });
         }
 
         public void UnsubscribeRequest(int requestID, int subscriptionId)
