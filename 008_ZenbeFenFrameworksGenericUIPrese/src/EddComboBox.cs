@@ -35,7 +35,6 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
             };
             CanUpdateLayout = true;
             Properties.TextEditStyle = TextEditStyles.DisableTextEditor;
-            Properties.BestFitControl = true;
         }
 
         public object Value

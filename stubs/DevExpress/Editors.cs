@@ -479,6 +479,17 @@ namespace DevExpress.XtraEditors
 
         protected override PopupBaseForm CreatePopupForm() { return new PopupListBoxForm(this); }
 
+        /// <summary>As wide as the widest item (the text area less the current text, plus the widest item's text).</summary>
+        public override Size CalcBestSize()
+        {
+            Size size = base.CalcBestSize();
+            Font font = Properties.Appearance.GetFont(Font);
+            int current = TextRenderer.MeasureText(string.IsNullOrEmpty(Text) ? " " : Text, font).Width, widest = current;
+            foreach (object item in Properties.Items) widest = Math.Max(widest, TextRenderer.MeasureText(ItemText(item), font).Width);
+            size.Width += widest - current;
+            return size;
+        }
+
         /// <summary>Called while the popup list's selection moves; the value is taken when the popup closes.</summary>
         protected virtual void OnPopupSelectedIndexChanged() { }
         internal void RaisePopupSelectedIndexChanged() { OnPopupSelectedIndexChanged(); }

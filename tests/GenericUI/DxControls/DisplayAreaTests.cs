@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 using ZenbeFen.Frameworks.GenericUI.Logic.Components;
+using ZenbeFen.Frameworks.GenericUI.Logic.Messages;
 using ZenbeFen.Frameworks.GenericUI.Presentation;
 using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls;
 using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls;
@@ -33,8 +34,7 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
             component.Initialize(host.UserInterface);
             component.Initialize(host.Bridge);
             Control panel = (Control)component.MenuControl;
-            string screenshot = Path.Combine(Path.GetTempPath(), "display-area.png");
-            GuiHost.Show(panel, new Size(520, 260), () => All(panel).OfType<GuiLabel>().Any(l => l.Visible && l.Text.StartsWith("Tag") && l.Width > 0), screenshot);
+            GuiHost.Show(panel, new Size(520, 260), () => All(panel).OfType<GuiLabel>().Any(l => l.Visible && l.Text.StartsWith("Tag") && l.Width > 0));
 
             List<GuiLabel> labels = All(panel).OfType<GuiLabel>().Where(l => l.Text.Length > 0).ToList();
             GuiLabel tag = labels.First(l => l.Text.StartsWith("Tag"));
@@ -69,6 +69,34 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
             Assert.Contains(All(group).OfType<GuiLabel>(), l => l.Text.StartsWith("sensorType_global"));
             Assert.Contains(All(group).OfType<EddTextBox>(), e => e.Text == "21.5");
             Assert.True(group.Height > 40, "the group box grows to its content");
+        }
+    
+        /// <summary>J3: the display area shows the DTM's root menu.</summary>
+        [Fact]
+        public void TheDisplayAreaShowsTheRootMenu()
+        {
+            GuiHost host = new GuiHost();
+            host.DefineMenu("DeviceMenu", "Tag", "sensorType_global", "Sensor");
+            host.DefineMenu("Sensor", "DV_Var1_Value", "operationalState");
+            DtmDisplayArea area = (DtmDisplayArea)host.Factory.CreateDtmDisplayArea();
+            area.Initialize(host.UserInterface);
+            area.Initialize(host.Bridge);
+            EddManagedMenuItem menu = host.BuildMenu("DeviceMenu");
+            bool sent = false;
+            GuiHost.Show(area, new Size(520, 300), () =>
+                {
+                    if (area.IsHandleCreated && !sent)
+                    {
+                        sent = true;
+                        host.Logic.SendMessage(new GuiDtmRootMenuMessage(menu));
+                    }
+                    return All(area).OfType<EddComboBox>().Count() == 2;
+                },
+                Path.Combine(Path.GetTempPath(), "display-area.png"));
+
+            Assert.Contains(All(area).OfType<EddTextBox>(), e => e.Text == "TT-101");
+            Assert.Equal(new[] { "Pt100 (IEC 60751)", "Normal operation" }, All(area).OfType<EddComboBox>().Select(c => c.Text).ToArray());
+            Assert.Equal("Sensor", All(area).OfType<EddMenuGroupBox>().Single().Text);
         }
     }
 }
