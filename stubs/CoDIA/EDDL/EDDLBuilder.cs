@@ -43,7 +43,12 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.EDDL.EDDLBuilder
             }
             foreach (XElement menu in description.Menus)
             {
-                model.Add(new EDDMenuDataObject(EDDDescription.Names(menu, "Items")) { Tag = (string)menu.Attribute("Name"), IsAvailable = true });
+                model.Add(new EDDMenuDataObject(EDDDescription.Names(menu, "Items")) { Tag = (string)menu.Attribute("Name"), Label = (string)menu.Attribute("Label"), Style = (string)menu.Attribute("Style"), IsAvailable = true });
+            }
+            foreach (XElement image in description.Images)
+            {
+                model.Add(new EDDImageDataObject { Tag = (string)image.Attribute("Name"), Label = (string)image.Attribute("Label"), Path = (string)image.Attribute("Path"),
+                    Link = (string)image.Attribute("Link"), Parameters = EDDDescription.Names(image, "Parameters"), IsLocal = true, IsAvailable = true });
             }
             if (online) model.Upload();
 
@@ -103,6 +108,7 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.EDDL.EDDLBuilder
             dataObject.Tag = (string)element.Attribute("Name");
             dataObject.IsLocal = (string)element.Attribute("Class") == "LOCAL";
             dataObject.IsDynamic = (string)element.Attribute("Class") == "DYNAMIC";
+            dataObject.Label = (string)element.Attribute("Label");
             dataObject.RawValue = type == "STRING_ASCII" ? (object)((string)element.Attribute("Default") ?? string.Empty)
                 : Convert.ToDouble((string)element.Attribute("Default") ?? "0", CultureInfo.InvariantCulture);
             dataObject.IsAvailable = !online || dataObject.IsLocal;
