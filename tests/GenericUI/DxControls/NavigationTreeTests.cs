@@ -10,8 +10,8 @@ using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls;
 
 namespace dTRANS_T07.Tests.GenericUI.DxControls
 {
-    /// <summary>J1/J2: the navigation tree shows a menu tree of the description; Right expands a menu, Down
-    /// selects the next item and the tree tells the selection.</summary>
+    /// <summary>J1/J2: the navigation tree shows a menu tree of the description (a group sub-menu's variables
+    /// under its parent); Right expands a menu, Down selects the next item and the tree tells the selection.</summary>
     public class NavigationTreeTests
     {
         [Fact]
@@ -30,13 +30,13 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
             GuiHost.Show(tree, new Size(320, 240), () =>
                 {
                     if (tree.IsHandleCreated && tree.RootItem == null) tree.RootItem = menu;
-                    return tree.Nodes.Count > 0 && tree.Nodes[0].Nodes.Count == 2;
+                    return tree.Nodes.Count > 0 && tree.Nodes[0].Nodes.Count == 3;
                 },
                 Path.Combine(Path.GetTempPath(), "navigation-tree.png"), () =>
             {
                 TreeListNode root = tree.Nodes[0];
                 Assert.Equal("NavMenu", root.GetDisplayText(tree.Columns[0]));
-                Assert.Equal(new[] { "Tag:", "SubMenu" }, root.Nodes.Cast<TreeListNode>().Select(n => n.GetDisplayText(tree.Columns[0])).ToArray());
+                Assert.Equal(new[] { "Tag:", "sensorType_global:", "operationalState:" }, root.Nodes.Cast<TreeListNode>().Select(n => n.GetDisplayText(tree.Columns[0])).ToArray());
 
                 tree.FocusedNode = root;
                 tree.Focus();
