@@ -21,7 +21,7 @@ namespace DevExpress.XtraEditors
         private readonly UserLookAndFeel _LookAndFeel = new UserLookAndFeel();
         public BaseControl()
         {
-            SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.UserPaint, true);
+            SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.UserPaint | ControlStyles.SupportsTransparentBackColor, true);
         }
         public virtual BorderStyles BorderStyle { get { return _BorderStyle; } set { _BorderStyle = value; OnBorderStyleChanged(); } }
         public UserLookAndFeel LookAndFeel { get { return _LookAndFeel; } }
@@ -479,6 +479,17 @@ namespace DevExpress.XtraEditors
 
         protected override PopupBaseForm CreatePopupForm() { return new PopupListBoxForm(this); }
 
+        /// <summary>As wide as the widest item (the text area less the current text, plus the widest item's text).</summary>
+        public override Size CalcBestSize()
+        {
+            Size size = base.CalcBestSize();
+            Font font = Properties.Appearance.GetFont(Font);
+            int current = TextRenderer.MeasureText(string.IsNullOrEmpty(Text) ? " " : Text, font).Width, widest = current;
+            foreach (object item in Properties.Items) widest = Math.Max(widest, TextRenderer.MeasureText(ItemText(item), font).Width);
+            size.Width += widest - current;
+            return size;
+        }
+
         /// <summary>Called while the popup list's selection moves; the value is taken when the popup closes.</summary>
         protected virtual void OnPopupSelectedIndexChanged() { }
         internal void RaisePopupSelectedIndexChanged() { OnPopupSelectedIndexChanged(); }
@@ -558,7 +569,7 @@ namespace DevExpress.XtraEditors
     /// <summary>Shows an image (EditValue) with the alignment and size mode of its Properties, or the NullText.</summary>
     public class PictureEdit : BaseEdit
     {
-        public PictureEdit() { Size = new Size(100, 96); }
+        protected override Size DefaultSize { get { return new Size(100, 96); } }
         public new RepositoryItemPictureEdit Properties { get { return (RepositoryItemPictureEdit)base.Properties; } }
         internal override RepositoryItem CreateDefaultProperties() { return new RepositoryItemPictureEdit(); }
         public event EventHandler ImageChanged;
