@@ -114,14 +114,6 @@ namespace dTRANS_T07.Tests.SaveRestore
             return path;
         }
 
-        private void Restore(string path, bool downloadAfter)
-        {
-            Click(Page("_StartPage"), "RestoreDialogButton");
-            ((CheckBox)Field(Page("_RestorePanel"), "checkBoxDownload")).Checked = downloadAfter;
-            ChooseFile("_RestorePage", "_OpenFileDialog", path);
-            Click(Page("_RestorePage"), "buttonStartAction");
-        }
-
         [Fact]
         public void G1_G2_TheFrameOpensTheAssistantWhichProposesAFileAndFollowsTheBusinessObject()
         {
@@ -157,7 +149,16 @@ namespace dTRANS_T07.Tests.SaveRestore
             string path = Save("gui-restore.deh", false);
             Click(Page("_SavePage"), "buttonBack");
             Assert.True(Write("OfflineDataAccessPort", "Parameters.Tag", new StringValue("TT-GUI-CHANGED")));
-            Restore(path, true);
+            Click(Page("_StartPage"), "RestoreDialogButton");
+            ((CheckBox)Field(Page("_RestorePanel"), "checkBoxDownload")).Checked = true;
+            ChooseFile("_RestorePage", "_OpenFileDialog", path);
+            // The data set selection (the business object's list) goes through it to the device model.
+            RadioGroup datasets = (RadioGroup)Field(Property(Page("_RestorePanel"), "DTMDatasetRadioEnum"), "radiogroup");
+            Assert.Equal(2, datasets.Properties.Items.Count);
+            datasets.SelectedIndex = 1;
+            Application.DoEvents();
+            Assert.Equal("1", Read("DeviceModelServicesPort", "DatasetSelection").Value.ToString());
+            Click(Page("_RestorePage"), "buttonStartAction");
             Assert.Equal("TT-GUI-SAVED", Offline.Model["Tag"].CoDIAValue.ToString());
             Assert.Equal("TT-GUI-SAVED", Device["Tag"]);
         }
