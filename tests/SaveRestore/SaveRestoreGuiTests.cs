@@ -25,7 +25,7 @@ namespace dTRANS_T07.Tests.SaveRestore
     /// driven through its buttons and file dialogs, on the business object and the device model of the start.
     /// </summary>
     [Collection("Save/Restore")]
-    public class SaveRestoreGuiTests : DeviceModelServer
+    public class SaveRestoreGuiTests : DeviceModelServer, IDisposable
     {
         private readonly string _Directory = Path.Combine(Path.GetTempPath(), "udmgui-" + Guid.NewGuid().ToString("N"));
         private readonly MainWindow _Frame;
