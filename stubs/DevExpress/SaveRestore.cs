@@ -1,6 +1,5 @@
 // Stand-in for DevExpress: the error text and icon of an editor (used by the Save/Restore assistant, 019).
 // A non-empty ErrorText shows the ErrorIcon (the default error icon when none is set) beside the editor.
-// An editor takes a transparent back colour (its parent shows through).
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -11,11 +10,6 @@ namespace DevExpress.XtraEditors
         private string _ErrorText = "";
         private Icon _ErrorIcon;
         private ErrorProvider _ErrorProvider;
-
-        public BaseEdit()
-        {
-            SetStyle(ControlStyles.SupportsTransparentBackColor, true);
-        }
 
         /// <summary>The icon shown for an error when the editor names none.</summary>
         public static Icon DefaultErrorIcon { get { return SystemIcons.Error; } }
