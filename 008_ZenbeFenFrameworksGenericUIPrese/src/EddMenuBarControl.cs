@@ -32,6 +32,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
                 DbC.Require(this, value is IEddMenuPresentationComponent && (value as IEddMenuPresentationComponent).MenuControl == this, "The 'value' doesn't owns this control.");
                 _PresentationComponent = (IEddMenuPresentationComponent)value;
                 _PresentationComponent.AssignLayoutController(_LayoutController);
+                _PresentationComponent.CanRenredPresentationElements = true;
             }
         }
 

@@ -15,7 +15,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
 {
     /// <summary>
     /// An EDD menu shown as tabs: each sub-menu of the menu whose control is a tab page becomes a
-    /// page. Its size is that of its largest page plus the tab header.
+    /// page (and then renders its elements). Its size is that of its largest page plus the tab header.
     /// </summary>
     public class EddMenuTabControl : XtraTabControl, IEddMenuTabControl, IEddMenuLayout, IGuiArrangedElementSupport
     {
@@ -82,6 +82,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
                 DbC.Require(this, value is IEddMenuPresentationComponent && (value as IEddMenuPresentationComponent).MenuControl == this, "The 'value' doesn't owns this control.");
                 _PresentationComponent = (IEddMenuPresentationComponent)value;
                 _PresentationComponent.AssignLayoutController(_LayoutController);
+                _PresentationComponent.CanRenredPresentationElements = true;
             }
         }
 
@@ -184,6 +185,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
                     {
                         pageControl.SetParentLayoutController(_LayoutController);
                     }
+                    // A page shows its elements once it belongs to the tab control.
+                    menu.CanRenredPresentationElements = true;
                     int current = TabPages.IndexOf(page);
                     if (current != index)
                     {

@@ -47,6 +47,12 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
         {
             IMethodCallMessage call = (IMethodCallMessage)message;
             MethodInfo method = (MethodInfo)call.MethodBase;
+            Func<object[], object> adder;
+            if (method.Name == "add_ValueChanged" && _Members.TryGetValue("add_ValueChanged", out adder))
+            {
+                adder(new object[] { call.Args[0], GetTransparentProxy() });
+                return new ReturnMessage(null, null, 0, call.LogicalCallContext, call);
+            }
             if (method.Name == "add_ValueChanged")
             {
                 // An observer tells its value as soon as it is watched.
@@ -70,6 +76,8 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
         private readonly Dictionary<string, XElement> _Enumerations;
         private readonly Dictionary<string, string[]> _Menus = new Dictionary<string, string[]>();
         private readonly Dictionary<string, object> _Values = new Dictionary<string, object>();
+        private readonly Dictionary<string, string> _Styles = new Dictionary<string, string>();
+        private readonly Dictionary<string, List<Action>> _ValueListeners = new Dictionary<string, List<Action>>();
 
         public GuiHost()
         {
@@ -125,6 +133,20 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
             _Menus[name] = items;
         }
 
+        /// <summary>The EDD style of a menu (WIZARD, PAGE, GROUP, ...).</summary>
+        public void DefineStyle(string menu, string style)
+        {
+            _Styles[menu] = style;
+        }
+
+        /// <summary>A new value of a variable, told to its observers.</summary>
+        public void SetValue(string variable, object value)
+        {
+            _Values[variable] = value;
+            List<Action> listeners;
+            if (_ValueListeners.TryGetValue(variable, out listeners)) foreach (Action listener in listeners.ToArray()) listener();
+        }
+
         /// <summary>The value the device took through the editors.</summary>
         public object ValueOf(string variable)
         {
@@ -150,6 +172,7 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
             else if (observerType == typeof(IEddValidityObserver)) members["Value"] = a => true;
             else if (observerType == typeof(IEddHelpObserver) || observerType == typeof(IEddHelpLinkObserver)) members["Value"] = a => string.Empty;
             else if (observerType == typeof(IEddMenuItemsObserver)) members["Value"] = a => MenuItems(name);
+            else if (observerType == typeof(IEddStyleObserver)) members["Value"] = a => _Styles.ContainsKey(name) ? _Styles[name] : string.Empty;
             else if (observerType == typeof(IEddVariableObserver)) AddVariable(name, members);
             return typeof(Double<>).MakeGenericType(observerType).GetMethod("Create").Invoke(null, new object[] { members });
         }
@@ -188,6 +211,15 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
             members["Ranges"] = a => new IEddRangeInterval[0];
             members["Handling"] = a => EddVariableHandling.Read | EddVariableHandling.Write;
             members["WriteValue"] = a => { _Values[name] = ((IEddVariableValue)a[0]).NativeValue; return true; };
+            members["add_ValueChanged"] = a =>
+            {
+                EventHandler handler = (EventHandler)a[0];
+                object observer = a[1];
+                if (!_ValueListeners.ContainsKey(name)) _ValueListeners[name] = new List<Action>();
+                _ValueListeners[name].Add(() => handler(observer, EventArgs.Empty));
+                handler(observer, EventArgs.Empty);
+                return null;
+            };
         }
 
         /// <summary>Texts from their defaults, each image a small coloured square.</summary>
