@@ -792,6 +792,8 @@ namespace RENVENIA.UploadDownloadManagerGui
         private void _SaveRestorePage_OnBackButtonClick(object sender, EventArgs e)
         {
             this._GUIState = GUIStates.gs_Undefined;
+            // Back on the start page the finished function is over: the next one can start.
+            _Controller.CurrentFunctionState = SaveRestoreController.FunctionState.Ready;
 
             this.SuspendLayout();
 
@@ -865,7 +867,7 @@ namespace RENVENIA.UploadDownloadManagerGui
                 {
                     szName = this._SaveFileDialog.FileName;
 
-                    int sep = szName.LastIndexOf(@"\");
+                    int sep = szName.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
                     _Controller.Dataset.Constant.FileName_Save = szName.Substring(sep + 1);
                     _Controller.Dataset.Constant.DirectoryName_Save = szName.Substring(0, sep);
                     _Controller.Dataset.Constant.FullPath_Save = szName;
@@ -903,8 +905,8 @@ namespace RENVENIA.UploadDownloadManagerGui
 
                     _RestorePage.SetDehFileName(szName);
 
-                    int sep = szName.LastIndexOf("\\");
-                    _Controller.Dataset.Constant.FileName_Restore = szName.Substring(sep);
+                    int sep = szName.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
+                    _Controller.Dataset.Constant.FileName_Restore = szName.Substring(sep + 1);
                     _Controller.Dataset.Constant.DirectoryName_Restore = szName.Substring(0, sep);
                     _Controller.Dataset.Constant.FullPath_Restore = szName;
 
@@ -962,6 +964,8 @@ namespace RENVENIA.UploadDownloadManagerGui
             //Start or restore or save is executed => no page change, back button, file chooser allowed
             bool executeSaveRestorState = _Controller.CurrentFunctionState == SaveRestoreController.FunctionState.Started
                 || (_Controller.CurrentFunctionState == SaveRestoreController.FunctionState.FinishedSuccess && _Controller.ConfigurationManager.EnableFinishButton == false);
+            // After a success the enabled finish (start) button closes the assistant.
+            _FunctionFinishedSucessfully = _Controller.CurrentFunctionState == SaveRestoreController.FunctionState.FinishedSuccess && _Controller.ConfigurationManager.EnableFinishButton;
             bool noSaveFilePath = _Controller.Dataset.Constant.FullPath_Save.Equals(string.Empty);
             bool noRestoreFilePath = _Controller.Dataset.Constant.FullPath_Restore.Equals(string.Empty);
 

@@ -2,9 +2,9 @@
 // its device tag, with the DTM's user interfaces (modules with a [Control]) and its functions from the
 // configuration listed beneath it, the frame's FDT upload and download of the DTM (context menu) with
 // their state in the status bar, the FDT tag and the bus information the frame read through the DTM's
-// FDT parameter port, and the FDT documentation (online, offline) of the configured menu. A user
-// interface opens (double click or Enter) in a window of its own, closing that window closes the user
-// interface (its control port is deactivated); a document opens in a window of its own on a double click.
+// FDT parameter port, and the FDT documentation (online, offline) of the configured menu, opened in a
+// window of its own on a double click. A user interface opens (double click or Enter) in a window of its
+// own; closing that window closes the user interface (its control port is deactivated).
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -51,6 +51,12 @@ namespace FdtFrame
                 };
             }
             dtm.Expand();
+            // A user interface that cancels its own function (closes itself) has its window closed.
+            server.ControlCloseRequested += delegate(string moduleName)
+            {
+                Form open = OwnedForms.FirstOrDefault(f => ((Module)f.Tag).Name == moduleName);
+                if (open != null) BeginInvoke((MethodInvoker)open.Close);
+            };
             _Project.NodeMouseDoubleClick += delegate(object sender, TreeNodeMouseClickEventArgs e) { Open(e.Node); };
             _Project.KeyDown += delegate(object sender, KeyEventArgs e) { if (e.KeyCode == Keys.Enter) Open(_Project.SelectedNode); };
             if (frame != null)

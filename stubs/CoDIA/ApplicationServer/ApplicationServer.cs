@@ -29,6 +29,7 @@ using CoDIA.Infrastructure.Exceptions;
 using CoDIA.Infrastructure.AsynchronousExecution;
 using CoDIA.Infrastructure.Logging;
 using CoDIA.Services.AbstractService;
+using CoDIA.Services.Application.UserInteraction.FunctionExecutionService;
 
 namespace CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.ApplicationModuleBuilder
 {
@@ -182,8 +183,22 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuild
             if (module.ControlType == null || module.ControlPort == null) throw new CoDIAException("Module " + moduleName + " has no [Control] with a [ControlPort]");
             Control control = (Control)Activator.CreateInstance(module.ControlType);
             module.ControlPort.Control = control;
+            module.ControlPort.FunctionData = new FunctionData(new FunctionInstanceHandle());
             module.ControlPort.StartActivation(true);
             return control;
+        }
+
+        /// <summary>Raised with the module's name when the function of its open [Control] is cancelled: the frame closes it.</summary>
+        public event Action<string> ControlCloseRequested;
+
+        /// <summary>Asks the frame to close the open [Control] whose function instance is the handle; false where none is.</summary>
+        public bool RequestCloseControl(FunctionInstanceHandle handle)
+        {
+            Module module = _Modules.FirstOrDefault(m => m.ControlPort != null && m.ControlPort.Control != null
+                && m.ControlPort.FunctionData != null && m.ControlPort.FunctionData.FunctionInstanceHandle == handle);
+            if (module == null) return false;
+            if (ControlCloseRequested != null) ControlCloseRequested(module.Name);
+            return true;
         }
 
         /// <summary>Deactivates the module's [ControlPort] and disposes its [Control].</summary>
@@ -207,7 +222,7 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuild
             }
             for (int i = _Modules.Count - 1; i >= 0; i--)
             {
-                foreach (AbstractPort port in _Modules[i]._Ports) port.StartActivation(false);
+                foreach (AbstractPort port in _Modules[i]._Ports.Where(p => p != _Modules[i].ControlPort)) port.StartActivation(false);
             }
             for (int i = _Modules.Count - 1; i >= 0; i--)
             {
