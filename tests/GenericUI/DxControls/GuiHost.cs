@@ -127,7 +127,8 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
         public readonly IGuiControlFactory Factory = new GuiControlFactory();
         public readonly IResourceManager Resources = new ImageResourceManager();
 
-        /// <summary>A menu of the description's variables (the description's own menus name items it does not define).</summary>
+        /// <summary>A menu of the description's variables (the description's own menus name items it does not define);
+        /// an item in single quotes is a static text.</summary>
         public void DefineMenu(string name, params string[] items)
         {
             _Menus[name] = items;
@@ -181,8 +182,8 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
         {
             string[] items;
             if (!_Menus.TryGetValue(menu, out items)) return new IEddMenuItem[0];
-            return items.Select(item => (IEddMenuItem)new EddEntityMenuItem(
-                new EddEntityRef(item, _Variables.ContainsKey(item) ? EddEntityType.Var : EddEntityType.Menu), EddMenuItemQualifiers.None)).ToArray();
+            return items.Select(item => item.StartsWith("'") ? new EddStaticTextMenuItem(item.Trim('\''))
+                : (IEddMenuItem)new EddEntityMenuItem(new EddEntityRef(item, _Variables.ContainsKey(item) ? EddEntityType.Var : EddEntityType.Menu), EddMenuItemQualifiers.None)).ToArray();
         }
 
         private void AddVariable(string name, Dictionary<string, Func<object[], object>> members)

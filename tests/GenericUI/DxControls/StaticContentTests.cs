@@ -1,0 +1,64 @@
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+using ZenbeFen.Frameworks.GenericUI.Presentation;
+using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls;
+using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls;
+
+namespace dTRANS_T07.Tests.GenericUI.DxControls
+{
+    /// <summary>J8: static text and labels in a menu; the online protector overlay takes the shape of its image
+    /// and stays centred in its parent.</summary>
+    public class StaticContentTests
+    {
+        private const string Note = "The sensor type chooses the linearization; the lower range value is the process value at 4 mA.";
+
+        [Fact]
+        public void AStaticTextWrapsInItsRowAndAVariableLabelEndsWithAColon()
+        {
+            GuiHost host = new GuiHost();
+            host.DefineMenu("NoteMenu", "Tag", "'" + Note + "'", "sensorType_global");
+            IEddMenuPresentationComponent component = (IEddMenuPresentationComponent)host.BuildMenu("NoteMenu").CreatePresentation();
+            component.Initialize(host.UserInterface);
+            component.Initialize(host.Bridge);
+            Control panel = (Control)component.MenuControl;
+            GuiHost.Show(panel, new Size(300, 260), () => DisplayAreaTests.All(panel).OfType<EddStaticText>().Any(t => t.Visible && t.Text == Note && t.Width > 0),
+                System.IO.Path.Combine(System.IO.Path.GetTempPath(), "static-text.png"), () =>
+                {
+                    EddStaticText text = DisplayAreaTests.All(panel).OfType<EddStaticText>().Single();
+                    GuiLabel tag = DisplayAreaTests.All(panel).OfType<GuiLabel>().First(l => !(l is EddStaticText) && l.Text.StartsWith("Tag"));
+                    GuiLabel sensor = DisplayAreaTests.All(panel).OfType<GuiLabel>().First(l => l.Text.StartsWith("sensorType_global"));
+                    int top = panel.PointToClient(text.PointToScreen(Point.Empty)).Y;
+                    Assert.Equal("Tag:", tag.Text);
+                    Assert.True(text.Right <= panel.ClientSize.Width, "the static text keeps within the menu's width");
+                    Assert.True(text.Height > 2 * text.Font.Height, "the static text wraps onto more lines");
+                    Assert.True(top > panel.PointToClient(tag.PointToScreen(Point.Empty)).Y, "the static text stands below the variable before it");
+                    Assert.True(panel.PointToClient(sensor.PointToScreen(Point.Empty)).Y >= top + text.Height, "and above the one after it");
+                });
+        }
+
+        [Fact]
+        public void TheOverlayIsShapedToItsImageAndCentredInItsParent()
+        {
+            Bitmap image = new Bitmap(40, 20);
+            using (Graphics g = Graphics.FromImage(image))
+            {
+                g.Clear(Color.Transparent);
+                g.FillRectangle(Brushes.Red, 20, 0, 20, 20);
+            }
+            DtmOnlineProtector overlay = (DtmOnlineProtector)new GuiHost().Factory.CreateDtmOnlineProtector();
+            overlay.Content = image;
+            Panel parent = new Panel();
+            GuiHost.Show(parent, new Size(200, 100), () => parent.IsHandleCreated, null, () =>
+            {
+                parent.Controls.Add(overlay);
+                Assert.Equal(new Size(40, 20), overlay.Size);
+                parent.Parent.ClientSize = new Size(300, 100);
+                Assert.Equal(new Point(130, 40), overlay.Location);
+                Assert.False(overlay.Region.IsVisible(5, 10), "a transparent pixel is not part of the overlay");
+                Assert.True(overlay.Region.IsVisible(30, 10));
+            });
+        }
+    }
+}
