@@ -96,7 +96,7 @@ namespace dTRANS_T07.Tests.GenericUI.Logic
             public IGuiConfiguration GuiConfiguration { get { return _Configuration; } }
             public IResourceManager ResourceManager { get { return new BlankResources(); } }
             public IDtmUserInterface DtmUserInterface { get { return _Ui; } }
-            public IGuiControlFactory GuiControlFactory { get { return new ImageControlFactory(); } }
+            public IGuiControlFactory GuiControlFactory { get { return new ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.GuiControlFactory(); } }
             public IDtmInfo DtmInfo { get { return _Info; } }
             public IDtmCommandFactory DtmCommandFactory { get { return null; } }
             public IEddCommandFactory EddCommandFactory { get { return null; } }
