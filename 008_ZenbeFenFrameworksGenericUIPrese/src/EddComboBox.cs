@@ -170,16 +170,32 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
         public int PreferredMinWidth
         {
             get { return _PreferredMinWidth; }
-            set { _PreferredMinWidth = value; }
+            set { _PreferredMinWidth = value; UpdateLayout(); }
         }
 
         public int PreferredMaxWidth
         {
             get { return _PreferredMaxWidth; }
-            set { _PreferredMaxWidth = value; }
+            set { _PreferredMaxWidth = value; UpdateLayout(); }
         }
 
         public bool CanUpdateLayout { get; set; }
+
+        /// <summary>The minimum width: the widest item's, at least PreferredMinWidth and at most PreferredMaxWidth
+        /// (when set), taken again when the items arrive.</summary>
+        private void UpdateLayout()
+        {
+            if (!CanUpdateLayout) return;
+            int width = Math.Max(CalcBestSize().Width + ArrangedElementImpl.Padding.Horizontal, _PreferredMinWidth);
+            if (_PreferredMaxWidth > 0) width = Math.Min(width, _PreferredMaxWidth);
+            ArrangedElementImpl.MinimumSize = new Size(width, ArrangedElementImpl.MinimumSize.Height);
+        }
+
+        protected override void OnDataSourceChanged()
+        {
+            base.OnDataSourceChanged();
+            UpdateLayout();
+        }
 
         private void UpdateColors()
         {

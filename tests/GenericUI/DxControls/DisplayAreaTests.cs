@@ -42,6 +42,7 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
             EddTextBox tagEditor = All(panel).OfType<EddTextBox>().First(e => e.Text == "TT-101");
             EddComboBox sensorEditor = All(panel).OfType<EddComboBox>().First();
             Assert.Equal("Pt100 (IEC 60751)", sensorEditor.Text);
+            Assert.True(sensorEditor.Width >= sensorEditor.CalcBestSize().Width, "the combo box is as wide as its widest item");
             Point tagAt = panel.PointToClient(tag.PointToScreen(Point.Empty));
             Point sensorAt = panel.PointToClient(sensor.PointToScreen(Point.Empty));
             Point editorAt = panel.PointToClient(tagEditor.PointToScreen(Point.Empty));
