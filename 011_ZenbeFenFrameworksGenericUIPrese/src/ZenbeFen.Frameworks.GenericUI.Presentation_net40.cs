@@ -669,8 +669,13 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
         [SuppressUnmanagedCodeSecurity()]
         private sealed class GuiSafeNativeMethods
         {
-            [DllImport("user32.dll", ExactSpelling = true, CharSet = CharSet.Auto)]
-            public static extern int GetWindowThreadProcessId(HandleRef hWnd, out int lpdwProcessId);
+            // user32.dll is not there under Mono: the creating thread is told apart managed (the current
+            // thread for a control that needs no Invoke from it, none otherwise).
+            public static int GetWindowThreadProcessId(HandleRef hWnd, out int lpdwProcessId)
+            {
+                lpdwProcessId = System.Diagnostics.Process.GetCurrentProcess().Id;
+                return ((Control)hWnd.Wrapper).InvokeRequired ? 0 : System.Threading.Thread.CurrentThread.ManagedThreadId;
+            }
             public static int GetControlCreateThreadId(Control control)
             {
                 if (control == null || control.IsHandleCreated == false)
@@ -685,8 +690,25 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
         [SuppressUnmanagedCodeSecurity()]
         private sealed class GuiUnsafeNativeMethods
         {
-            [DllImport("user32.dll", ExactSpelling = true, CharSet = CharSet.Auto)]
-            public static extern IntPtr GetFocus();
+            // user32.dll is not there under Mono: the focused control of the open forms, found managed.
+            public static IntPtr GetFocus()
+            {
+                foreach (Form form in Application.OpenForms)
+                {
+                    Control control = form;
+                    while (control != null && !control.Focused)
+                    {
+                        Control next = null;
+                        foreach (Control child in control.Controls)
+                        {
+                            if (child.ContainsFocus) next = child;
+                        }
+                        control = next;
+                    }
+                    if (control != null) return control.Handle;
+                }
+                return IntPtr.Zero;
+            }
         }
 
         #region IAsyncDisposable Members

@@ -72,5 +72,64 @@ namespace dTRANS_T07.Tests.GenericUI
             Assert.Null(ui.ControlPort);
             Assert.True(ui.IsDisposed);
         }
+    
+        private DtmUserInterface Open()
+        {
+            Form window = _Frame.OpenUserInterface(_Server.GetModule("Offline parameterization"));
+            DtmUserInterface ui = (DtmUserInterface)window.Controls[0];
+            IDtmDisplayArea display = Find<IDtmDisplayArea>(ui);
+            RunUntil(() => display.RootItem != null);
+            return ui;
+        }
+
+        [Fact]
+        public void J3_TheGuiLockCountsNestedLocksAndGivesTheFocusBackWhenTheLastEnds()
+        {
+            DtmUserInterface ui = Open();
+            Control display = (Control)Find<IDtmIdentificationArea>(ui);
+            RunUntil(() => Find<TextBox>(display) != null);
+            Control editor = Find<TextBox>(display);
+            ui.FindForm().Activate();
+            editor.Focus();
+            RunUntil(() => editor.Focused);
+            int changes = 0;
+            ui.GuiLockLevelChanged += delegate { changes++; };
+
+            ui.BeginGuiLock();
+            ui.BeginGuiLock();
+            ui.Controls[0].Focus();
+            ui.EndGuiLock();
+            Assert.Equal(1, ui.GuiLockLevel);
+            ui.EndGuiLock();
+
+            Assert.Equal(0, ui.GuiLockLevel);
+            Assert.Equal(4, changes);
+            Assert.True(editor.Focused);
+            Assert.Throws<CoDIA.Infrastructure.DesignByContractExceptions.PreconditionException>(() => ui.EndGuiLock());
+        }
+
+        [Fact]
+        public void J5_J6_WorkFromAnotherThreadRunsOnTheUserInterfaceThreadAndTheDisposeFollowsIt()
+        {
+            DtmUserInterface ui = Open();
+            int uiThread = Thread.CurrentThread.ManagedThreadId, ranOn = 0, emptySignals = 0;
+            ui.SynchronizeInvoke.SignalEmpty += delegate { emptySignals++; };
+
+            Thread worker = new Thread(() =>
+            {
+                ui.SynchronizeInvoke.BeginInvoke(new MethodInvoker(() => ranOn = Thread.CurrentThread.ManagedThreadId));
+                ui.SynchronizeInvoke.BeginInvoke(new MethodInvoker(() => { throw new InvalidOperationException("logged, the queue goes on"); }));
+                ui.BeginDispose();
+            });
+            worker.Start();
+            worker.Join();
+            Assert.Equal(3, ui.SynchronizeInvoke.QueuedBeginInvokes);
+            RunUntil(() => ui.IsDisposed);
+
+            Assert.Equal(uiThread, ranOn);
+            Assert.Equal(0, ui.SynchronizeInvoke.QueuedBeginInvokes);
+            Assert.Equal(1, emptySignals);
+            Assert.True(ui.IsDisposed);
+        }
     }
 }
