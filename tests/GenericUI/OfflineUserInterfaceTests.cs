@@ -83,6 +83,31 @@ namespace dTRANS_T07.Tests.GenericUI
         }
 
         [Fact]
+        public void AMenuSelectedInTheTreeIsShownInTheDisplayAreaWithValuesAndUnits()
+        {
+            DtmUserInterface ui = Open();
+            IDtmNavigationTree tree = Find<IDtmNavigationArea>(ui).NavigationTrees[0];
+            Control display = (Control)Find<IDtmDisplayArea>(ui);
+            Func<string[]> texts = () => Texts(display).ToArray();
+
+            tree.SelectedItem = tree.RootItem.ChildItems[0];
+            RunUntil(() => texts().Contains("-200") && texts().Contains("Sensor 2 connection:"));
+
+            Assert.Contains("TT-101", texts());
+            Assert.Contains("\u00b0C", texts());
+            Assert.Contains("Sensor 2 connection:", texts());
+        }
+
+        private static System.Collections.Generic.IEnumerable<string> Texts(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                if (child.Visible && !string.IsNullOrEmpty(child.Text)) yield return child.Text;
+                foreach (string text in Texts(child)) yield return text;
+            }
+        }
+
+        [Fact]
         public void J3_TheGuiLockCountsNestedLocksAndGivesTheFocusBackWhenTheLastEnds()
         {
             DtmUserInterface ui = Open();
