@@ -90,6 +90,7 @@ namespace dTRANS_T07.Tests.GenericUI
             Control display = (Control)Find<IDtmDisplayArea>(ui);
             Func<string[]> texts = () => Texts(display).ToArray();
 
+            RunUntil(() => tree.SelectedItem != null);
             tree.SelectedItem = tree.RootItem.ChildItems[0];
             RunUntil(() => texts().Contains("-200") && texts().Contains("Sensor 2 connection:"));
 
@@ -105,6 +106,23 @@ namespace dTRANS_T07.Tests.GenericUI
                 if (child.Visible && !string.IsNullOrEmpty(child.Text)) yield return child.Text;
                 foreach (string text in Texts(child)) yield return text;
             }
+        }
+
+        [Fact]
+        public void TheTabbedLayoutShowsTheRootMenusMenusAsTabsInsteadOfTheTree()
+        {
+            Module module = _Server.GetModule("Offline parameterization");
+            string configuration = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config", "GuiConfiguration.Tabbed.xml");
+            System.IO.File.WriteAllText(configuration, System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, (string)module.ControlPort.ModuleConfig["GuiConfiguration"]))
+                .Replace(">Standard<", ">Tabbed<"));
+            module.ControlPort.ModuleConfig["GuiConfiguration"] = configuration;
+            DtmUserInterface ui = (DtmUserInterface)_Frame.OpenUserInterface(module).Controls[0];
+            IDtmTabbedNavigationArea tabs = Find<IDtmTabbedNavigationArea>(ui);
+            RunUntil(() => tabs.RootItem != null);
+
+            Assert.Null(Find<IDtmNavigationArea>(ui));
+            Assert.Equal("offline_root_menu", ((IEddManagedEntityItem)tabs.RootItem).Entity.EntityName);
+            Assert.Contains("Parameters", Texts((Control)tabs));
         }
 
         [Fact]
