@@ -491,9 +491,13 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA
 			{
 				get
 				{
-					DataObjectBase dataObject = DataObject;
-					if (dataObject == null || (dataObject.MinValue == null && dataObject.MaxValue == null)) return new IEddRangeInterval[0];
-					return new IEddRangeInterval[] { new RangeInterval(dataObject.MinValue, dataObject.MaxValue) };
+					List<IEddRangeInterval> ranges = new List<IEddRangeInterval>();
+					EDDFloatDataObject floatObject = DataObject as EDDFloatDataObject;
+					if (floatObject != null && floatObject.Range != null)
+					{
+						foreach (NumericRange range in floatObject.Range) ranges.Add(new RangeInterval(((CoDIAValue)range.Min).BoxedValue, ((CoDIAValue)range.Max).BoxedValue));
+					}
+					return ranges.ToArray();
 				}
 			}
 

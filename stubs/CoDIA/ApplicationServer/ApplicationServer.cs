@@ -3,7 +3,7 @@
 // (ApplicationServerConf.xml), loads each module's assembly, creates its classes by their CoDIA
 // attributes, hands each required alias the service of the port the configuration binds it to, and
 // runs the life cycle: Initialize, InitializeServicesRequest/Response, module activation, port
-// activation; at shutdown port deactivation, module deactivation, Dispose.
+// activation; at shutdown the release of ports, port deactivation, module deactivation, Dispose.
 //
 // Configuration: <ApplicationServerConf> holds <KnownModule Name Assembly> elements with
 // <Attribute Key Value> (the module's configuration), <Port Name [Type] [Dataset]> (a port created
@@ -23,11 +23,13 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules;
+using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.Interfaces;
 using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.Interfaces.Attributes;
 using CoDIA.Infrastructure.Exceptions;
 using CoDIA.Infrastructure.AsynchronousExecution;
 using CoDIA.Infrastructure.Logging;
 using CoDIA.Services.AbstractService;
+using CoDIA.Services.Application.UserInteraction.FunctionExecutionService;
 
 namespace CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.ApplicationModuleBuilder
 {
@@ -181,8 +183,22 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuild
             if (module.ControlType == null || module.ControlPort == null) throw new CoDIAException("Module " + moduleName + " has no [Control] with a [ControlPort]");
             Control control = (Control)Activator.CreateInstance(module.ControlType);
             module.ControlPort.Control = control;
+            module.ControlPort.FunctionData = new FunctionData(new FunctionInstanceHandle());
             module.ControlPort.StartActivation(true);
             return control;
+        }
+
+        /// <summary>Raised with the module's name when the function of its open [Control] is cancelled: the frame closes it.</summary>
+        public event Action<string> ControlCloseRequested;
+
+        /// <summary>Asks the frame to close the open [Control] whose function instance is the handle; false where none is.</summary>
+        public bool RequestCloseControl(FunctionInstanceHandle handle)
+        {
+            Module module = _Modules.FirstOrDefault(m => m.ControlPort != null && m.ControlPort.Control != null
+                && m.ControlPort.FunctionData != null && m.ControlPort.FunctionData.FunctionInstanceHandle == handle);
+            if (module == null) return false;
+            if (ControlCloseRequested != null) ControlCloseRequested(module.Name);
+            return true;
         }
 
         /// <summary>Deactivates the module's [ControlPort] and disposes its [Control].</summary>
@@ -196,13 +212,17 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuild
             control.Dispose();
         }
 
-        /// <summary>Deactivates the ports and modules, then disposes them, last module first.</summary>
+        /// <summary>Asks the modules to release their ports, deactivates the ports and modules, then disposes them, last module first.</summary>
         public void Shutdown()
         {
             foreach (Module module in _Modules) CloseControl(module.Name);
             for (int i = _Modules.Count - 1; i >= 0; i--)
             {
-                foreach (AbstractPort port in _Modules[i]._Ports) port.StartActivation(false);
+                _Modules[i].MainPort.StatemachineContribution.Request("ReleasePorts", ++_LastRequestId);
+            }
+            for (int i = _Modules.Count - 1; i >= 0; i--)
+            {
+                foreach (AbstractPort port in _Modules[i]._Ports.Where(p => p != _Modules[i].ControlPort)) port.StartActivation(false);
             }
             for (int i = _Modules.Count - 1; i >= 0; i--)
             {

@@ -16,7 +16,7 @@ using CoDIA.Services.AbstractService;
 using CoDIA.Services.Application.DataAccess.BaseSubscriptionService;
 using CoDIA.Services.Application.DataAccess.DataAccessService;
 
-namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
+namespace CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.Interfaces
 {
     /// <summary>The servers bound to a port's required aliases, by alias and server type.</summary>
     public class RequiredServices
@@ -43,7 +43,10 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
 
         private static string Key(string alias, Type type) { return alias + "|" + type.FullName; }
     }
+}
 
+namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
+{
     public abstract class AbstractPort : IModuleConfigAccess, IDisposable
     {
         protected bool _disposed;
@@ -67,6 +70,9 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
 
         /// <summary>The [Control] the application server paired with this [ControlPort] while it is open.</summary>
         public object Control { get; internal set; }
+
+        /// <summary>The function instance of the opened [Control]: cancelling it asks the frame to close it.</summary>
+        public FunctionData FunctionData { get; internal set; }
 
         /// <summary>The texts of the module's localized strings (their default texts).</summary>
         public IResourceManager ResourceManager { get { return _ResourceManager; } }

@@ -199,11 +199,13 @@ namespace CoDIA.Services.Application.DataAccess.DataAccessService
         Direct = 0, OPERATIONAL = 0,
         Reset,
         Restore,
-        StandardParameterization
+        StandardParameterization,
+        Offline
     }
 
     public class CannotWriteDataObjectException : CoDIAException
     {
+        public CannotWriteDataObjectException() : base("The data objects cannot be written.") { }
         public CannotWriteDataObjectException(string message) : base(message) { }
         public CannotWriteDataObjectException(CoDIAException innerException) : base(innerException.Message, innerException) { }
     }
@@ -379,6 +381,7 @@ namespace CoDIA.Services.Application.UserInteraction.FunctionExecutionService
 
     public class CannotExecuteFunctionException : CoDIAException
     {
+        public CannotExecuteFunctionException() : base("The function cannot be executed.") { }
         public CannotExecuteFunctionException(string message) : base(message) { }
         public CannotExecuteFunctionException(string message, Exception innerException) : base(message, innerException) { }
     }
@@ -393,6 +396,7 @@ namespace CoDIA.Services.Application.UserInteraction.FunctionExecutionService
     {
         public FunctionExecutionCanceledException() : base("The function was canceled.") { }
         public FunctionExecutionCanceledException(string message) : base(message) { }
+        public FunctionExecutionCanceledException(string message, Exception innerException) : base(message, innerException) { }
     }
 
     public class InvalidFunctionHandleException : CoDIAException
