@@ -61,6 +61,7 @@ namespace dTRANS_T07.Tests.GenericUI
             Assert.Same(module.ControlPort, ui.ControlPort);
             IEddManagedMenuItem root = navigation.NavigationTrees[0].RootItem;
             Assert.Equal("offline_root_menu", ((IEddManagedEntityItem)root).Entity.EntityName);
+            Assert.Equal("Offline", root.RelatedTreeNode.Label);
             Assert.Equal("offline_parameters", ((IEddManagedEntityItem)root.ChildItems[0]).Entity.EntityName);
             IDtmIdentificationArea identification = Find<IDtmIdentificationArea>(ui);
             Assert.Equal("identification_area_menu", ((IEddManagedEntityItem)identification.Content).Entity.EntityName);
