@@ -83,21 +83,27 @@ namespace dTRANS_T07.Tests.GenericUI
             return ui;
         }
 
-        [Fact]
-        public void AMenuSelectedInTheTreeIsShownInTheDisplayAreaWithValuesAndUnits()
+        /// <summary>Opens the user interface and selects the parameters window in the navigation tree.</summary>
+        private Control OpenParameters()
         {
             DtmUserInterface ui = Open();
             IDtmNavigationTree tree = Find<IDtmNavigationArea>(ui).NavigationTrees[0];
             Control display = (Control)Find<IDtmDisplayArea>(ui);
-            Func<string[]> texts = () => Texts(display).ToArray();
-
             RunUntil(() => tree.SelectedItem != null);
             tree.SelectedItem = tree.RootItem.ChildItems[0];
-            RunUntil(() => texts().Contains("-200") && texts().Contains("Sensor 2 connection:"));
+            RunUntil(() => Texts(display).Contains("-200") && Texts(display).Contains("Sensor 2 connection:"));
+            return display;
+        }
 
-            Assert.Contains("TT-101", texts());
-            Assert.Contains("\u00b0C", texts());
-            Assert.Contains("Sensor 2 connection:", texts());
+        [Fact]
+        public void AMenuSelectedInTheTreeIsShownInTheDisplayAreaWithValuesAndUnits()
+        {
+            string[] texts = Texts(OpenParameters()).ToArray();
+
+            Assert.Contains("TT-101", texts);
+            Assert.Contains("\u00b0C", texts);
+            Assert.Contains("-200", texts);
+            Assert.Contains("Sensor 2 connection:", texts);
         }
 
         private static System.Collections.Generic.IEnumerable<string> Texts(Control parent)
