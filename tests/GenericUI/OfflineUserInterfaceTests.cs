@@ -61,6 +61,7 @@ namespace dTRANS_T07.Tests.GenericUI
             Assert.Same(module.ControlPort, ui.ControlPort);
             IEddManagedMenuItem root = navigation.NavigationTrees[0].RootItem;
             Assert.Equal("offline_root_menu", ((IEddManagedEntityItem)root).Entity.EntityName);
+            Assert.Equal("Offline", root.RelatedTreeNode.Label);
             Assert.Equal("offline_parameters", ((IEddManagedEntityItem)root.ChildItems[0]).Entity.EntityName);
             IDtmIdentificationArea identification = Find<IDtmIdentificationArea>(ui);
             Assert.Equal("identification_area_menu", ((IEddManagedEntityItem)identification.Content).Entity.EntityName);
@@ -70,6 +71,97 @@ namespace dTRANS_T07.Tests.GenericUI
             window.Close();
             Assert.Null(module.ControlPort.Control);
             Assert.Null(ui.ControlPort);
+            Assert.True(ui.IsDisposed);
+        }
+    
+        private DtmUserInterface Open()
+        {
+            Form window = _Frame.OpenUserInterface(_Server.GetModule("Offline parameterization"));
+            DtmUserInterface ui = (DtmUserInterface)window.Controls[0];
+            IDtmDisplayArea display = Find<IDtmDisplayArea>(ui);
+            RunUntil(() => display.RootItem != null);
+            return ui;
+        }
+
+        /// <summary>Opens the user interface and selects the parameters window in the navigation tree.</summary>
+        private Control OpenParameters()
+        {
+            DtmUserInterface ui = Open();
+            IDtmNavigationTree tree = Find<IDtmNavigationArea>(ui).NavigationTrees[0];
+            Control display = (Control)Find<IDtmDisplayArea>(ui);
+            RunUntil(() => tree.SelectedItem != null);
+            tree.SelectedItem = tree.RootItem.ChildItems[0];
+            RunUntil(() => Texts(display).Contains("-200") && Texts(display).Contains("Sensor 2 connection:"));
+            return display;
+        }
+
+        [Fact]
+        public void AMenuSelectedInTheTreeIsShownInTheDisplayAreaWithValuesAndUnits()
+        {
+            string[] texts = Texts(OpenParameters()).ToArray();
+
+            Assert.Contains("TT-101", texts);
+            Assert.Contains("\u00b0C", texts);
+            Assert.Contains("-200", texts);
+            Assert.Contains("Sensor 2 connection:", texts);
+        }
+
+        private static System.Collections.Generic.IEnumerable<string> Texts(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                if (child.Visible && !string.IsNullOrEmpty(child.Text)) yield return child.Text;
+                foreach (string text in Texts(child)) yield return text;
+            }
+        }
+
+        [Fact]
+        public void J3_TheGuiLockCountsNestedLocksAndGivesTheFocusBackWhenTheLastEnds()
+        {
+            DtmUserInterface ui = Open();
+            Control display = (Control)Find<IDtmIdentificationArea>(ui);
+            RunUntil(() => Find<TextBox>(display) != null);
+            Control editor = Find<TextBox>(display);
+            ui.FindForm().Activate();
+            editor.Focus();
+            RunUntil(() => editor.Focused);
+            int changes = 0;
+            ui.GuiLockLevelChanged += delegate { changes++; };
+
+            ui.BeginGuiLock();
+            ui.BeginGuiLock();
+            ui.Controls[0].Focus();
+            ui.EndGuiLock();
+            Assert.Equal(1, ui.GuiLockLevel);
+            ui.EndGuiLock();
+
+            Assert.Equal(0, ui.GuiLockLevel);
+            Assert.Equal(4, changes);
+            Assert.True(editor.Focused);
+            Assert.Throws<CoDIA.Infrastructure.DesignByContractExceptions.PreconditionException>(() => ui.EndGuiLock());
+        }
+
+        [Fact]
+        public void J5_J6_WorkFromAnotherThreadRunsOnTheUserInterfaceThreadAndTheDisposeFollowsIt()
+        {
+            DtmUserInterface ui = Open();
+            int uiThread = Thread.CurrentThread.ManagedThreadId, ranOn = 0, emptySignals = 0;
+            ui.SynchronizeInvoke.SignalEmpty += delegate { emptySignals++; };
+
+            Thread worker = new Thread(() =>
+            {
+                ui.SynchronizeInvoke.BeginInvoke(new MethodInvoker(() => ranOn = Thread.CurrentThread.ManagedThreadId));
+                ui.SynchronizeInvoke.BeginInvoke(new MethodInvoker(() => { throw new InvalidOperationException("logged, the queue goes on"); }));
+                ui.BeginDispose();
+            });
+            worker.Start();
+            worker.Join();
+            Assert.Equal(3, ui.SynchronizeInvoke.QueuedBeginInvokes);
+            RunUntil(() => ui.IsDisposed);
+
+            Assert.Equal(uiThread, ranOn);
+            Assert.Equal(0, ui.SynchronizeInvoke.QueuedBeginInvokes);
+            Assert.Equal(1, emptySignals);
             Assert.True(ui.IsDisposed);
         }
     }

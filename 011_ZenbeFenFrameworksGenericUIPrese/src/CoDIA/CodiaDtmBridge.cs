@@ -246,16 +246,17 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA
 
 			public event GuiCommandFinishedEventHandler Finished;
 
-			public void Execute(object[] arguments)
-			{
-				Execute();
-			}
-
 			public void Execute()
 			{
 				SequenceContext context = new SequenceContext();
 				context.ContextInformation.SequenceFunction = Sequence_Execute;
 				CoRoutine.ExecuteSequence(context);
+			}
+
+			/// <summary>The function execution service starts a function by its id alone; the arguments are not handed on.</summary>
+			public void Execute(object[] arguments)
+			{
+				Execute();
 			}
 
 			private void Sequence_Execute(SequenceContext context)
