@@ -5,6 +5,7 @@ using ZenbeFen.Frameworks.GenericUI.Core;
 using ZenbeFen.Frameworks.GenericUI.Presentation.Components;
 using ZenbeFen.Frameworks.GenericUI.Presentation.Controls;
 using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls;
+using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls.Layout;
 
 namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
 {
@@ -12,9 +13,10 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
     /// An EDD menu shown as a bar: one button item per method or sub-menu of the menu, pressing it
     /// presses the element's own button.
     /// </summary>
-    public class EddMenuBarControl : GuiBarControl, IEddMenuBarControl
+    public class EddMenuBarControl : GuiBarControl, IEddMenuBarControl, IGuiArrangedElementSupport
     {
         private readonly LayoutController _LayoutController;
+        private ArrangedElement _ArrangedElement;
         private IEddMenuPresentationComponent _PresentationComponent;
         private string _ToolTip;
 
@@ -22,6 +24,12 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
             : base(GuiBarBehaviour.Static)
         {
             _LayoutController = new LayoutController(this);
+        }
+
+        /// <summary>The layout element the display area docks the bar with.</summary>
+        public ArrangedElement ArrangedElementImpl
+        {
+            get { return _ArrangedElement ?? (_ArrangedElement = new ArrangedElement(this)); }
         }
 
         public IEddPresentationComponent PresentationComponent

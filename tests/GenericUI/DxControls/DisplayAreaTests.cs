@@ -72,6 +72,35 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
             Assert.True(group.Height > 40, "the group box grows to its content");
         }
     
+        /// <summary>J3/J5: a root menu of MENU style is docked in the display area as a bar of its sub-menus.</summary>
+        [Fact]
+        public void AMenuStyleRootIsShownAsABarOfItsMenus()
+        {
+            GuiHost host = new GuiHost();
+            host.DefineMenu("RootMenu", "Parameters");
+            host.DefineStyle("RootMenu", "MENU");
+            host.DefineMenu("Parameters", "Tag");
+            host.DefineStyle("Parameters", "WINDOW");
+            DtmDisplayArea area = (DtmDisplayArea)host.Factory.CreateDtmDisplayArea();
+            area.Initialize(host.UserInterface);
+            area.Initialize(host.Bridge);
+            EddManagedMenuItem menu = host.BuildMenu("RootMenu");
+            bool sent = false;
+            GuiHost.Show(area, new Size(520, 300), () =>
+                {
+                    if (area.IsHandleCreated && !sent)
+                    {
+                        sent = true;
+                        host.Logic.SendMessage(new GuiDtmRootMenuMessage(menu));
+                    }
+                    return All(area).OfType<EddMenuBarControl>().Any(b => b.Items.Count > 0);
+                });
+
+            EddMenuBarControl bar = All(area).OfType<EddMenuBarControl>().Single();
+            Assert.Same(area, bar.Parent);
+            Assert.Equal("Parameters", bar.Items.Cast<GuiBarButtonItem>().Single().Text);
+        }
+
         /// <summary>J3: the display area shows the DTM's root menu.</summary>
         [Fact]
         public void TheDisplayAreaShowsTheRootMenu()
