@@ -230,7 +230,7 @@ namespace DevExpress.XtraEditors
     {
         private readonly AppearanceObject _Appearance = new AppearanceObject();
         private readonly UserLookAndFeel _LookAndFeel = new UserLookAndFeel();
-        public XtraScrollableControl() { SetStyle(ControlStyles.SupportsTransparentBackColor, true); _Appearance.Changed += delegate { if (_Appearance.Options.UseBackColor) BackColor = _Appearance.BackColor; }; }
+        public XtraScrollableControl() { AutoScroll = true; SetStyle(ControlStyles.SupportsTransparentBackColor, true); _Appearance.Changed += delegate { if (_Appearance.Options.UseBackColor) BackColor = _Appearance.BackColor; }; }
         public AppearanceObject Appearance { get { return _Appearance; } }
         public UserLookAndFeel LookAndFeel { get { return _LookAndFeel; } }
     }

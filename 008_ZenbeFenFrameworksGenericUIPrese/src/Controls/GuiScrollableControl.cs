@@ -33,6 +33,13 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
             {
                 return LayoutUtils.UnionSizes(LayoutEngine.GetPreferredSize(this, proposedSize), MinimumSize);
             }
+
+            /// <summary>The scroll bars follow the children as this layout placed them.</summary>
+            protected override void OnLayout(LayoutEventArgs e)
+            {
+                base.OnLayout(e);
+                ((GuiScrollableControl)Control).LayoutScrollbars(e);
+            }
         }
 
 
@@ -57,6 +64,11 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
         {
             get { return ArrangedElementImpl.AutoSize; }
             set { ArrangedElementImpl.AutoSize = value; }
+        }
+
+        private void LayoutScrollbars(LayoutEventArgs levent)
+        {
+            base.OnLayout(levent);
         }
 
         protected override void OnLayout(LayoutEventArgs levent)

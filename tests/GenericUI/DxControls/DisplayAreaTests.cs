@@ -101,9 +101,11 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
             Assert.Equal("Parameters", bar.Items.Cast<GuiBarButtonItem>().Single().Text);
         }
 
-        /// <summary>J3: the display area shows the DTM's root menu.</summary>
-        [Fact]
-        public void TheDisplayAreaShowsTheRootMenu()
+        /// <summary>J3/J12: the display area shows the DTM's root menu; one larger than the area scrolls.</summary>
+        [Theory]
+        [InlineData(520, 300)]
+        [InlineData(250, 120)]
+        public void TheDisplayAreaShowsTheRootMenu(int width, int height)
         {
             GuiHost host = new GuiHost();
             host.DefineMenu("DeviceMenu", "Tag", "sensorType_global", "Sensor");
@@ -113,7 +115,8 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
             area.Initialize(host.Bridge);
             EddManagedMenuItem menu = host.BuildMenu("DeviceMenu");
             bool sent = false;
-            GuiHost.Show(area, new Size(520, 300), () =>
+            bool scrolls = false;
+            GuiHost.Show(area, new Size(width, height), () =>
                 {
                     if (area.IsHandleCreated && !sent)
                     {
@@ -122,9 +125,14 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
                     }
                     return All(area).OfType<EddComboBox>().Count() == 2;
                 },
-                Path.Combine(Path.GetTempPath(), "display-area.png"));
+                Path.Combine(Path.GetTempPath(), "display-area-" + width + ".png"), () =>
+                {
+                    ScrollableControl scroller = All(area).OfType<GuiScrollableControl>().First();
+                    scrolls = scroller.HorizontalScroll.Visible && scroller.VerticalScroll.Visible;
+                });
 
             Assert.Contains(All(area).OfType<EddTextBox>(), e => e.Text == "TT-101");
+            Assert.Equal(width < 300, scrolls);
             Assert.Equal(new[] { "Pt100 (IEC 60751)", "Normal operation" }, All(area).OfType<EddComboBox>().Select(c => c.Text).ToArray());
             Assert.Equal("Sensor", All(area).OfType<EddMenuGroupBox>().Single().Text);
         }
