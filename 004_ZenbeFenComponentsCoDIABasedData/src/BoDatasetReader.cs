@@ -16,6 +16,7 @@ using CS_DataAccess = CoDIA.Services.Application.DataAccess.DataAccessService;
 using CoDIA.Services.Application.DataAccess;
 using CoDIA.Services.Application.DataAccess.DataAccessService;
 using CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAccessService;
+using DataAccessClientData = CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAccessService.DataAccessClientData;
 
 using ZenbeFen.Components.CoDIABased.DatasetComparison.Service;
 

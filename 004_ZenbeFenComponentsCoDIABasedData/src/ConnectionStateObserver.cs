@@ -11,6 +11,7 @@ using CoDIA.Infrastructure.Logging;
 using CoDIA.Services.Application.DataAccess;
 using CoDIA.Services.Application.DataAccess.BaseSubscriptionService;
 using CoDIA.Services.Implementation.Clients.Application.DataAccess.BaseSubscriptionService;
+using BaseSubscriptionClientData = CoDIA.Services.Implementation.Clients.Application.DataAccess.BaseSubscriptionService.BaseSubscriptionClientData;
 using CoDIA.Services.Infrastructure.DataAccess.BaseSubscriptionService;
 
 namespace ZenbeFen.Components.CoDIABased.DatasetComparison.GUI

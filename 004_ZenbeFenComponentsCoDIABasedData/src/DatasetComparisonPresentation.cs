@@ -401,7 +401,7 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.GUI
             port.MainStateMachine = _MainStateMachine;
 
             // start execution of GUI State Machine
-            _MainStateMachine.SendAndExecuteSignal(new SignalContainer(0, this, StateMachineSignals.Signals.Module.MainStateMachine.InitializationCompleted));
+            _MainStateMachine.SendAndExecuteSignal(new SignalContainer(0, this, StateMachine.StateMachineSignals.Signals.Module.MainStateMachine.InitializationCompleted));
         }
 
         /// <summary>

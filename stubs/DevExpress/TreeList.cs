@@ -341,7 +341,7 @@ namespace DevExpress.XtraTreeList
     }
 
     /// <summary>The tree list control.</summary>
-    public class TreeList : Control, ISupportInitialize
+    public partial class TreeList : Control, ISupportInitialize
     {
         private const int LevelIndent = 18;
         private readonly VScrollBar _ScrollBar = new VScrollBar();
@@ -624,7 +624,7 @@ namespace DevExpress.XtraTreeList
             return list;
         }
 
-        private int HeaderHeight { get { return OptionsView.ShowColumns ? RowHeight + 2 : 0; } }
+        private int HeaderHeight { get { return OptionsView.ShowColumns ? (ColumnPanelRowHeight > 0 ? ColumnPanelRowHeight : RowHeight + 2) : 0; } }
         private int IndicatorSpace { get { return OptionsView.ShowIndicator ? IndicatorWidth : 0; } }
         private int VisibleRowCapacity { get { return Math.Max(1, (ClientSize.Height - HeaderHeight) / RowHeight); } }
         private int DataWidth { get { return Math.Max(0, ClientSize.Width - IndicatorSpace - (_ScrollBar.Visible ? _ScrollBar.Width : 0)); } }
@@ -709,7 +709,7 @@ namespace DevExpress.XtraTreeList
                     Rectangle r = new Rectangle(x, 0, w, HeaderHeight);
                     g.FillRectangle(SystemBrushes.Control, r);
                     ControlPaint.DrawBorder3D(g, r, Border3DStyle.RaisedInner);
-                    TextRenderer.DrawText(g, c.Caption, Font, Rectangle.Inflate(r, -3, 0), SystemColors.ControlText, TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.SingleLine);
+                    TextRenderer.DrawText(g, c.Caption, Font, Rectangle.Inflate(r, -3, 0), SystemColors.ControlText, TextFormatFlags.Left | (ColumnPanelRowHeight > 0 ? TextFormatFlags.Top : TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.SingleLine));
                     x += w;
                 }
             }

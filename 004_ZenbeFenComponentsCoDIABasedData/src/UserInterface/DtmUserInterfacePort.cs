@@ -8,6 +8,7 @@ using CoDIA.Infrastructure.DesignByContract;
 using CoDIA.BasicDataTypes;
 
 using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.Interfaces;
+using RequiredServices = CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules.RequiredServices;
 using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.Interfaces.Attributes;
 
 using CoDIA.Services.AbstractService;

@@ -23,7 +23,11 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.Service
         {
             DeviceOnlineDataset = 0,
             DeviceOfflineDataset = 1,
-            SaveRestoreFileDataset = 2
+            SaveRestoreFileDataset = 2,
+            // The same types under the names the comparison screen (004) uses.
+            Online = DeviceOnlineDataset,
+            Offline = DeviceOfflineDataset,
+            File = SaveRestoreFileDataset
         }
 
         /// <summary>

@@ -11,7 +11,14 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.Service
     public enum BoDatasetMemberId
     {
         ShowOnlyDifferences,
-        DisplayDataChanged
+        DisplayDataChanged,
+        // The same members under the names the comparison screen (004) uses; None (NoSet): no member.
+        ShowDifferencesOnly = ShowOnlyDifferences,
+        MO_COMPARE_ONLY_DIFFERENCES = ShowOnlyDifferences,
+        DisplayChanged = DisplayDataChanged,
+        LatestFinishedDate = DisplayDataChanged,
+        None = -1,
+        NoSet = None
     }
 
    public interface IComparisonPrintDataProvider

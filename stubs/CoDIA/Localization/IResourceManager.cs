@@ -13,7 +13,7 @@ namespace CoDIA.Infrastructure.Localization
 
 namespace CoDIA.Infrastructure.Localization
 {
-    /// <summary>A resource manager without translations: a string's default text with its arguments.</summary>
+    /// <summary>A resource manager without translations: a string's default text with its arguments, an image's default image.</summary>
     public class DefaultTextResourceManager : IResourceManager
     {
         public string GetString(LocalizedString text)
@@ -22,6 +22,6 @@ namespace CoDIA.Infrastructure.Localization
             return text.Arguments == null || text.Arguments.Length == 0 ? text.DefaultText : string.Format(text.DefaultText, text.Arguments);
         }
 
-        public Bitmap GetImage(LocalizedImage image) { return null; }
+        public Bitmap GetImage(LocalizedImage image) { return image == null ? null : image.DefaultImage; }
     }
 }

@@ -49,5 +49,8 @@ namespace CoDIA.Infrastructure.Localization
 
         public string ResourceNamespace { get; private set; }
         public string Id { get; private set; }
+
+        /// <summary>The image shown where no resource of another language is loaded (as a string's default text).</summary>
+        public System.Drawing.Bitmap DefaultImage { get; set; }
     }
 }

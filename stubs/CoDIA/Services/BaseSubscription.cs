@@ -14,7 +14,7 @@ namespace CoDIA.Services.Application.DataAccess
     /// <summary>A published value; ValueChanged tells whether it differs from the last one published.</summary>
     public class SubscriptionData : DataContainer
     {
-        public SubscriptionData(CoDIAValue value, int clientReference, bool valueChanged, CoDIAValue flags) : base(value, clientReference)
+        public SubscriptionData(CoDIAValue value, int clientReference, bool valueChanged, IBasicDataObjectFlagsValue flags) : base(value, clientReference)
         {
             ValueChanged = valueChanged;
             Flags = flags;
@@ -22,7 +22,7 @@ namespace CoDIA.Services.Application.DataAccess
 
         public bool ValueChanged { get; private set; }
 
-        public CoDIAValue Flags { get; private set; }
+        public IBasicDataObjectFlagsValue Flags { get; private set; }
     }
 }
 

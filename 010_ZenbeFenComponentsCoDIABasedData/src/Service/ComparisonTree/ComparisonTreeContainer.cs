@@ -86,6 +86,10 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.Service.ComparisonTre
             /// Values are dynamic like pressure, alarms or name
             /// </summary>
             dynamic = 3,
+            // The same states under the names the comparison screen (004) uses.
+            UnEqual = nonParity,
+            NonComparable = notComparable,
+            IsDynamic = dynamic,
         }
 
         #region Protected
