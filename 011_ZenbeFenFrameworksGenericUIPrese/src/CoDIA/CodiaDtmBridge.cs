@@ -246,11 +246,6 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA
 
 			public event GuiCommandFinishedEventHandler Finished;
 
-			public void Execute(object[] arguments)
-			{
-				Execute();
-			}
-
 			public void Execute()
 			{
 				SequenceContext context = new SequenceContext();
