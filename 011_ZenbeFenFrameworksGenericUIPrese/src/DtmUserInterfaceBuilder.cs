@@ -13,7 +13,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
 	/// 011's DtmUserInterfaceBase, 014's DtmUserInterfaceLogic and the builders of 004, 015 and 019, which
 	/// add their own embedded layouts by name). A layout is an XML document
 	/// <c>&lt;UserInterfaceLayout&gt;</c> whose <c>&lt;Area Type=".." Dock=".." [Width] [Height]&gt;</c> elements
-	/// name the control factory's <c>Create&lt;Type&gt;</c> method; each area joins the user interface's
+	/// name the control factory's <c>Create&lt;Type&gt;</c> method (or a control class of the builder's assembly); each area joins the user interface's
 	/// message exchange and is docked in the order given. The stock layouts are the names of
 	/// <see cref="DtmUserInterfaceLayoutType"/>, embedded beside this class.
 	/// </summary>
@@ -43,7 +43,9 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
 			foreach (XmlElement area in document.DocumentElement.SelectNodes("Area"))
 			{
 				string type = area.GetAttribute("Type");
-				IGuiControl control = (IGuiControl)typeof(IGuiControlFactory).GetMethod("Create" + type).Invoke(factory, null);
+				// A type the control factory does not create is a control class of the module's own builder.
+				System.Reflection.MethodInfo create = typeof(IGuiControlFactory).GetMethod("Create" + type);
+				IGuiControl control = (IGuiControl)(create != null ? create.Invoke(factory, null) : Activator.CreateInstance(GetType().Assembly.GetType(type, true)));
 				control.Name = type;
 				Control winFormsControl = (Control)control;
 				winFormsControl.Dock = (DockStyle)Enum.Parse(typeof(DockStyle), area.GetAttribute("Dock"));

@@ -1,7 +1,18 @@
-// Stand-in for the DevExpress tree list members that the dataset comparison screen (004) calls: a node
-// appended under a parent given by its id with its images, and the height of the column header panel
-// (for captions of several lines).
+// Stand-in for the DevExpress members that the dataset comparison screen (004) calls: the tree list's
+// node appended under a parent given by its id with its images, and the height of its column header
+// panel (for captions of several lines); a panel's (group control's) initialization brackets.
+using System.ComponentModel;
 using DevExpress.XtraTreeList.Nodes;
+
+namespace DevExpress.XtraEditors
+{
+    public partial class PanelControl : ISupportInitialize
+    {
+        public void BeginInit() { SuspendLayout(); }
+
+        public void EndInit() { ResumeLayout(); }
+    }
+}
 
 namespace DevExpress.XtraTreeList
 {

@@ -163,7 +163,7 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>A panel with a border and an appearance.</summary>
-    public class PanelControl : Panel
+    public partial class PanelControl : Panel
     {
         private readonly AppearanceObject _Appearance = new AppearanceObject();
         private readonly UserLookAndFeel _LookAndFeel = new UserLookAndFeel();

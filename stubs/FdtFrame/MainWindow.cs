@@ -19,6 +19,7 @@ namespace FdtFrame
         public MainWindow(ApplicationServer server)
         {
             _Server = server;
+            ProvideShellFolders();
             Text = "FDT frame - dTRANS T07 DTM";
             ClientSize = new Size(520, 360);
             _Project.Dock = DockStyle.Fill;
@@ -72,6 +73,18 @@ namespace FdtFrame
             window.FormClosed += delegate { _Server.CloseControl(module.Name); };
             window.Show();
             return window;
+        }
+
+        /// <summary>
+        /// The Windows shell's common documents folder in the registry (Mono's own here), which the DTM's
+        /// file pickers start from: the user's documents folder where the entry is missing.
+        /// </summary>
+        private static void ProvideShellFolders()
+        {
+            using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Explorer\Shell Folders"))
+            {
+                if (key.GetValue("Common Documents") == null) key.SetValue("Common Documents", System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal));
+            }
         }
 
         private void Open(TreeNode node)

@@ -9,6 +9,7 @@ using global::CoDIA.Services.Application.DataAccess.DataAccessService;
 using global::CoDIA.Services.Application.UserInteraction.FunctionExecutionService;
 using global::CoDIA.Services.Application.UserInteraction.MessagingService;
 using global::CoDIA.Services.Implementation.Clients.Application.DataAccess.BaseSubscriptionService;
+using global::CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAccessService;
 using global::CoDIA.Services.Implementation.Clients.Application.UserInteraction.FunctionExecutionService;
 using global::CoDIA.Services.Implementation.Clients.Application.UserInteraction.MessagingService;
 using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
@@ -51,6 +52,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA.CodiaLayer
 	{
 		private readonly CodiaDefaultServicesMapping _Mapping;
 		private readonly Dictionary<string, object> _Clients = new Dictionary<string, object>();
+		private RequiredServices _Services;
 		private readonly CodiaService<IDataAccessServer, CodiaObserverManager> _DataAccessService = new CodiaService<IDataAccessServer, CodiaObserverManager>();
 		private readonly CodiaService<IFunctionExecutionServer, FunctionExecutionClient> _FunctionExecutionService = new CodiaService<IFunctionExecutionServer, FunctionExecutionClient>();
 
@@ -71,6 +73,26 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA.CodiaLayer
 			get { return _FunctionExecutionService; }
 		}
 
+		/// <summary>The data access service of a required alias: the server bound to it.</summary>
+		public CodiaService<IDataAccessServer, IDataAccessClient> GetDataAccessService(string alias)
+		{
+			return GetService<IDataAccessServer, IDataAccessClient>(alias);
+		}
+
+		/// <summary>The base subscription service of a required alias: the server bound to it and the port's client of it.</summary>
+		public CodiaService<IBaseSubscriptionServer, BaseSubscriptionClient> GetBaseSubscriptionService(string alias)
+		{
+			return GetService<IBaseSubscriptionServer, BaseSubscriptionClient>(alias);
+		}
+
+		private CodiaService<TServer, TClient> GetService<TServer, TClient>(string alias) where TClient : class
+		{
+			CodiaService<TServer, TClient> service = new CodiaService<TServer, TClient>();
+			service.Client = GetClient(alias, typeof(TServer)) as TClient;
+			service.Server = _Services == null ? default(TServer) : (TServer)_Services.GetService(alias, typeof(TServer), true);
+			return service;
+		}
+
 		internal IAbstractClient GetClient(string alias, Type serverType)
 		{
 			if (alias == _Mapping.DataAccessAlias && serverType == typeof(IDataAccessServer)) return _DataAccessService.Client;
@@ -79,6 +101,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA.CodiaLayer
 			if (!_Clients.TryGetValue(alias + "|" + serverType.FullName, out client))
 			{
 				if (serverType == typeof(IBaseSubscriptionServer)) client = new BaseSubscriptionClient();
+				else if (serverType == typeof(IDataAccessServer)) client = new DataAccessClient();
 				else if (serverType == typeof(IMessagingServer)) client = new MessagingClient();
 				_Clients[alias + "|" + serverType.FullName] = client;
 			}
@@ -87,6 +110,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA.CodiaLayer
 
 		internal void Connect(RequiredServices services)
 		{
+			_Services = services;
 			_DataAccessService.Server = (IDataAccessServer)services.GetService(_Mapping.DataAccessAlias, typeof(IDataAccessServer), true);
 			_DataAccessService.Client.DataAccess = _DataAccessService.Server;
 			_FunctionExecutionService.Server = (IFunctionExecutionServer)services.GetService(_Mapping.FunctionExecutionAlias, typeof(IFunctionExecutionServer), true);
@@ -149,13 +173,42 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA.CodiaLayer
 			InitializeServicesResponse();
 		}
 
+		/// <summary>
+		/// Set by <see cref="OnPortActivate"/> when the port answers its activation later: the activation
+		/// finishes when <c>CoRoutine.ContinueSequence</c> answers the activation's request.
+		/// </summary>
+		public bool PostponePortActivateResponse { get; set; }
+
+		/// <summary>
+		/// Continues the sequence on the CoDIA thread. Here every sequence runs on the thread that starts
+		/// it, the user interface's, so the switch finishes at once.
+		/// </summary>
+		public void Sequence_SwitchToCoDIAThread(SequenceContext context)
+		{
+			context.ContextInformation.SequenceFunction = delegate { };
+			CoRoutine.ExecuteSequence(context);
+		}
+
+		/// <summary>
+		/// Links the user interface, runs <see cref="OnPortActivate"/> (which may create what the user
+		/// interface's controls take when they initialize), then builds the user interface; a postponed
+		/// activation waits for its answer.
+		/// </summary>
 		protected sealed override void Sequence_ActivatePort(SequenceContext context)
 		{
-			CodiaDtmUserInterfaceBase userInterface = UserInterface;
-			DbC.Assert(this, userInterface != null, "The control port is activated without its user interface.");
-			userInterface.ControlPort = this;
-			userInterface.InitializeUserInterface();
-			OnPortActivate(context);
+			if (context.ExecutionPosition == 0)
+			{
+				CodiaDtmUserInterfaceBase userInterface = UserInterface;
+				DbC.Assert(this, userInterface != null, "The control port is activated without its user interface.");
+				userInterface.ControlPort = this;
+				PostponePortActivateResponse = false;
+				OnPortActivate(context);
+				userInterface.InitializeUserInterface();
+				if (!PostponePortActivateResponse) return;
+				context.Yield();
+				if (context.WaitForResponse(1)) return;
+			}
+			context.SetSequenceResult(context.ExecutionResult.Result);
 		}
 
 		protected sealed override void Sequence_DeactivatePort(SequenceContext context)

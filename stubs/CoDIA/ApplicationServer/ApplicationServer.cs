@@ -329,7 +329,18 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuild
             string portName = binding.GetAttribute("Port");
             AbstractPort providerPort = portName.Length > 0 ? provider.GetPort(portName) : provider.MainPort;
             IAbstractClient client = port.GetServiceClient(alias, serverType);
-            services.Add(alias, serverType, (IAbstractServer)CallGetService(providerPort, client, serverType));
+            object server;
+            try
+            {
+                server = CallGetService(providerPort, client, serverType);
+            }
+            catch (CoDIAException e)
+            {
+                // A server type the bound port does not provide stays unbound, as an alias bound to nothing.
+                Log.Warn(this, "Module " + module.Name + ": " + e.Message + "; the required alias " + alias + " stays unbound for it");
+                return;
+            }
+            services.Add(alias, serverType, (IAbstractServer)server);
         }
 
         /// <summary>
