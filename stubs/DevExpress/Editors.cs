@@ -711,7 +711,7 @@ namespace DevExpress.XtraEditors
         internal override RepositoryItem CreateDefaultProperties() { return new RepositoryItemProgressBar(); }
         public int Position
         {
-            get { return EditValue is int ? (int)EditValue : Properties.Minimum; }
+            get { return EditValue is IConvertible ? Convert.ToInt32(EditValue) : Properties.Minimum; }
             set { EditValue = Math.Max(Properties.Minimum, Math.Min(Properties.Maximum, value)); }
         }
         public void PerformStep() { Position += Properties.Step; }

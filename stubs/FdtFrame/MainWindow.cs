@@ -1,9 +1,12 @@
 // Stand-in for the FDT frame's main window: the DTM loaded through the application server, named by
 // its device tag, with the DTM's user interfaces (modules with a [Control]) and its functions from the
 // configuration listed beneath it, and the frame's FDT upload and download of the DTM (context menu)
-// with their state in the status bar. A user interface opens (double click or Enter) in a window of its
-// own; closing that window closes the user interface (its control port is deactivated).
+// with their state in the status bar, and its one-click print of the DTM's print catalog (context
+// menu). A user interface opens (double click or Enter) in a window of its own; closing that window
+// closes the user interface (its control port is deactivated).
+using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.ApplicationModuleBuilder;
@@ -46,7 +49,8 @@ namespace FdtFrame
                 _Project.ContextMenu = new ContextMenu(new[]
                 {
                     new MenuItem("Upload from device (FDT)", delegate { frame.UploadDownload.Upload(); }),
-                    new MenuItem("Download to device (FDT)", delegate { frame.UploadDownload.Download(); })
+                    new MenuItem("Download to device (FDT)", delegate { frame.UploadDownload.Download(); }),
+                    new MenuItem("One-click print", delegate { OneClickPrint(); })
                 });
                 frame.UploadDownload.Changed += delegate
                 {
@@ -73,6 +77,20 @@ namespace FdtFrame
             window.FormClosed += delegate { _Server.CloseControl(module.Name); };
             window.Show();
             return window;
+        }
+
+        /// <summary>
+        /// The frame's one-click print of the DTM's print catalog (its root item, the last comparison result):
+        /// the pages as PNG files in dtrans-one-click-print/ in the temporary folder; the files written.
+        /// </summary>
+        public List<string> OneClickPrint()
+        {
+            FramePrintPort print = (FramePrintPort)_Server.GetModule("Frame").GetPort("PrintPort");
+            if (print.CatalogHandle == null) print.OpenCatalog();
+            string directory = Path.Combine(Path.GetTempPath(), "dtrans-one-click-print");
+            List<string> pages = print.Catalog == null ? new List<string>() : print.Print(directory);
+            _Status.Text = "One-click print: " + pages.Count + " page(s) in " + directory;
+            return pages;
         }
 
         /// <summary>

@@ -1,26 +1,255 @@
 using System;
-using System.Drawing;
-using System.Drawing.Imaging;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
-using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.ApplicationModuleBuilder;
+using CoDIA.BasicDataTypes;
+using CoDIA.Extension.Frameworks.DataObjects;
+using CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules;
+using CoDIA.Infrastructure.AsynchronousExecution;
+using CoDIA.Services.Application.DataAccess;
+using CoDIA.Services.Application.DataAccess.DataAccessService;
+using CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAccessService;
+using CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAccessService.DataAccessClientData;
+using DevExpress.XtraEditors;
+using DevExpress.XtraTreeList;
+using DevExpress.XtraTreeList.Nodes;
 using Xunit;
+using ZenbeFen.Components.CoDIABased.DatasetComparison.GUI;
+using ZenbeFen.Components.CoDIABased.DatasetComparison.GUI.ComparisonDxPanel;
+using ZenbeFen.Components.CoDIABased.DatasetComparison.GUI.UserInterface;
+using ZenbeFen.Components.CoDIABased.DatasetComparison.Service;
 
 namespace dTRANS_T07.Tests.ComparisonGui
 {
+    /// <summary>
+    /// J7, J8: the comparison screen as the frame opens it ("Compare datasets" in a window of its own),
+    /// driven through its controls; screenshots go to dtrans-comparison-screen/ in the temporary folder.
+    /// </summary>
     public class ComparisonScreenTests : Comparison.ComparisonServer
     {
-        [Fact]
-        public void Explore()
+        private readonly FdtFrame.MainWindow _Frame;
+        private Form _Window;
+        private CompareMainPanelDx _Panel;
+
+        public ComparisonScreenTests()
         {
-            FdtFrame.MainWindow frame = new FdtFrame.MainWindow(Server);
-            frame.Show();
-            Form window = frame.OpenUserInterface(Server.GetModule("Compare datasets"));
-            for (int i = 0; i < 20; i++) Application.DoEvents();
-            System.Diagnostics.Process.Start("import", "-window root /tmp/cg_explore.png").WaitForExit();
-            window.Close();
-            frame.Close();
+            // The frame's thread runs a message loop (Application.Run installs this context).
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            _Frame = new FdtFrame.MainWindow(Server);
+            _Frame.Show();
+        }
+
+        public new void Dispose()
+        {
+            _Frame.Close();
+            base.Dispose();
+        }
+
+        private void Open()
+        {
+            _Window = _Frame.OpenUserInterface(Server.GetModule("Compare datasets"));
+            Pump();
+            DatasetComparisonPresentation presentation = All(_Window).OfType<DatasetComparisonPresentation>().Single();
+            _Panel = (CompareMainPanelDx)presentation.ComparisonGuiPanel;
+        }
+
+        private static IEnumerable<Control> All(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                yield return child;
+                foreach (Control grandChild in All(child)) yield return grandChild;
+            }
+        }
+
+        private static void Pump()
+        {
+            for (int i = 0; i < 30; i++) Application.DoEvents();
+        }
+
+        private T Field<T>(string name)
+        {
+            return (T)typeof(CompareMainPanelDx).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_Panel);
+        }
+
+        private SimpleButton CompareButton { get { return Field<SimpleButton>("_CompareButton"); } }
+        private SimpleButton CancelButton { get { return Field<SimpleButton>("_CancelButton"); } }
+        private TreeList Tree { get { return Field<TreeList>("_ComparisonTreeList"); } }
+
+        private void SelectMode(string text)
+        {
+            ComboBoxEdit mode = Field<ComboBoxEdit>("_ModeSelectionComboBoxEdit");
+            mode.SelectedIndex = mode.Properties.Items.IndexOf(text);
+            Pump();
+        }
+
+        /// <summary>The user picks a file for a data set: the panel's file dialog, answered with the file.</summary>
+        private void PickFile(int dataset, string path)
+        {
+            Field<OpenFileDialog>("openFileDialog").FileName = path;
+            System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 200 };
+            answer.Tick += delegate
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
+                if (dialog == null) return;
+                answer.Stop();
+                dialog.AcceptButton.PerformClick();
+            };
+            answer.Start();
+            string handler = dataset == 0 ? "_Dataset1ButtonEdit_ButtonClick" : "_Dataset2ButtonEdit_ButtonClick";
+            typeof(CompareMainPanelDx).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(_Panel, new object[] { null, null });
+            answer.Dispose();
+            Pump();
+        }
+
+        private static List<TreeListNode> Nodes(TreeListNodes nodes)
+        {
+            List<TreeListNode> all = new List<TreeListNode>();
+            foreach (TreeListNode node in nodes)
+            {
+                all.Add(node);
+                all.AddRange(Nodes(node.Nodes));
+            }
+            return all;
+        }
+
+        /// <summary>The parity image of the row with that label (0 equal, 1 different, 2 not comparable, 3 dynamic).</summary>
+        private int Parity(string label)
+        {
+            return Nodes(Tree.Nodes).First(n => (string)n.GetValue(0) == label).ImageIndex;
+        }
+
+        private static void Screenshot(string name)
+        {
+            string directory = Path.Combine(Path.GetTempPath(), "dtrans-comparison-screen");
+            Directory.CreateDirectory(directory);
+            Process.Start("import", "-window root " + Path.Combine(directory, name + ".png")).WaitForExit();
+        }
+
+        private DtmUserInterfacePort Port { get { return (DtmUserInterfacePort)Server.GetModule("Compare datasets").ControlPort; } }
+
+        private List<string> Labels { get { return Nodes(Tree.Nodes).Select(n => (string)n.GetValue(0)).ToList(); } }
+
+        /// <summary>The comparison module's setting, read through its ComparisonSettingsPort.</summary>
+        private object Setting(string name)
+        {
+            IDataAccessServer settings = ((DirectDataAccessProviderPortBase)Module.GetPort("ComparisonSettingsPort")).GetService(new DataAccessClient());
+            SequenceContext context = new SequenceContext();
+            settings.ReadDataObjectsRequest(context.RequestIdentifier, new[] { new DataReference(new DataObjectReferenceValue(name), 0) });
+            context.Yield();
+            return ((ReadDataObjectsResponse)context.ExecutionResult.Result).GetValue(0).BoxedValue;
+        }
+
+        /// <summary>J7: offline with online, the filter, the frame's print of the result.</summary>
+        [Fact]
+        public void OfflineAgainstOnlineShowsProgressParityIconsAndHeadersTheFilterReachesTheModuleAndTheFramePrintsTheResult()
+        {
+            Open();
+            ((DataObjectBase)Offline.Model["DV_Var1_UpperLimit"]).RawValue = 600f;
+            List<int> progress = new List<int>();
+            ProgressBarControl bar = Field<ProgressBarControl>("_ProgressBarControl");
+            bar.EditValueChanged += delegate { progress.Add(bar.Position); };
+            SelectMode("Offline dataset with online dataset");
+
+            CompareButton.PerformClick();
+            Pump();
+
+            Assert.Contains(progress, p => p > 0);
+            Assert.Equal(progress.Where(p => p > 0).OrderBy(p => p), progress.Where(p => p > 0));
+            Assert.Equal(1, Parity("SensorLimits"));
+            Assert.Equal(1, Parity("DV_Var1_UpperLimit"));
+            Assert.Equal(0, Parity("DV_Var1_LowerLimit"));
+            Assert.Equal(3, Parity("DV_Var1_Value"));
+            Assert.StartsWith("Offline: ", Tree.Columns[1].Caption);
+            Assert.StartsWith("Online: ", Tree.Columns[2].Caption);
+            Assert.Contains("Device tag: TT-101", Tree.Columns[1].Caption);
+            Screenshot("offline-online");
+
+            Field<CheckEdit>("_ShowOnlyDiffFilterCheckEdit").Checked = true;
+            Pump();
+            Assert.Equal(new[] { "SensorLimits", "DV_Var1_UpperLimit" }, Labels);
+            Assert.Equal(true, Setting(BoDatasetNames.ShowOnlyDifferences));
+            Screenshot("only-differences");
+
+            List<string> pages = _Frame.OneClickPrint();
+            Assert.NotEmpty(pages);
+            Assert.True(new FileInfo(pages[0]).Length > 0);
+        }
+
+        /// <summary>J7: files, a missing file.</summary>
+        [Fact]
+        public void FilesAreComparedWithTheOfflineDataSetAndWithEachOtherAndAMissingFileIsReported()
+        {
+            string saved = SaveFile("screen-saved.deh", "42").FullName;
+            ((DataObjectBase)Offline.Model["DV_Var1_LowerLimit"]).RawValue = -100f;
+            string changed = SaveFile("screen-changed.deh", "42").FullName;
+            Open();
+
+            SelectMode("Offline dataset with file");
+            PickFile(1, saved);
+            CompareButton.PerformClick();
+            Pump();
+            Assert.Equal(1, Parity("DV_Var1_LowerLimit"));
+            Assert.Equal("File: screen-saved.deh", Tree.Columns[2].Caption.Split('\n')[0].Trim());
+
+            SelectMode("File with file");
+            PickFile(0, changed);
+            CompareButton.PerformClick();
+            Pump();
+            Assert.Equal(1, Parity("DV_Var1_LowerLimit"));
+            Assert.Equal(0, Parity("DV_Var1_UpperLimit"));
+            Screenshot("file-file");
+
+            string missing = Path.Combine(Path.GetTempPath(), "dtrans-comparison-tests", "screen-missing.deh");
+            File.Copy(saved, missing, true);
+            PickFile(1, missing);
+            File.Delete(missing);
+            CompareButton.PerformClick();
+            Pump();
+            Assert.Empty(Tree.Nodes.Cast<TreeListNode>());
+            Assert.True(CompareButton.Enabled);
+        }
+
+        /// <summary>J7: Cancel while the comparison's answers are on their way.</summary>
+        [Fact]
+        public void CancelStopsARunningComparison()
+        {
+            Open();
+            SelectMode("Offline dataset with online dataset");
+            CompareButton.PerformClick();
+            Assert.True(CancelButton.Enabled);
+            Assert.True(Port.IsCompareActive);
+
+            CancelButton.PerformClick();
+            Pump();
+
+            Assert.Empty(Tree.Nodes.Cast<TreeListNode>());
+            Assert.True(CompareButton.Enabled);
+            Assert.False(CancelButton.Enabled);
+        }
+
+        /// <summary>J8: the control port reads the filter when it is activated and waits for a running comparison when it is deactivated.</summary>
+        [Fact]
+        public void ActivationReadsTheFilterAndDeactivationWaitsForARunningComparison()
+        {
+            IDataAccessServer settings = ((DirectDataAccessProviderPortBase)Module.GetPort("ComparisonSettingsPort")).GetService(new DataAccessClient());
+            settings.WriteDataObjectsRequest(1, new[] { new WriteRequestData(new DataObjectReferenceValue(BoDatasetNames.ShowOnlyDifferences), 1, new BooleanValue(true)) });
+            Open();
+            Assert.True(Port.ComparisonConfiguration.ShowOnlyDifferences);
+
+            SelectMode("Offline dataset with online dataset");
+            CompareButton.PerformClick();
+            Assert.True(Port.IsCompareActive);
+            _Window.Close();
+
+            Assert.False(Port.IsCompareActive);
+            Assert.False(Port.IsWaitingForDeactivation);
+            Assert.True(_Panel.IsDisposed);
+            Pump();
         }
     }
 }

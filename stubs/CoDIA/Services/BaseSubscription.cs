@@ -92,7 +92,7 @@ namespace CoDIA.Services.Implementation.Clients.Application.DataAccess.BaseSubsc
 
         public void PublishNotification(int subscriptionId, SubscriptionData[] data)
         {
-            if (Published != null) Published(subscriptionId, data);
+            CoDIA.Services.ClientNotification.Deliver(delegate { if (Published != null) Published(subscriptionId, data); });
         }
     }
 }

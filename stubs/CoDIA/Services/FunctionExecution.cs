@@ -154,12 +154,13 @@ namespace CoDIA.Services.Implementation.Clients.Application.UserInteraction.Func
 
         public void ProgressNotification(FunctionInstanceHandle functionHandle, LocalizedStringValue text, uint percent)
         {
-            if (Progress != null) Progress(functionHandle, text, percent);
+            CoDIA.Services.ClientNotification.Deliver(delegate { if (Progress != null) Progress(functionHandle, text, percent); });
         }
 
         public void FunctionFinishedNotification(CoDIAException result, FunctionInstanceHandle functionHandle, FunctionResult functionResult)
         {
-            if (FunctionFinished != null) FunctionFinished(result, functionHandle, functionResult);
+            CoDIA.Services.ClientNotification.Deliver(delegate { if (FunctionFinished != null) FunctionFinished(result, functionHandle, functionResult); });
         }
+
     }
 }

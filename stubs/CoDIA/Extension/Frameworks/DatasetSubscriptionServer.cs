@@ -1,7 +1,7 @@
 // Stand-in for CoDIA's base subscription on a device model's data set: a subscription to data
 // objects of the container (by name, as for data access) and to the communication information
 // "CommunicationInformation.CommunicationEnabled" and ".ConnectionState" (the device stand-in is
-// always reachable: true and Ok). The subscribed values are published once when the subscription is
+// always reachable: true, and a connection on which the data sets can be compared, Comparing). The subscribed values are published once when the subscription is
 // made; answers reach the client inside the request.
 using System.Collections.Generic;
 using CoDIA.BasicDataTypes;
@@ -54,7 +54,7 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
         private CoDIAValue Value(string name)
         {
             if (name == "CommunicationInformation.CommunicationEnabled") return new BooleanValue(true);
-            if (name == "CommunicationInformation.ConnectionState") return new ConnectionStateValue(EConnectionState.Ok);
+            if (name == "CommunicationInformation.ConnectionState") return new ConnectionStateValue(EConnectionState.Comparing);
             if (name.StartsWith("Parameters.")) name = name.Substring("Parameters.".Length);
             DataObjectBase dataObject = _Container.Model[name];
             return dataObject == null ? null : dataObject.CoDIAValue;
