@@ -29,7 +29,7 @@ namespace dTRANS_T07.Tests.ComparisonGui
     /// J7, J8: the comparison screen as the frame opens it ("Compare datasets" in a window of its own),
     /// driven through its controls; screenshots go to dtrans-comparison-screen/ in the temporary folder.
     /// </summary>
-    public class ComparisonScreenTests : Comparison.ComparisonServer
+    public class ComparisonScreenTests : Comparison.ComparisonServer, IDisposable
     {
         private readonly FdtFrame.MainWindow _Frame;
         private Form _Window;
