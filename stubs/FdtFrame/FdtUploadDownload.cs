@@ -3,6 +3,7 @@
 // needs it (its dynamic alias, bound by the configuration), starts the transfer and keeps the answers.
 using CoDIA.BasicDataTypes;
 using CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules;
+using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.Interfaces;
 using CoDIA.Infrastructure.AsynchronousExecution;
 using CoDIA.Infrastructure.Exceptions;
 using CoDIA.Services.Application.Communication.UploadDownloadService;

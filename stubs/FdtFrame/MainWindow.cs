@@ -1,8 +1,10 @@
 // Stand-in for the FDT frame's main window: the DTM loaded through the application server, named by
 // its device tag, with the DTM's user interfaces (modules with a [Control]) and its functions from the
-// configuration listed beneath it, and the frame's FDT upload and download of the DTM (context menu)
-// with their state in the status bar, and its one-click print of the DTM's print catalog (context
-// menu). A user interface opens (double click or Enter) in a window of its own; closing that window
+// configuration listed beneath it, the frame's FDT upload and download of the DTM (context menu) with
+// their state in the status bar, its one-click print of the DTM's print catalog (context menu), the FDT
+// tag and the bus information the frame read through the DTM's FDT parameter port, and the FDT
+// documentation (online, offline) of the configured menu, opened in a window of its own on a double
+// click. A user interface opens (double click or Enter) in a window of its own; closing that window
 // closes the user interface (its control port is deactivated).
 using System.Collections.Generic;
 using System.Drawing;
@@ -40,7 +42,25 @@ namespace FdtFrame
                 TreeNode node = dtm.Nodes.Add(string.IsNullOrEmpty(function.Label) ? function.Name : function.Label);
                 node.Tag = function;
             }
+            if (frame != null)
+            {
+                dtm.Nodes.Add("FDT tag: " + frame.FdtTag);
+                dtm.Nodes.Add("Bus information: " + frame.BusInformation);
+                string menu = frame.GetConfigAttribute("DocumentationMenu");
+                dtm.Nodes.Add("FDT documentation online: " + menu).Tag = true;
+                dtm.Nodes.Add("FDT documentation offline: " + menu).Tag = false;
+                _Project.NodeMouseDoubleClick += delegate(object sender, TreeNodeMouseClickEventArgs e)
+                {
+                    if (e.Node.Tag is bool) ShowDocument(e.Node.Text, frame.GetDocumentation((bool)e.Node.Tag, menu));
+                };
+            }
             dtm.Expand();
+            // A user interface that cancels its own function (closes itself) has its window closed.
+            server.ControlCloseRequested += delegate(string moduleName)
+            {
+                Form open = OwnedForms.FirstOrDefault(f => ((Module)f.Tag).Name == moduleName);
+                if (open != null) BeginInvoke((MethodInvoker)open.Close);
+            };
             _Project.NodeMouseDoubleClick += delegate(object sender, TreeNodeMouseClickEventArgs e) { Open(e.Node); };
             _Project.KeyDown += delegate(object sender, KeyEventArgs e) { if (e.KeyCode == Keys.Enter) Open(_Project.SelectedNode); };
             if (frame != null)
@@ -109,6 +129,15 @@ namespace FdtFrame
         {
             Module module = node == null ? null : node.Tag as Module;
             if (module != null) OpenUserInterface(module);
+        }
+
+        /// <summary>Shows a document the DTM handed back in a window of its own.</summary>
+        public static Form ShowDocument(string title, string document)
+        {
+            Form window = new Form { Text = title, ClientSize = new Size(640, 420) };
+            window.Controls.Add(new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, Dock = DockStyle.Fill, Text = document ?? "(no document)" });
+            window.Show();
+            return window;
         }
     }
 }

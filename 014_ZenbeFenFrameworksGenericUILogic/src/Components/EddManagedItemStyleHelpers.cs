@@ -56,10 +56,18 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
 			UpdateVisibility();
 		}
 
+		/// <summary>The item's visibility, in the display area and on the navigation tree.</summary>
 		public void UpdateVisibility()
 		{
 			_ItemVisible = CalculateVisibility();
 			_Item.ItemVisible = _ItemVisible;
+			_Item.ItemNavTreeVisible = _ItemVisible && ShownOnNavigationTree;
+		}
+
+		/// <summary>Whether the item has a node of its own on the navigation tree.</summary>
+		protected virtual bool ShownOnNavigationTree
+		{
+			get { return true; }
 		}
 
 		/// <summary>True when the style changed; stylePageChanged tells whether the item became or stopped being a page.</summary>
@@ -79,7 +87,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
 		}
 	}
 
-	/// <summary>An entity item is visible while its entity is (its validity).</summary>
+	/// <summary>An entity item is visible while its entity is visible and valid (its validity; an image's shown state).</summary>
 	public class EddManagedEntityItemStyleHelper : EddManagedItemStyleHelper
 	{
 		public EddManagedEntityItemStyleHelper(EddManagedEntityItem item)
@@ -95,7 +103,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
 		protected override bool CalculateVisibility()
 		{
 			IEddEntityStateMachineSupport entity = Item.GetEntity() as IEddEntityStateMachineSupport;
-			return entity == null || entity.StateMachine.ParallelStates.Visible;
+			return entity == null || (entity.StateMachine.ParallelStates.Visible && entity.StateMachine.ParallelStates.Valid);
 		}
 	}
 
@@ -145,6 +153,11 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
 		protected override void OnStyleChanged(bool stylePageChanged)
 		{
 			Item.OnStyleChanged();
+		}
+
+		protected override bool ShownOnNavigationTree
+		{
+			get { return Item.IsNavigationTreeMenu; }
 		}
 
 		private bool Is(string name)
