@@ -125,7 +125,7 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.GUI
                         // When the response has not arrived yet, the locals are pushed and the
                         // sequence suspends. It later resumes at position 1 with this state
                         // restored from the context.
-                        if (!context.WaitForResponse(1))
+                        if (context.WaitForResponse(1))
                         {
                             context.PushObject(requestData);
                             context.PushObject(mShowOnlyDifferences);
