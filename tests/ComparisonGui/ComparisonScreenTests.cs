@@ -31,6 +31,7 @@ namespace dTRANS_T07.Tests.ComparisonGui
     /// </summary>
     public class ComparisonScreenTests : Comparison.ComparisonServer, IDisposable
     {
+        private readonly SynchronizationContext _PreviousContext = SynchronizationContext.Current;
         private readonly FdtFrame.MainWindow _Frame;
         private Form _Window;
         private CompareMainPanelDx _Panel;
@@ -47,6 +48,7 @@ namespace dTRANS_T07.Tests.ComparisonGui
         {
             _Frame.Close();
             base.Dispose();
+            SynchronizationContext.SetSynchronizationContext(_PreviousContext);
         }
 
         private void Open()
