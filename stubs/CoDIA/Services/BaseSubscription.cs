@@ -92,7 +92,10 @@ namespace CoDIA.Services.Implementation.Clients.Application.DataAccess.BaseSubsc
 
         public void PublishNotification(int subscriptionId, SubscriptionData[] data)
         {
-            CoDIA.Services.ClientNotification.Deliver(delegate { if (Published != null) Published(subscriptionId, data); });
+            // A publication nobody listens to yet (a subscriber that listens once its subscription is
+            // confirmed) arrives as a notification of its own.
+            if (Published != null) Published(subscriptionId, data);
+            else CoDIA.Services.ClientNotification.Deliver(delegate { if (Published != null) Published(subscriptionId, data); });
         }
     }
 }

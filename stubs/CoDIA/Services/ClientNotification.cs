@@ -1,5 +1,5 @@
 // Part of the CoDIA service clients' stand-in: how a notification (a function's progress and end, a
-// subscription's publication) reaches a client. On a user interface's thread it arrives through the
+// subscription's publication nobody listens to yet) reaches a client. On a user interface's thread it arrives through the
 // thread's message loop, after the call that caused it has returned (as the answer to the request that
 // caused it has by then); elsewhere at once.
 using System;
