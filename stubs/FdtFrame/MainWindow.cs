@@ -1,11 +1,14 @@
 // Stand-in for the FDT frame's main window: the DTM loaded through the application server, named by
 // its device tag, with the DTM's user interfaces (modules with a [Control]) and its functions from the
 // configuration listed beneath it, the frame's FDT upload and download of the DTM (context menu) with
-// their state in the status bar, the FDT tag and the bus information the frame read through the DTM's
-// FDT parameter port, and the FDT documentation (online, offline) of the configured menu, opened in a
-// window of its own on a double click. A user interface opens (double click or Enter) in a window of its
-// own; closing that window closes the user interface (its control port is deactivated).
+// their state in the status bar, its one-click print of the DTM's print catalog (context menu), the FDT
+// tag and the bus information the frame read through the DTM's FDT parameter port, and the FDT
+// documentation (online, offline) of the configured menu, opened in a window of its own on a double
+// click. A user interface opens (double click or Enter) in a window of its own; closing that window
+// closes the user interface (its control port is deactivated).
+using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.ApplicationModuleBuilder;
@@ -21,6 +24,7 @@ namespace FdtFrame
         public MainWindow(ApplicationServer server)
         {
             _Server = server;
+            ProvideShellFolders();
             Text = "FDT frame - dTRANS T07 DTM";
             ClientSize = new Size(520, 360);
             _Project.Dock = DockStyle.Fill;
@@ -65,7 +69,8 @@ namespace FdtFrame
                 _Project.ContextMenu = new ContextMenu(new[]
                 {
                     new MenuItem("Upload from device (FDT)", delegate { frame.UploadDownload.Upload(); }),
-                    new MenuItem("Download to device (FDT)", delegate { frame.UploadDownload.Download(); })
+                    new MenuItem("Download to device (FDT)", delegate { frame.UploadDownload.Download(); }),
+                    new MenuItem("One-click print", delegate { OneClickPrint(); })
                 });
                 frame.UploadDownload.Changed += delegate
                 {
@@ -92,6 +97,32 @@ namespace FdtFrame
             window.FormClosed += delegate { _Server.CloseControl(module.Name); };
             window.Show();
             return window;
+        }
+
+        /// <summary>
+        /// The frame's one-click print of the DTM's print catalog (its root item, the last comparison result):
+        /// the pages as PNG files in dtrans-one-click-print/ in the temporary folder; the files written.
+        /// </summary>
+        public List<string> OneClickPrint()
+        {
+            FramePrintPort print = (FramePrintPort)_Server.GetModule("Frame").GetPort("PrintPort");
+            if (print.CatalogHandle == null) print.OpenCatalog();
+            string directory = Path.Combine(Path.GetTempPath(), "dtrans-one-click-print");
+            List<string> pages = print.Catalog == null ? new List<string>() : print.Print(directory);
+            _Status.Text = "One-click print: " + pages.Count + " page(s) in " + directory;
+            return pages;
+        }
+
+        /// <summary>
+        /// The Windows shell's common documents folder in the registry (Mono's own here), which the DTM's
+        /// file pickers start from: the user's documents folder where the entry is missing.
+        /// </summary>
+        private static void ProvideShellFolders()
+        {
+            using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Explorer\Shell Folders"))
+            {
+                if (key.GetValue("Common Documents") == null) key.SetValue("Common Documents", System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal));
+            }
         }
 
         private void Open(TreeNode node)
