@@ -77,6 +77,7 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
         private readonly Dictionary<string, string[]> _Menus = new Dictionary<string, string[]>();
         private readonly Dictionary<string, object> _Values = new Dictionary<string, object>();
         private readonly Dictionary<string, string> _Styles = new Dictionary<string, string>();
+        private readonly Dictionary<string, EddVariableHandling> _Handlings = new Dictionary<string, EddVariableHandling>();
         private readonly Dictionary<string, List<Action>> _ValueListeners = new Dictionary<string, List<Action>>();
 
         public GuiHost()
@@ -140,6 +141,12 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
             _Styles[menu] = style;
         }
 
+        /// <summary>The handling of a variable (read and write where none is defined).</summary>
+        public void DefineHandling(string variable, EddVariableHandling handling)
+        {
+            _Handlings[variable] = handling;
+        }
+
         /// <summary>A new value of a variable, told to its observers.</summary>
         public void SetValue(string variable, object value)
         {
@@ -163,6 +170,18 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
             manager.Initialize(Bridge);
             manager.SetRootMenuByName(name, EddAccessType.Offline);
             return (EddManagedMenuItem)manager.RootMenuItem;
+        }
+
+        /// <summary>The control of a menu of the started DTM's offline data (tests/GenericUI/Logic/GenericUIHost), as its
+        /// user interface's menu manager builds it.</summary>
+        public static Control MenuControl(dTRANS_T07.Tests.GenericUI.Logic.GenericUIHost host, string menu)
+        {
+            host.Ui.InitializeUserInterface();
+            host.Ui.DtmRootMenuManager.SetRootMenuByName(menu, EddAccessType.Offline);
+            IEddMenuPresentationComponent component = (IEddMenuPresentationComponent)((EddManagedMenuItem)host.Ui.DtmRootMenuManager.RootMenuItem).CreatePresentation();
+            component.Initialize(host.Ui);
+            component.Initialize(host.DtmBridge);
+            return (Control)component.MenuControl;
         }
 
         private object CreateObserver(IEddEntity entity, Type observerType)
@@ -210,7 +229,7 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
             members["DisplayFormat"] = a => string.Empty;
             members["EditFormat"] = a => string.Empty;
             members["Ranges"] = a => new IEddRangeInterval[0];
-            members["Handling"] = a => EddVariableHandling.Read | EddVariableHandling.Write;
+            members["Handling"] = a => _Handlings.ContainsKey(name) ? _Handlings[name] : EddVariableHandling.Read | EddVariableHandling.Write;
             members["WriteValue"] = a => { _Values[name] = ((IEddVariableValue)a[0]).NativeValue; return true; };
             members["add_ValueChanged"] = a =>
             {

@@ -1,7 +1,11 @@
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using dTRANS_T07.Tests.GenericUI.Logic;
 using Xunit;
+using ZenbeFen.Frameworks.GenericUI.Logic.Components;
+using ZenbeFen.Frameworks.GenericUI.Logic.Messages;
+using ZenbeFen.Frameworks.GenericUI.Presentation.Components;
 using ZenbeFen.Frameworks.GenericUI.Presentation;
 using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls;
 using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls;
@@ -36,6 +40,31 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
                     Assert.True(top > panel.PointToClient(tag.PointToScreen(Point.Empty)).Y, "the static text stands below the variable before it");
                     Assert.True(panel.PointToClient(sensor.PointToScreen(Point.Empty)).Y >= top + text.Height, "and above the one after it");
                 });
+        }
+
+        /// <summary>The device description's sensor picture in the started DTM's menu: shown with its image while a
+        /// parameter it is for is selected.</summary>
+        [Fact]
+        public void ThePictureShowsItsImageWhileItsParameterIsSelected()
+        {
+            using (GenericUIHost host = new GenericUIHost())
+            {
+                Control panel = GuiHost.MenuControl(host, "offline_parameters");
+                EddImagePictureBox picture = null;
+                bool[] shown = new bool[2];
+                GuiHost.Show(panel, new Size(600, 400), () => (picture = DisplayAreaTests.All(panel).OfType<EddImagePictureBox>().FirstOrDefault()) != null, null, () =>
+                {
+                    shown[0] = picture.Visible;
+                    IEddManagedItem sensorType = ((EddManagedMenuItem)host.Ui.DtmRootMenuManager.RootMenuItem).ChildItems[1];
+                    host.Ui.SendMessage(new GuiDtmNavigationDisplaySynchronizeVariableMessage(null, sensorType.ItemID));
+                    for (int i = 0; i < 10; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
+                    shown[1] = picture.Visible;
+                });
+
+                Assert.Equal(new[] { false, true }, shown);
+                Assert.NotNull(picture.Image);
+                Assert.True(picture.Width > 0 && picture.Height > 0);
+            }
         }
 
         [Fact]
