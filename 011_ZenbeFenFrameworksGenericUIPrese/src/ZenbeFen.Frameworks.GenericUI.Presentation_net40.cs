@@ -690,12 +690,13 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
         [SuppressUnmanagedCodeSecurity()]
         private sealed class GuiUnsafeNativeMethods
         {
-            // user32.dll is not there under Mono: the focused control of the open forms, found managed.
+            // user32.dll is not there under Mono: the focused control of the active form, else of the
+            // form opened last that has one, found managed.
             public static IntPtr GetFocus()
             {
-                foreach (Form form in Application.OpenForms)
+                for (int i = Application.OpenForms.Count; i >= 0; i--)
                 {
-                    Control control = form;
+                    Control control = i == Application.OpenForms.Count ? Form.ActiveForm : Application.OpenForms[i];
                     while (control != null && !control.Focused)
                     {
                         Control next = null;

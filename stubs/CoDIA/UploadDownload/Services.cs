@@ -200,6 +200,7 @@ namespace CoDIA.Services.Application.DataAccess.DataAccessService
         Reset,
         Restore,
         StandardParameterization,
+        Write,
         Offline
     }
 
