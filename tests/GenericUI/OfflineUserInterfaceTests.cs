@@ -116,6 +116,23 @@ namespace dTRANS_T07.Tests.GenericUI
         }
 
         [Fact]
+        public void J2_F1ShowsTheHelpFileOfTheConfiguration()
+        {
+            string viewer = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "dtm-help-viewer.sh"), shown = viewer + ".shown";
+            System.IO.File.Delete(shown);
+            System.IO.File.WriteAllText(viewer, "#!/bin/sh\necho \"$@\" > " + shown + "\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + viewer).WaitForExit();
+            // Mono's help shows a file with the viewer this variable names.
+            Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", viewer);
+            DtmUserInterface ui = Open();
+
+            typeof(Control).GetMethod("ProcessDialogKey", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(ui, new object[] { Keys.F1 });
+            RunUntil(() => System.IO.File.Exists(shown) && System.IO.File.ReadAllText(shown).Length > 0);
+
+            Assert.Equal(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config", "dTRANS_T07_Help.html"), System.IO.File.ReadAllText(shown).Trim());
+        }
+
+        [Fact]
         public void J3_TheGuiLockCountsNestedLocksAndGivesTheFocusBackWhenTheLastEnds()
         {
             DtmUserInterface ui = Open();
