@@ -669,13 +669,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
         [SuppressUnmanagedCodeSecurity()]
         private sealed class GuiSafeNativeMethods
         {
-            // user32.dll is not there under Mono: the creating thread is told apart managed (the current
-            // thread for a control that needs no Invoke from it, none otherwise).
-            public static int GetWindowThreadProcessId(HandleRef hWnd, out int lpdwProcessId)
-            {
-                lpdwProcessId = System.Diagnostics.Process.GetCurrentProcess().Id;
-                return ((Control)hWnd.Wrapper).InvokeRequired ? 0 : System.Threading.Thread.CurrentThread.ManagedThreadId;
-            }
+            [DllImport("user32.dll", ExactSpelling = true, CharSet = CharSet.Auto)]
+            public static extern int GetWindowThreadProcessId(HandleRef hWnd, out int lpdwProcessId);
             public static int GetControlCreateThreadId(Control control)
             {
                 if (control == null || control.IsHandleCreated == false)
@@ -690,26 +685,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
         [SuppressUnmanagedCodeSecurity()]
         private sealed class GuiUnsafeNativeMethods
         {
-            // user32.dll is not there under Mono: the focused control of the active form, else of the
-            // form opened last that has one, found managed.
-            public static IntPtr GetFocus()
-            {
-                for (int i = Application.OpenForms.Count; i >= 0; i--)
-                {
-                    Control control = i == Application.OpenForms.Count ? Form.ActiveForm : Application.OpenForms[i];
-                    while (control != null && !control.Focused)
-                    {
-                        Control next = null;
-                        foreach (Control child in control.Controls)
-                        {
-                            if (child.ContainsFocus) next = child;
-                        }
-                        control = next;
-                    }
-                    if (control != null) return control.Handle;
-                }
-                return IntPtr.Zero;
-            }
+            [DllImport("user32.dll", ExactSpelling = true, CharSet = CharSet.Auto)]
+            public static extern IntPtr GetFocus();
         }
 
         #region IAsyncDisposable Members

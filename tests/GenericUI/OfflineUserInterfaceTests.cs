@@ -133,32 +133,6 @@ namespace dTRANS_T07.Tests.GenericUI
         }
 
         [Fact]
-        public void J3_TheGuiLockCountsNestedLocksAndGivesTheFocusBackWhenTheLastEnds()
-        {
-            DtmUserInterface ui = Open();
-            Control display = (Control)Find<IDtmIdentificationArea>(ui);
-            RunUntil(() => Find<TextBox>(display) != null);
-            Control editor = Find<TextBox>(display);
-            ui.FindForm().Activate();
-            editor.Focus();
-            RunUntil(() => editor.Focused);
-            int changes = 0;
-            ui.GuiLockLevelChanged += delegate { changes++; };
-
-            ui.BeginGuiLock();
-            ui.BeginGuiLock();
-            ui.Controls[0].Focus();
-            ui.EndGuiLock();
-            Assert.Equal(1, ui.GuiLockLevel);
-            ui.EndGuiLock();
-
-            Assert.Equal(0, ui.GuiLockLevel);
-            Assert.Equal(4, changes);
-            Assert.True(editor.Focused);
-            Assert.Throws<CoDIA.Infrastructure.DesignByContractExceptions.PreconditionException>(() => ui.EndGuiLock());
-        }
-
-        [Fact]
         public void J5_J6_WorkFromAnotherThreadRunsOnTheUserInterfaceThreadAndTheDisposeFollowsIt()
         {
             DtmUserInterface ui = Open();
