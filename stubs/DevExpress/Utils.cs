@@ -173,6 +173,8 @@ namespace DevExpress.Utils
             {
                 FormBorderStyle = FormBorderStyle.None; ShowInTaskbar = false; TopMost = true;
                 StartPosition = FormStartPosition.Manual; BackColor = SystemColors.Info;
+                // A hint never takes the focus: Mono focuses every form it shows, whatever ShowWithoutActivation says.
+                Enabled = false;
             }
             protected override bool ShowWithoutActivation { get { return true; } }
             protected override void OnTextChanged(EventArgs e) { base.OnTextChanged(e); Invalidate(); }

@@ -564,7 +564,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA
 			if (dataObject is EDDBitEnumerated16DataObject) return EddVariableTypeCode.BitEnumeration;
 			if (Enumeration(dataObject) != null) return EddVariableTypeCode.Enumerated;
 			if (dataObject is FloatDataObject) return EddVariableTypeCode.Float32;
-			if (dataObject is StringDataObject) return EddVariableTypeCode.AsciiString;
+			if (dataObject is StringDataObject) return EddVariableTypeCode.String;
 			return EddVariableTypeCode.Unsigned32;
 		}
 
@@ -600,7 +600,9 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA
 			}
 		}
 
-		private sealed class VariableType : IEddVariableType
+		/// <summary>A data object's type; its range is that of the type (the description declares no string length,
+		/// so every text is in range).</summary>
+		private sealed class VariableType : IEddVariableType, IEddTypeRange
 		{
 			public VariableType(EddVariableTypeCode code)
 			{
@@ -610,7 +612,14 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA
 			public EddVariableTypeCode VariableTypeCode { get; private set; }
 			public bool ScalingFactorEnabled { get { return false; } }
 			public double ScalingFactor { get { return 1; } }
-			public IEddTypeRange TypeRange { get { return null; } }
+			public IEddTypeRange TypeRange { get { return this; } }
+			object IEddTypeRange.Max { get { return null; } }
+
+			bool IEddTypeRange.IsValueInRange(string value, out bool valueTooLong)
+			{
+				valueTooLong = false;
+				return true;
+			}
 		}
 
 		private sealed class RangeInterval : IEddRangeInterval

@@ -1,7 +1,9 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using dTRANS_T07.Tests.GenericUI.Logic;
 using Xunit;
 using ZenbeFen.Frameworks.GenericUI.Presentation;
 using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls;
@@ -38,6 +40,28 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
                 editor.ShowingWrongValue = true;
                 Assert.Equal(Color.LightPink.ToArgb(), editor.MaskBox.BackColor.ToArgb());
             });
+        }
+
+        /// <summary>A value typed into the text editor of the started DTM's menu and accepted with Enter reaches the
+        /// device model's offline data through 014's edit state machine.</summary>
+        [Fact]
+        public void ATypedValueAcceptedWithEnterIsWrittenToTheDeviceModel()
+        {
+            using (GenericUIHost host = new GenericUIHost())
+            {
+                Control panel = GuiHost.MenuControl(host, "offline_parameters");
+                EddTextBox tag = null;
+                GuiHost.Show(panel, new Size(520, 300), () => (tag = DisplayAreaTests.All(panel).OfType<EddTextBox>().FirstOrDefault(e => e.Text == "TT-101")) != null, null, () =>
+                {
+                    tag.MaskBox.Focus();
+                    tag.MaskBox.Text = "TT-202";
+                    PressKey(tag.MaskBox, Keys.Enter);
+                    for (int i = 0; i < 10; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
+                    Assert.Equal("TT-202", tag.Text);
+                });
+
+                Assert.Equal("TT-202", host.Offline.Model["Tag"].CoDIAValue.ToString());
+            }
         }
     }
 }

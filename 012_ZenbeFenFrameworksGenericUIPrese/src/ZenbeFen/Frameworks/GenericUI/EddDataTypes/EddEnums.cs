@@ -141,7 +141,7 @@ namespace ZenbeFen.Frameworks.GenericUI.EddDataTypes
 		VTC_FixedLengthSignedInteger = 1002, VTC_FixedLengthUnsignedInteger = 1003, VTC_Float = Float32,
 		VTC_DoublePrecisionFloat = Float64, VTC_FloatAsFixedDecimalPoint = 1004, VTC_SignedNormalized = 1005,
 		VTC_UnsignedNormalized = 1006, VTC_Enumerated = Enumerated, VTC_BitEnumerated = BitEnumeration, VTC_Index = 1007,
-		VTC_String = AsciiString, VTC_Password = PasswordASCII, VTC_Binary = 1008, VTC_Date = 1009, VTC_Time = 1010,
+		VTC_String = String, VTC_Password = PasswordASCII, VTC_Binary = 1008, VTC_Date = 1009, VTC_Time = 1010,
 		VTC_Language = 1011,
 		VarInteger, VarFloat, VarDouble, VarEnumerationValue, VarEnumerationValues, VarBitEnumeration,
 		VarCommandConfirm, VarCommandIndicator, VarCommandSelect, VarIndex, VarBool, VarString, VarDate,
