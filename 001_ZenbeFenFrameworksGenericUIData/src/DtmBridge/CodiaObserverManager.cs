@@ -512,10 +512,11 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA
 				}
 			}
 
-			/// <summary>Writable unless the data object is read-only on the device.</summary>
+			/// <summary>Virtual for a variable of the DTM only (never on the device, such as a wizard's buttons), else
+			/// writable unless the data object is read-only on the device.</summary>
 			public EddVariableHandling Handling
 			{
-				get { return DataObject != null && !DataObject.IsDeviceWritable ? 0 : EddVariableHandling.Write; }
+				get { return DataObject != null && DataObject.IsLocal ? EddVariableHandling.Virtual : DataObject != null && !DataObject.IsDeviceWritable ? 0 : EddVariableHandling.Write; }
 			}
 
 			public bool WriteValue(IEddVariableValue value)

@@ -358,7 +358,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.EddEntities
 
 		private void UpdateReadonlyState()
 		{
-			_StateMachine.SetState(EddEntityParallelState.ReadonlyState, (_Handling & EddVariableHandling.Write) == 0);
+			// A virtual variable lives in the DTM only and is written there.
+			_StateMachine.SetState(EddEntityParallelState.ReadonlyState, (_Handling & (EddVariableHandling.Write | EddVariableHandling.Virtual)) == 0);
 		}
 
 		#endregion

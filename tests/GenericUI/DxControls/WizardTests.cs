@@ -3,20 +3,23 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
+using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
 using ZenbeFen.Frameworks.GenericUI.Logic.Messages;
 using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls;
 using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls;
 
 namespace dTRANS_T07.Tests.GenericUI.DxControls
 {
-    /// <summary>J7: a wizard menu in the display area: its pages as tabs with the wizard navigator's buttons,
-    /// the page pointer variable choosing the page.</summary>
+    /// <summary>J7: a wizard menu in the display area: its pages as tabs with the wizard navigator's buttons (bound
+    /// to virtual variables: pressing one writes its start value), the page pointer variable choosing the page.</summary>
     public class WizardTests
     {
         [Fact]
-        public void TheWizardShowsItsPagesAndThePagePointerSelectsThePage()
+        public void TheWizardButtonsAreEnabledAndThePagePointerStepsThePages()
         {
             GuiHost host = new GuiHost();
+            foreach (string button in new[] { "silCodingKey", "silAccessCode", "silDeviceCommand" }) host.DefineHandling(button, EddVariableHandling.Virtual);
+            host.SetValue("silAccessCode", 5u);
             host.DefineMenu("SetupWizard", "Page1", "Page2", "silCodingKey", "silAccessCode", "silDeviceCommand", "configChangeCounter");
             host.DefineStyle("SetupWizard", "WIZARD");
             host.DefineMenu("Page1", "Tag");
@@ -29,6 +32,9 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
             var wizard = host.BuildMenu("SetupWizard");
             bool sent = false;
             EddMenuTabControl tabs = null;
+            WizardButton[] buttons = null;
+            bool[] enabled = null;
+            System.Collections.Generic.List<int> pages = new System.Collections.Generic.List<int>();
             GuiHost.Show(area, new Size(520, 300), () =>
                 {
                     if (area.IsHandleCreated && !sent)
@@ -41,13 +47,23 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
                 },
                 Path.Combine(Path.GetTempPath(), "wizard.png"), () =>
                 {
-                    host.SetValue("configChangeCounter", 1u);
-                    for (int i = 0; i < 20; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
+                    buttons = DisplayAreaTests.All(area).OfType<WizardButton>().Where(b => b.Text.Length > 0).ToArray();
+                    enabled = buttons.Select(b => b.Enabled).ToArray();
+                    buttons[1].PerformClick();
+                    // The wizard's method answers by moving the page pointer.
+                    foreach (uint page in new[] { 1u, 0u })
+                    {
+                        host.SetValue("configChangeCounter", page);
+                        for (int i = 0; i < 20; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
+                        pages.Add(tabs.SelectedIndex);
+                    }
                 });
 
+            Assert.Equal(new[] { "silCodingKey", "silAccessCode", "silDeviceCommand" }, buttons.Select(b => b.Text));
+            Assert.Equal(new[] { true, true, true }, enabled);
+            Assert.Equal(0u, host.ValueOf("silAccessCode"));
+            Assert.Equal(new[] { 1, 0 }, pages);
             Assert.Equal(2, tabs.TabCount);
-            Assert.True(DisplayAreaTests.All(area).OfType<GuiWizardPagesNavigator>().Single().Controls.OfType<WizardButton>().Count() >= 3);
-            Assert.Equal(1, tabs.SelectedIndex);
         }
     }
 }
