@@ -143,9 +143,11 @@ namespace ZenbeFen.Frameworks.GenericUI.EddDataTypes
 		VTC_UnsignedNormalized = 1006, VTC_Enumerated = Enumerated, VTC_BitEnumerated = BitEnumeration, VTC_Index = 1007,
 		VTC_String = String, VTC_Password = PasswordASCII, VTC_Binary = 1008, VTC_Date = 1009, VTC_Time = 1010,
 		VTC_Language = 1011,
-		VarInteger, VarFloat, VarDouble, VarEnumerationValue, VarEnumerationValues, VarBitEnumeration,
-		VarCommandConfirm, VarCommandIndicator, VarCommandSelect, VarIndex, VarBool, VarString, VarDate,
-		VarTimeDate, VarTimeValue, VarUnsigned8, VarUnsigned16, VarUnsigned24, VarUnsigned32,
+		// (the managed variable item's names of the same types are the same values)
+		VarInteger = Integer32, VarFloat = Float32, VarDouble = Float64, VarEnumerationValue = Enumerated, VarEnumerationValues = 1012,
+		VarBitEnumeration = BitEnumeration, VarCommandConfirm = 1013, VarCommandIndicator = 1014, VarCommandSelect = 1015,
+		VarIndex = VTC_Index, VarBool = 1016, VarString = String, VarDate = DateEDD, VarTimeDate = DateAndTimeEDD,
+		VarTimeValue = TimeValueEDD, VarUnsigned8 = 1017, VarUnsigned16 = 1018, VarUnsigned24 = 1019, VarUnsigned32 = Unsigned32,
 	}
 
 	/// <summary>How an image menu item is shown (read by 014's image presentation).</summary>
