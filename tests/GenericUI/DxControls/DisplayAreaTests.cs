@@ -42,6 +42,7 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
             EddTextBox tagEditor = All(panel).OfType<EddTextBox>().First(e => e.Text == "TT-101");
             EddComboBox sensorEditor = All(panel).OfType<EddComboBox>().First();
             Assert.Equal("Pt100 (IEC 60751)", sensorEditor.Text);
+            Assert.True(sensorEditor.Width >= sensorEditor.CalcBestSize().Width, "the combo box is as wide as its widest item");
             Point tagAt = panel.PointToClient(tag.PointToScreen(Point.Empty));
             Point sensorAt = panel.PointToClient(sensor.PointToScreen(Point.Empty));
             Point editorAt = panel.PointToClient(tagEditor.PointToScreen(Point.Empty));
@@ -71,9 +72,40 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
             Assert.True(group.Height > 40, "the group box grows to its content");
         }
     
-        /// <summary>J3: the display area shows the DTM's root menu.</summary>
+        /// <summary>J3/J5: a root menu of MENU style is docked in the display area as a bar of its sub-menus.</summary>
         [Fact]
-        public void TheDisplayAreaShowsTheRootMenu()
+        public void AMenuStyleRootIsShownAsABarOfItsMenus()
+        {
+            GuiHost host = new GuiHost();
+            host.DefineMenu("RootMenu", "Parameters");
+            host.DefineStyle("RootMenu", "MENU");
+            host.DefineMenu("Parameters", "Tag");
+            host.DefineStyle("Parameters", "WINDOW");
+            DtmDisplayArea area = (DtmDisplayArea)host.Factory.CreateDtmDisplayArea();
+            area.Initialize(host.UserInterface);
+            area.Initialize(host.Bridge);
+            EddManagedMenuItem menu = host.BuildMenu("RootMenu");
+            bool sent = false;
+            GuiHost.Show(area, new Size(520, 300), () =>
+                {
+                    if (area.IsHandleCreated && !sent)
+                    {
+                        sent = true;
+                        host.Logic.SendMessage(new GuiDtmRootMenuMessage(menu));
+                    }
+                    return All(area).OfType<EddMenuBarControl>().Any(b => b.Items.Count > 0);
+                });
+
+            EddMenuBarControl bar = All(area).OfType<EddMenuBarControl>().Single();
+            Assert.Same(area, bar.Parent);
+            Assert.Equal("Parameters", bar.Items.Cast<GuiBarButtonItem>().Single().Text);
+        }
+
+        /// <summary>J3/J12: the display area shows the DTM's root menu; one larger than the area scrolls.</summary>
+        [Theory]
+        [InlineData(520, 300)]
+        [InlineData(250, 120)]
+        public void TheDisplayAreaShowsTheRootMenu(int width, int height)
         {
             GuiHost host = new GuiHost();
             host.DefineMenu("DeviceMenu", "Tag", "sensorType_global", "Sensor");
@@ -83,7 +115,8 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
             area.Initialize(host.Bridge);
             EddManagedMenuItem menu = host.BuildMenu("DeviceMenu");
             bool sent = false;
-            GuiHost.Show(area, new Size(520, 300), () =>
+            bool scrolls = false;
+            GuiHost.Show(area, new Size(width, height), () =>
                 {
                     if (area.IsHandleCreated && !sent)
                     {
@@ -92,9 +125,14 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
                     }
                     return All(area).OfType<EddComboBox>().Count() == 2;
                 },
-                Path.Combine(Path.GetTempPath(), "display-area.png"));
+                Path.Combine(Path.GetTempPath(), "display-area-" + width + ".png"), () =>
+                {
+                    ScrollableControl scroller = All(area).OfType<GuiScrollableControl>().First();
+                    scrolls = scroller.HorizontalScroll.Visible && scroller.VerticalScroll.Visible;
+                });
 
             Assert.Contains(All(area).OfType<EddTextBox>(), e => e.Text == "TT-101");
+            Assert.Equal(width < 300, scrolls);
             Assert.Equal(new[] { "Pt100 (IEC 60751)", "Normal operation" }, All(area).OfType<EddComboBox>().Select(c => c.Text).ToArray());
             Assert.Equal("Sensor", All(area).OfType<EddMenuGroupBox>().Single().Text);
         }
