@@ -116,6 +116,23 @@ namespace dTRANS_T07.Tests.GenericUI
         }
 
         [Fact]
+        public void TheTabbedLayoutShowsTheRootMenusMenusAsTabsInsteadOfTheTree()
+        {
+            Module module = _Server.GetModule("Offline parameterization");
+            string configuration = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config", "GuiConfiguration.Tabbed.xml");
+            System.IO.File.WriteAllText(configuration, System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, (string)module.ControlPort.ModuleConfig["GuiConfiguration"]))
+                .Replace(">Standard<", ">Tabbed<"));
+            module.ControlPort.ModuleConfig["GuiConfiguration"] = configuration;
+            DtmUserInterface ui = (DtmUserInterface)_Frame.OpenUserInterface(module).Controls[0];
+            IDtmTabbedNavigationArea tabs = Find<IDtmTabbedNavigationArea>(ui);
+            RunUntil(() => tabs.RootItem != null);
+
+            Assert.Null(Find<IDtmNavigationArea>(ui));
+            Assert.Equal("offline_root_menu", ((IEddManagedEntityItem)tabs.RootItem).Entity.EntityName);
+            Assert.Contains("Parameters", Texts((Control)tabs));
+        }
+
+        [Fact]
         public void J2_F1ShowsTheHelpFileOfTheConfiguration()
         {
             string viewer = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "dtm-help-viewer.sh"), shown = viewer + ".shown";

@@ -88,6 +88,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Controls
 			if (_DtmRootMenuManager == null)
 			{
 				_DtmRootMenuManager = new EddMenuManager();
+				// The navigation areas learn each new root menu from the bus.
+				_DtmRootMenuManager.RootMenuItemChanged += delegate { SendMessage(new GuiDtmRootMenuMessage(_DtmRootMenuManager.RootMenuItem)); };
 			}
 			_DtmRootMenuManager.Initialize(_UserInterface);
 			_DtmRootMenuManager.Initialize(dtmBridge);

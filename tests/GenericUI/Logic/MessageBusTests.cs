@@ -64,11 +64,13 @@ namespace dTRANS_T07.Tests.GenericUI.Logic
             Assert.Same(_Host.Ui.DtmRootMenuManager.RootMenuItem, get.RootMenuItem);
             Assert.Contains(get, sender.Received);
             Assert.IsAssignableFrom<IGuiInitializeDataControlMessage>(sender.Received[0]);
+            // A new root menu is told to every client.
+            Assert.Same(_Host.Ui.DtmRootMenuManager.RootMenuItem, ((GuiDtmRootMenuMessage)sender.Received[1]).RootMenuItem);
 
             _Host.Ui.UnregisterClient(sender);
             _Host.Ui.SendMessage(new GuiDtmGetRootMenuMessage());
-            Assert.Equal(2, sender.Received.Count);
-            Assert.Equal(3, navigation.Received.Count);
+            Assert.Equal(3, sender.Received.Count);
+            Assert.Equal(4, navigation.Received.Count);
         }
     }
 }
