@@ -118,18 +118,48 @@ namespace dTRANS_T07.Tests.GenericUI
         [Fact]
         public void TheTabbedLayoutShowsTheRootMenusMenusAsTabsInsteadOfTheTree()
         {
-            Module module = _Server.GetModule("Offline parameterization");
-            string configuration = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config", "GuiConfiguration.Tabbed.xml");
-            System.IO.File.WriteAllText(configuration, System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, (string)module.ControlPort.ModuleConfig["GuiConfiguration"]))
-                .Replace(">Standard<", ">Tabbed<"));
-            module.ControlPort.ModuleConfig["GuiConfiguration"] = configuration;
-            DtmUserInterface ui = (DtmUserInterface)_Frame.OpenUserInterface(module).Controls[0];
+            DtmUserInterface ui = OpenConfigured("GuiConfiguration.Tabbed.xml", xml => xml.Replace(">Standard<", ">Tabbed<"));
             IDtmTabbedNavigationArea tabs = Find<IDtmTabbedNavigationArea>(ui);
             RunUntil(() => tabs.RootItem != null);
 
             Assert.Null(Find<IDtmNavigationArea>(ui));
             Assert.Equal("offline_root_menu", ((IEddManagedEntityItem)tabs.RootItem).Entity.EntityName);
             Assert.Contains("Parameters", Texts((Control)tabs));
+        }
+
+        /// <summary>Opens the user interface with its GUI configuration changed by the edit (a copy beside the program).</summary>
+        private DtmUserInterface OpenConfigured(string name, Func<string, string> edit)
+        {
+            Module module = _Server.GetModule("Offline parameterization");
+            string configuration = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config", name);
+            System.IO.File.WriteAllText(configuration, edit(System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, (string)module.ControlPort.ModuleConfig["GuiConfiguration"]))));
+            module.ControlPort.ModuleConfig["GuiConfiguration"] = configuration;
+            return (DtmUserInterface)_Frame.OpenUserInterface(module).Controls[0];
+        }
+
+        [Fact]
+        public void J7_AToolbarFunctionButtonRunsTheDtmFunctionAndIsDisabledUntilItStarted()
+        {
+            RENVENIA.UploadDownloadManagerBO.Data.UDMDataRoot data = ((RENVENIA.UploadDownloadManagerBO.Data.UDMDataSet)_Server.GetModule("UploadDownloadManagerBO").Dataset).Root;
+            // The file the Save/Restore assistant would have chosen.
+            data.SaveFile.FileName.Value = "offline-toolbar.deh";
+            data.SaveFile.DirectoryName.Value = System.IO.Path.GetTempPath();
+            string saved = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "offline-toolbar.deh");
+            System.IO.File.Delete(saved);
+            DtmUserInterface ui = OpenConfigured("GuiConfiguration.Functions.xml", xml => xml.Replace("<Section Name=\"DtmHelp\">",
+                "<Section Name=\"Save\"><Value Name=\"ItemType\">FunctionButton</Value><Value Name=\"Function\">UDM_SaveFile</Value>"
+                + "<Value Name=\"ParameterLabel\">Save to file</Value></Section><Section Name=\"DtmHelp\">"));
+            Control toolBar = (Control)Find<IDtmToolBar>(ui);
+            ToolStripItem button = null;
+            RunUntil(() => (button = Find<ToolStrip>(toolBar).Items.Cast<ToolStripItem>().FirstOrDefault(i => i.Text == "Save to file")) != null);
+            Assert.True(button.Enabled);
+
+            button.PerformClick();
+            Assert.False(button.Enabled);
+            RunUntil(() => button.Enabled && System.IO.File.Exists(saved));
+
+            Assert.True(button.Enabled);
+            Assert.True(System.IO.File.Exists(saved));
         }
 
         [Fact]

@@ -124,10 +124,10 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA
 			get { return ServiceManager.DataAccessService.Client; }
 		}
 
-		/// <summary>The DTM declares no functions of its own to the user interface.</summary>
+		/// <summary>A DTM function the user interface offers (a toolbar button, a method's result), run on the port's function execution service.</summary>
 		public IDtmFunction DtmFunction(string functionId)
 		{
-			return null;
+			return functionId == null ? null : new CodiaDtmFunction(this, functionId);
 		}
 
 		public IDtmShowHelpCommand CreateDtmShowHelpCommand(HelpOrigin origin, string helpContext)
@@ -149,6 +149,75 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA
 		{
 			FunctionFinishedEventArgs function = functionHandle as FunctionFinishedEventArgs;
 			return new FunctionCommand(this, null, function == null ? null : function.FunctionHandle);
+		}
+
+		/// <summary>
+		/// A DTM function: its label the one the application server lists for it, else its id; enabled while a
+		/// function execution service is bound to the port.
+		/// </summary>
+		private sealed class CodiaDtmFunction : IDtmFunction
+		{
+			private readonly CodiaDtmBridge _Bridge;
+
+			public CodiaDtmFunction(CodiaDtmBridge bridge, string id)
+			{
+				_Bridge = bridge;
+				Id = id;
+			}
+
+			public string Id { get; private set; }
+
+			public bool IsEnabled
+			{
+				get { return !_Bridge.IsDisposed && _Bridge.ServiceManager.FunctionExecutionService.Server != null; }
+			}
+
+			public bool IsVisible
+			{
+				get { return true; }
+			}
+
+			public string Text
+			{
+				get
+				{
+					var server = _Bridge.ControlPort == null ? null : _Bridge.ControlPort.ApplicationServer;
+					var function = server == null ? null : System.Linq.Enumerable.FirstOrDefault(server.Functions, f => f.Name == Id);
+					return function == null || string.IsNullOrEmpty(function.Label) ? Id : function.Label;
+				}
+			}
+
+			public System.Drawing.Image Image
+			{
+				get { return null; }
+			}
+
+			private EventHandler _FunctionChanged;
+
+			/// <summary>A new subscriber is told the function's state through the user interface's message loop (after it has joined).</summary>
+			public event EventHandler FunctionChanged
+			{
+				add
+				{
+					_FunctionChanged += value;
+					System.Windows.Forms.Control ui = _Bridge._UserInterface;
+					if (ui.IsHandleCreated) ui.BeginInvoke(new System.Windows.Forms.MethodInvoker(Tell));
+					else ui.HandleCreated += TellWhenCreated;
+				}
+				remove { _FunctionChanged -= value; }
+			}
+
+			private void TellWhenCreated(object sender, EventArgs e)
+			{
+				_Bridge._UserInterface.HandleCreated -= TellWhenCreated;
+				_Bridge._UserInterface.BeginInvoke(new System.Windows.Forms.MethodInvoker(Tell));
+			}
+
+			private void Tell()
+			{
+				EventHandler changed = _FunctionChanged;
+				if (changed != null && !_Bridge.IsDisposed) changed(this, EventArgs.Empty);
+			}
 		}
 
 		/// <summary>The DTM state: the frame's user (module attribute UserRole) on the port's data source.</summary>
