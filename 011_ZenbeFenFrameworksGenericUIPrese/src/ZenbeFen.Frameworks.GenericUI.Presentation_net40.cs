@@ -669,8 +669,13 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
         [SuppressUnmanagedCodeSecurity()]
         private sealed class GuiSafeNativeMethods
         {
-            [DllImport("user32.dll", ExactSpelling = true, CharSet = CharSet.Auto)]
-            public static extern int GetWindowThreadProcessId(HandleRef hWnd, out int lpdwProcessId);
+            // user32.dll is not there under Mono: the thread that created the control's window, as Mono keeps it.
+            public static int GetWindowThreadProcessId(HandleRef hWnd, out int lpdwProcessId)
+            {
+                lpdwProcessId = System.Diagnostics.Process.GetCurrentProcess().Id;
+                object creator = typeof(Control).GetField("creator_thread", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(hWnd.Wrapper);
+                return ((System.Threading.Thread)creator).ManagedThreadId;
+            }
             public static int GetControlCreateThreadId(Control control)
             {
                 if (control == null || control.IsHandleCreated == false)
@@ -685,8 +690,11 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
         [SuppressUnmanagedCodeSecurity()]
         private sealed class GuiUnsafeNativeMethods
         {
-            [DllImport("user32.dll", ExactSpelling = true, CharSet = CharSet.Auto)]
-            public static extern IntPtr GetFocus();
+            // user32.dll is not there under Mono: the window with the keyboard focus, as Mono's window system driver knows it.
+            public static IntPtr GetFocus()
+            {
+                return (IntPtr)typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI").GetMethod("GetFocus", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Invoke(null, null);
+            }
         }
 
         #region IAsyncDisposable Members

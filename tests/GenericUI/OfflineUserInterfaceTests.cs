@@ -180,6 +180,35 @@ namespace dTRANS_T07.Tests.GenericUI
         }
 
         [Fact]
+        public void J3_TheGuiLockCountsNestedLocksAndGivesTheFocusBackWhenTheLastEnds()
+        {
+            DtmUserInterface ui = Open();
+            Control identification = (Control)Find<IDtmIdentificationArea>(ui);
+            RunUntil(() => Find<TextBox>(identification) != null);
+            Control editor = Find<TextBox>(identification);
+            ui.FindForm().Activate();
+            editor.Focus();
+            RunUntil(() => editor.Focused);
+            int changes = 0;
+            ui.GuiLockLevelChanged += delegate { changes++; };
+
+            ui.BeginGuiLock();
+            ui.BeginGuiLock();
+            Func<Control, System.Collections.Generic.IEnumerable<Control>> all = null;
+            all = parent => parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(all(c)));
+            all(ui).First(c => c != editor && c.CanSelect && c is TextBoxBase).Focus();
+            Assert.False(editor.Focused);
+            ui.EndGuiLock();
+            Assert.Equal(1, ui.GuiLockLevel);
+            ui.EndGuiLock();
+
+            Assert.Equal(0, ui.GuiLockLevel);
+            Assert.Equal(4, changes);
+            Assert.True(editor.Focused);
+            Assert.Throws<CoDIA.Infrastructure.DesignByContractExceptions.PreconditionException>(() => ui.EndGuiLock());
+        }
+
+        [Fact]
         public void J5_J6_WorkFromAnotherThreadRunsOnTheUserInterfaceThreadAndTheDisposeFollowsIt()
         {
             DtmUserInterface ui = Open();
