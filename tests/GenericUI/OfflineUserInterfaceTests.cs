@@ -116,6 +116,53 @@ namespace dTRANS_T07.Tests.GenericUI
         }
 
         [Fact]
+        public void TheTabbedLayoutShowsTheRootMenusMenusAsTabsInsteadOfTheTree()
+        {
+            DtmUserInterface ui = OpenConfigured("GuiConfiguration.Tabbed.xml", xml => xml.Replace(">Standard<", ">Tabbed<"));
+            IDtmTabbedNavigationArea tabs = Find<IDtmTabbedNavigationArea>(ui);
+            RunUntil(() => tabs.RootItem != null);
+
+            Assert.Null(Find<IDtmNavigationArea>(ui));
+            Assert.Equal("offline_root_menu", ((IEddManagedEntityItem)tabs.RootItem).Entity.EntityName);
+            Assert.Contains("Parameters", Texts((Control)tabs));
+        }
+
+        /// <summary>Opens the user interface with its GUI configuration changed by the edit (a copy beside the program).</summary>
+        private DtmUserInterface OpenConfigured(string name, Func<string, string> edit)
+        {
+            Module module = _Server.GetModule("Offline parameterization");
+            string configuration = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config", name);
+            System.IO.File.WriteAllText(configuration, edit(System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, (string)module.ControlPort.ModuleConfig["GuiConfiguration"]))));
+            module.ControlPort.ModuleConfig["GuiConfiguration"] = configuration;
+            return (DtmUserInterface)_Frame.OpenUserInterface(module).Controls[0];
+        }
+
+        [Fact]
+        public void J7_AToolbarFunctionButtonRunsTheDtmFunctionAndIsDisabledUntilItStarted()
+        {
+            RENVENIA.UploadDownloadManagerBO.Data.UDMDataRoot data = ((RENVENIA.UploadDownloadManagerBO.Data.UDMDataSet)_Server.GetModule("UploadDownloadManagerBO").Dataset).Root;
+            // The file the Save/Restore assistant would have chosen.
+            data.SaveFile.FileName.Value = "offline-toolbar.deh";
+            data.SaveFile.DirectoryName.Value = System.IO.Path.GetTempPath();
+            string saved = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "offline-toolbar.deh");
+            System.IO.File.Delete(saved);
+            DtmUserInterface ui = OpenConfigured("GuiConfiguration.Functions.xml", xml => xml.Replace("<Section Name=\"DtmHelp\">",
+                "<Section Name=\"Save\"><Value Name=\"ItemType\">FunctionButton</Value><Value Name=\"Function\">UDM_SaveFile</Value>"
+                + "<Value Name=\"ParameterLabel\">Save to file</Value></Section><Section Name=\"DtmHelp\">"));
+            Control toolBar = (Control)Find<IDtmToolBar>(ui);
+            ToolStripItem button = null;
+            RunUntil(() => (button = Find<ToolStrip>(toolBar).Items.Cast<ToolStripItem>().FirstOrDefault(i => i.Text == "Save to file")) != null);
+            Assert.True(button.Enabled);
+
+            button.PerformClick();
+            Assert.False(button.Enabled);
+            RunUntil(() => button.Enabled && System.IO.File.Exists(saved));
+
+            Assert.True(button.Enabled);
+            Assert.True(System.IO.File.Exists(saved));
+        }
+
+        [Fact]
         public void J2_F1ShowsTheHelpFileOfTheConfiguration()
         {
             string viewer = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "dtm-help-viewer.sh"), shown = viewer + ".shown";
@@ -130,6 +177,35 @@ namespace dTRANS_T07.Tests.GenericUI
             RunUntil(() => System.IO.File.Exists(shown) && System.IO.File.ReadAllText(shown).Length > 0);
 
             Assert.Equal(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config", "dTRANS_T07_Help.html"), System.IO.File.ReadAllText(shown).Trim());
+        }
+
+        [Fact]
+        public void J3_TheGuiLockCountsNestedLocksAndGivesTheFocusBackWhenTheLastEnds()
+        {
+            DtmUserInterface ui = Open();
+            Control identification = (Control)Find<IDtmIdentificationArea>(ui);
+            RunUntil(() => Find<TextBox>(identification) != null);
+            Control editor = Find<TextBox>(identification);
+            ui.FindForm().Activate();
+            editor.Focus();
+            RunUntil(() => editor.Focused);
+            int changes = 0;
+            ui.GuiLockLevelChanged += delegate { changes++; };
+
+            ui.BeginGuiLock();
+            ui.BeginGuiLock();
+            Func<Control, System.Collections.Generic.IEnumerable<Control>> all = null;
+            all = parent => parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(all(c)));
+            all(ui).First(c => c != editor && c.CanSelect && c is TextBoxBase).Focus();
+            Assert.False(editor.Focused);
+            ui.EndGuiLock();
+            Assert.Equal(1, ui.GuiLockLevel);
+            ui.EndGuiLock();
+
+            Assert.Equal(0, ui.GuiLockLevel);
+            Assert.Equal(4, changes);
+            Assert.True(editor.Focused);
+            Assert.Throws<CoDIA.Infrastructure.DesignByContractExceptions.PreconditionException>(() => ui.EndGuiLock());
         }
 
         [Fact]
