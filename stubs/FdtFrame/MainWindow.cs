@@ -5,13 +5,18 @@
 // tag and the bus information the frame read through the DTM's FDT parameter port, and the FDT
 // documentation (online, offline) of the configured menu, opened in a window of its own on a double
 // click. A user interface opens (double click or Enter) in a window of its own; closing that window
-// closes the user interface (its control port is deactivated).
+// closes the user interface (its control port is deactivated). A function opens in the user interface of
+// the module that serves it: a wizard of the device model is started and its WIZARD menu shown.
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework;
+using CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules;
 using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.ApplicationModuleBuilder;
+using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
+using ZenbeFen.Frameworks.GenericUI.Presentation;
 
 namespace FdtFrame
 {
@@ -129,6 +134,21 @@ namespace FdtFrame
         {
             Module module = node == null ? null : node.Tag as Module;
             if (module != null) OpenUserInterface(module);
+            ModuleFunction function = node == null ? null : node.Tag as ModuleFunction;
+            if (function != null && _Server.GetModule(function.ModuleName).ControlType != null) OpenFunction(function);
+        }
+
+        /// <summary>
+        /// Opens a function in the user interface of the module that serves it: the device model's wizard
+        /// of that name is started on the online data and its WIZARD menu ("name_Wizard") shown.
+        /// </summary>
+        public Form OpenFunction(ModuleFunction function)
+        {
+            Form window = OpenUserInterface(_Server.GetModule(function.ModuleName));
+            DatasetMenuContainerBase online = (DatasetMenuContainerBase)((DirectDataAccessProviderPortBase)_Server.GetModule("DeviceModel").GetPort("OnlineDataAccessPort")).Dataset;
+            online.Model.GetMethod(function.Name).Show();
+            ((DtmUserInterfaceBase)window.Controls[0]).DtmRootMenuManager.SetRootMenuByName(function.Name + "_Wizard", EddAccessType.Read);
+            return window;
         }
 
         /// <summary>Shows a document the DTM handed back in a window of its own.</summary>

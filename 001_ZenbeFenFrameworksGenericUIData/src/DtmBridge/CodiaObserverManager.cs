@@ -202,9 +202,14 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA
 				remove { _ValueChanged -= value; }
 			}
 
+			/// <summary>An attribute has changed: the observer's data is delivered again.</summary>
 			private void OnAttributeChanged(DataObjectBase dataObject, string attribute)
 			{
-				OnValueChanged(dataObject);
+				if (!_IsDisposed)
+				{
+					Refresh();
+					RaiseValueChanged();
+				}
 			}
 
 			private void OnValueChanged(DataObjectBase dataObject)
@@ -512,11 +517,16 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA
 				}
 			}
 
-			/// <summary>Virtual for a variable of the DTM only (never on the device, such as a wizard's buttons), else
-			/// writable unless the data object is read-only on the device.</summary>
+			/// <summary>Virtual for a variable of the DTM only (never on the device, such as a wizard's buttons; a
+			/// button only while enabled), else writable unless the data object is read-only on the device.</summary>
 			public EddVariableHandling Handling
 			{
-				get { return DataObject != null && DataObject.IsLocal ? EddVariableHandling.Virtual : DataObject != null && !DataObject.IsDeviceWritable ? 0 : EddVariableHandling.Write; }
+				get
+				{
+					WizardButtonDataObject button = DataObject as WizardButtonDataObject;
+					if (button != null) return button.IsEnabled ? EddVariableHandling.Virtual : 0;
+					return DataObject != null && DataObject.IsLocal ? EddVariableHandling.Virtual : DataObject != null && !DataObject.IsDeviceWritable ? 0 : EddVariableHandling.Write;
+				}
 			}
 
 			public bool WriteValue(IEddVariableValue value)

@@ -169,9 +169,11 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
         protected override void Dispose(bool disposing)
         {
             // Removing a freshly created delegate works because delegates compare equal by target
-            // and method.
+            // and method. The tab control still bound is released first (its Disposed event would
+            // otherwise unbind the buttons after they are gone).
             if (disposing)
             {
+                Bind(null);
                 if (_WizardButtonPrevious != null)
                 {
                     _WizardButtonPrevious.LockedChanged -= new EventHandler(OnLockedChanged);
@@ -958,7 +960,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
             // The message carries false to hide the area. Without a bridge or user interface, only
             // a warning is logged.
             GuiDtmNavigationAreaToggleVisibilityMessage hideNavigationAreaMessage
-                    = new GuiDtmNavigationAreaToggleVisibilityMessage(eReason.UNKNOWN
+                    = new GuiDtmNavigationAreaToggleVisibilityMessage(eReason.WizardNotRunning
                                                                     , null
                                                                     , false);
             if(_DtmBridge != null && _DtmBridge.DtmUserInterface != null)
@@ -972,7 +974,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
         private void ShowNavigationArea()
         {
              GuiDtmNavigationAreaToggleVisibilityMessage showNavigationAreaMessage
-                     = new GuiDtmNavigationAreaToggleVisibilityMessage(eReason.UNKNOWN
+                     = new GuiDtmNavigationAreaToggleVisibilityMessage(eReason.WizardNotRunning
                                                                       , null
                                                                       , true);
              if (_DtmBridge != null && _DtmBridge.DtmUserInterface != null)

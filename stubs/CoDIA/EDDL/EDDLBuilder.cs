@@ -68,6 +68,7 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.EDDL.EDDLBuilder
                 method.Attach((string)element.Attribute("Name"), arguments, EDDDescription.Names(element, "Pages"),
                     ButtonType(element, "Next"), ButtonType(element, "Previous"), ButtonType(element, "Abort"));
                 model.AddMethod((string)element.Attribute("Name"), method, arguments);
+                EDDWizardMenu.Add(model, method);
             }
             container.Model = model;
             model.CalculateAll();

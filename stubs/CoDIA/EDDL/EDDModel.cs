@@ -83,6 +83,7 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.EDDL.EDDLBuilder
         /// <summary>Writes a value to a data object and (online, not LOCAL) to the device.</summary>
         public bool Write(DataObjectBase dataObject, CoDIAValue value)
         {
+            if (dataObject is WizardButtonDataObject) return ((WizardButtonDataObject)dataObject).Press();
             if (!IsOnline || dataObject.IsLocal)
             {
                 dataObject.RawValue = value;
@@ -101,6 +102,14 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.EDDL.EDDLBuilder
                 if (!(dataObject is EDDMenuDataObject)) success &= Read(dataObject);
             }
             return success;
+        }
+
+        /// <summary>The user has entered a value: the shown wizards that take it as an argument refresh their page.</summary>
+        internal void UserEntered(DataObjectBase dataObject)
+        {
+            List<object> dependents;
+            if (!_Dependents.TryGetValue(dataObject, out dependents)) return;
+            foreach (SequenceRule method in dependents.OfType<SequenceRule>().Where(m => m.IsShown).ToArray()) method.RefreshPage();
         }
 
         /// <summary>Reads again the arguments that rules asked to be kept fresh (e.g. the actual diagnostic code).</summary>

@@ -2,7 +2,7 @@
 // DirectDataAccessProviderPortBase hands out for a menu container (offline, session or online).
 // Names are those of the description, "Parameters.<variable>" or "<variable>"/"<menu>"; a read
 // answers with the value (online, as last read from the device) and the flags, a write goes
-// through the EDD model (online: to the device). Answers reach the client inside the request. The
+// through the EDD model (online: to the device); a shown wizard that takes the written value as an argument refreshes its page. Answers reach the client inside the request. The
 // EDD objects (menus, their items, the attributes of variables) are read as EDDObjectAccess names them.
 using System.Collections.Generic;
 using CoDIA.BasicDataTypes;
@@ -75,6 +75,7 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
                     return;
                 }
                 written.Add(request.ClientReference);
+                _Container.Model.UserEntered(dataObject);
             }
             _Client.WriteDataObjectsResponse(requestID, CoDIAException.Success, written.ToArray());
         }

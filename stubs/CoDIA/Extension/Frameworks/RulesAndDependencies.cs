@@ -173,6 +173,12 @@ namespace CoDIA.Extension.Frameworks.DataObjects.RulesAndDependencies
 
         internal EDDModel Model { get; set; }
 
+        /// <summary>True once the user interface has shown the wizard.</summary>
+        internal bool IsShown { get; private set; }
+
+        /// <summary>Raised after each calculation (the buttons and the page may have changed).</summary>
+        internal event Action Calculated;
+
         internal void Attach(string name, object[] arguments, IList<string> pages, EButtonType nextType, EButtonType previousType, EButtonType abortType)
         {
             Name = name;
@@ -244,6 +250,7 @@ namespace CoDIA.Extension.Frameworks.DataObjects.RulesAndDependencies
         /// <summary>The user interface opens the wizard: start page, one calculation, then the first refresh of the page.</summary>
         public void Show()
         {
+            IsShown = true;
             _CurrentPage = 0;
             _Calculating = true;
             try
@@ -373,6 +380,7 @@ namespace CoDIA.Extension.Frameworks.DataObjects.RulesAndDependencies
             {
                 _Calculating = false;
             }
+            if (Calculated != null) Calculated();
             Model.RunRefreshRequests();
         }
     }
