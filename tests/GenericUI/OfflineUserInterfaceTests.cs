@@ -106,6 +106,22 @@ namespace dTRANS_T07.Tests.GenericUI
             Assert.Contains("Sensor 2 connection:", texts);
         }
 
+        [Fact]
+        public void AMenuButtonOfTheShownMenuOpensItsMenuInTheTreeAndTheDisplayArea()
+        {
+            DtmUserInterface ui = Open();
+            IDtmNavigationTree tree = Find<IDtmNavigationArea>(ui).NavigationTrees[0];
+            Control display = (Control)Find<IDtmDisplayArea>(ui);
+            RunUntil(() => Find<IEddMenuBarControl>(display) != null);
+
+            // The bar's item for the menu "Parameters" clicks the menu's button, as a mouse click on it does.
+            object item = ((IGuiBarControl)Find<IEddMenuBarControl>(display)).Items[0];
+            item.GetType().GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(item, null);
+            RunUntil(() => tree.SelectedItem != null && Texts(display).Contains("-200"));
+            Assert.Equal("offline_parameters", ((IEddManagedEntityItem)tree.SelectedItem).Entity.EntityName);
+            Assert.Contains("Sensor 2 connection:", Texts(display));
+        }
+
         private static System.Collections.Generic.IEnumerable<string> Texts(Control parent)
         {
             foreach (Control child in parent.Controls)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.IO;
 using global::CoDIA.Infrastructure.AsynchronousExecution;
 using global::CoDIA.Infrastructure.DesignByContract;
@@ -12,10 +13,12 @@ using ZenbeFen.Frameworks.GenericUI.Configuration;
 using ZenbeFen.Frameworks.GenericUI.Data.DtmDataTypes;
 using ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA.CodiaLayer;
 using ZenbeFen.Frameworks.GenericUI.DtmDataTypes;
+using ZenbeFen.Frameworks.GenericUI.EddEntities;
 using ZenbeFen.Frameworks.GenericUI.GenericInterfaces.Common;
 using ZenbeFen.Frameworks.GenericUI.Logic.Messages;
 using ZenbeFen.Frameworks.GenericUI.Presentation;
 using ZenbeFen.Frameworks.GenericUI.Presentation.CoDIA;
+using ZenbeFen.Frameworks.GenericUI.Presentation.Components;
 using ZenbeFen.Frameworks.GenericUI.Presentation.Controls;
 
 // The GenericUI DTM bridge on CoDIA (missing from the repo; written from its users 016, 004, 015, 019 and
@@ -28,7 +31,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA
 	/// resource manager and services, the control factory the configuration names, the DTM state and the
 	/// command factory (help, invoke and cancel a DTM function).
 	/// </summary>
-	public class CodiaDtmBridge : IDtmBridge, IDtmCommandFactory
+	public class CodiaDtmBridge : IDtmBridge, IDtmCommandFactory, IEddCommandFactory
 	{
 		private readonly CodiaDtmUserInterfaceBase _UserInterface;
 		private IGuiConfiguration _GuiConfiguration;
@@ -113,10 +116,21 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA
 			get { return this; }
 		}
 
-		/// <summary>EDD methods are run by the observer manager's method observers; there is no separate factory.</summary>
+		/// <summary>Opens a menu (a menu button, an image's menu link); EDD methods are run by the observer manager's method observers.</summary>
 		public IEddCommandFactory EddCommandFactory
 		{
-			get { return null; }
+			get { return this; }
+		}
+
+		public IEddExecuteCommand CreateEddExecuteCommand(IEddEntity entity)
+		{
+			return new OpenMenuCommand(this, entity);
+		}
+
+		/// <summary>Both display modes open the menu in the display area: no dialog area is built here.</summary>
+		public IEddExecuteCommand CreateEddExecuteCommand(IEddEntity menu, DisplayMode displayMode)
+		{
+			return new OpenMenuCommand(this, menu);
 		}
 
 		public IObserverManager ObserverManager
@@ -267,6 +281,43 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA
 					return;
 				}
 				_Bridge.DtmUserInterface.SendMessage(new GuiDtmShowHelpMessage(null, path, _HelpContext));
+			}
+		}
+
+		/// <summary>
+		/// Opens a menu of the menu shown in the display area: the path of names from the navigation root
+		/// down to the shown menu, then the menu, goes to the navigation area, which selects what its tree
+		/// holds and hands the rest to the display area.
+		/// </summary>
+		private sealed class OpenMenuCommand : IEddExecuteCommand
+		{
+			private readonly CodiaDtmBridge _Bridge;
+			private readonly IEddEntity _Menu;
+
+			public OpenMenuCommand(CodiaDtmBridge bridge, IEddEntity menu)
+			{
+				_Bridge = bridge;
+				_Menu = menu;
+			}
+
+			public event GuiCommandFinishedEventHandler Finished;
+
+			public void Execute()
+			{
+				GuiDtmDisplayAreaGetCurrentMenuMessage current = new GuiDtmDisplayAreaGetCurrentMenuMessage();
+				_Bridge.DtmUserInterface.SendMessage(current);
+				ArrayList names = new ArrayList();
+				for (IEddManagedMenuItem item = current.CurrentMenu; item != null && item.GetParentManagedMenuItem(false) != null; item = item.GetParentManagedMenuItem(false))
+				{
+					names.Insert(0, item.Entity.EntityName);
+				}
+				names.Add(_Menu.EntityName);
+				_Bridge.DtmUserInterface.SendMessage(new GuiDtmNavigationAreaOpenMenuMessage(names));
+				if (Finished != null) Finished(this, new GuiCommandFinishedEventArgs());
+			}
+
+			public void Dispose()
+			{
 			}
 		}
 
