@@ -123,6 +123,32 @@ namespace dTRANS_T07.Tests.GenericUI
             ui.FindForm().Close();
         }
 
+        [Fact]
+        public void ASensorTypeChosenInItsEditorIsInTheOfflineDataAndItsRuleHidesTheSensor2Items()
+        {
+            Control display = OpenParameters();
+            ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.EddComboBox sensorType = All<ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.EddComboBox>(display).First();
+            DevExpress.XtraEditors.Controls.ImageComboBoxItem noSensor = sensorType.Properties.Items.Cast<DevExpress.XtraEditors.Controls.ImageComboBoxItem>().Single(item => item.Description == "No sensor");
+
+            sensorType.EditValue = noSensor.Value;
+            RunUntil(() => !Texts(display).Contains("Sensor 2 connection:"));
+
+            CoDIA.Extension.Frameworks.DataObjects.DataObjectBase stored = (CoDIA.Extension.Frameworks.DataObjects.DataObjectBase)((ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07.OfflineDeviceModelDataset)((ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07.Dataset)_Server.GetModule("DeviceModel").Dataset).DataObjectContainer).Model["sensorType_global"];
+            Assert.Equal(251, Convert.ToInt32(stored.RawValue));
+            Assert.DoesNotContain("Sensor 2 connection:", Texts(display));
+            Assert.Contains("Sensor type 2:", Texts(display));
+            display.FindForm().Close();
+        }
+
+        private static System.Collections.Generic.IEnumerable<T> All<T>(Control parent) where T : class
+        {
+            foreach (Control child in parent.Controls)
+            {
+                if (child is T) yield return child as T;
+                foreach (T found in All<T>(child)) yield return found;
+            }
+        }
+
         private static System.Collections.Generic.IEnumerable<string> Texts(Control parent)
         {
             foreach (Control child in parent.Controls)
