@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -27,7 +26,7 @@ namespace dTRANS_T07.Tests.ComparisonGui
 {
     /// <summary>
     /// J7, J8: the comparison screen as the frame opens it ("Compare datasets" in a window of its own),
-    /// driven through its controls; screenshots go to dtrans-comparison-screen/ in the temporary folder.
+    /// driven through its controls.
     /// </summary>
     public class ComparisonScreenTests : Comparison.ComparisonServer, IDisposable
     {
@@ -125,13 +124,6 @@ namespace dTRANS_T07.Tests.ComparisonGui
             return Nodes(Tree.Nodes).First(n => (string)n.GetValue(0) == label).ImageIndex;
         }
 
-        private static void Screenshot(string name)
-        {
-            string directory = Path.Combine(Path.GetTempPath(), "dtrans-comparison-screen");
-            Directory.CreateDirectory(directory);
-            Process.Start("import", "-window root " + Path.Combine(directory, name + ".png")).WaitForExit();
-        }
-
         private DtmUserInterfacePort Port { get { return (DtmUserInterfacePort)Server.GetModule("Compare datasets").ControlPort; } }
 
         private List<string> Labels { get { return Nodes(Tree.Nodes).Select(n => (string)n.GetValue(0)).ToList(); } }
@@ -169,13 +161,11 @@ namespace dTRANS_T07.Tests.ComparisonGui
             Assert.StartsWith("Offline: ", Tree.Columns[1].Caption);
             Assert.StartsWith("Online: ", Tree.Columns[2].Caption);
             Assert.Contains("Device tag: TT-101", Tree.Columns[1].Caption);
-            Screenshot("offline-online");
 
             Field<CheckEdit>("_ShowOnlyDiffFilterCheckEdit").Checked = true;
             Pump();
             Assert.Equal(new[] { "SensorLimits", "DV_Var1_UpperLimit" }, Labels);
             Assert.Equal(true, Setting(BoDatasetNames.ShowOnlyDifferences));
-            Screenshot("only-differences");
 
             List<string> pages = _Frame.OneClickPrint();
             Assert.NotEmpty(pages);
@@ -204,7 +194,6 @@ namespace dTRANS_T07.Tests.ComparisonGui
             Pump();
             Assert.Equal(1, Parity("DV_Var1_LowerLimit"));
             Assert.Equal(0, Parity("DV_Var1_UpperLimit"));
-            Screenshot("file-file");
 
             string missing = Path.Combine(Path.GetTempPath(), "dtrans-comparison-tests", "screen-missing.deh");
             File.Copy(saved, missing, true);

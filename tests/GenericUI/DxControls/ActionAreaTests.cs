@@ -25,7 +25,7 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
             DtmActionAreaLogic logic = (DtmActionAreaLogic)typeof(DtmActionArea).GetProperty("ControlLogic", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(area, null);
             logic.ActionButtons = new[] { ok, cancel };
             Control okControl = (Control)ok, cancelControl = (Control)cancel;
-            GuiHost.Show(area, new Size(400, 60), () => okControl.Parent != null && okControl.Width == 75, null, () =>
+            GuiHost.Show(area, new Size(400, 60), () => okControl.Parent != null && okControl.Width == 75, () =>
             {
                 Assert.Equal(new Size(75, 30), okControl.Size);
                 Assert.Equal(new Size(75, 30), cancelControl.Size);

@@ -62,8 +62,7 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
             component.Initialize(host.UserInterface);
             component.Initialize(host.Bridge);
             Control panel = (Control)component.MenuControl;
-            GuiHost.Show(panel, new Size(520, 260), () => All(panel).OfType<EddMenuGroupBox>().Any(g => All(g).OfType<EddComboBox>().Any()),
-                Path.Combine(Path.GetTempPath(), "display-area-group.png"));
+            GuiHost.Show(panel, new Size(520, 260), () => All(panel).OfType<EddMenuGroupBox>().Any(g => All(g).OfType<EddComboBox>().Any()));
 
             EddMenuGroupBox group = All(panel).OfType<EddMenuGroupBox>().Single();
             Assert.Equal("Sensor", group.Text);
@@ -124,8 +123,7 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
                         host.Logic.SendMessage(new GuiDtmRootMenuMessage(menu));
                     }
                     return All(area).OfType<EddComboBox>().Count() == 2;
-                },
-                Path.Combine(Path.GetTempPath(), "display-area-" + width + ".png"), () =>
+                }, () =>
                 {
                     ScrollableControl scroller = All(area).OfType<GuiScrollableControl>().First();
                     scrolls = scroller.HorizontalScroll.Visible && scroller.VerticalScroll.Visible;

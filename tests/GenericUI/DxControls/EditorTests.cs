@@ -27,7 +27,7 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
             int accepted = 0, cancelled = 0;
             editor.AcceptValueChanges += (o, e) => accepted++;
             editor.CancelValueChanges += (o, e) => cancelled++;
-            GuiHost.Show(editor, new Size(200, 30), () => editor.IsHandleCreated, null, () =>
+            GuiHost.Show(editor, new Size(200, 30), () => editor.IsHandleCreated, () =>
             {
                 editor.MaskBox.Focus();
                 editor.MaskBox.Text = "TT-202";
@@ -51,7 +51,7 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
             {
                 Control panel = GuiHost.MenuControl(host, "offline_parameters");
                 EddTextBox tag = null;
-                GuiHost.Show(panel, new Size(520, 300), () => (tag = DisplayAreaTests.All(panel).OfType<EddTextBox>().FirstOrDefault(e => e.Text == "TT-101")) != null, null, () =>
+                GuiHost.Show(panel, new Size(520, 300), () => (tag = DisplayAreaTests.All(panel).OfType<EddTextBox>().FirstOrDefault(e => e.Text == "TT-101")) != null, () =>
                 {
                     tag.MaskBox.Focus();
                     tag.MaskBox.Text = "TT-202";

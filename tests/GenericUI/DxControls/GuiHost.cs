@@ -257,8 +257,8 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
         }
 
         /// <summary>Shows a control in a form, runs the message loop while the check is false (at most 10 s), then
-        /// takes the screenshot and runs the action while the form is shown.</summary>
-        public static void Show(Control control, Size size, Func<bool> done, string screenshot = null, Action whileShown = null)
+        /// runs the action while the form is shown.</summary>
+        public static void Show(Control control, Size size, Func<bool> done, Action whileShown = null)
         {
             using (Form form = new Form { ClientSize = size, StartPosition = FormStartPosition.Manual, Location = Point.Empty })
             {
@@ -272,13 +272,6 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
                     Thread.Sleep(20);
                 }
                 for (int i = 0; i < 10; i++) { Application.DoEvents(); Thread.Sleep(20); }
-                if (screenshot != null)
-                {
-                    using (System.Diagnostics.Process import = System.Diagnostics.Process.Start("import", "-window root " + screenshot))
-                    {
-                        import.WaitForExit();
-                    }
-                }
                 if (whileShown != null) whileShown();
                 form.Controls.Remove(control);
             }

@@ -31,8 +31,7 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
                 {
                     if (tree.IsHandleCreated && tree.RootItem == null) tree.RootItem = menu;
                     return tree.Nodes.Count > 0 && tree.Nodes[0].Nodes.Count == 3;
-                },
-                Path.Combine(Path.GetTempPath(), "navigation-tree.png"), () =>
+                }, () =>
             {
                 TreeListNode root = tree.Nodes[0];
                 Assert.Equal("NavMenu", root.GetDisplayText(tree.Columns[0]));

@@ -27,8 +27,7 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
             component.Initialize(host.UserInterface);
             component.Initialize(host.Bridge);
             Control panel = (Control)component.MenuControl;
-            GuiHost.Show(panel, new Size(300, 260), () => DisplayAreaTests.All(panel).OfType<EddStaticText>().Any(t => t.Visible && t.Text == Note && t.Width > 0),
-                System.IO.Path.Combine(System.IO.Path.GetTempPath(), "static-text.png"), () =>
+            GuiHost.Show(panel, new Size(300, 260), () => DisplayAreaTests.All(panel).OfType<EddStaticText>().Any(t => t.Visible && t.Text == Note && t.Width > 0), () =>
                 {
                     EddStaticText text = DisplayAreaTests.All(panel).OfType<EddStaticText>().Single();
                     GuiLabel tag = DisplayAreaTests.All(panel).OfType<GuiLabel>().First(l => !(l is EddStaticText) && l.Text.StartsWith("Tag"));
@@ -52,7 +51,7 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
                 Control panel = GuiHost.MenuControl(host, "offline_parameters");
                 EddImagePictureBox picture = null;
                 bool[] shown = new bool[2];
-                GuiHost.Show(panel, new Size(600, 400), () => (picture = DisplayAreaTests.All(panel).OfType<EddImagePictureBox>().FirstOrDefault()) != null, null, () =>
+                GuiHost.Show(panel, new Size(600, 400), () => (picture = DisplayAreaTests.All(panel).OfType<EddImagePictureBox>().FirstOrDefault()) != null, () =>
                 {
                     shown[0] = picture.Visible;
                     IEddManagedItem sensorType = ((EddManagedMenuItem)host.Ui.DtmRootMenuManager.RootMenuItem).ChildItems[1];
@@ -79,7 +78,7 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
             DtmOnlineProtector overlay = (DtmOnlineProtector)new GuiHost().Factory.CreateDtmOnlineProtector();
             overlay.Content = image;
             Panel parent = new Panel();
-            GuiHost.Show(parent, new Size(200, 100), () => parent.IsHandleCreated, null, () =>
+            GuiHost.Show(parent, new Size(200, 100), () => parent.IsHandleCreated, () =>
             {
                 parent.Controls.Add(overlay);
                 Assert.Equal(new Size(40, 20), overlay.Size);

@@ -33,7 +33,7 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
             toolBar.Initialize(host.Bridge);
             toolBar.AddItemsFromConfiguration();
             ToolStrip strip = null;
-            GuiHost.Show(toolBar, new Size(300, 40), () => (strip = toolBar.Controls.OfType<ToolStrip>().First()).Items.Count > 0, null, () =>
+            GuiHost.Show(toolBar, new Size(300, 40), () => (strip = toolBar.Controls.OfType<ToolStrip>().First()).Items.Count > 0, () =>
             {
                 ToolStripItem home = strip.Items.Cast<ToolStripItem>().First(i => i.Text == "Home");
                 Assert.NotNull(home.Image);

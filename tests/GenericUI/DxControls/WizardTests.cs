@@ -44,8 +44,7 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
                     }
                     tabs = DisplayAreaTests.All(area).OfType<EddMenuTabControl>().FirstOrDefault();
                     return tabs != null && tabs.TabCount == 2 && DisplayAreaTests.All(area).OfType<GuiWizardPagesNavigator>().Any();
-                },
-                Path.Combine(Path.GetTempPath(), "wizard.png"), () =>
+                }, () =>
                 {
                     buttons = DisplayAreaTests.All(area).OfType<WizardButton>().Where(b => b.Text.Length > 0).ToArray();
                     enabled = buttons.Select(b => b.Enabled).ToArray();
