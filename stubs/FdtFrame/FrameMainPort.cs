@@ -2,8 +2,10 @@
 // the frame reads the device tag from the device model through the required alias
 // DM_OfflineDataAccessPort once the DTM is activated, to name the DTM in its window; it reads the FDT
 // tag and the bus information through the FDT parameter adapter's FDTParameterPort (FDT_ParameterPort),
-// asks its documentation ports for the FDT documentation of a menu (FDT_Online/OfflineDocumentationPort),
-// and serves the data synchronization: the adapter locks its data set at the frame while it changes it.
+// subscribes them there (it keeps what the DTM publishes) and writes the FDT tag there, asks its
+// documentation ports for the FDT documentation of a menu (FDT_Online/OfflineDocumentationPort; the
+// document comes with the function's finish, on a window's thread through its message loop), and
+// serves the data synchronization: the adapter locks its data set at the frame while it changes it.
 using System;
 using CoDIA.BasicDataTypes;
 using CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules;
@@ -15,11 +17,13 @@ using CoDIA.Infrastructure.Logging;
 using CoDIA.Services.AbstractService;
 using CoDIA.Services.Application.Communication.UploadDownloadService;
 using CoDIA.Services.Application.DataAccess;
+using CoDIA.Services.Application.DataAccess.BaseSubscriptionService;
 using CoDIA.Services.Application.DataAccess.DataAccessService;
 using CoDIA.Services.Application.DataAccess.DataSynchronizationService;
 using CoDIA.Services.Application.Documentation.FDTDocumentationService;
 using CoDIA.Services.Application.UserInteraction.FunctionExecutionService;
 using CoDIA.Services.Implementation.Clients.Application.UserInteraction.FunctionExecutionService;
+using CoDIA.Services.Implementation.Clients.Application.DataAccess.BaseSubscriptionService;
 using CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAccessService;
 using CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAccessService.DataAccessClientData;
 
@@ -28,6 +32,7 @@ namespace FdtFrame
     [StaticMainPort]
     [RequiredService("DM_OfflineDataAccessPort", typeof(IDataAccessServer))]
     [RequiredService("FDT_ParameterPort", typeof(IDataAccessServer))]
+    [RequiredService("FDT_ParameterPort", typeof(IBaseSubscriptionServer))]
     [RequiredService("FDT_OnlineDocumentationPort", typeof(IFunctionExecutionServer))]
     [RequiredService("FDT_OfflineDocumentationPort", typeof(IFunctionExecutionServer))]
     [DynamicRequiredService(FdtUploadDownload.Alias, typeof(IUploadDownloadServer))]
@@ -39,12 +44,18 @@ namespace FdtFrame
         /// <summary>The frame's FDT upload and download of the DTM.</summary>
         public FdtUploadDownload UploadDownload { get; private set; }
 
-        public FrameMainPort() { UploadDownload = new FdtUploadDownload(this); }
+        public FrameMainPort()
+        {
+            UploadDownload = new FdtUploadDownload(this);
+            _FdtParameterSubscriber.Published += FdtParametersPublished;
+        }
 
         private readonly DataAccessClient _DeviceModelClient = new DataAccessClient();
         private IDataAccessServer _DeviceModelServer;
         private readonly DataAccessClient _FdtParameterClient = new DataAccessClient();
         private IDataAccessServer _FdtParameterServer;
+        private readonly BaseSubscriptionClient _FdtParameterSubscriber = new BaseSubscriptionClient();
+        private IBaseSubscriptionServer _FdtParameterSubscription;
         private readonly FunctionExecutionClient _OnlineDocumentationClient = new FunctionExecutionClient();
         private readonly FunctionExecutionClient _OfflineDocumentationClient = new FunctionExecutionClient();
         private IFunctionExecutionServer _OnlineDocumentation, _OfflineDocumentation;
@@ -58,6 +69,9 @@ namespace FdtFrame
 
         public string BusInformation { get; private set; }
 
+        /// <summary>Raised when the DTM published the FDT tag and the bus information anew.</summary>
+        public event EventHandler FdtParametersChanged;
+
         /// <summary>How often the DTM locked and unlocked its data set to change it (data synchronization).</summary>
         public int DatasetChanges { get { return _Synchronization.Changes; } }
 
@@ -67,7 +81,7 @@ namespace FdtFrame
             switch (portAliasName)
             {
                 case "DM_OfflineDataAccessPort": return _DeviceModelClient;
-                case "FDT_ParameterPort": return _FdtParameterClient;
+                case "FDT_ParameterPort": return requestedService == typeof(IBaseSubscriptionServer) ? (IAbstractClient)_FdtParameterSubscriber : _FdtParameterClient;
                 case "FDT_OnlineDocumentationPort": return _OnlineDocumentationClient;
                 case "FDT_OfflineDocumentationPort": return _OfflineDocumentationClient;
                 default: return base.GetServiceClient(portAliasName, requestedService);
@@ -85,6 +99,7 @@ namespace FdtFrame
         {
             _DeviceModelServer = requiredServices.GetService("DM_OfflineDataAccessPort", typeof(IDataAccessServer)) as IDataAccessServer;
             _FdtParameterServer = requiredServices.GetService("FDT_ParameterPort", typeof(IDataAccessServer), true) as IDataAccessServer;
+            _FdtParameterSubscription = requiredServices.GetService("FDT_ParameterPort", typeof(IBaseSubscriptionServer), true) as IBaseSubscriptionServer;
             _OnlineDocumentation = requiredServices.GetService("FDT_OnlineDocumentationPort", typeof(IFunctionExecutionServer), true) as IFunctionExecutionServer;
             _OfflineDocumentation = requiredServices.GetService("FDT_OfflineDocumentationPort", typeof(IFunctionExecutionServer), true) as IFunctionExecutionServer;
             StatemachineContribution.ModuleActivateRequest += ActivateModule;
@@ -98,6 +113,10 @@ namespace FdtFrame
             CoRoutine.ExecuteSequence(context);
             FdtTag = ReadFdtParameter(FdtTagParameter);
             BusInformation = ReadFdtParameter(BusInformationParameter);
+            if (_FdtParameterSubscription != null)
+            {
+                _FdtParameterSubscription.SubscribeRequest(CoRoutine.UndefinedRequestIdentifier, new[] { new DataReference(new DataObjectReferenceValue(FdtTagParameter), 0), new DataReference(new DataObjectReferenceValue(BusInformationParameter), 1) });
+            }
             StatemachineContribution.ModuleActivateResponse(requestId, CoDIAException.Success);
         }
 
@@ -136,29 +155,57 @@ namespace FdtFrame
             return value;
         }
 
-        /// <summary>The FDT documentation of a menu of the device description, online or offline; null where the DTM gives none.</summary>
-        public string GetDocumentation(bool online, string menu)
+        /// <summary>Writes one FDT parameter through the FDT parameter port; the answer.</summary>
+        public CoDIAException WriteFdtParameter(string name, CoDIAValue value)
+        {
+            if (_FdtParameterServer == null) return new CoDIAException("No FDT parameter port");
+            CoDIAException answer = null;
+            SequenceContext context = new SequenceContext();
+            context.ContextInformation.SequenceFunction = delegate(SequenceContext c)
+            {
+                _FdtParameterServer.WriteDataObjectsRequest(c.RequestIdentifier, new[] { new WriteRequestData(new DataObjectReferenceValue(name), 0, value) });
+                c.Yield();
+                answer = c.ExecutionResult.Result.ResponseCode;
+            };
+            CoRoutine.ExecuteSequence(context);
+            return answer;
+        }
+
+        /// <summary>Keeps the FDT tag (client reference 0) and the bus information (1) the DTM published.</summary>
+        private void FdtParametersPublished(int subscriptionId, SubscriptionData[] data)
+        {
+            foreach (SubscriptionData published in data)
+            {
+                if (published.ClientReference == 0) FdtTag = published.Value.ToString();
+                else BusInformation = published.Value.ToString();
+            }
+            if (FdtParametersChanged != null) FdtParametersChanged(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Asks for the FDT documentation of a menu of the device description, online or offline; shown
+        /// gets the document (null where the DTM gives none) when the function has finished: at once, or
+        /// on a window's thread later, through its message loop.
+        /// </summary>
+        public void GetDocumentation(bool online, string menu, Action<string> shown)
         {
             IFunctionExecutionServer server = online ? _OnlineDocumentation : _OfflineDocumentation;
             FunctionExecutionClient client = online ? _OnlineDocumentationClient : _OfflineDocumentationClient;
-            if (server == null) return null;
-            string document = null;
-            FunctionExecutionClient.FunctionFinishedEventHandler finished = delegate(CoDIAException result, FunctionInstanceHandle handle, FunctionResult functionResult)
+            if (server == null)
             {
-                FDTDocumentationResult documentation = functionResult as FDTDocumentationResult;
-                if (documentation != null) document = documentation.Document;
-                if (!result.IsSuccess()) Log.Warn(this, "The FDT documentation of " + menu + " ended with " + result.Message);
-            };
-            client.FunctionFinished += finished;
-            try
-            {
-                server.InvokeFunctionRequest(CoRoutine.UndefinedRequestIdentifier, new FunctionIdentifier("Print"), new FDTDocumentationParameters(menu));
+                shown(null);
+                return;
             }
-            finally
+            FunctionExecutionClient.FunctionFinishedEventHandler finished = null;
+            finished = delegate(CoDIAException result, FunctionInstanceHandle handle, FunctionResult functionResult)
             {
                 client.FunctionFinished -= finished;
-            }
-            return document;
+                FDTDocumentationResult documentation = functionResult as FDTDocumentationResult;
+                if (!result.IsSuccess()) Log.Warn(this, "The FDT documentation of " + menu + " ended with " + result.Message);
+                shown(documentation == null ? null : documentation.Document);
+            };
+            client.FunctionFinished += finished;
+            server.InvokeFunctionRequest(CoRoutine.UndefinedRequestIdentifier, new FunctionIdentifier("Print"), new FDTDocumentationParameters(menu));
         }
 
         /// <summary>Grants the DTM's data set lock (one at a time) and counts the changes made under it.</summary>

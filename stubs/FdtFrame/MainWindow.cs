@@ -2,19 +2,23 @@
 // its device tag, with the DTM's user interfaces (modules with a [Control]) and its functions from the
 // configuration listed beneath it, the frame's FDT upload and download of the DTM (context menu) with
 // their state in the status bar, its one-click print of the DTM's print catalog (context menu), the FDT
-// tag and the bus information the frame read through the DTM's FDT parameter port, and the FDT
-// documentation (online, offline) of the configured menu, opened in a window of its own on a double
-// click. A user interface opens (double click or Enter) in a window of its own; closing that window
-// closes the user interface (its control port is deactivated). A function opens in the user interface of
-// the module that serves it: a wizard of the device model is started and its WIZARD menu shown.
+// tag and the bus information the frame read through the DTM's FDT parameter port, as the DTM publishes
+// them (the FDT tag is renamed in place: the frame writes it to the DTM), and the FDT documentation
+// (online, offline) of the configured menu: a double click asks for it, the document that comes back
+// opens in a window of its own. A user interface opens (double click or Enter) in a window of its own;
+// closing that window closes the user interface (its control port is deactivated). A function opens in
+// the user interface of the module that serves it: a wizard of the device model is started and its
+// WIZARD menu shown.
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using CoDIA.BasicDataTypes;
 using CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework;
 using CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules;
 using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.ApplicationModuleBuilder;
+using CoDIA.Infrastructure.Exceptions;
 using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
 using ZenbeFen.Frameworks.GenericUI.Presentation;
 
@@ -49,14 +53,32 @@ namespace FdtFrame
             }
             if (frame != null)
             {
-                dtm.Nodes.Add("FDT tag: " + frame.FdtTag);
-                dtm.Nodes.Add("Bus information: " + frame.BusInformation);
+                const string tagPrefix = "FDT tag: ";
+                TreeNode fdtTag = dtm.Nodes.Add(tagPrefix + frame.FdtTag);
+                TreeNode busInformation = dtm.Nodes.Add("Bus information: " + frame.BusInformation);
+                frame.FdtParametersChanged += delegate
+                {
+                    fdtTag.Text = tagPrefix + frame.FdtTag;
+                    busInformation.Text = "Bus information: " + frame.BusInformation;
+                };
+                _Project.LabelEdit = true;
+                _Project.BeforeLabelEdit += delegate(object sender, NodeLabelEditEventArgs e) { e.CancelEdit = e.Node != fdtTag; };
+                _Project.AfterLabelEdit += delegate(object sender, NodeLabelEditEventArgs e)
+                {
+                    // The node shows the tag the DTM publishes, not the text typed.
+                    e.CancelEdit = true;
+                    if (e.Label == null) return;
+                    CoDIAException written = frame.WriteFdtParameter(FrameMainPort.FdtTagParameter,
+                        new StringValue(e.Label.StartsWith(tagPrefix) ? e.Label.Substring(tagPrefix.Length) : e.Label));
+                    _Status.Text = "FDT tag: " + (written.IsSuccess() ? "written" : written.Message);
+                };
                 string menu = frame.GetConfigAttribute("DocumentationMenu");
                 dtm.Nodes.Add("FDT documentation online: " + menu).Tag = true;
                 dtm.Nodes.Add("FDT documentation offline: " + menu).Tag = false;
                 _Project.NodeMouseDoubleClick += delegate(object sender, TreeNodeMouseClickEventArgs e)
                 {
-                    if (e.Node.Tag is bool) ShowDocument(e.Node.Text, frame.GetDocumentation((bool)e.Node.Tag, menu));
+                    string title = e.Node.Text;
+                    if (e.Node.Tag is bool) frame.GetDocumentation((bool)e.Node.Tag, menu, document => ShowDocument(title, document));
                 };
             }
             dtm.Expand();

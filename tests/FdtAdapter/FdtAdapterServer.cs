@@ -64,6 +64,14 @@ namespace dTRANS_T07.Tests.FdtAdapter
 
         protected FrameMainPort Frame { get { return (FrameMainPort)Server.GetModule("Frame").MainPort; } }
 
+        /// <summary>The frame's FDT documentation of a menu (off a window's thread it comes at once).</summary>
+        protected string Documentation(bool online, string menu)
+        {
+            string document = null;
+            Frame.GetDocumentation(online, menu, shown => document = shown);
+            return document;
+        }
+
         /// <summary>Reads through a data-access server as a client does; the value, or the failure.</summary>
         protected static CoDIAValue Read(IDataAccessServer server, string name)
         {

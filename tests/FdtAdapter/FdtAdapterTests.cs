@@ -1,13 +1,14 @@
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
 using CoDIA.BasicDataTypes;
-using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.ApplicationModuleBuilder;
 using CoDIA.Infrastructure.AsynchronousExecution;
 using CoDIA.Infrastructure.DesignByContractExceptions;
-using CoDIA.Services.Application.DataAccess;
-using CoDIA.Services.Application.DataAccess.BaseSubscriptionService;
 using CoDIA.Services.Extension.Fdt.Application.DataAccess.FdtChannelParameterService;
-using CoDIA.Services.Implementation.Clients.Application.DataAccess.BaseSubscriptionService;
 using dTRANS_T07.Device;
+using FdtFrame;
 using Xunit;
 using ZenbeFen.Components.CoDIAbased.FDTParameterAdapter;
 using CIPMapper = ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.ProtocolSpecific.CIPChannelParameterSchemaContainer.Mapper;
@@ -68,13 +69,8 @@ namespace dTRANS_T07.Tests.FdtAdapter
         public void TheFrameReadsAndWritesTheFdtParametersThroughTheFdtParameterPortAndIsTold()
         {
             Start();
-            BaseSubscriptionClient subscriber = new BaseSubscriptionClient();
-            string published = null;
-            subscriber.Published += (id, data) => published = data[0].Value.ToString();
-            ((FDTParameterPort)Adapter.GetPort("FDTParameterPort")).GetService((IBaseSubscriptionClient)subscriber)
-                .SubscribeRequest(CoRoutine.UndefinedRequestIdentifier, new[] { new DataReference(new DataObjectReferenceValue("FDTTag"), 1) });
 
-            Assert.True(Write(FdtParameters, "FDTTag", new StringValue("TT-7")).IsSuccess());
+            Assert.True(Frame.WriteFdtParameter(FrameMainPort.FdtTagParameter, new StringValue("TT-7")).IsSuccess());
             Assert.True(Write(FdtParameters, "FDTBusInformation", new StringValue("<BusInformation><SlaveAddress slaveAddress=\"3\" /></BusInformation>")).IsSuccess());
             Assert.False(Write(FdtParameters, "FDTExportedVariables", new StringValue("x")).IsSuccess());
 
@@ -83,7 +79,8 @@ namespace dTRANS_T07.Tests.FdtAdapter
             Assert.Equal("Unknown", Read(FdtParameters, "FDTExportedVariables").ToString());
             Assert.Equal(string.Empty, Read(FdtParameters, "ProcessChannelIdentifiers").ToString());
             Assert.Equal(3, Frame.DatasetChanges);
-            Assert.Equal(string.Empty, published);
+            Assert.Equal("TT-7", Frame.FdtTag);
+            Assert.Contains("slaveAddress=\"3\"", Frame.BusInformation);
         }
 
         [Theory]
@@ -184,7 +181,7 @@ namespace dTRANS_T07.Tests.FdtAdapter
         {
             StartWithDescription(Path.Combine("FdtAdapter", "data", "description"));
 
-            string offline = Frame.GetDocumentation(false, "Setup");
+            string offline = Documentation(false, "Setup");
             Assert.Contains("name=\"Limits\"", offline);
             Assert.Contains("Pt100 (IEC 60751)", offline);
             Assert.Contains("name=\"Sensor break\" descriptor=\"\"/>|<fdt:EnumeratorEntry index=\"4\" name=\"Simulation active\"", offline);
@@ -196,12 +193,44 @@ namespace dTRANS_T07.Tests.FdtAdapter
             Transmitter device = (Transmitter)((CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework.DatasetMenuContainerBase)((CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules.DirectDataAccessProviderPortBase)Server.GetModule("DeviceModel").GetPort("OnlineDataAccessPort")).Dataset).Model.Session.Communication;
             device["sensorType"] = (byte)4;
             device.AnswerWithError("sensorOffset", Transmitter.AccessRestricted);
-            string online = Frame.GetDocumentation(true, "Setup");
+            string online = Documentation(true, "Setup");
             Assert.Contains("Pt500", online);
             Assert.Contains("READ ERROR ON VARIABLE NODE: sensorOffset", online);
 
             device.Connected = false;
-            Assert.Contains("DOCUMENTATION ERROR", Frame.GetDocumentation(true, "Setup"));
+            Assert.Contains("DOCUMENTATION ERROR", Documentation(true, "Setup"));
+        }
+
+        [Fact]
+        public void TheFramesDocumentationWindowShowsTheDocumentThatComesThroughItsMessageLoop()
+        {
+            SynchronizationContext previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            try
+            {
+                Start();
+                using (MainWindow frame = new MainWindow(Server))
+                {
+                    TreeView project = frame.Controls.OfType<TreeView>().Single();
+                    TreeNode offline = project.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "FDT documentation offline: Sensor2");
+                    typeof(TreeView).GetMethod("OnNodeMouseDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(project, new object[] { new TreeNodeMouseClickEventArgs(offline, MouseButtons.Left, 2, 0, 0) });
+
+                    Form shown = null;
+                    for (int i = 0; i < 250 && (shown = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == offline.Text)) == null; i++)
+                    {
+                        Application.DoEvents();
+                        Thread.Sleep(20);
+                    }
+                    Assert.NotNull(shown);
+                    Assert.Contains("Pt100 (IEC 60751)", shown.Controls[0].Text);
+                    shown.Close();
+                }
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previous);
+            }
         }
     }
 }

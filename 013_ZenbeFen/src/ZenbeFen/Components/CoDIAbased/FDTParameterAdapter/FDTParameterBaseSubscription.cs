@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using CoDIA.BasicDataTypes;
 using CoDIA.Infrastructure.Exceptions;
 using CoDIA.Services.Application.DataAccess;
@@ -8,10 +9,14 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
 {
   /// <summary>
   /// Subscription of FDT parameters: the subscribed values are published at once, and again on each
-  /// Publish() (after the frame wrote through the FDTParameterPort).
+  /// Publish() (a write through the adapter's FDTParameterPort publishes each subscription of the adapter).
   /// </summary>
   public class FDTParameterBaseSubscription : IBaseSubscriptionServer
   {
+    /// <summary>The subscribers of each adapter.</summary>
+    private static readonly ConditionalWeakTable<FDTParameterAdapter, List<FDTParameterBaseSubscription>> _Subscribers =
+      new ConditionalWeakTable<FDTParameterAdapter, List<FDTParameterBaseSubscription>>();
+
     private readonly IBaseSubscriptionClient _Client;
     private readonly FDTParameterAdapter _Main;
     private readonly Dictionary<int, DataReference[]> _Subscriptions = new Dictionary<int, DataReference[]>();
@@ -21,6 +26,14 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
     {
       _Client = client;
       _Main = main;
+      _Subscribers.GetOrCreateValue(main).Add(this);
+    }
+
+    /// <summary>Publishes the current values to every subscriber of the adapter.</summary>
+    internal static void Publish(FDTParameterAdapter main)
+    {
+      List<FDTParameterBaseSubscription> subscribers;
+      if (_Subscribers.TryGetValue(main, out subscribers)) foreach (FDTParameterBaseSubscription subscriber in subscribers.ToArray()) subscriber.Publish();
     }
 
     public void SubscribeRequest(int requestID, DataReference[] dataReferences)

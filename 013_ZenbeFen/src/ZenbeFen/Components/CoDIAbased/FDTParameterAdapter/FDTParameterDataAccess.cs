@@ -15,7 +15,8 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
   /// The FDT parameters the frame reads and writes through FDTParameterPort: the FDT tag, the bus
   /// information document, the exported variables (the module's configuration value) and the
   /// process-channel identifiers (separated by ';'), all through the protocol object; any other name
-  /// is a data object of the module's bus data set ("BusParameters.Tag"). Answers go to the client.
+  /// is a data object of the module's bus data set ("BusParameters.Tag"). Answers go to the client; after
+  /// a write the subscribers of the adapter's FDT parameters are told the new values.
   /// </summary>
   public class FDTParameterDataAccess : IDataAccessServer
   {
@@ -83,9 +84,9 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
     {
       FDTParameterAdapter main = _Port.Main;
       List<int> written = new List<int>();
+      CoDIAException error = CoDIAException.Success;
       foreach (WriteRequestData request in writeRequestData)
       {
-        CoDIAException error = CoDIAException.Success;
         string name = request.DataObjectReference.Value;
         if (name == ModuleInformation.Tag)
         {
@@ -101,14 +102,11 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
           if (dataObject != null && dataObject.IsDAWritable) dataObject.VariantValue = request.Value;
           else error = new CoDIAException("FDT parameter " + name + " cannot be written");
         }
-        if (!error.IsSuccess())
-        {
-          _Client.WriteDataObjectsResponse(requestID, error, written.ToArray());
-          return;
-        }
+        if (!error.IsSuccess()) break;
         written.Add(request.ClientReference);
       }
-      _Client.WriteDataObjectsResponse(requestID, CoDIAException.Success, written.ToArray());
+      _Client.WriteDataObjectsResponse(requestID, error, written.ToArray());
+      if (written.Count > 0) FDTParameterBaseSubscription.Publish(main);
     }
   }
 }
