@@ -297,8 +297,7 @@ namespace RENVENIA.UploadDownloadManagerBO
     /// <returns>The loaded file.</returns>
     internal DEHFile Check_File( string filename , string directoryname )
     {
-      // The path is built with a backslash separator, so a directory name that already ends in one
-      // gives a doubled separator.
+      // Joined with the platform's separator; a directory name that already ends in one gets no second.
       string FQFilename = System.IO.Path.Combine( directoryname , filename );
 
       Log.Debug( this , "Find out the dataset in file " + FQFilename );

@@ -431,8 +431,8 @@ namespace RENVENIA.UploadDownloadManagerBO
       DbC.Require(this, obj != null, @"Cannot get the common document folder from the registry");
 
       string commonDocuments = obj.ToString();
-      // The path is always "<Common Documents>\DTM\Export", whether or not the folder already
-      // exists.
+      // The path is always "<Common Documents>/DTM/Export" (the platform's separator), whether or
+      // not the folder already exists.
       string path = Path.Combine(commonDocuments, "DTM", "Export");
 
       Log.Trace(this, "Proposed directory is " + path);

@@ -298,8 +298,6 @@ namespace RENVENIA.UploadDownloadManagerBO
             }
             else
             {
-                // The path is joined with a backslash, so the directory value is expected to
-                // arrive without a trailing separator.
                 CoDIA.Infrastructure.Logging.Log.Trace(this, "Load the file \"" + rampFilenamePath + "\".");
             }
             #endregion Switch-clauses for corresponding Identifiers

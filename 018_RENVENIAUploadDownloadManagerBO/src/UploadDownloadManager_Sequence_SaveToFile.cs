@@ -153,7 +153,7 @@ namespace RENVENIA.UploadDownloadManagerBO
             {
                 case 0:
                     {
-                        // The directory and file name are joined with a single backslash exactly
+                        // The directory and file name are joined with the platform's separator
                         // as they are stored. The value is computed once and carried across
                         // yields, so later changes to the dataset do not affect the target path.
                         path = System.IO.Path.Combine(DataSet.Root.SaveFile.DirectoryName.Value, DataSet.Root.SaveFile.FileName.Value);

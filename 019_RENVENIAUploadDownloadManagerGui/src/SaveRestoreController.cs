@@ -319,10 +319,9 @@ namespace RENVENIA.UploadDownloadManagerGui
                     // other type ends in a NullReferenceException.
                     _Dataset.Constant.FileName_Save = (data2set.DataObjects[0].Value as StringValue).Value;
                     _Dataset.Constant.DirectoryName_Save = (data2set.DataObjects[1].Value as StringValue).Value;
-                    // Example: directory "C:\Data" and file "dev.xml" give "C:\Data\dev.xml". The
-                    // separator is always added, so a directory that already ends in a backslash
-                    // gives a doubled one.
-                    _Dataset.Constant.FullPath_Save = _Dataset.Constant.DirectoryName_Save + "\\" + _Dataset.Constant.FileName_Save;
+                    // Directory and file name are joined with the platform's separator, as the
+                    // business object joins them; a directory that already ends in one gets no second.
+                    _Dataset.Constant.FullPath_Save = System.IO.Path.Combine(_Dataset.Constant.DirectoryName_Save, _Dataset.Constant.FileName_Save);
                     // Restore starts in the same directory as the proposed save location; the
                     // restore file name is left at its empty default.
                     _Dataset.Constant.DirectoryName_Restore = _Dataset.Constant.DirectoryName_Save;

@@ -123,7 +123,10 @@ namespace dTRANS_T07.Tests.SaveRestore
             Click(Page("_StartPage"), "saveDialogButton");
             Assert.True(((Control)Page("_SavePage")).Visible);
             string proposed = ((Label)Field(Page("_SavePage"), "labelFileName")).Text;
-            Assert.EndsWith(".deh", proposed);
+            // The business object's proposal, <documents>/DTM/Export/<date>_<time>.deh, with the platform's separator.
+            string documents = (string)Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Explorer\Shell Folders").GetValue("Common Documents");
+            string directory = Path.Combine(documents, "DTM", "Export") + Path.DirectorySeparatorChar;
+            Assert.Matches("^" + System.Text.RegularExpressions.Regex.Escape(directory) + @"\d{4}-\d\d-\d\d_\d\d-\d\d-\d\d\.deh$", proposed);
             // The business object's info text (its connection state), read through the subscription.
             Assert.Equal("Online", InfoText("_SavePage"));
         }
