@@ -15,8 +15,12 @@ packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //'
 mkdir -p build
 rm -f build/test-results.xml
 status=0
-xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
-    tests/bin/Debug/dTRANS_T07.Tests.dll -noshadow -xml build/test-results.xml "$@" || status=$?
+# The runner runs beside the tests in their own application domain: under Mono, unloading a separate test domain
+# at the end can hang on the aborted timer thread.
+runner="$packages/xunit.runner.console/2.9.3/tools/net48"
+cp "$runner"/xunit.console.exe "$runner"/xunit.console.exe.config "$runner"/xunit.runner.*.dll tests/bin/Debug/
+xvfb-run -a mono tests/bin/Debug/xunit.console.exe \
+    tests/bin/Debug/dTRANS_T07.Tests.dll -noshadow -appdomains denied -xml build/test-results.xml "$@" || status=$?
 total=$(grep -o '<assembly [^>]*' build/test-results.xml | grep -o ' passed="[0-9]*"' | grep -o '[0-9]*' || echo 0)
 failed=$(grep -o '<assembly [^>]*' build/test-results.xml | grep -o ' failed="[0-9]*"' | grep -o '[0-9]*' || echo 0)
 echo "${total:-0} passed, ${failed:-0} failed"
