@@ -180,18 +180,20 @@ namespace dTRANS_T07.Tests.FdtAdapter
         }
 
         [Fact]
-        public void TheFdtDocumentationOfAMenuOnlineAndOffline()
+        public void TheFdtDocumentationOfAMenuOnlineAndOfflineUnderTheDescriptionsLabelsAndDisplayFormats()
         {
             StartWithDescription(Path.Combine("FdtAdapter", "data", "description"));
 
             string offline = Frame.GetDocumentation(false, "Setup");
-            Assert.Contains("name=\"Limits\"", offline);
+            Assert.Contains("name=\"Sensor limits\"", offline);
             Assert.Contains("Pt100 (IEC 60751)", offline);
             Assert.Contains("name=\"Sensor break\" descriptor=\"\"/>|<fdt:EnumeratorEntry index=\"4\" name=\"Simulation active\"", offline);
             Assert.Contains("fdt:writeAccess=\"1\"", offline);
             Assert.Contains("<fdt:Unit name=\"degC\"/>", offline);
             Assert.Contains("<fdt:Range min=\"-200\" max=\"850\"/>", offline);
-            Assert.Contains("value=\"-20.5\"", offline);
+            Assert.Contains("<fdt:Variable name=\"Lower range value\"", offline);
+            Assert.Contains("format=\"%.2f\" value=\"-20.50\"", offline);
+            Assert.Contains("<fdt:Variable name=\"sensorOffset\"", offline);
 
             Transmitter device = (Transmitter)((CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework.DatasetMenuContainerBase)((CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules.DirectDataAccessProviderPortBase)Server.GetModule("DeviceModel").GetPort("OnlineDataAccessPort")).Dataset).Model.Session.Communication;
             device["sensorType"] = (byte)4;

@@ -110,6 +110,7 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.EDDL.EDDLBuilder
             dataObject.IsLocal = (string)element.Attribute("Class") == "LOCAL";
             dataObject.IsDynamic = (string)element.Attribute("Class") == "DYNAMIC";
             dataObject.Label = (string)element.Attribute("Label");
+            dataObject.DisplayFormat = (string)element.Attribute("DisplayFormat");
             dataObject.RawValue = type == "STRING_ASCII" ? (object)((string)element.Attribute("Default") ?? string.Empty)
                 : Convert.ToDouble((string)element.Attribute("Default") ?? "0", CultureInfo.InvariantCulture);
             dataObject.IsAvailable = !online || dataObject.IsLocal;

@@ -55,6 +55,9 @@ namespace CoDIA.Extension.Frameworks.DataObjects
         /// <summary>The item's label in the description (none: the user interface shows the name).</summary>
         public string Label { get; internal set; }
 
+        /// <summary>A variable's display format in the description (a printf format; none: null).</summary>
+        public string DisplayFormat { get; internal set; }
+
         public LocalizedStringValue Help { get; set; }
 
         public bool IsVisible

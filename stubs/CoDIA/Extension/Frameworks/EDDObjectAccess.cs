@@ -2,9 +2,9 @@
 // documentation walks them (beside EDDItemAttributes, which the dataset comparison reads): a menu's
 // name gives its EDDMenu named "<menu>.Item"; "<menu>.Item.Items" its entries (a variable entry names
 // "<variable>.Item", which gives the EDDVariable; an entry the description does not hold gives none,
-// null); the attributes are read as "<item>.Item.<attribute>": Label (the item name: the description
-// has no labels), Help, Flags, Unit, Type, EDDEnumerationlist (a bit enumeration as a bit list), Range,
-// DisplayFormat, Value (with its flags). Online, the flags of a variable are read together with its
+// null); the attributes are read as "<item>.Item.<attribute>": Label (the description's label, else the
+// item name), Help, Flags, Unit, Type, EDDEnumerationlist (a bit enumeration as a bit list), Range,
+// DisplayFormat (the description's, else empty), Value (with its flags). Online, the flags of a variable are read together with its
 // value from the device: a failed read answers the device's response code, a device that does not
 // answer (negative code) CannotReadDataObject_DisconnectedException.
 using System.Collections.Generic;
@@ -50,7 +50,7 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
             EDDMenuDataObject menu = dataObject as EDDMenuDataObject;
             switch (name.Substring(itemName.Length + 1))
             {
-                case "Label": value = new LocalizedStringValue(new UnlocalizedString(dataObject.Tag)); break;
+                case "Label": value = new LocalizedStringValue(new UnlocalizedString(dataObject.Label ?? dataObject.Tag)); break;
                 case "Help": value = dataObject.Help ?? new LocalizedStringValue(); break;
                 case "Flags": value = flags = Flags(container, dataObject, out error); break;
                 case "Value":
@@ -67,7 +67,7 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
                     EDDFloatDataObject ranged = dataObject as EDDFloatDataObject;
                     value = ranged == null || ranged.Range == null ? new NumericRangeCollectionValue() : ranged.Range;
                     break;
-                case "DisplayFormat": value = new StringValue(string.Empty); break;
+                case "DisplayFormat": value = new StringValue(dataObject.DisplayFormat ?? string.Empty); break;
                 case "Items": value = menu == null ? null : Items(container, menu); break;
                 default: return false;
             }
