@@ -227,7 +227,8 @@ namespace EH.DeviceModel.DataAccess.Data
                 DataSetIdent = (string)header.Attribute("DataSetIdent"),
                 Device = new Device { Manufacturer = (string)device.Attribute("Manufacturer"), DeviceID = (string)device.Attribute("DeviceID"), DeviceRev = (string)device.Attribute("DeviceRev"), DDRev = (string)device.Attribute("DDRev") },
                 Options = options == null ? null : new Options { Option = options.Elements("Option").Select(o => new Option { ID = (string)o.Attribute("ID"), Value = (string)o.Attribute("Value") }).ToArray() },
-                FFBlock = header.Elements("FFBlock").Select(b => (string)b.Attribute("Name")).ToArray()
+                FFBlock = header.Elements("FFBlock").Select(b => (string)b.Attribute("Name")).ToArray(),
+                DeviceTag = (string)(header.Element("Host") ?? new XElement("Host")).Attribute("DeviceTag")
             };
         }
     }
@@ -419,6 +420,9 @@ namespace EH.DeviceModel.DataAccess.Data
         public string Device_DeviceRev { get; private set; }
         public string Device_DDRev { get; private set; }
 
+        /// <summary>The device tag the file's header holds (its host data).</summary>
+        public string Host_DeviceTag { get; private set; }
+
         /// <summary>The sub menus of the file's root menus.</summary>
         public string[] MainMenuNames { get; private set; }
 
@@ -435,6 +439,7 @@ namespace EH.DeviceModel.DataAccess.Data
             Device_DeviceID = content.Header.Device.DeviceID;
             Device_DeviceRev = content.Header.Device.DeviceRev;
             Device_DDRev = content.Header.Device.DDRev;
+            Host_DeviceTag = content.Header.DeviceTag;
             foreach (XElement variable in content.Variables.Elements("Variable"))
             {
                 _Variables[ModelName((string)variable.Attribute("Name"))] = variable;

@@ -66,6 +66,9 @@ namespace EH.DeviceModel.DataAccess.Data.FileStructure.FileHeader
         public Device Device { get; set; }
         public Options Options { get; set; }
         public string[] FFBlock { get; set; }
+
+        /// <summary>The device tag of the host data (&lt;Host DeviceTag&gt;).</summary>
+        public string DeviceTag { get; set; }
     }
 }
 
