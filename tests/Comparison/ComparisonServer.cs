@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using CoDIA.Extension.EDDDataTypes;
+using CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework;
 using CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules;
 using CoDIA.Infrastructure.AsynchronousExecution;
 using CoDIA.Infrastructure.Localization;
@@ -15,6 +16,7 @@ using CoDIA.BasicDataTypes;
 using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.ApplicationModuleBuilder;
 using CoDIA.Infrastructure.Exceptions;
 using CoDIA.Services.Application.UserInteraction.FunctionExecutionService;
+using dTRANS_T07.Device;
 using Xunit;
 using ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07;
 using ZenbeFen.Components.CoDIABased.DatasetComparison.BO.Ports;
@@ -46,6 +48,12 @@ namespace dTRANS_T07.Tests.Comparison
         protected OfflineDeviceModelDataset Offline
         {
             get { return (OfflineDeviceModelDataset)((Dataset)Server.GetModule("DeviceModel").Dataset).DataObjectContainer; }
+        }
+
+        /// <summary>The device stand-in behind the device model's online data set.</summary>
+        protected Transmitter Device
+        {
+            get { return (Transmitter)((DatasetMenuContainerBase)((DirectDataAccessProviderPortBase)Server.GetModule("DeviceModel").GetPort("OnlineDataAccessPort")).Dataset).Model.Session.Communication; }
         }
 
         /// <summary>Starts CMP_StartCompare with the master (index 0) and slave data sets; the answers are in Client.</summary>

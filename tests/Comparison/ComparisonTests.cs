@@ -26,6 +26,27 @@ namespace dTRANS_T07.Tests.Comparison
             Assert.Equal(ComparisonTreeNode.ParityState.dynamic, Parameter(Client.Tree.TreeRootNode, "DV_Var1_Value").Parity);
         }
 
+        /// <summary>J1 online: the values are the device's; a device that stops answering during a comparison, or before it, fails it until it answers again.</summary>
+        [Fact]
+        public void TheOnlineDataSetIsReadFromTheDeviceAndADeviceThatDoesNotAnswerFailsTheComparison()
+        {
+            Device["DV_Var1_MinSpan"] = 25f;
+            Compare(Dataset(DatasetMetaInformation.EDatasetType.DeviceOfflineDataset), Dataset(DatasetMetaInformation.EDatasetType.DeviceOnlineDataset));
+            Assert.Equal(ComparisonTreeNode.ParityState.nonParity, Parameter(Client.Tree.TreeRootNode, "DV_Var1_MinSpan").Parity);
+            Assert.StartsWith("25", Parameter(Client.Tree.TreeRootNode, "DV_Var1_MinSpan").ComparisonDataValues[1].ToString());
+
+            Client.OnProgress = handle => { Client.OnProgress = null; Device.Connected = false; };
+            Compare(Dataset(DatasetMetaInformation.EDatasetType.DeviceOnlineDataset), Dataset(DatasetMetaInformation.EDatasetType.DeviceOfflineDataset));
+            Assert.IsType<ComparisonFailedException>(Client.FinishedResult);
+            Assert.Null(Client.Tree);
+            Compare(Dataset(DatasetMetaInformation.EDatasetType.DeviceOfflineDataset), Dataset(DatasetMetaInformation.EDatasetType.DeviceOnlineDataset));
+            Assert.IsType<ComparisonFailedException>(Client.FinishedResult);
+
+            Device.Connected = true;
+            Compare(Dataset(DatasetMetaInformation.EDatasetType.DeviceOfflineDataset), Dataset(DatasetMetaInformation.EDatasetType.DeviceOnlineDataset));
+            Assert.True(Client.FinishedResult.IsSuccess(), Client.FinishedResult.Message);
+        }
+
         [Fact]
         public void SaveRestoreFilesCompareWithEachOtherAndWithTheDeviceModelsDataSets()
         {

@@ -11,6 +11,7 @@ using CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules;
 using CoDIA.Infrastructure.AsynchronousExecution;
 using CoDIA.Services.Application.DataAccess;
 using CoDIA.Services.Application.DataAccess.DataAccessService;
+using CoDIA.Services.Implementation.Clients.Application.DataAccess.BaseSubscriptionService;
 using CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAccessService;
 using CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAccessService.DataAccessClientData;
 using DevExpress.XtraEditors;
@@ -223,7 +224,45 @@ namespace dTRANS_T07.Tests.ComparisonGui
             Assert.False(CancelButton.Enabled);
         }
 
-        /// <summary>J8: the control port reads the filter when it is activated and waits for a running comparison when it is deactivated.</summary>
+        /// <summary>J7: an online comparison shows the device's values; one that finds the device not answering shows none and the online mode can no longer be compared.</summary>
+        [Fact]
+        public void TheOnlineColumnShowsTheDevicesValuesAndADeviceThatDoesNotAnswerEndsTheOnlineMode()
+        {
+            Open();
+            SelectMode("Offline dataset with online dataset");
+            Device["DV_Var1_MinSpan"] = 25f;
+            CompareButton.PerformClick();
+            Pump();
+            Assert.Equal(1, Parity("DV_Var1_MinSpan"));
+
+            Device.Connected = false;
+            CompareButton.PerformClick();
+            Pump();
+            Assert.Empty(Tree.Nodes.Cast<TreeListNode>());
+            Assert.False(CompareButton.Enabled);
+        }
+
+        /// <summary>J8: the online modes follow the device's connection; closing the screen ends its observation of the connection, and the reopened screen compares as the first.</summary>
+        [Fact]
+        public void TheOnlineModesFollowTheDeviceAndAReopenedScreenComparesAsTheFirst()
+        {
+            Device.Connected = false;
+            Open();
+            SelectMode("Offline dataset with online dataset");
+            Assert.False(CompareButton.Enabled);
+            _Window.Close();
+            Pump();
+            Assert.Null(typeof(BaseSubscriptionClient).GetField("Published", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Port.ServiceManager.GetBaseSubscriptionService("GuiDataPort").Client));
+
+            Device.Connected = true;
+            Open();
+            SelectMode("Offline dataset with online dataset");
+            CompareButton.PerformClick();
+            Pump();
+            Assert.NotEmpty(Labels);
+        }
+
+        /// <summary>J8: the control port reads the filter when it is activated (the box shows it) and waits for a running comparison when it is deactivated.</summary>
         [Fact]
         public void ActivationReadsTheFilterAndDeactivationWaitsForARunningComparison()
         {

@@ -15,7 +15,8 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.Helpers
     /// <summary>
     /// Watches the online data set's connection state while the module is active and raises Abort
     /// when the connection to the device is lost (the state turns Offline, Online or SrvEvent), so
-    /// that a running read stops. Same protocol as the GUI's observer.
+    /// that a running read stops; IsConnectionLost tells it until the state is Comparing again. Same
+    /// protocol as the GUI's observer.
     /// </summary>
     internal class ConnectionStateObserver
     {
@@ -33,6 +34,9 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.Helpers
         internal delegate void AbortHandler();
 
         internal event AbortHandler Abort;
+
+        /// <summary>True from a published lost connection until the state is Comparing again.</summary>
+        internal bool IsConnectionLost { get; private set; }
 
         internal void Initialize(IBaseSubscriptionServer baseSubscriptionServer, BaseSubscriptionClient baseSubscriptionClient)
         {
@@ -121,9 +125,13 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.Helpers
                 }
                 switch (state.Value)
                 {
+                    case EConnectionState.Comparing:
+                        IsConnectionLost = false;
+                        break;
                     case EConnectionState.Offline:
                     case EConnectionState.Online:
                     case EConnectionState.SrvEvent:
+                        IsConnectionLost = true;
                         Log.Warn(this, "abort due to new connection state: " + state.Value);
                         if (Abort != null)
                         {

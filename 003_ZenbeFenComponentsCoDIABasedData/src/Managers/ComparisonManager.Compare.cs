@@ -27,7 +27,8 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.Managers
     /// each the device model's offline or online data set or a save/restore file, builds the
     /// comparison tree along the master's menus, compares it, keeps it as the module's last result
     /// and reports it to the client. An online or offline slave read after an online or offline
-    /// master reads just the master's parameters.
+    /// master reads just the master's parameters. An online data set read while the connection to the
+    /// device is lost fails.
     /// </summary>
     internal partial class ComparisonManager
     {
@@ -87,6 +88,10 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.Managers
                         cmpMasterDataReferences, online, errorRecorder);
                     context.Yield();
                     result = context.ExecutionResult.Result.ResponseCode;
+                    if (result.IsSuccess() && online && _ConnectionStateObserver.IsConnectionLost)
+                    {
+                        result = new ComparisonFailedException("The device does not answer.");
+                    }
                     DataItemInformation[] menus = context.ExecutionResult.Result.ResponseParameters as DataItemInformation[];
                     if (result.IsSuccess())
                     {

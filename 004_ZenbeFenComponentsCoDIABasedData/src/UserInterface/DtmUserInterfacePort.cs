@@ -165,6 +165,10 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.GUI.UserInterface
                  return;
             }
 
+            // Without a comparison the state machine shuts down at once (it stops observing the
+            // connection state), so the next activation starts as the first.
+            _MainStateMachine.SendAndExecuteSignal(new SignalContainer(0, this, Signals.Module.MainStateMachine.PrepareToShutdown));
+
             // A DeactivatePort subscriber takes over completing the sequence. Without one, the
             // sequence is continued here.
             if (DeactivatePort != null)

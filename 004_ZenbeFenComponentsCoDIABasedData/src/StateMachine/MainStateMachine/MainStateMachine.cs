@@ -36,6 +36,8 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.GUI.StateMachine.Main
         private readonly Queue<SignalContainer> _Signals = new Queue<SignalContainer>();
         private bool _IsExecuting;
         private State _State;
+        /// <summary>Set when the connection changed during a comparison: checked again once it has ended.</summary>
+        private bool _ConnectionChangedWhileReading;
 
         internal MainStateMachine(IComparisonGuiPanel guiPanel, DtmUserInterfacePort controlPort, IFunctionExecutionServer functionExecutionServer, FunctionExecutionClient functionExecutionClient)
         {
@@ -100,6 +102,10 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.GUI.StateMachine.Main
                 {
                     _ActionLayer.ProcessConnectionStateChangedBackward();
                 }
+                else if (_State == State.ReadingData || _State == State.Canceling)
+                {
+                    _ConnectionChangedWhileReading = true;
+                }
             }
             else if (signal == Signals.SequenceSignals.MainStateMachine.ConnectionLost && _State == State.Ready)
             {
@@ -127,6 +133,11 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.GUI.StateMachine.Main
                 && (_State == State.ReadingData || _State == State.Canceling))
             {
                 EnterReady();
+                if (_ConnectionChangedWhileReading)
+                {
+                    _ConnectionChangedWhileReading = false;
+                    _ActionLayer.ProcessConnectionStateChangedBackward();
+                }
             }
             else if (signal == Signals.Module.MainStateMachine.PrepareToShutdown && _State != State.ShuttingDown)
             {
