@@ -270,6 +270,7 @@ namespace dTRANS_T07.Tests.ComparisonGui
             settings.WriteDataObjectsRequest(1, new[] { new WriteRequestData(new DataObjectReferenceValue(BoDatasetNames.ShowOnlyDifferences), 1, new BooleanValue(true)) });
             Open();
             Assert.True(Port.ComparisonConfiguration.ShowOnlyDifferences);
+            Assert.True(Field<CheckEdit>("_ShowOnlyDiffFilterCheckEdit").Checked);
 
             SelectMode("Offline dataset with online dataset");
             CompareButton.PerformClick();

@@ -12,13 +12,14 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.Service
     {
         ShowOnlyDifferences,
         DisplayDataChanged,
-        // The same members under the names the comparison screen (004) uses; None (NoSet): no member.
+        // The same members under the names the comparison screen (004) uses; None: no member; NoSet:
+        // the member the screen shows from the stored configuration when it starts.
         ShowDifferencesOnly = ShowOnlyDifferences,
         MO_COMPARE_ONLY_DIFFERENCES = ShowOnlyDifferences,
         DisplayChanged = DisplayDataChanged,
         LatestFinishedDate = DisplayDataChanged,
         None = -1,
-        NoSet = None
+        NoSet = ShowOnlyDifferences
     }
 
    public interface IComparisonPrintDataProvider
