@@ -63,10 +63,11 @@ namespace dTRANS_T07.Tests.Comparison
         }
 
         /// <summary>
-        /// Saves the offline data set's comparison menu into a .deh file (as Save/Restore does, through
-        /// the device-model file library) for the given manufacturer; its meta information for a comparison.
+        /// Saves the offline data set's comparison menu (or another root menu) into a .deh file (as
+        /// Save/Restore does, through the device-model file library) for the given manufacturer; its
+        /// meta information for a comparison.
         /// </summary>
-        protected FileDatasetMetaInformation SaveFile(string name, string manufacturer)
+        protected FileDatasetMetaInformation SaveFile(string name, string manufacturer, string root = "ComparisonParameters")
         {
             IResourceManager resources = new DefaultTextResourceManager();
             IDataAccessServer offline = ((DirectDataAccessProviderPortBase)Server.GetModule("DeviceModel").GetPort("OfflineDataAccessPort")).GetService(new DataAccessClient());
@@ -74,10 +75,10 @@ namespace dTRANS_T07.Tests.Comparison
             header.Sequence_ReadHeaderData(new SequenceContext(), offline, resources, "TT-101", 0, FileType.Full, null, manufacturer, new U16Value(4711), "2", "1",
                 null, "Tag", null, null, null, false, false, false, false, false);
             DataReader reader = new DataReader(resources, null, FileType.Full, false, null, null, null);
-            reader.AddRootMenu("ComparisonParameters");
+            reader.AddRootMenu(root);
             ProgressInterval all = new ProgressInterval(0, 100);
-            reader.Sequence_ReadUploadMenu(new SequenceContext(), offline, new EDDMenu("ComparisonParameters"), new ProgressManagerConnector(), all);
-            reader.Sequence_ReadDeviceModelMenu(new SequenceContext(), offline, new EDDMenu("ComparisonParameters"), new ProgressManagerConnector(), all);
+            reader.Sequence_ReadUploadMenu(new SequenceContext(), offline, new EDDMenu(root), new ProgressManagerConnector(), all);
+            reader.Sequence_ReadDeviceModelMenu(new SequenceContext(), offline, new EDDMenu(root), new ProgressManagerConnector(), all);
             DEHFile file = new DEHFile(header, resources, reader, new DEHFileConfigurationContainer(FileType.Full, 1, new DeviceVersion("2.1"), Protocol.HART));
             file.CreateDocument();
             string directory = Path.Combine(Path.GetTempPath(), "dtrans-comparison-tests");

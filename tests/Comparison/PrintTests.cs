@@ -1,19 +1,26 @@
+using System;
+using System.Data;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using CoDIA.BasicDataTypes;
 using CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules;
 using CoDIA.Services.Application.DataAccess;
 using CoDIA.Services.Application.DataAccess.DataAccessService;
 using CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAccessService;
 using CoDIA.Infrastructure.AsynchronousExecution;
+using CoDIA.Infrastructure.Localization;
 using CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAccessService.DataAccessClientData;
 using FdtFrame;
 using Xunit;
+using ZenbeFen.Components.CoDIABased.DatasetComparison.BO.Ports;
 using ZenbeFen.Components.CoDIABased.DatasetComparison.Service;
+using ZenbeFen.Components.CoDIABased.DatasetComparison.Service.ComparisonTree;
 using ZenbeFen.Components.CoDIABased.EH.OneClickPrint.Services;
 
 namespace dTRANS_T07.Tests.Comparison
 {
-    /// <summary>J4-J6: the settings data set, the one-click print catalog and the print, through the frame's print port.</summary>
+    /// <summary>J4-J6: the settings data set, the one-click print catalog and the print (with each data set's device tag), through the frame's print port.</summary>
     public class PrintTests : ComparisonServer
     {
         private FramePrintPort Frame { get { return (FramePrintPort)Server.GetModule("Frame").GetPort("PrintPort"); } }
@@ -29,12 +36,22 @@ namespace dTRANS_T07.Tests.Comparison
             Settings(new DataAccessClient()).WriteDataObjectsRequest(1, new[] { new WriteRequestData(new DataObjectReferenceValue(name), 1, value) });
         }
 
-        /// <summary>Compares offline with online and tells the module the result is shown; the catalog is open.</summary>
+        /// <summary>Compares offline with a saved file and tells the module the result is shown; the catalog is open.</summary>
         private void CompareAndShow()
         {
             Assert.True(Frame.OpenCatalog().IsSuccess());
-            Compare(Dataset(DatasetMetaInformation.EDatasetType.DeviceOfflineDataset), Dataset(DatasetMetaInformation.EDatasetType.DeviceOnlineDataset));
+            Compare(Dataset(DatasetMetaInformation.EDatasetType.DeviceOfflineDataset), SaveFile("print.deh", "42"));
             Write(BoDatasetNames.DisplayDataChanged, new I32Value(1));
+        }
+
+        /// <summary>The two data sets' labels the print engine prints above the columns of the result.</summary>
+        private string[] PrintedLabels(ComparisonTreeContainer result)
+        {
+            Type engine = typeof(ModuleMainPort).Assembly.GetType("ZenbeFen.Components.CoDIABased.DatasetComparison.BO.ScreenLayout.DatasetPrintEngine");
+            object print = Activator.CreateInstance(engine, BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { new DefaultTextResourceManager() }, null);
+            engine.GetMethod("StartPrint", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(print, new object[] { false, result, false });
+            DataSet data = (DataSet)engine.GetProperty("PrintData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(print);
+            return data.Tables["crystal"].Rows[0].ItemArray.Take(2).Cast<string>().ToArray();
         }
 
         /// <summary>J4</summary>
@@ -82,6 +99,9 @@ namespace dTRANS_T07.Tests.Comparison
         public void TheLastResultIsPrintedPageByPageIntoImagesAndAPrintCanBeCanceled()
         {
             CompareAndShow();
+            string[] labels = PrintedLabels(Client.Tree);
+            Assert.EndsWith("\nDevice tag: TT-101", labels[0]);
+            Assert.Equal("print.deh\nDevice tag: TT-101", labels[1]);
             string directory = Path.Combine(Path.GetTempPath(), "dtrans-comparison-print");
             if (Directory.Exists(directory)) Directory.Delete(directory, true);
 

@@ -125,6 +125,13 @@ namespace dTRANS_T07.Tests.ComparisonGui
             return Nodes(Tree.Nodes).First(n => (string)n.GetValue(0) == label).ImageIndex;
         }
 
+        /// <summary>The two values shown in the row with that label.</summary>
+        private object[] Values(string label)
+        {
+            TreeListNode row = Nodes(Tree.Nodes).First(n => (string)n.GetValue(0) == label);
+            return new[] { row.GetValue(1), row.GetValue(2) };
+        }
+
         private DtmUserInterfacePort Port { get { return (DtmUserInterfacePort)Server.GetModule("Compare datasets").ControlPort; } }
 
         private List<string> Labels { get { return Nodes(Tree.Nodes).Select(n => (string)n.GetValue(0)).ToList(); } }
@@ -173,13 +180,13 @@ namespace dTRANS_T07.Tests.ComparisonGui
             Assert.True(new FileInfo(pages[0]).Length > 0);
         }
 
-        /// <summary>J7: files, a missing file.</summary>
+        /// <summary>J7: files (a file's device tag, its enumeration texts), a missing file.</summary>
         [Fact]
         public void FilesAreComparedWithTheOfflineDataSetAndWithEachOtherAndAMissingFileIsReported()
         {
-            string saved = SaveFile("screen-saved.deh", "42").FullName;
+            string saved = SaveFile("screen-saved.deh", "42", "FileStructureRootMenu").FullName;
             ((DataObjectBase)Offline.Model["DV_Var1_LowerLimit"]).RawValue = -100f;
-            string changed = SaveFile("screen-changed.deh", "42").FullName;
+            string changed = SaveFile("screen-changed.deh", "42", "FileStructureRootMenu").FullName;
             Open();
 
             SelectMode("Offline dataset with file");
@@ -188,6 +195,7 @@ namespace dTRANS_T07.Tests.ComparisonGui
             Pump();
             Assert.Equal(1, Parity("DV_Var1_LowerLimit"));
             Assert.Equal("File: screen-saved.deh", Tree.Columns[2].Caption.Split('\n')[0].Trim());
+            Assert.Contains("Device tag: TT-101", Tree.Columns[2].Caption);
 
             SelectMode("File with file");
             PickFile(0, changed);
@@ -195,6 +203,7 @@ namespace dTRANS_T07.Tests.ComparisonGui
             Pump();
             Assert.Equal(1, Parity("DV_Var1_LowerLimit"));
             Assert.Equal(0, Parity("DV_Var1_UpperLimit"));
+            Assert.Equal(new object[] { "Pt100 (IEC 60751)", "Pt100 (IEC 60751)" }, Values("sensorType_global"));
 
             string missing = Path.Combine(Path.GetTempPath(), "dtrans-comparison-tests", "screen-missing.deh");
             File.Copy(saved, missing, true);

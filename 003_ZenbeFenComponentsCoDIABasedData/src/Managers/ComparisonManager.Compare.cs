@@ -59,6 +59,7 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.Managers
                     context.Yield();
                     result = context.ExecutionResult.Result.ResponseCode;
                     datasets[i] = context.ExecutionResult.Result.ToObject();
+                    record.DeviceTag = ((FileDataset)datasets[i]).Host_DeviceTag;
                 }
                 else
                 {

@@ -13,11 +13,11 @@ using ZenbeFen.Components.CoDIABased.DatasetComparison.Service.ComparisonTree;
 namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.ScreenLayout
 {
     /// <summary>
-    /// Prints a comparison result as a table, page by page: a title with the two data sets, then per
-    /// menu its path and, per parameter, its label, both values and whether they are equal. The
-    /// result is first put into the print data set (the tables of TableNames: root menu, menus,
-    /// parameters and the labels), which the pages are drawn from. With "only differences" the
-    /// parameters whose values are equal are left out, as on screen.
+    /// Prints a comparison result as a table, page by page: a title with the two data sets (each with
+    /// its device tag where it has one), then per menu its path and, per parameter, its label, both
+    /// values and whether they are equal. The result is first put into the print data set (the tables
+    /// of TableNames: root menu, menus, parameters and the labels), which the pages are drawn from.
+    /// With "only differences" the parameters whose values are equal are left out, as on screen.
     /// </summary>
     internal class DatasetPrintEngine : IDisposable
     {
@@ -154,7 +154,11 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.ScreenLayout
             DataRow labels = data.Tables[TableNames.TableLabels].Rows[0];
             lines.Add(new[] { (string)data.Tables[TableNames.TableRootMenu].Rows[0][TableNames.ColumnRootMenuText] });
             lines.Add(new[] { (string)labels[TableNames.Legend] });
-            lines.Add(new[] { string.Empty, (string)labels[TableNames.Dataset1Label], (string)labels[TableNames.Dataset2Label], string.Empty });
+            string[] first = ((string)labels[TableNames.Dataset1Label]).Split('\n'), second = ((string)labels[TableNames.Dataset2Label]).Split('\n');
+            for (int i = 0; i < Math.Max(first.Length, second.Length); i++)
+            {
+                lines.Add(new[] { string.Empty, i < first.Length ? first[i] : string.Empty, i < second.Length ? second[i] : string.Empty, string.Empty });
+            }
             AddLines(lines, data, 0);
             return lines;
         }
@@ -177,7 +181,8 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.ScreenLayout
         {
             if (index >= datasets.Length || datasets[index] == null) return string.Empty;
             FileDatasetMetaInformation file = datasets[index] as FileDatasetMetaInformation;
-            return file != null ? file.Name : datasets[index].DatasetType.ToString();
+            string label = file != null ? file.Name : datasets[index].DatasetType.ToString();
+            return string.IsNullOrEmpty(datasets[index].DeviceTag) ? label : label + "\nDevice tag: " + datasets[index].DeviceTag;
         }
 
         private static string ParityText(ComparisonTreeNode.ParityState parity)
