@@ -9,6 +9,7 @@ using ZenbeFen.Components.CoDIAbased.RENVENIA.EddUserInterface.Core;
 using ZenbeFen.Frameworks.GenericUI.Presentation;
 using ZenbeFen.Frameworks.GenericUI.Presentation.Components;
 using ZenbeFen.Frameworks.GenericUI.Presentation.Controls;
+using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls;
 
 namespace dTRANS_T07.Tests.GenericUI
 {
@@ -133,11 +134,50 @@ namespace dTRANS_T07.Tests.GenericUI
             sensorType.EditValue = noSensor.Value;
             RunUntil(() => !Texts(display).Contains("Sensor 2 connection:"));
 
-            CoDIA.Extension.Frameworks.DataObjects.DataObjectBase stored = (CoDIA.Extension.Frameworks.DataObjects.DataObjectBase)((ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07.OfflineDeviceModelDataset)((ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07.Dataset)_Server.GetModule("DeviceModel").Dataset).DataObjectContainer).Model["sensorType_global"];
-            Assert.Equal(251, Convert.ToInt32(stored.RawValue));
+            Assert.Equal(251, Convert.ToInt32(Stored("sensorType_global")));
             Assert.DoesNotContain("Sensor 2 connection:", Texts(display));
             Assert.Contains("Sensor type 2:", Texts(display));
             display.FindForm().Close();
+        }
+
+        /// <summary>The value of the offline data set.</summary>
+        private object Stored(string name)
+        {
+            return ((CoDIA.Extension.Frameworks.DataObjects.DataObjectBase)((ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07.OfflineDeviceModelDataset)((ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07.Dataset)_Server.GetModule("DeviceModel").Dataset).DataObjectContainer).Model[name]).RawValue;
+        }
+
+        /// <summary>Focuses the text box (the one focused before loses the focus), types the text and presses the key.</summary>
+        private static void Type(EddTextBox box, string text, Keys key)
+        {
+            box.MaskBox.Focus();
+            RunUntil(() => box.MaskBox.Focused);
+            box.MaskBox.Text = text;
+            typeof(Control).GetMethod("ProcessDialogKey", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(box.MaskBox, new object[] { key });
+            Application.DoEvents();
+        }
+
+        [Fact]
+        public void AnAcceptedValueStaysWhenItsFieldLosesTheFocusAndAfterEscapeTheNextEntryIsWritten()
+        {
+            Control display = OpenParameters();
+            display.FindForm().Activate();
+            EddTextBox tag = All<EddTextBox>(display).Single(box => box.Text == "TT-101");
+            EddTextBox lowerRange = All<EddTextBox>(display).Single(box => box.Text == "-200");
+
+            Type(tag, "TIC-0815", Keys.Enter);
+            Type(lowerRange, "851", Keys.Escape);
+            Assert.Equal("TIC-0815", Stored("Tag"));
+            Assert.Equal("TIC-0815", tag.Text);
+            Assert.Equal("-200", lowerRange.Text);
+            Type(lowerRange, "300", Keys.Enter);
+            Type(tag, "TIC-0816", Keys.Tab);
+
+            Assert.Equal(300f, Convert.ToSingle(Stored("DV_Var0_LowerLimit")));
+            Assert.Equal("300", lowerRange.Text);
+            Assert.Equal("TIC-0815", Stored("Tag"));
+            Assert.False(tag.MaskBox.Focused);
+            Assert.Equal("TIC-0815", tag.Text);
+            Assert.Equal("TIC-0815", All<EddTextBox>((Control)Find<IDtmIdentificationArea>((Control)display.FindForm())).First().Text);
         }
 
         private static System.Collections.Generic.IEnumerable<T> All<T>(Control parent) where T : class

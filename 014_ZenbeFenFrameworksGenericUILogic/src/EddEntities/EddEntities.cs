@@ -262,6 +262,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.EddEntities
 			bool written = _Observer != null && _Observer.WriteValue(_VariableValue);
 			if (written)
 			{
+				_ValueBeforeEdit = null;
 				SetEntityStatus(EddEntityStatus.Valid);
 				SendSignal(EddEntitySignal.KeyDown_RangeChecked);
 				ReadFromObserver();
@@ -297,6 +298,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.EddEntities
 			}
 			EventHandler<EddEntityStateMachineTransitionCompletedEventArgs> handler = EntityStateTransitionCompleted;
 			if (handler != null) handler(this, new EddEntityStateMachineTransitionCompletedEventArgs(EntityState, signal));
+			if (EntityState == EddEntityState.DisplayUnformattedEdit) SendSignal(EddEntitySignal.KeyDown_Escape);
 		}
 
 		private void SetEntityStatus(EddEntityStatus status)

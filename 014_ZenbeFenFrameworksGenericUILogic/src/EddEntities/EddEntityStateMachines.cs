@@ -113,7 +113,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.EddEntities
 	/// The edit machine of a variable: DisplayStart -BeginEdit-> DisplayFormattedEdit_1; there EndEdit goes to
 	/// SendValue_DisplayEdit, from where an accepted write (KeyDown_RangeChecked) returns to DisplayStart and a
 	/// refused one (DeviceSucceeded: the device answered) back to DisplayFormattedEdit_1; CancelEdit and
-	/// Escape return to DisplayStart (the entity restores its value).
+	/// Escape end the edit in DisplayUnformattedEdit (the entity restores its value), from where the
+	/// entity returns to DisplayStart at once.
 	/// </summary>
 	public class EddVariableEditStateMachine : StateMachineBase
 	{
@@ -137,8 +138,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.EddEntities
 			_DisplayStart.AddTransition((int)EddEntitySignal.BeginEdit, _DisplayFormattedEdit, null);
 			_DisplayStart.AddTransition((int)EddEntitySignal.KeyDown_Escape, null, null);
 			_DisplayFormattedEdit.AddTransition((int)EddEntitySignal.EndEdit, _SendValue, null);
-			_DisplayFormattedEdit.AddTransition((int)EddEntitySignal.CancelEdit, _DisplayStart, null);
-			_DisplayFormattedEdit.AddTransition((int)EddEntitySignal.KeyDown_Escape, _DisplayStart, null);
+			_DisplayFormattedEdit.AddTransition((int)EddEntitySignal.CancelEdit, _DisplayUnformattedEdit, null);
+			_DisplayFormattedEdit.AddTransition((int)EddEntitySignal.KeyDown_Escape, _DisplayUnformattedEdit, null);
 			_DisplayUnformattedEdit.AddTransition((int)EddEntitySignal.KeyDown_Escape, _DisplayStart, null);
 			_SendValue.AddTransition((int)EddEntitySignal.KeyDown_RangeChecked, _DisplayStart, null);
 			_SendValue.AddTransition((int)EddEntitySignal.DeviceSucceeded, _DisplayFormattedEdit, null);
