@@ -180,6 +180,19 @@ namespace dTRANS_T07.Tests.GenericUI
             Assert.Equal("TIC-0815", All<EddTextBox>((Control)Find<IDtmIdentificationArea>((Control)display.FindForm())).First().Text);
         }
 
+        [Fact]
+        public void TheTreeShowsAMenusItemsInTheDescriptionsOrderThoseOfAGroupInItsPlace()
+        {
+            Control display = OpenParameters();
+            DevExpress.XtraTreeList.TreeList tree = (DevExpress.XtraTreeList.TreeList)Find<IDtmNavigationArea>((Control)display.FindForm()).NavigationTrees[0];
+            DevExpress.XtraTreeList.Nodes.TreeListNode node = tree.FocusedNode;
+            node.RootNode.ExpandAll();
+            string[] labels = new string[node.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Count(child => child.Visible)];
+            for (int i = 0; i < labels.Length; i++) labels[i] = (node = node.NextVisibleNode).GetDisplayText(tree.Columns[0]);
+
+            Assert.Equal(new[] { "Tag:", "sensorType_global:", "DV_Var0_Unit:", "Lower range value:", "Sensor type 2:", "Sensor 2 connection:" }, labels);
+        }
+
         private static System.Collections.Generic.IEnumerable<T> All<T>(Control parent) where T : class
         {
             foreach (Control child in parent.Controls)

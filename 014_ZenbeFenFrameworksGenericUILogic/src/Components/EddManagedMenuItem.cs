@@ -255,8 +255,21 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
 			_ChildItems.Clear();
 			_ChildItems.AddRange(newItems);
 			foreach (EddManagedItem old in oldItems) old.Dispose();
+			NavigationTreeMenu.NumberNavTreeItems(0);
 			StyleHelper.UpdateStyleAndVisibility();
 			if (changed && ChildItemsChanged != null) ChildItemsChanged(this, EventArgs.Empty);
+		}
+
+		/// <summary>Numbers the items under the menu's tree node in the menus' order, those of its pages and groups in their place.</summary>
+		private int NumberNavTreeItems(int index)
+		{
+			foreach (EddManagedItem child in _ChildItems)
+			{
+				child.ItemNavTreeIndex = index++;
+				EddManagedMenuItem menu = child as EddManagedMenuItem;
+				if (menu != null && !menu.IsNavigationTreeMenu) index = menu.NumberNavTreeItems(index);
+			}
+			return index;
 		}
 
 		/// <summary>A menu is a node of the navigation tree unless it is shown on its parent's page (page or group style).</summary>
