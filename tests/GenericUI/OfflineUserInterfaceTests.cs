@@ -258,8 +258,8 @@ namespace dTRANS_T07.Tests.GenericUI
             Assert.True(System.IO.File.Exists(saved));
         }
 
-        [Fact]
-        public void J2_F1ShowsTheHelpFileOfTheConfiguration()
+        /// <summary>Makes Mono's help show a file with a viewer that writes its name into the file returned.</summary>
+        private static string HelpShown()
         {
             string viewer = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "dtm-help-viewer.sh"), shown = viewer + ".shown";
             System.IO.File.Delete(shown);
@@ -267,12 +267,45 @@ namespace dTRANS_T07.Tests.GenericUI
             System.Diagnostics.Process.Start("chmod", "+x " + viewer).WaitForExit();
             // Mono's help shows a file with the viewer this variable names.
             Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", viewer);
+            return shown;
+        }
+
+        private static readonly string HelpFile = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config", "dTRANS_T07_Help.html");
+
+        [Fact]
+        public void J2_F1ShowsTheHelpFileOfTheConfiguration()
+        {
+            string shown = HelpShown();
             DtmUserInterface ui = Open();
 
             typeof(Control).GetMethod("ProcessDialogKey", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(ui, new object[] { Keys.F1 });
             RunUntil(() => System.IO.File.Exists(shown) && System.IO.File.ReadAllText(shown).Length > 0);
 
-            Assert.Equal(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config", "dTRANS_T07_Help.html"), System.IO.File.ReadAllText(shown).Trim());
+            Assert.Equal(HelpFile, System.IO.File.ReadAllText(shown).Trim());
+        }
+
+        [Fact]
+        public void TheToolbarsTogglesHideAndShowTheirAreasAndThePicturesAndItsHelpButtonShowsTheHelp()
+        {
+            string shown = HelpShown();
+            Control display = OpenParameters();
+            Control ui = display.FindForm().Controls[0];
+            IDtmNavigationTree tree = Find<IDtmNavigationArea>(ui).NavigationTrees[0];
+            tree.SelectedItem = ((IEddManagedMenuItem)tree.RootItem.ChildItems[0]).ChildItems[3];
+            Control picture = All<EddImagePictureBox>(display).Single();
+            RunUntil(() => picture.Visible);
+            Control[] toggled = { (Control)Find<IDtmIdentificationArea>(ui), (Control)Find<IDtmNavigationArea>(ui), picture };
+            ToolStripItem[] toggles = new[] { "ToggleIdentificationArea", "ToggleNavigationArea", "ToggleDisplayAreaImages" }
+                .Select(text => Find<ToolStrip>((Control)Find<IDtmToolBar>(ui)).Items.Cast<ToolStripItem>().Single(item => item.Text == text)).ToArray();
+
+            foreach (ToolStripItem toggle in toggles) toggle.PerformClick();
+            Assert.Equal(new[] { false, false, false }, toggled.Select(control => control.Visible));
+            foreach (ToolStripItem toggle in toggles) toggle.PerformClick();
+            Assert.Equal(new[] { true, true, true }, toggled.Select(control => control.Visible));
+            Find<ToolStrip>((Control)Find<IDtmToolBar>(ui)).Items.Cast<ToolStripItem>().Single(item => item.Text == "ShowHelpDTM").PerformClick();
+            RunUntil(() => System.IO.File.Exists(shown) && System.IO.File.ReadAllText(shown).Length > 0);
+
+            Assert.Equal(HelpFile, System.IO.File.ReadAllText(shown).Trim());
         }
 
         [Fact]

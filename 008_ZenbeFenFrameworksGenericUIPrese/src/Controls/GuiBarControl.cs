@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using ZenbeFen.Frameworks.GenericUI.DtmBridge;
+using ZenbeFen.Frameworks.GenericUI.Logic.Messages;
 using ZenbeFen.Frameworks.GenericUI.Presentation.Controls;
+using ZenbeFen.Frameworks.GenericUI.Presentation.Messages;
 
 namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
 {
@@ -166,22 +168,22 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
 
             public override IDtmToolBarToggleNavigationAreaVisibilityItem CreateDtmToolBarToggleNavigationAreaVisibilityItem()
             {
-                return new DtmToolBarSpecialItem("ToggleNavigationArea");
+                return new DtmToolBarSpecialItem(_Bar, "ToggleNavigationArea", visible => new GuiDtmNavigationAreaToggleVisibilityMessage(eReason.SwitchedOn, _Bar as IGuiInteractionClient, visible));
             }
 
             public override IDtmToolBarToggleIdentificationAreaVisibilityItem CreateDtmToolBarToggleIdentificationAreaVisibilityItem()
             {
-                return new DtmToolBarSpecialItem("ToggleIdentificationArea");
+                return new DtmToolBarSpecialItem(_Bar, "ToggleIdentificationArea", visible => new GuiDtmIdentificationAreaToggleVisibilityMessage(_Bar as IGuiInteractionClient, visible));
             }
 
             public override IDtmToolBarToggleDisplayAreaImagesVisibilityItem CreateDtmToolBarToggleDisplayAreaImagesVisibilityItem()
             {
-                return new DtmToolBarSpecialItem("ToggleDisplayAreaImages");
+                return new DtmToolBarSpecialItem(_Bar, "ToggleDisplayAreaImages", visible => new GuiDtmDisplayAreaToggleImagesVisibilityMessage(_Bar as IGuiInteractionClient, visible));
             }
 
             public override IDtmToolBarShowHelpItem CreateDtmToolBarShowHelpItem(HelpOrigin helpOrigin)
             {
-                return new DtmToolBarSpecialItem("ShowHelp" + helpOrigin);
+                return new DtmToolBarSpecialItem(_Bar, "ShowHelp" + helpOrigin, null) { HelpOrigin = helpOrigin };
             }
 
             public override IGuiBarComboBoxItem CreateEddComboBoxItem(string name, string parameterName)
@@ -200,14 +202,48 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
             }
         }
 
-        /// <summary>A special tool bar button (area toggles, help): its Click tells the logic it was pressed.</summary>
+        /// <summary>
+        /// A special tool bar button: an area toggle, checked while its area (or the display area's images) is
+        /// shown, whose click sends the message that hides or shows it; else the help button, whose click shows
+        /// the help as F1 does.
+        /// </summary>
         private class DtmToolBarSpecialItem : GuiBarButtonItem, IDtmToolBarToggleNavigationAreaVisibilityItem,
             IDtmToolBarToggleIdentificationAreaVisibilityItem, IDtmToolBarToggleDisplayAreaImagesVisibilityItem, IDtmToolBarShowHelpItem
         {
-            public DtmToolBarSpecialItem(string name)
+            private readonly GuiBarControl _Bar;
+            private readonly Func<bool, IGuiMessage> _Toggle;
+
+            public DtmToolBarSpecialItem(GuiBarControl bar, string name, Func<bool, IGuiMessage> toggle)
             {
+                _Bar = bar;
+                _Toggle = toggle;
                 Name = name;
                 Text = name;
+                if (toggle != null)
+                {
+                    ButtonStyle = GuiBarButtonStyle.Check;
+                    Checked = true;
+                }
+            }
+
+            public HelpOrigin HelpOrigin { get; set; }
+
+            protected internal override void OnClick()
+            {
+                IDtmBridge bridge = _Bar.GetDtmBridge();
+                if (bridge != null && !bridge.IsDisposed)
+                {
+                    if (_Toggle == null)
+                    {
+                        bridge.DtmCommandFactory.CreateDtmShowHelpCommand(HelpOrigin, string.Empty).Execute();
+                    }
+                    else
+                    {
+                        Checked = !Checked;
+                        bridge.DtmUserInterface.SendMessage(_Toggle(Checked));
+                    }
+                }
+                base.OnClick();
             }
         }
     }

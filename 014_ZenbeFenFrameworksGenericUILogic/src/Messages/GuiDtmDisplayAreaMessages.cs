@@ -49,6 +49,17 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Messages
 		public bool ImagesVisibile { get; set; }
 	}
 
+	/// <summary>Shows or hides the display area's images (the toolbar's toggle).</summary>
+	public class GuiDtmDisplayAreaToggleImagesVisibilityMessage : GuiMessageBase, IGuiDtmDisplayAreaToggleImagesVisibilityMessage
+	{
+		public GuiDtmDisplayAreaToggleImagesVisibilityMessage(IGuiInteractionClient source, bool visible) : base(source)
+		{
+			Visible = visible;
+		}
+
+		public bool Visible { get; private set; }
+	}
+
 	/// <summary>Asks the display area to show its root menu again (home button).</summary>
 	public class GuiDtmDisplayAreaSelectRootMenuMessage : GuiMessageBase, IGuiDtmDisplayAreaSelectRootMenuMessage
 	{
