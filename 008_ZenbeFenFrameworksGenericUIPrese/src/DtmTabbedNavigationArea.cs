@@ -26,6 +26,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
         {
             _Tabs.Dock = DockStyle.Fill;
             _Tabs.SelectedIndexChanged += delegate { OnSelectedTabChanged(); };
+            _Tabs.HandleCreated += delegate { AnnounceSelectedTab(); };
             Controls.Add(_Tabs);
             Height = _Tabs.ItemSize.Height + 6;
             _ControlLogic = new DtmTabbedNavigationAreaLogic(this);
@@ -54,6 +55,18 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
             if (handler != null)
             {
                 handler(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>
+        /// Announces a tab selected without a change event (the first one the tabs' rebuild selects) once the
+        /// tabs are shown, after the other areas took the root menu (the display area shows the root menu then).
+        /// </summary>
+        private void AnnounceSelectedTab()
+        {
+            if (!IsDisposed && SelectedItem != null)
+            {
+                OnSelectedTabChanged();
             }
         }
 
@@ -112,6 +125,10 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
             if (selected != null)
             {
                 SelectedItem = selected;
+            }
+            if (SelectedItem != selected && _Tabs.IsHandleCreated)
+            {
+                _Tabs.BeginInvoke(new MethodInvoker(AnnounceSelectedTab));
             }
         }
 

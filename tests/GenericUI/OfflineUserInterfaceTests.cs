@@ -113,15 +113,19 @@ namespace dTRANS_T07.Tests.GenericUI
             DtmUserInterface ui = Open();
             IDtmNavigationTree tree = Find<IDtmNavigationArea>(ui).NavigationTrees[0];
             Control display = (Control)Find<IDtmDisplayArea>(ui);
-            RunUntil(() => Find<IEddMenuBarControl>(display) != null);
-
-            // The bar's item for the menu "Parameters" clicks the menu's button, as a mouse click on it does.
-            object item = ((IGuiBarControl)Find<IEddMenuBarControl>(display)).Items[0];
-            item.GetType().GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(item, null);
+            ClickMenuButton(display);
             RunUntil(() => tree.SelectedItem != null && Texts(display).Contains("-200"));
             Assert.Equal("offline_parameters", ((IEddManagedEntityItem)tree.SelectedItem).Entity.EntityName);
             Assert.Contains("Sensor 2 connection:", Texts(display));
             ui.FindForm().Close();
+        }
+
+        /// <summary>Clicks the button of the menu "Parameters" in the root menu's bar, as a mouse click on its item does.</summary>
+        private static void ClickMenuButton(Control display)
+        {
+            RunUntil(() => Find<IEddMenuBarControl>(display) != null);
+            object item = ((IGuiBarControl)Find<IEddMenuBarControl>(display)).Items[0];
+            item.GetType().GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(item, null);
         }
 
         [Fact]
@@ -221,6 +225,15 @@ namespace dTRANS_T07.Tests.GenericUI
             Assert.Null(Find<IDtmNavigationArea>(ui));
             Assert.Equal("offline_root_menu", ((IEddManagedEntityItem)tabs.RootItem).Entity.EntityName);
             Assert.Contains("Parameters", Texts((Control)tabs));
+            // The first tab shows its menu.
+            Control display = (Control)Find<IDtmDisplayArea>(ui);
+            RunUntil(() => Texts(display).Contains("-200") && Texts(display).Contains("Sensor 2 connection:"));
+            Assert.Contains("Sensor 2 connection:", Texts(display));
+            // The root menu shown again: its button of the selected tab's menu shows that menu.
+            ui.SendMessage(new ZenbeFen.Frameworks.GenericUI.Logic.Messages.GuiDtmRootMenuMessage(tabs.RootItem));
+            ClickMenuButton(display);
+            RunUntil(() => Texts(display).Contains("-200"));
+            Assert.Contains("-200", Texts(display));
         }
 
         /// <summary>Opens the user interface with its GUI configuration changed by the edit (a copy beside the program).</summary>

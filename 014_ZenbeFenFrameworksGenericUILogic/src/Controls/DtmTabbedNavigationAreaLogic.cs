@@ -72,13 +72,15 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Controls
                 }
             }
 
-            // With a single segment the path ends at the tab itself, so nothing is forwarded.
-            // Otherwise the selection is announced first and the display area then receives the
-            // path without its first segment, e.g. four segments forward three.
-            if (msg.Menus.Count > 1)
+            // The selection is announced first (a tab already selected raises no change), and the
+            // display area then receives the path without its first segment, e.g. four segments
+            // forward three; a single segment ends at the tab itself.
+            if (msg.Menus.Count > 0)
             {
                 SendMessage(new GuiDtmTabbedNavigationAreaSelectedItemMessage(InteractionClient, _Control.SelectedItem));
-
+            }
+            if (msg.Menus.Count > 1)
+            {
                 SendMessage(new GuiDtmDisplayAreaOpenMenuMessage(msg.Menus.GetRange(1, msg.Menus.Count - 1)));
             }
         }
