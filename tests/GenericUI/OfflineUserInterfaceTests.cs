@@ -271,6 +271,25 @@ namespace dTRANS_T07.Tests.GenericUI
             Assert.True(System.IO.File.Exists(saved));
         }
 
+        [Fact]
+        public void TheSensorPictureIsLaidOutAtItsSizeWhileItsParameterIsSelected()
+        {
+            EddImagePictureBox picture = SelectPicturesParameter(OpenParameters());
+
+            Assert.True(picture.Visible);
+            Assert.Equal(picture.Image.Size, picture.Size);
+        }
+
+        /// <summary>Selects "Lower range value" in the tree, for which the sensor picture of the parameters is shown.</summary>
+        private static EddImagePictureBox SelectPicturesParameter(Control display)
+        {
+            IDtmNavigationTree tree = Find<IDtmNavigationArea>(display.FindForm()).NavigationTrees[0];
+            tree.SelectedItem = ((IEddManagedMenuItem)tree.RootItem.ChildItems[0]).ChildItems[3];
+            EddImagePictureBox picture = All<EddImagePictureBox>(display).Single();
+            RunUntil(() => picture.Visible);
+            return picture;
+        }
+
         /// <summary>Makes Mono's help show a file with a viewer that writes its name into the file returned.</summary>
         private static string HelpShown()
         {
@@ -303,10 +322,7 @@ namespace dTRANS_T07.Tests.GenericUI
             string shown = HelpShown();
             Control display = OpenParameters();
             Control ui = display.FindForm().Controls[0];
-            IDtmNavigationTree tree = Find<IDtmNavigationArea>(ui).NavigationTrees[0];
-            tree.SelectedItem = ((IEddManagedMenuItem)tree.RootItem.ChildItems[0]).ChildItems[3];
-            Control picture = All<EddImagePictureBox>(display).Single();
-            RunUntil(() => picture.Visible);
+            Control picture = SelectPicturesParameter(display);
             Control[] toggled = { (Control)Find<IDtmIdentificationArea>(ui), (Control)Find<IDtmNavigationArea>(ui), picture };
             ToolStripItem[] toggles = new[] { "ToggleIdentificationArea", "ToggleNavigationArea", "ToggleDisplayAreaImages" }
                 .Select(text => Find<ToolStrip>((Control)Find<IDtmToolBar>(ui)).Items.Cast<ToolStripItem>().Single(item => item.Text == text)).ToArray();
