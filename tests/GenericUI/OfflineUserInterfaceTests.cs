@@ -144,10 +144,15 @@ namespace dTRANS_T07.Tests.GenericUI
             display.FindForm().Close();
         }
 
-        /// <summary>The value of the offline data set.</summary>
+        /// <summary>The item of the offline data set.</summary>
+        private CoDIA.Extension.Frameworks.DataObjects.DataObjectBase Offline(string name)
+        {
+            return (CoDIA.Extension.Frameworks.DataObjects.DataObjectBase)((ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07.OfflineDeviceModelDataset)((ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07.Dataset)_Server.GetModule("DeviceModel").Dataset).DataObjectContainer).Model[name];
+        }
+
         private object Stored(string name)
         {
-            return ((CoDIA.Extension.Frameworks.DataObjects.DataObjectBase)((ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07.OfflineDeviceModelDataset)((ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07.Dataset)_Server.GetModule("DeviceModel").Dataset).DataObjectContainer).Model[name]).RawValue;
+            return Offline(name).RawValue;
         }
 
         /// <summary>Focuses the text box (the one focused before loses the focus), types the text and presses the key.</summary>
@@ -278,6 +283,22 @@ namespace dTRANS_T07.Tests.GenericUI
 
             Assert.True(picture.Visible);
             Assert.Equal(picture.Image.Size, picture.Size);
+        }
+
+        [Fact]
+        public void AnImageLinkOpensItsMenuWhereverItStandsUnderTheRootMenu()
+        {
+            // The description gives its sensor picture no link: here it links to the root menu "Offline".
+            typeof(CoDIA.Extension.Frameworks.EDDDataObjects.DataObjects.EDDImageDataObject).GetProperty("Link").SetValue(Offline("sensorImage"), "offline_root_menu");
+            Control display = OpenParameters();
+            IDtmNavigationTree tree = Find<IDtmNavigationArea>(display.FindForm()).NavigationTrees[0];
+            EddImagePictureBox picture = SelectPicturesParameter(display);
+
+            typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(picture, new object[] { EventArgs.Empty });
+            RunUntil(() => tree.SelectedItem == tree.RootItem && Find<IEddMenuBarControl>(display) != null);
+
+            Assert.Same(tree.RootItem, tree.SelectedItem);
+            Assert.NotNull(Find<IEddMenuBarControl>(display));
         }
 
         /// <summary>Selects "Lower range value" in the tree, for which the sensor picture of the parameters is shown.</summary>

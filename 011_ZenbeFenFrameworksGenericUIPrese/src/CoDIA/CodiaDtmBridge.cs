@@ -285,9 +285,10 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA
 		}
 
 		/// <summary>
-		/// Opens a menu of the menu shown in the display area: the path of names from the navigation root
-		/// down to the shown menu, then the menu, goes to the navigation area, which selects what its tree
-		/// holds and hands the rest to the display area.
+		/// Opens a menu: the path of names from the navigation root down to it (the menu under the menu shown
+		/// in the display area, else wherever it stands under the root menu; one outside it after the shown
+		/// menu's path) goes to the navigation area, which selects what its tree holds and hands the rest to
+		/// the display area.
 		/// </summary>
 		private sealed class OpenMenuCommand : IEddExecuteCommand
 		{
@@ -306,14 +307,29 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA
 			{
 				GuiDtmDisplayAreaGetCurrentMenuMessage current = new GuiDtmDisplayAreaGetCurrentMenuMessage();
 				_Bridge.DtmUserInterface.SendMessage(current);
+				IEddManagedMenuItem root = current.CurrentMenu;
+				while (root != null && root.GetParentManagedMenuItem(false) != null) root = root.GetParentManagedMenuItem(false);
+				IEddManagedMenuItem menu = Find(current.CurrentMenu) ?? Find(root);
 				ArrayList names = new ArrayList();
-				for (IEddManagedMenuItem item = current.CurrentMenu; item != null && item.GetParentManagedMenuItem(false) != null; item = item.GetParentManagedMenuItem(false))
+				for (IEddManagedMenuItem item = menu ?? current.CurrentMenu; item != null && item.GetParentManagedMenuItem(false) != null; item = item.GetParentManagedMenuItem(false))
 				{
 					names.Insert(0, item.Entity.EntityName);
 				}
-				names.Add(_Menu.EntityName);
+				if (menu == null) names.Add(_Menu.EntityName);
 				_Bridge.DtmUserInterface.SendMessage(new GuiDtmNavigationAreaOpenMenuMessage(names));
 				if (Finished != null) Finished(this, new GuiCommandFinishedEventArgs());
+			}
+
+			/// <summary>The first menu of the command's menu's name at or under the item (depth first), or null.</summary>
+			private IEddManagedMenuItem Find(IEddManagedMenuItem item)
+			{
+				if (item == null || item.Entity.EntityName == _Menu.EntityName) return item;
+				foreach (IEddManagedItem child in item.ChildItems)
+				{
+					IEddManagedMenuItem found = Find(child as IEddManagedMenuItem);
+					if (found != null) return found;
+				}
+				return null;
 			}
 
 			public void Dispose()
