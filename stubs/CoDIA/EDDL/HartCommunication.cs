@@ -10,5 +10,8 @@ namespace CoDIA.Services.DeviceManagementFramework.DeviceCommunication.Protocol
 
         /// <summary>Writes a device variable; returns the HART response code (0 = success).</summary>
         int WriteVariable(string name, object value);
+
+        /// <summary>False while the device is disconnected: it answers no request.</summary>
+        bool Connected { get; }
     }
 }

@@ -129,10 +129,16 @@ namespace CoDIA.Extension.Frameworks.DataObjects.ProtocolSpecific.HART.SubClasse
         /// <summary>The response code of the last answer the device gave (0 = success).</summary>
         public int LastResponseCode { get; private set; }
 
+        /// <summary>Raised when a request finds that the device no longer answers, or answers again.</summary>
+        public event Action ConnectionChanged;
+
+        private bool _NotAnswering;
+
         internal bool Read(DataObjectBase dataObject)
         {
             object value;
             LastResponseCode = Communication.ReadVariable(dataObject.Tag, out value);
+            Answered();
             if (LastResponseCode != 0)
             {
                 Log.Warn(this, "Reading " + dataObject.Tag + " failed with response code " + LastResponseCode);
@@ -146,6 +152,7 @@ namespace CoDIA.Extension.Frameworks.DataObjects.ProtocolSpecific.HART.SubClasse
         internal bool Write(DataObjectBase dataObject, CoDIAValue value)
         {
             LastResponseCode = Communication.WriteVariable(dataObject.Tag, value.BoxedValue);
+            Answered();
             if (LastResponseCode != 0)
             {
                 Log.Warn(this, "Writing " + dataObject.Tag + " failed with response code " + LastResponseCode);
@@ -154,6 +161,13 @@ namespace CoDIA.Extension.Frameworks.DataObjects.ProtocolSpecific.HART.SubClasse
             dataObject.RawValue = value;
             dataObject.IsAvailable = true;
             return true;
+        }
+
+        private void Answered()
+        {
+            if (_NotAnswering == LastResponseCode < 0) return;
+            _NotAnswering = !_NotAnswering;
+            if (ConnectionChanged != null) ConnectionChanged();
         }
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for CoDIA's data access on a device model's data set: the data-access server a
 // DirectDataAccessProviderPortBase hands out for a menu container (offline, session or online).
 // Names are those of the description, "Parameters.<variable>" or "<variable>"/"<menu>"; a read
-// answers with the value (online, as last read from the device) and the flags, a write goes
-// through the EDD model (online: to the device); a shown wizard that takes the written value as an argument refreshes its page. Answers reach the client inside the request. The
+// answers with the value (online: read from the device) and the flags, a variable the device
+// refuses or does not answer with no value and the device's error, a write goes through the EDD
+// model (online: to the device); a shown wizard that takes the written value as an argument refreshes its page. Answers reach the client inside the request. The
 // EDD objects (menus, their items, the attributes of variables) are read as EDDObjectAccess names them.
 using System.Collections.Generic;
 using CoDIA.BasicDataTypes;
@@ -30,6 +31,7 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
         public void ReadDataObjectsRequest(int requestID, DataReference[] dataReferences)
         {
             List<ReadResponseData> answers = new List<ReadResponseData>();
+            CoDIAException result = CoDIAException.Success;
             foreach (DataReference reference in dataReferences)
             {
                 CoDIAValue eddObject, eddFlags;
@@ -47,8 +49,10 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
                 DataObjectBase dataObject = Find(reference.DataObjectReference);
                 CoDIAValue attribute;
                 DataObjectFlagsValue attributeFlags;
-                if (dataObject == null && EDDItemAttributes.TryRead(_Container.Model, reference.DataObjectReference.Value, out attribute, out attributeFlags))
+                CoDIAException error;
+                if (dataObject == null && EDDItemAttributes.TryRead(_Container.Model, reference.DataObjectReference.Value, out attribute, out attributeFlags, out error))
                 {
+                    if (!error.IsSuccess()) result = error;
                     answers.Add(new ReadResponseData(attribute, reference.ClientReference, attributeFlags));
                     continue;
                 }
@@ -57,10 +61,12 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
                     _Client.ReadDataObjectsResponse(requestID, new CoDIAException("Unknown data object " + reference.DataObjectReference), new ReadResponseData[0]);
                     return;
                 }
+                error = EDDItemAttributes.ReadValue(_Container.Model, dataObject);
+                if (!error.IsSuccess()) result = error;
                 DataObjectFlagsValue flags = EDDObjectAccess.FlagsOf(dataObject);
-                answers.Add(new ReadResponseData(dataObject.CoDIAValue, reference.ClientReference, flags));
+                answers.Add(new ReadResponseData(error.IsSuccess() ? dataObject.CoDIAValue : null, reference.ClientReference, flags));
             }
-            _Client.ReadDataObjectsResponse(requestID, CoDIAException.Success, answers.ToArray());
+            _Client.ReadDataObjectsResponse(requestID, result, answers.ToArray());
         }
 
         public void WriteDataObjectsRequest(int requestID, WriteRequestData[] writeRequestData)

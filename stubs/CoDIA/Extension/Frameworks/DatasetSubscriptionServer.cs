@@ -1,11 +1,15 @@
 // Stand-in for CoDIA's base subscription on a device model's data set: a subscription to data
 // objects of the container (by name, as for data access) and to the communication information
-// "CommunicationInformation.CommunicationEnabled" and ".ConnectionState" (the device stand-in is
-// always reachable: true, and a connection on which the data sets can be compared, Comparing). The subscribed values are published once when the subscription is
-// made; answers reach the client inside the request.
+// "CommunicationInformation.CommunicationEnabled" and ".ConnectionState" (the device's connected
+// state: true and a connection on which the data sets can be compared, Comparing, else false and
+// Offline; an offline container is always reachable). The subscribed values are published once
+// after the subscription's response, and the communication information again each time a request
+// finds that the device no longer answers or answers again.
 using System.Collections.Generic;
+using System.Linq;
 using CoDIA.BasicDataTypes;
 using CoDIA.Extension.DataTypes;
+using CoDIA.Infrastructure.AsynchronousExecution;
 using CoDIA.Infrastructure.Exceptions;
 using CoDIA.Services.Application.DataAccess;
 using CoDIA.Services.Application.DataAccess.BaseSubscriptionService;
@@ -14,15 +18,18 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
 {
     public class DatasetSubscriptionServer : IBaseSubscriptionServer
     {
+        private const string CommunicationInformation = "CommunicationInformation.";
+
         private readonly DatasetMenuContainerBase _Container;
         private readonly IBaseSubscriptionClient _Client;
-        private readonly HashSet<int> _Subscriptions = new HashSet<int>();
+        private readonly Dictionary<int, DataReference[]> _Subscriptions = new Dictionary<int, DataReference[]>();
         private int _LastSubscriptionId;
 
         public DatasetSubscriptionServer(DatasetMenuContainerBase container, IBaseSubscriptionClient client)
         {
             _Container = container;
             _Client = client;
+            if (container.Model.Session != null) container.Model.Session.ConnectionChanged += PublishConnection;
         }
 
         public void SubscribeRequest(int requestID, DataReference[] dataReferences)
@@ -41,9 +48,9 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
                 clientReferences.Add(reference.ClientReference);
             }
             int subscriptionId = ++_LastSubscriptionId;
-            _Subscriptions.Add(subscriptionId);
+            _Subscriptions[subscriptionId] = dataReferences;
             _Client.SubscribeResponse(requestID, CoDIAException.Success, clientReferences.ToArray(), subscriptionId);
-            _Client.PublishNotification(subscriptionId, values.ToArray());
+            CoRoutine.Post(delegate { _Client.PublishNotification(subscriptionId, values.ToArray()); });
         }
 
         public void UnsubscribeRequest(int requestID, int subscriptionId)
@@ -51,10 +58,21 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
             _Client.UnsubscribeResponse(requestID, _Subscriptions.Remove(subscriptionId) ? CoDIAException.Success : new CoDIAException("Unknown subscription " + subscriptionId));
         }
 
+        private void PublishConnection()
+        {
+            foreach (KeyValuePair<int, DataReference[]> subscription in _Subscriptions.ToArray())
+            {
+                SubscriptionData[] values = subscription.Value.Where(r => r.DataObjectReference.Value.StartsWith(CommunicationInformation))
+                    .Select(r => new SubscriptionData(Value(r.DataObjectReference.Value), r.ClientReference, true, new DataObjectFlagsValue { IsVisible = true, IsPrintable = true })).ToArray();
+                if (values.Length > 0) _Client.PublishNotification(subscription.Key, values);
+            }
+        }
+
         private CoDIAValue Value(string name)
         {
-            if (name == "CommunicationInformation.CommunicationEnabled") return new BooleanValue(true);
-            if (name == "CommunicationInformation.ConnectionState") return new ConnectionStateValue(EConnectionState.Comparing);
+            bool connected = _Container.Model.Session == null || _Container.Model.Session.Communication.Connected;
+            if (name == CommunicationInformation + "CommunicationEnabled") return new BooleanValue(connected);
+            if (name == CommunicationInformation + "ConnectionState") return new ConnectionStateValue(connected ? EConnectionState.Comparing : EConnectionState.Offline);
             if (name.StartsWith("Parameters.")) name = name.Substring("Parameters.".Length);
             DataObjectBase dataObject = _Container.Model[name];
             return dataObject == null ? null : dataObject.CoDIAValue;

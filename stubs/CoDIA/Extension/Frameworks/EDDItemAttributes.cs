@@ -1,8 +1,9 @@
 // Stand-in for CoDIA's EDD item attributes on a device model's data set: what a data access answers
-// for "<item>.<attribute>" besides an item's value. "<item>.EDDItem" gives the item's description
+// for "[$.]<item>.<attribute>" besides an item's value. "<item>.EDDItem" gives the item's description
 // (EDDMenu, or EDDVariable by kind: enumerated, arithmetic, text), whose fields name the attributes
-// below: ".Value", ".Flags" (DataObjectFlagsValue), ".Label" (the item's name: the description has no labels),
-// ".Unit", ".Validity" (a value is there), ".DisplayFormat", ".ScalingFactor" (none), ".EnumList" and
+// below: ".Value" (online: read from the device), ".Flags" (DataObjectFlagsValue), ".Label" (the
+// item's name: the description has no labels), ".Unit", ".Validity" (a value is there),
+// ".DisplayFormat", ".ScalingFactor" (none), ".EnumList" and
 // ".EDDEnumerationlist" (the enumeration), and for a menu ".Items" (its entries that are variables or
 // menus of the description) and ".Style".
 using System.Collections.Generic;
@@ -13,18 +14,22 @@ using CoDIA.Extension.EDDDataTypes;
 using CoDIA.Extension.EDDDataTypes.List;
 using CoDIA.Extension.EDDDataTypes.ListItem;
 using CoDIA.Extension.Frameworks.EDDDataObjects.DataObjects;
+using CoDIA.Extension.Services.Application.DataAccess.DataAccessService;
 using CoDIA.Frameworks.DeviceApplicationModules.EDDL.EDDLBuilder;
+using CoDIA.Infrastructure.Exceptions;
 using CoDIA.Infrastructure.Localization;
 
 namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
 {
     internal static class EDDItemAttributes
     {
-        /// <summary>The attribute's value and the item's flags; false when the name is no attribute of an item.</summary>
-        internal static bool TryRead(EDDModel model, string name, out CoDIAValue value, out DataObjectFlagsValue flags)
+        /// <summary>The attribute's value and the item's flags, or the error its read failed with; false when the name is no attribute of an item.</summary>
+        internal static bool TryRead(EDDModel model, string name, out CoDIAValue value, out DataObjectFlagsValue flags, out CoDIAException error)
         {
             value = null;
             flags = null;
+            error = CoDIAException.Success;
+            if (name.StartsWith("$.")) name = name.Substring(2);
             int dot = name.LastIndexOf('.');
             DataObjectBase item = dot > 0 ? model[name.Substring(0, dot)] : null;
             if (item == null) return false;
@@ -33,7 +38,9 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
             switch (name.Substring(dot + 1))
             {
                 case "EDDItem": value = menu != null ? new EDDMenu(item.Tag) : Description(item); break;
-                case "Value": value = menu != null ? null : item.CoDIAValue; break;
+                case "Value":
+                    if (menu == null && (error = ReadValue(model, item)).IsSuccess()) value = item.CoDIAValue;
+                    break;
                 case "Flags": value = flags; break;
                 case "Label": value = new LocalizedStringValue(new LocalizedString(null, item.Tag, null, item.Tag, null)); break;
                 case "Unit":
@@ -48,7 +55,15 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
                 case "Items": value = menu != null ? Items(model, menu) : null; break;
                 case "Style": value = menu != null ? new EDDMenuStyle("MENU") : null; break;
             }
-            return value != null;
+            return value != null || !error.IsSuccess();
+        }
+
+        /// <summary>Reads a variable from the device (offline and LOCAL: its own value stands); the error when the device refuses it or does not answer.</summary>
+        internal static CoDIAException ReadValue(EDDModel model, DataObjectBase item)
+        {
+            if (model.Read(item)) return CoDIAException.Success;
+            int code = model.Session.LastResponseCode;
+            return code < 0 ? new CannotReadDataObject_DisconnectedException("The device does not answer") : new CoDIAException("Reading " + item.Tag + " failed with response code " + code);
         }
 
         private static DataObjectFlagsValue Flags(DataObjectBase item)
