@@ -9,6 +9,7 @@ using ZenbeFen.Components.CoDIAbased.RENVENIA.EddUserInterface.Core;
 using ZenbeFen.Frameworks.GenericUI.Presentation;
 using ZenbeFen.Frameworks.GenericUI.Presentation.Components;
 using ZenbeFen.Frameworks.GenericUI.Presentation.Controls;
+using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls;
 
 namespace dTRANS_T07.Tests.GenericUI
 {
@@ -112,15 +113,19 @@ namespace dTRANS_T07.Tests.GenericUI
             DtmUserInterface ui = Open();
             IDtmNavigationTree tree = Find<IDtmNavigationArea>(ui).NavigationTrees[0];
             Control display = (Control)Find<IDtmDisplayArea>(ui);
-            RunUntil(() => Find<IEddMenuBarControl>(display) != null);
-
-            // The bar's item for the menu "Parameters" clicks the menu's button, as a mouse click on it does.
-            object item = ((IGuiBarControl)Find<IEddMenuBarControl>(display)).Items[0];
-            item.GetType().GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(item, null);
+            ClickMenuButton(display);
             RunUntil(() => tree.SelectedItem != null && Texts(display).Contains("-200"));
             Assert.Equal("offline_parameters", ((IEddManagedEntityItem)tree.SelectedItem).Entity.EntityName);
             Assert.Contains("Sensor 2 connection:", Texts(display));
             ui.FindForm().Close();
+        }
+
+        /// <summary>Clicks the button of the menu "Parameters" in the root menu's bar, as a mouse click on its item does.</summary>
+        private static void ClickMenuButton(Control display)
+        {
+            RunUntil(() => Find<IEddMenuBarControl>(display) != null);
+            object item = ((IGuiBarControl)Find<IEddMenuBarControl>(display)).Items[0];
+            item.GetType().GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(item, null);
         }
 
         [Fact]
@@ -133,11 +138,68 @@ namespace dTRANS_T07.Tests.GenericUI
             sensorType.EditValue = noSensor.Value;
             RunUntil(() => !Texts(display).Contains("Sensor 2 connection:"));
 
-            CoDIA.Extension.Frameworks.DataObjects.DataObjectBase stored = (CoDIA.Extension.Frameworks.DataObjects.DataObjectBase)((ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07.OfflineDeviceModelDataset)((ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07.Dataset)_Server.GetModule("DeviceModel").Dataset).DataObjectContainer).Model["sensorType_global"];
-            Assert.Equal(251, Convert.ToInt32(stored.RawValue));
+            Assert.Equal(251, Convert.ToInt32(Stored("sensorType_global")));
             Assert.DoesNotContain("Sensor 2 connection:", Texts(display));
             Assert.Contains("Sensor type 2:", Texts(display));
             display.FindForm().Close();
+        }
+
+        /// <summary>The item of the offline data set.</summary>
+        private CoDIA.Extension.Frameworks.DataObjects.DataObjectBase Offline(string name)
+        {
+            return (CoDIA.Extension.Frameworks.DataObjects.DataObjectBase)((ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07.OfflineDeviceModelDataset)((ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07.Dataset)_Server.GetModule("DeviceModel").Dataset).DataObjectContainer).Model[name];
+        }
+
+        private object Stored(string name)
+        {
+            return Offline(name).RawValue;
+        }
+
+        /// <summary>Focuses the text box (the one focused before loses the focus), types the text and presses the key.</summary>
+        private static void Type(EddTextBox box, string text, Keys key)
+        {
+            box.MaskBox.Focus();
+            RunUntil(() => box.MaskBox.Focused);
+            box.MaskBox.Text = text;
+            typeof(Control).GetMethod("ProcessDialogKey", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(box.MaskBox, new object[] { key });
+            Application.DoEvents();
+        }
+
+        [Fact]
+        public void AnAcceptedValueStaysWhenItsFieldLosesTheFocusAndAfterEscapeTheNextEntryIsWritten()
+        {
+            Control display = OpenParameters();
+            display.FindForm().Activate();
+            EddTextBox tag = All<EddTextBox>(display).Single(box => box.Text == "TT-101");
+            EddTextBox lowerRange = All<EddTextBox>(display).Single(box => box.Text == "-200");
+
+            Type(tag, "TIC-0815", Keys.Enter);
+            Type(lowerRange, "851", Keys.Escape);
+            Assert.Equal("TIC-0815", Stored("Tag"));
+            Assert.Equal("TIC-0815", tag.Text);
+            Assert.Equal("-200", lowerRange.Text);
+            Type(lowerRange, "300", Keys.Enter);
+            Type(tag, "TIC-0816", Keys.Tab);
+
+            Assert.Equal(300f, Convert.ToSingle(Stored("DV_Var0_LowerLimit")));
+            Assert.Equal("300", lowerRange.Text);
+            Assert.Equal("TIC-0815", Stored("Tag"));
+            Assert.False(tag.MaskBox.Focused);
+            Assert.Equal("TIC-0815", tag.Text);
+            Assert.Equal("TIC-0815", All<EddTextBox>((Control)Find<IDtmIdentificationArea>((Control)display.FindForm())).First().Text);
+        }
+
+        [Fact]
+        public void TheTreeShowsAMenusItemsInTheDescriptionsOrderThoseOfAGroupInItsPlace()
+        {
+            Control display = OpenParameters();
+            DevExpress.XtraTreeList.TreeList tree = (DevExpress.XtraTreeList.TreeList)Find<IDtmNavigationArea>((Control)display.FindForm()).NavigationTrees[0];
+            DevExpress.XtraTreeList.Nodes.TreeListNode node = tree.FocusedNode;
+            node.RootNode.ExpandAll();
+            string[] labels = new string[node.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Count(child => child.Visible)];
+            for (int i = 0; i < labels.Length; i++) labels[i] = (node = node.NextVisibleNode).GetDisplayText(tree.Columns[0]);
+
+            Assert.Equal(new[] { "Tag:", "sensorType_global:", "DV_Var0_Unit:", "Lower range value:", "Sensor type 2:", "Sensor 2 connection:" }, labels);
         }
 
         private static System.Collections.Generic.IEnumerable<T> All<T>(Control parent) where T : class
@@ -168,6 +230,15 @@ namespace dTRANS_T07.Tests.GenericUI
             Assert.Null(Find<IDtmNavigationArea>(ui));
             Assert.Equal("offline_root_menu", ((IEddManagedEntityItem)tabs.RootItem).Entity.EntityName);
             Assert.Contains("Parameters", Texts((Control)tabs));
+            // The first tab shows its menu.
+            Control display = (Control)Find<IDtmDisplayArea>(ui);
+            RunUntil(() => Texts(display).Contains("-200") && Texts(display).Contains("Sensor 2 connection:"));
+            Assert.Contains("Sensor 2 connection:", Texts(display));
+            // The root menu shown again: its button of the selected tab's menu shows that menu.
+            ui.SendMessage(new ZenbeFen.Frameworks.GenericUI.Logic.Messages.GuiDtmRootMenuMessage(tabs.RootItem));
+            ClickMenuButton(display);
+            RunUntil(() => Texts(display).Contains("-200"));
+            Assert.Contains("-200", Texts(display));
         }
 
         /// <summary>Opens the user interface with its GUI configuration changed by the edit (a copy beside the program).</summary>
@@ -206,7 +277,42 @@ namespace dTRANS_T07.Tests.GenericUI
         }
 
         [Fact]
-        public void J2_F1ShowsTheHelpFileOfTheConfiguration()
+        public void TheSensorPictureIsLaidOutAtItsSizeWhileItsParameterIsSelected()
+        {
+            EddImagePictureBox picture = SelectPicturesParameter(OpenParameters());
+
+            Assert.True(picture.Visible);
+            Assert.Equal(picture.Image.Size, picture.Size);
+        }
+
+        [Fact]
+        public void AnImageLinkOpensItsMenuWhereverItStandsUnderTheRootMenu()
+        {
+            // The description gives its sensor picture no link: here it links to the root menu "Offline".
+            typeof(CoDIA.Extension.Frameworks.EDDDataObjects.DataObjects.EDDImageDataObject).GetProperty("Link").SetValue(Offline("sensorImage"), "offline_root_menu");
+            Control display = OpenParameters();
+            IDtmNavigationTree tree = Find<IDtmNavigationArea>(display.FindForm()).NavigationTrees[0];
+            EddImagePictureBox picture = SelectPicturesParameter(display);
+
+            typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(picture, new object[] { EventArgs.Empty });
+            RunUntil(() => tree.SelectedItem == tree.RootItem && Find<IEddMenuBarControl>(display) != null);
+
+            Assert.Same(tree.RootItem, tree.SelectedItem);
+            Assert.NotNull(Find<IEddMenuBarControl>(display));
+        }
+
+        /// <summary>Selects "Lower range value" in the tree, for which the sensor picture of the parameters is shown.</summary>
+        private static EddImagePictureBox SelectPicturesParameter(Control display)
+        {
+            IDtmNavigationTree tree = Find<IDtmNavigationArea>(display.FindForm()).NavigationTrees[0];
+            tree.SelectedItem = ((IEddManagedMenuItem)tree.RootItem.ChildItems[0]).ChildItems[3];
+            EddImagePictureBox picture = All<EddImagePictureBox>(display).Single();
+            RunUntil(() => picture.Visible);
+            return picture;
+        }
+
+        /// <summary>Makes Mono's help show a file with a viewer that writes its name into the file returned.</summary>
+        private static string HelpShown()
         {
             string viewer = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "dtm-help-viewer.sh"), shown = viewer + ".shown";
             System.IO.File.Delete(shown);
@@ -214,12 +320,42 @@ namespace dTRANS_T07.Tests.GenericUI
             System.Diagnostics.Process.Start("chmod", "+x " + viewer).WaitForExit();
             // Mono's help shows a file with the viewer this variable names.
             Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", viewer);
+            return shown;
+        }
+
+        private static readonly string HelpFile = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config", "dTRANS_T07_Help.html");
+
+        [Fact]
+        public void J2_F1ShowsTheHelpFileOfTheConfiguration()
+        {
+            string shown = HelpShown();
             DtmUserInterface ui = Open();
 
             typeof(Control).GetMethod("ProcessDialogKey", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(ui, new object[] { Keys.F1 });
             RunUntil(() => System.IO.File.Exists(shown) && System.IO.File.ReadAllText(shown).Length > 0);
 
-            Assert.Equal(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config", "dTRANS_T07_Help.html"), System.IO.File.ReadAllText(shown).Trim());
+            Assert.Equal(HelpFile, System.IO.File.ReadAllText(shown).Trim());
+        }
+
+        [Fact]
+        public void TheToolbarsTogglesHideAndShowTheirAreasAndThePicturesAndItsHelpButtonShowsTheHelp()
+        {
+            string shown = HelpShown();
+            Control display = OpenParameters();
+            Control ui = display.FindForm().Controls[0];
+            Control picture = SelectPicturesParameter(display);
+            Control[] toggled = { (Control)Find<IDtmIdentificationArea>(ui), (Control)Find<IDtmNavigationArea>(ui), picture };
+            ToolStripItem[] toggles = new[] { "ToggleIdentificationArea", "ToggleNavigationArea", "ToggleDisplayAreaImages" }
+                .Select(text => Find<ToolStrip>((Control)Find<IDtmToolBar>(ui)).Items.Cast<ToolStripItem>().Single(item => item.Text == text)).ToArray();
+
+            foreach (ToolStripItem toggle in toggles) toggle.PerformClick();
+            Assert.Equal(new[] { false, false, false }, toggled.Select(control => control.Visible));
+            foreach (ToolStripItem toggle in toggles) toggle.PerformClick();
+            Assert.Equal(new[] { true, true, true }, toggled.Select(control => control.Visible));
+            Find<ToolStrip>((Control)Find<IDtmToolBar>(ui)).Items.Cast<ToolStripItem>().Single(item => item.Text == "ShowHelpDTM").PerformClick();
+            RunUntil(() => System.IO.File.Exists(shown) && System.IO.File.ReadAllText(shown).Length > 0);
+
+            Assert.Equal(HelpFile, System.IO.File.ReadAllText(shown).Trim());
         }
 
         [Fact]
