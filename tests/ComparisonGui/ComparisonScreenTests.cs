@@ -11,6 +11,7 @@ using CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules;
 using CoDIA.Infrastructure.AsynchronousExecution;
 using CoDIA.Services.Application.DataAccess;
 using CoDIA.Services.Application.DataAccess.DataAccessService;
+using CoDIA.Services.Implementation.Clients.Application.DataAccess.BaseSubscriptionService;
 using CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAccessService;
 using CoDIA.Services.Implementation.Clients.Application.DataAccess.DataAccessService.DataAccessClientData;
 using DevExpress.XtraEditors;
@@ -124,6 +125,13 @@ namespace dTRANS_T07.Tests.ComparisonGui
             return Nodes(Tree.Nodes).First(n => (string)n.GetValue(0) == label).ImageIndex;
         }
 
+        /// <summary>The two values shown in the row with that label.</summary>
+        private object[] Values(string label)
+        {
+            TreeListNode row = Nodes(Tree.Nodes).First(n => (string)n.GetValue(0) == label);
+            return new[] { row.GetValue(1), row.GetValue(2) };
+        }
+
         private DtmUserInterfacePort Port { get { return (DtmUserInterfacePort)Server.GetModule("Compare datasets").ControlPort; } }
 
         private List<string> Labels { get { return Nodes(Tree.Nodes).Select(n => (string)n.GetValue(0)).ToList(); } }
@@ -172,13 +180,13 @@ namespace dTRANS_T07.Tests.ComparisonGui
             Assert.True(new FileInfo(pages[0]).Length > 0);
         }
 
-        /// <summary>J7: files, a missing file.</summary>
+        /// <summary>J7: files (a file's device tag, its enumeration texts), a missing file.</summary>
         [Fact]
         public void FilesAreComparedWithTheOfflineDataSetAndWithEachOtherAndAMissingFileIsReported()
         {
-            string saved = SaveFile("screen-saved.deh", "42").FullName;
+            string saved = SaveFile("screen-saved.deh", "42", "FileStructureRootMenu").FullName;
             ((DataObjectBase)Offline.Model["DV_Var1_LowerLimit"]).RawValue = -100f;
-            string changed = SaveFile("screen-changed.deh", "42").FullName;
+            string changed = SaveFile("screen-changed.deh", "42", "FileStructureRootMenu").FullName;
             Open();
 
             SelectMode("Offline dataset with file");
@@ -187,6 +195,7 @@ namespace dTRANS_T07.Tests.ComparisonGui
             Pump();
             Assert.Equal(1, Parity("DV_Var1_LowerLimit"));
             Assert.Equal("File: screen-saved.deh", Tree.Columns[2].Caption.Split('\n')[0].Trim());
+            Assert.Contains("Device tag: TT-101", Tree.Columns[2].Caption);
 
             SelectMode("File with file");
             PickFile(0, changed);
@@ -194,6 +203,7 @@ namespace dTRANS_T07.Tests.ComparisonGui
             Pump();
             Assert.Equal(1, Parity("DV_Var1_LowerLimit"));
             Assert.Equal(0, Parity("DV_Var1_UpperLimit"));
+            Assert.Equal(new object[] { "Pt100 (IEC 60751)", "Pt100 (IEC 60751)" }, Values("sensorType_global"));
 
             string missing = Path.Combine(Path.GetTempPath(), "dtrans-comparison-tests", "screen-missing.deh");
             File.Copy(saved, missing, true);
@@ -223,7 +233,45 @@ namespace dTRANS_T07.Tests.ComparisonGui
             Assert.False(CancelButton.Enabled);
         }
 
-        /// <summary>J8: the control port reads the filter when it is activated and waits for a running comparison when it is deactivated.</summary>
+        /// <summary>J7: an online comparison shows the device's values; one that finds the device not answering shows none and the online mode can no longer be compared.</summary>
+        [Fact]
+        public void TheOnlineColumnShowsTheDevicesValuesAndADeviceThatDoesNotAnswerEndsTheOnlineMode()
+        {
+            Open();
+            SelectMode("Offline dataset with online dataset");
+            Device["DV_Var1_MinSpan"] = 25f;
+            CompareButton.PerformClick();
+            Pump();
+            Assert.Equal(1, Parity("DV_Var1_MinSpan"));
+
+            Device.Connected = false;
+            CompareButton.PerformClick();
+            Pump();
+            Assert.Empty(Tree.Nodes.Cast<TreeListNode>());
+            Assert.False(CompareButton.Enabled);
+        }
+
+        /// <summary>J8: the online modes follow the device's connection; closing the screen ends its observation of the connection, and the reopened screen compares as the first.</summary>
+        [Fact]
+        public void TheOnlineModesFollowTheDeviceAndAReopenedScreenComparesAsTheFirst()
+        {
+            Device.Connected = false;
+            Open();
+            SelectMode("Offline dataset with online dataset");
+            Assert.False(CompareButton.Enabled);
+            _Window.Close();
+            Pump();
+            Assert.Null(typeof(BaseSubscriptionClient).GetField("Published", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Port.ServiceManager.GetBaseSubscriptionService("GuiDataPort").Client));
+
+            Device.Connected = true;
+            Open();
+            SelectMode("Offline dataset with online dataset");
+            CompareButton.PerformClick();
+            Pump();
+            Assert.NotEmpty(Labels);
+        }
+
+        /// <summary>J8: the control port reads the filter when it is activated (the box shows it) and waits for a running comparison when it is deactivated.</summary>
         [Fact]
         public void ActivationReadsTheFilterAndDeactivationWaitsForARunningComparison()
         {
@@ -231,6 +279,7 @@ namespace dTRANS_T07.Tests.ComparisonGui
             settings.WriteDataObjectsRequest(1, new[] { new WriteRequestData(new DataObjectReferenceValue(BoDatasetNames.ShowOnlyDifferences), 1, new BooleanValue(true)) });
             Open();
             Assert.True(Port.ComparisonConfiguration.ShowOnlyDifferences);
+            Assert.True(Field<CheckEdit>("_ShowOnlyDiffFilterCheckEdit").Checked);
 
             SelectMode("Offline dataset with online dataset");
             CompareButton.PerformClick();
