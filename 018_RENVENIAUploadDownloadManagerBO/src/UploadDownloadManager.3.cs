@@ -130,7 +130,7 @@ namespace RENVENIA.UploadDownloadManagerBO
                     headerDataToDevice.Sequence_ReadHeaderData(context.NewChild(),
                         ServerClientManager.DataAccessServerDeviceModel, _ResourceManager, _DeviceTag, (int)DataSet.Root.DTMDatasetR.Value, ConfigurationManager.FileFormat, _FFBlockManager.GetHeaderData(),
                         _identData.Device_Manufacturer, _identData.DeviceID, _identData.Device_DeviceRev, _identData.Device_DDRev, 
-                        ConfigurationManager.CmpHDeviceName, ConfigurationManager.CmpHDeviceTag, ConfigurationManager.CmpHDeviceTag, ConfigurationManager.CmpHDeviceRevision, ConfigurationManager.CmpHDeviceFwVersion,
+                        ConfigurationManager.CmpHDeviceName, ConfigurationManager.CmpHDeviceTag, ConfigurationManager.CmpHDeviceType, ConfigurationManager.CmpHDeviceRevision, ConfigurationManager.CmpHDeviceFwVersion,
                         ConfigurationManager.CmpHDeviceTagIsEnum, ConfigurationManager.CmpHDeviceNameIsEnum, ConfigurationManager.CmpHDeviceTypeIsEnum, ConfigurationManager.CmpHDeviceRevisionIsEnum,
                         ConfigurationManager.CmpHDeviceFwVersionIsEnum);
                     context.Yield();

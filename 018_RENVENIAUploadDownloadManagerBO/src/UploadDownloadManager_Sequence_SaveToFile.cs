@@ -440,7 +440,7 @@ namespace RENVENIA.UploadDownloadManagerBO
                               this._identData.Device_DDRev,
                               ConfigurationManager.CmpHDeviceName,
                               ConfigurationManager.CmpHDeviceTag,
-                              ConfigurationManager.CmpHDeviceTag,
+                              ConfigurationManager.CmpHDeviceType,
                               ConfigurationManager.CmpHDeviceRevision,
                               ConfigurationManager.CmpHDeviceFwVersion,
                               ConfigurationManager.CmpHDeviceTagIsEnum,
