@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using CoDIA.Extension.EDDDataTypes;
+using CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework;
 using CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules;
 using CoDIA.Infrastructure.AsynchronousExecution;
 using CoDIA.Infrastructure.Localization;
@@ -15,6 +16,7 @@ using CoDIA.BasicDataTypes;
 using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.ApplicationModuleBuilder;
 using CoDIA.Infrastructure.Exceptions;
 using CoDIA.Services.Application.UserInteraction.FunctionExecutionService;
+using dTRANS_T07.Device;
 using Xunit;
 using ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07;
 using ZenbeFen.Components.CoDIABased.DatasetComparison.BO.Ports;
@@ -48,6 +50,12 @@ namespace dTRANS_T07.Tests.Comparison
             get { return (OfflineDeviceModelDataset)((Dataset)Server.GetModule("DeviceModel").Dataset).DataObjectContainer; }
         }
 
+        /// <summary>The device stand-in behind the device model's online data set.</summary>
+        protected Transmitter Device
+        {
+            get { return (Transmitter)((DatasetMenuContainerBase)((DirectDataAccessProviderPortBase)Server.GetModule("DeviceModel").GetPort("OnlineDataAccessPort")).Dataset).Model.Session.Communication; }
+        }
+
         /// <summary>Starts CMP_StartCompare with the master (index 0) and slave data sets; the answers are in Client.</summary>
         protected void Compare(params DatasetMetaInformation[] datasets)
         {
@@ -55,10 +63,11 @@ namespace dTRANS_T07.Tests.Comparison
         }
 
         /// <summary>
-        /// Saves the offline data set's comparison menu into a .deh file (as Save/Restore does, through
-        /// the device-model file library) for the given manufacturer; its meta information for a comparison.
+        /// Saves the offline data set's comparison menu (or another root menu) into a .deh file (as
+        /// Save/Restore does, through the device-model file library) for the given manufacturer; its
+        /// meta information for a comparison.
         /// </summary>
-        protected FileDatasetMetaInformation SaveFile(string name, string manufacturer)
+        protected FileDatasetMetaInformation SaveFile(string name, string manufacturer, string root = "ComparisonParameters")
         {
             IResourceManager resources = new DefaultTextResourceManager();
             IDataAccessServer offline = ((DirectDataAccessProviderPortBase)Server.GetModule("DeviceModel").GetPort("OfflineDataAccessPort")).GetService(new DataAccessClient());
@@ -66,10 +75,10 @@ namespace dTRANS_T07.Tests.Comparison
             header.Sequence_ReadHeaderData(new SequenceContext(), offline, resources, "TT-101", 0, FileType.Full, null, manufacturer, new U16Value(4711), "2", "1",
                 null, "Tag", null, null, null, false, false, false, false, false);
             DataReader reader = new DataReader(resources, null, FileType.Full, false, null, null, null);
-            reader.AddRootMenu("ComparisonParameters");
+            reader.AddRootMenu(root);
             ProgressInterval all = new ProgressInterval(0, 100);
-            reader.Sequence_ReadUploadMenu(new SequenceContext(), offline, new EDDMenu("ComparisonParameters"), new ProgressManagerConnector(), all);
-            reader.Sequence_ReadDeviceModelMenu(new SequenceContext(), offline, new EDDMenu("ComparisonParameters"), new ProgressManagerConnector(), all);
+            reader.Sequence_ReadUploadMenu(new SequenceContext(), offline, new EDDMenu(root), new ProgressManagerConnector(), all);
+            reader.Sequence_ReadDeviceModelMenu(new SequenceContext(), offline, new EDDMenu(root), new ProgressManagerConnector(), all);
             DEHFile file = new DEHFile(header, resources, reader, new DEHFileConfigurationContainer(FileType.Full, 1, new DeviceVersion("2.1"), Protocol.HART));
             file.CreateDocument();
             string directory = Path.Combine(Path.GetTempPath(), "dtrans-comparison-tests");
