@@ -199,7 +199,7 @@ namespace dTRANS_T07.Tests.GenericUI
             string[] labels = new string[node.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Count(child => child.Visible)];
             for (int i = 0; i < labels.Length; i++) labels[i] = (node = node.NextVisibleNode).GetDisplayText(tree.Columns[0]);
 
-            Assert.Equal(new[] { "Tag:", "sensorType_global:", "DV_Var0_Unit:", "Lower range value:", "Sensor type 2:", "Sensor 2 connection:" }, labels);
+            Assert.Equal(new[] { "Tag:", "Sensor type:", "Unit:", "Lower range value:", "Sensor type 2:", "Sensor 2 connection:" }, labels);
         }
 
         private static System.Collections.Generic.IEnumerable<T> All<T>(Control parent) where T : class

@@ -5,11 +5,13 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework;
+using SequenceRule = CoDIA.Extension.Frameworks.DataObjects.RulesAndDependencies.SequenceRule;
 using CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules;
 using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.ApplicationModuleBuilder;
 using dTRANS_T07.Device;
 using FdtFrame;
 using Xunit;
+using ZenbeFen.Frameworks.GenericUI.Presentation.Components;
 using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls;
 using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls;
 
@@ -33,9 +35,14 @@ namespace dTRANS_T07.Tests.GenericUI
             _Server.Shutdown();
         }
 
+        private CoDIA.Frameworks.DeviceApplicationModules.EDDL.EDDLBuilder.EDDModel Online
+        {
+            get { return ((DatasetMenuContainerBase)((DirectDataAccessProviderPortBase)_Server.GetModule("DeviceModel").GetPort("OnlineDataAccessPort")).Dataset).Model; }
+        }
+
         private Transmitter Device
         {
-            get { return (Transmitter)((DatasetMenuContainerBase)((DirectDataAccessProviderPortBase)_Server.GetModule("DeviceModel").GetPort("OnlineDataAccessPort")).Dataset).Model.Session.Communication; }
+            get { return (Transmitter)Online.Session.Communication; }
         }
 
         private string[] Writes()
@@ -82,6 +89,52 @@ namespace dTRANS_T07.Tests.GenericUI
             return All<EddMenuTabControl>(_Window).Single().SelectedIndex;
         }
 
+        /// <summary>Opens the module's window (once) and selects the root menu's item of that name in its navigation tree.</summary>
+        private void Select(string module, string menu)
+        {
+            _Window = _Frame.OpenUserInterface(_Server.GetModule(module));
+            DtmNavigationTree tree = null;
+            Assert.True(RunUntil(() => (tree = All<DtmNavigationTree>(_Window).FirstOrDefault()) != null && tree.RootItem != null && tree.SelectedItem != null));
+            tree.SelectedItem = tree.RootItem.ChildItems.Single(item => ((IEddManagedEntityItem)item).Entity.EntityName == menu);
+        }
+
+        [Fact]
+        public void AWizardSelectedInTheOnlineWindowsTreeIsStartedAsFromTheFunctionList()
+        {
+            Select("Online parameterization", "Online_RestartDevice_Wizard");
+            WizardButton restart = Button("Restart device");
+            Assert.Equal(new[] { "Restart device" }, All<WizardButton>(_Window).Where(b => b.Visible && b.Enabled).Select(b => b.Text));
+
+            restart.PerformClick();
+
+            Assert.True(RunUntil(() => Device.Restarts == 1));
+            Assert.Equal(new[] { "W resetAction=" }, Writes());
+        }
+
+        [Fact]
+        public void TheOnlineWindowShowsTheDiagnosisEntryOfTheDevicesCodeAndHidesTheSensor2ItemsByTheDevicesSensorType()
+        {
+            Device["actualDiagnostics"] = 16685u;
+            Device["sensorType_global"] = 251;
+            Select("Online parameterization", "online_diagnosis");
+            Assert.True(RunUntil(() => Texts().Contains("Failure:")), string.Join("|", Texts()));
+            Assert.Empty(Texts().Where(text => text.StartsWith("Check") || text.StartsWith("Failure (MI)") || text.StartsWith("Maintenance") || text.StartsWith("Out of")));
+
+            Select("Online parameterization", "online_parameters");
+            Assert.True(RunUntil(() => Texts().Contains("Sensor type 2:")));
+            Assert.DoesNotContain("Sensor 2 connection:", Texts());
+            Assert.Contains("No sensor", Texts());
+        }
+
+        [Fact]
+        public void TheWindowsShowTheLabelsOfSensorTypeOperationalStateAndUnit()
+        {
+            Select("Offline parameterization", "offline_parameters");
+            Assert.True(RunUntil(() => Texts().Contains("Unit:")));
+            Assert.Contains("Sensor type:", Texts());
+            Assert.Contains("Operational state:", Texts());
+        }
+
         [Fact]
         public void RestartDeviceFromTheFunctionListRestartsTheDevice()
         {
@@ -126,6 +179,58 @@ namespace dTRANS_T07.Tests.GenericUI
 
             Assert.True(RunUntil(() => (ushort)Device["fieldDeviceStatus"] == 0));
             Assert.Equal("W configChangeCounter=7", Writes().Last());
+        }
+
+        /// <summary>Chooses the value of the shown page's first editor: an item of its list, or a typed text accepted with Enter.</summary>
+        private void Choose(string value)
+        {
+            Control page = ((TabControl)All<EddMenuTabControl>(_Window).Single()).SelectedTab;
+            EddComboBox list = All<EddComboBox>(page).FirstOrDefault();
+            if (list != null)
+            {
+                list.EditValue = list.Properties.Items.Cast<DevExpress.XtraEditors.Controls.ImageComboBoxItem>().Single(item => item.Description == value).Value;
+                return;
+            }
+            EddTextBox text = All<EddTextBox>(page).First();
+            text.MaskBox.Focus();
+            text.MaskBox.Text = value;
+            typeof(Control).GetMethod("ProcessDialogKey", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(text.MaskBox, new object[] { Keys.Enter });
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void TheFullSilActivationShowsThePageTheWizardIsOnAndRunsOnTheValuesChosenThere(bool cancel)
+        {
+            SequenceRule sil = Online.GetMethod("Online_ActivateSILDTM");
+            Dictionary<int, string> choices = new Dictionary<int, string> { { 3, "Pt500" }, { 11, "Pt1000" }, { 35, "1" } };
+            _Window = _Frame.OpenFunction(_Server.Functions.Single(f => f.Label == "SIL activation"));
+            List<int> pages = new List<int>();
+            do
+            {
+                WizardButton next = Button("Next");
+                int page = sil.CurrentPage;
+                Assert.Equal(page, Page());
+                pages.Add(page);
+                if (choices.ContainsKey(page)) Choose(choices[page]);
+                if (cancel && page == 5) Button("Cancel").PerformClick();
+                else next.PerformClick();
+                Assert.True(RunUntil(() => sil.CurrentPage != page), "Stuck on page " + page);
+            }
+            while (sil.CurrentPage != 0 && pages.Count < 60);
+
+            if (cancel)
+            {
+                Assert.Equal("0 1 2 3 4 5 46", string.Join(" ", pages));
+                Assert.Equal("W silDeviceCommand=45056", Writes().Last());
+                Assert.Equal(Transmitter.StateNormal, Device["operationalState"]);
+                return;
+            }
+            Assert.Contains(11, pages);
+            Assert.Contains(35, pages);
+            Assert.Equal(new object[] { (byte)4, (byte)5, (byte)1 }, new[] { Device["silSensorType1"], Device["silSensorType2"], Device["silDriftMode"] });
+            Assert.Equal("W silDeviceCommand=44800", Writes().Last());
+            Assert.Equal(Transmitter.StateSilActive, Device["operationalState"]);
         }
 
         [Fact]

@@ -23,6 +23,8 @@ using ZenbeFen .Frameworks .GenericUI .Data .Filters;
 using ZenbeFen .Frameworks .GenericUI .Data .Resources;
 using ZenbeFen .Frameworks .GenericUI .Data .Resources .Common;
 using ZenbeFen .Frameworks .GenericUI .DtmBridge;
+using ZenbeFen.Frameworks.GenericUI.EddEntities;
+using ZenbeFen.Frameworks.GenericUI.EddEntities.Properties;
 using ZenbeFen .Frameworks .GenericUI .Logic;
 using ZenbeFen .Frameworks .GenericUI .Logic .Components;
 using ZenbeFen .Frameworks .GenericUI .Logic .EddEntities;
@@ -538,6 +540,11 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
                     EddManagedMenuItem menuItem = presentationComponent.ManagedItem as EddManagedMenuItem;
                     if (menuItem != null)
                     {
+                        // Showing a wizard's menu starts its wizard, as running its method does.
+                        if (menuItem.StyleInfo.IsWizardStyle)
+                        {
+                            StartWizard(menuItem.Entity);
+                        }
                         IEddManagedItem[] items = menuItem.ChildItems;
                         if (items != null)
                         {
@@ -631,6 +638,20 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
                 UnlockTree();
             }
             _RelatedTabControl = null;
+        }
+
+        /// <summary>
+        /// The wizard is started through the method execution observer of its menu (without a bridge it
+        /// is not).
+        /// </summary>
+        private void StartWizard(IEddEntity wizard)
+        {
+            IEddMethodExecutionObserver execution = _DtmBridge == null ? null
+                : _DtmBridge.ObserverManager.CreateObserver(wizard, typeof(IEddMethodExecutionObserver)) as IEddMethodExecutionObserver;
+            if (execution != null)
+            {
+                execution.Execute();
+            }
         }
 
         /// <summary>
