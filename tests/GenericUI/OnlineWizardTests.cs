@@ -108,6 +108,26 @@ namespace dTRANS_T07.Tests.GenericUI
             Assert.Equal("W configChangeCounter=3", Writes().Last());
         }
 
+        private IEnumerable<string> Texts()
+        {
+            return All<Control>(_Window).Where(c => c.Visible && !string.IsNullOrEmpty(c.Text)).Select(c => c.Text);
+        }
+
+        [Fact]
+        public void TheShownPageIsRefreshedFromTheDeviceWhileTheWizardRuns()
+        {
+            WizardButton reset = Open("Reset configuration changed flag", "Reset configuration changed flag");
+            // the device's configuration changes while the page is open
+            Device["fieldDeviceStatus"] = Transmitter.ConfigurationChanged;
+            Device["configChangeCounter"] = 7;
+            Assert.True(RunUntil(() => Texts().Contains("7")));
+
+            reset.PerformClick();
+
+            Assert.True(RunUntil(() => (ushort)Device["fieldDeviceStatus"] == 0));
+            Assert.Equal("W configChangeCounter=7", Writes().Last());
+        }
+
         [Fact]
         public void FastSilActivationFromTheFunctionListStepsThroughItsPagesWithTheDevice()
         {

@@ -52,11 +52,12 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.EDDL.EDDLBuilder
             }
         }
 
-        /// <summary>The wizard of the EDD method of that name.</summary>
+        /// <summary>The wizard of the EDD method of that name, or of its WIZARD menu ("&lt;method&gt;_Wizard").</summary>
         public SequenceRule GetMethod(string name)
         {
             SequenceRule method;
-            return _Methods.TryGetValue(name, out method) ? method : null;
+            if (_Methods.TryGetValue(name, out method)) return method;
+            return name.EndsWith(EDDWizardMenu.Suffix) && _Methods.TryGetValue(name.Substring(0, name.Length - EDDWizardMenu.Suffix.Length), out method) ? method : null;
         }
 
         internal bool RefreshSuspended

@@ -3,7 +3,9 @@
 // the method's page menus, then its Previous, Next and Abort button variables ("<method>_Previous",
 // ...) and its page pointer "<method>_CurrentPage", the order the wizard pages navigator reads. A button
 // variable's value is the button's command state (1, inactive), its label and enabled state are the
-// button's; writing it (0, start) presses the button. The page pointer holds the method's current page.
+// button's; writing it (0, start) presses the button. The page pointer holds the method's current page;
+// while a user interface observes it, the wizard is shown (its page is refreshed cyclically). The WIZARD
+// menu's name also names the method (EDDModel.GetMethod).
 using CoDIA.BasicDataTypes;
 using CoDIA.Extension.Frameworks.DataObjects;
 using CoDIA.Extension.Frameworks.DataObjects.RulesAndDependencies;
@@ -62,6 +64,9 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.EDDL.EDDLBuilder
 
     internal static class EDDWizardMenu
     {
+        /// <summary>The WIZARD menu of a method is named after it with this suffix.</summary>
+        internal const string Suffix = "_Wizard";
+
         /// <summary>Adds the method's button variables, page pointer and WIZARD menu to the model.</summary>
         internal static void Add(EDDModel model, SequenceRule method)
         {
@@ -69,10 +74,11 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.EDDL.EDDLBuilder
             EDDU8DataObject pagePointer = new EDDU8DataObject { Tag = method.Name + "_CurrentPage", IsLocal = true, IsAvailable = true };
             foreach (DataObjectBase dataObject in buttons) model.Add(dataObject);
             model.Add(pagePointer);
+            method.PagePointer = pagePointer;
             System.Collections.Generic.List<string> items = new System.Collections.Generic.List<string>(method.Pages);
             foreach (DataObjectBase dataObject in buttons) items.Add(dataObject.Tag);
             items.Add(pagePointer.Tag);
-            model.Add(new EDDMenuDataObject(items) { Tag = method.Name + "_Wizard", Label = method.Name, Style = "WIZARD", IsAvailable = true });
+            model.Add(new EDDMenuDataObject(items) { Tag = method.Name + Suffix, Label = method.Name, Style = "WIZARD", IsAvailable = true });
             method.Calculated += delegate
             {
                 foreach (WizardButtonDataObject button in buttons) button.Update();

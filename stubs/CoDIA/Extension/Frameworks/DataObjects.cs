@@ -98,6 +98,9 @@ namespace CoDIA.Extension.Frameworks.DataObjects
         /// <summary>Raised when the value has changed (after the runtime has recalculated its rules).</summary>
         public event Action<DataObjectBase> ValueChanged;
 
+        /// <summary>True while someone (a user interface's observer) is told the value's changes.</summary>
+        internal bool IsObserved { get { return ValueChanged != null; } }
+
         protected void OnValueChanged()
         {
             if (Model != null) Model.ValueChanged(this);

@@ -1,9 +1,11 @@
 // Stand-in for CoDIA's rule classes (CoDIA.Extension.Frameworks.DataObjects.RulesAndDependencies):
 // AttributeDependency (a rule the runtime recalculates when one of its arguments changes),
-// SequenceRule (a wizard: pages, buttons, and the queue of device reads and writes it asks for),
+// SequenceRule (a wizard: pages, buttons, the queue of device reads and writes it asks for, and the
+// cyclic refresh of its page while a user interface shows it),
 // CalcInfo (what a calculation reports back to the runtime) and the button types.
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using CoDIA.BasicDataTypes;
 using CoDIA.Extension.Frameworks.DataObjects;
 using CoDIA.Extension.Interfaces.Frameworks.DataObjects.Framework;
@@ -135,11 +137,15 @@ namespace CoDIA.Extension.Frameworks.DataObjects.RulesAndDependencies
 
         private const int MaxEvents = 10000;
 
+        /// <summary>Milliseconds between two refreshes of a shown page.</summary>
+        private const int RefreshPeriod = 500;
+
         private readonly List<Request> _Requests = new List<Request>();
         private readonly Dictionary<int, bool> _ItemValidity = new Dictionary<int, bool>();
         private ushort _CurrentPage;
         private bool _Calculating;
         private bool _RecalculationPending;
+        private System.Windows.Forms.Timer _RefreshTimer;
 
         protected object[] _arguments = new object[0];
         protected CalcInfo calcInfo;
@@ -173,8 +179,11 @@ namespace CoDIA.Extension.Frameworks.DataObjects.RulesAndDependencies
 
         internal EDDModel Model { get; set; }
 
-        /// <summary>True once the user interface has shown the wizard.</summary>
+        /// <summary>True from the user interface's Show until it no longer observes the page pointer.</summary>
         internal bool IsShown { get; private set; }
+
+        /// <summary>The variable the user interface shows the page by (the page pointer of the wizard's WIZARD menu).</summary>
+        internal DataObjectBase PagePointer { get; set; }
 
         /// <summary>Raised after each calculation (the buttons and the page may have changed).</summary>
         internal event Action Calculated;
@@ -247,7 +256,11 @@ namespace CoDIA.Extension.Frameworks.DataObjects.RulesAndDependencies
             return _ItemValidity.TryGetValue(item, out valid) && valid;
         }
 
-        /// <summary>The user interface opens the wizard: start page, one calculation, then the first refresh of the page.</summary>
+        /// <summary>
+        /// The user interface opens the wizard: start page, one calculation, then the first refresh of
+        /// the page. Opened on a user interface's thread, the page is refreshed cyclically on that thread
+        /// while the user interface observes the page pointer.
+        /// </summary>
         public void Show()
         {
             IsShown = true;
@@ -263,9 +276,27 @@ namespace CoDIA.Extension.Frameworks.DataObjects.RulesAndDependencies
             }
             Run(null);
             RefreshPage();
+            if (_RefreshTimer == null && SynchronizationContext.Current is System.Windows.Forms.WindowsFormsSynchronizationContext)
+            {
+                _RefreshTimer = new System.Windows.Forms.Timer { Interval = RefreshPeriod };
+                _RefreshTimer.Tick += delegate { RefreshShownPage(); };
+                _RefreshTimer.Start();
+            }
         }
 
-        /// <summary>The user interface refreshes the shown page (cyclically, and after the user has entered a value): the arguments are read from the device, then the Refresh event.</summary>
+        private void RefreshShownPage()
+        {
+            if (PagePointer != null && PagePointer.IsObserved)
+            {
+                RefreshPage();
+                return;
+            }
+            IsShown = false;
+            _RefreshTimer.Dispose();
+            _RefreshTimer = null;
+        }
+
+        /// <summary>Refreshes the shown page (cyclically, see Show, and after the user has entered a value): the arguments are read from the device, then the Refresh event.</summary>
         public void RefreshPage()
         {
             _Calculating = true;
