@@ -17,7 +17,7 @@ using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls;
 
 namespace dTRANS_T07.Tests.GenericUI
 {
-    /// <summary>The device model's wizards opened from the frame's function list in the user interface on the online data.</summary>
+    /// <summary>The device model's wizards opened from the frame's function list or the online window's tree in the user interface on the online data; its other menus.</summary>
     public class OnlineWizardTests : IDisposable
     {
         private readonly ApplicationServer _Server = ApplicationServer.Start(ApplicationServer.DefaultConfigurationFile);
@@ -117,7 +117,7 @@ namespace dTRANS_T07.Tests.GenericUI
             Device["actualDiagnostics"] = 16685u;
             Device["sensorType_global"] = 251;
             Select("Online parameterization", "online_diagnosis");
-            Assert.True(RunUntil(() => Texts().Contains("Failure:")), string.Join("|", Texts()));
+            Assert.True(RunUntil(() => Texts().Contains("Failure:")));
             Assert.Empty(Texts().Where(text => text.StartsWith("Check") || text.StartsWith("Failure (MI)") || text.StartsWith("Maintenance") || text.StartsWith("Out of")));
 
             Select("Online parameterization", "online_parameters");
