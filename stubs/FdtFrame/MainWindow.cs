@@ -15,8 +15,6 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using CoDIA.BasicDataTypes;
-using CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework;
-using CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules;
 using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.ApplicationModuleBuilder;
 using CoDIA.Infrastructure.Exceptions;
 using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
@@ -161,14 +159,12 @@ namespace FdtFrame
         }
 
         /// <summary>
-        /// Opens a function in the user interface of the module that serves it: the device model's wizard
-        /// of that name is started on the online data and its WIZARD menu ("name_Wizard") shown.
+        /// Opens a function in the user interface of the module that serves it: the device model's WIZARD
+        /// menu of that name ("name_Wizard") is shown, whose wizard navigator starts the wizard.
         /// </summary>
         public Form OpenFunction(ModuleFunction function)
         {
             Form window = OpenUserInterface(_Server.GetModule(function.ModuleName));
-            DatasetMenuContainerBase online = (DatasetMenuContainerBase)((DirectDataAccessProviderPortBase)_Server.GetModule("DeviceModel").GetPort("OnlineDataAccessPort")).Dataset;
-            online.Model.GetMethod(function.Name).Show();
             ((DtmUserInterfaceBase)window.Controls[0]).DtmRootMenuManager.SetRootMenuByName(function.Name + "_Wizard", EddAccessType.Read);
             return window;
         }
