@@ -127,6 +127,21 @@ namespace dTRANS_T07.Tests.GenericUI
         }
 
         [Fact]
+        public void AnEntryShownAfterItsMenuWasLaidOutHasItsLabelOnTheScreen()
+        {
+            Select("Online parameterization", "online_diagnosis");
+            EddTextBox code = null;
+            Assert.True(RunUntil(() => (code = All<EddTextBox>(_Window).FirstOrDefault(b => b.Visible && b.Text == "0")) != null));
+
+            Enter(code, "16685");
+
+            Control label = null;
+            Assert.True(RunUntil(() => (label = All<Control>(_Window).FirstOrDefault(c => c.Visible && c.Text == "Failure:")) != null));
+            // where its panel lays it out (a window left out of the panel's stands elsewhere)
+            Assert.Equal(label.Parent.PointToScreen(label.Location), label.PointToScreen(System.Drawing.Point.Empty));
+        }
+
+        [Fact]
         public void TheWindowsShowTheLabelsOfSensorTypeOperationalStateAndUnit()
         {
             Select("Offline parameterization", "offline_parameters");
@@ -191,10 +206,15 @@ namespace dTRANS_T07.Tests.GenericUI
                 list.EditValue = list.Properties.Items.Cast<DevExpress.XtraEditors.Controls.ImageComboBoxItem>().Single(item => item.Description == value).Value;
                 return;
             }
-            EddTextBox text = All<EddTextBox>(page).First();
-            text.MaskBox.Focus();
-            text.MaskBox.Text = value;
-            typeof(Control).GetMethod("ProcessDialogKey", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(text.MaskBox, new object[] { Keys.Enter });
+            Enter(All<EddTextBox>(page).First(), value);
+        }
+
+        /// <summary>Types the text into the box and accepts it with Enter.</summary>
+        private static void Enter(EddTextBox box, string value)
+        {
+            box.MaskBox.Focus();
+            box.MaskBox.Text = value;
+            typeof(Control).GetMethod("ProcessDialogKey", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box.MaskBox, new object[] { Keys.Enter });
         }
 
         [Theory]
@@ -242,9 +262,7 @@ namespace dTRANS_T07.Tests.GenericUI
             EddTextBox code = null;
             Assert.True(RunUntil(() => (code = All<EddTextBox>(_Window).FirstOrDefault(b => b.Text == "0")) != null));
             Assert.False(All<WizardButton>(_Window).Single(b => b.Text == "Next").Enabled);
-            code.MaskBox.Focus();
-            code.MaskBox.Text = "7452";
-            typeof(Control).GetMethod("ProcessDialogKey", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(code.MaskBox, new object[] { Keys.Enter });
+            Enter(code, "7452");
 
             Button("Next").PerformClick();
             Assert.True(RunUntil(() => Page() == 1));

@@ -329,7 +329,9 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
             if (!this.IsDisposed && !GuiHelper.IsNullOrEmptyString(this.Text))
             {
                 var currentSize = this.Size;
-                this.ViewInfo.CalcViewInfo(null, MouseButtons, PointToClient(MousePosition), ClientRectangle);
+                // The mouse position only where the handle exists: PointToClient creates it, and a handle created
+                // before the label has a parent stays in Mono's parking window when the label is hidden then.
+                this.ViewInfo.CalcViewInfo(null, MouseButtons, IsHandleCreated ? PointToClient(MousePosition) : Point.Empty, ClientRectangle);
 
                 // If the size changed, the resize already leads to a repaint, so a second
                 // Invalidate is avoided.
