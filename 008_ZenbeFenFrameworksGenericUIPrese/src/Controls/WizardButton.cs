@@ -30,7 +30,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
     {
         /// <summary>
         /// These numbers must stay in step with the bound variable's native values, because
-        /// OnValueChanged casts a byte straight to this enum. A byte outside 0 to 4 still casts,
+        /// OnValueChanged casts a byte straight to this enum. A byte outside 0 to 5 still casts,
         /// giving an undefined member.
         /// </summary>
         public enum ECommandState
