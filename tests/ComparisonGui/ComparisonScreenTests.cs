@@ -203,7 +203,7 @@ namespace dTRANS_T07.Tests.ComparisonGui
             Pump();
             Assert.Equal(1, Parity("DV_Var1_LowerLimit"));
             Assert.Equal(0, Parity("DV_Var1_UpperLimit"));
-            Assert.Equal(new object[] { "Pt100 (IEC 60751)", "Pt100 (IEC 60751)" }, Values("sensorType_global"));
+            Assert.Equal(new object[] { "Pt100 (IEC 60751)", "Pt100 (IEC 60751)" }, Values("Sensor type"));
 
             string missing = Path.Combine(Path.GetTempPath(), "dtrans-comparison-tests", "screen-missing.deh");
             File.Copy(saved, missing, true);

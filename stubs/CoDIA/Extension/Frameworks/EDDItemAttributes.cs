@@ -2,7 +2,7 @@
 // for "[$.]<item>.<attribute>" besides an item's value. "<item>.EDDItem" gives the item's description
 // (EDDMenu, or EDDVariable by kind: enumerated, arithmetic, text), whose fields name the attributes
 // below: ".Value" (online: read from the device), ".Flags" (DataObjectFlagsValue), ".Label" (the
-// item's name: the description has no labels), ".Unit", ".Validity" (a value is there),
+// description's label, else the item's name), ".Unit", ".Validity" (a value is there),
 // ".DisplayFormat", ".ScalingFactor" (none), ".EnumList" and
 // ".EDDEnumerationlist" (the enumeration), and for a menu ".Items" (its entries that are variables or
 // menus of the description) and ".Style".
@@ -42,7 +42,7 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
                     if (menu == null && (error = ReadValue(model, item)).IsSuccess()) value = item.CoDIAValue;
                     break;
                 case "Flags": value = flags; break;
-                case "Label": value = new LocalizedStringValue(new LocalizedString(null, item.Tag, null, item.Tag, null)); break;
+                case "Label": value = new LocalizedStringValue(new LocalizedString(null, item.Tag, null, item.Label ?? item.Tag, null)); break;
                 case "Unit":
                     EDDFloatDataObject arithmetic = item as EDDFloatDataObject;
                     value = new LocalizedStringValue(arithmetic != null && arithmetic.Unit != null ? arithmetic.Unit : new LocalizedString(null, null, null, string.Empty, null));
