@@ -11,7 +11,9 @@ using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.A
 using dTRANS_T07.Device;
 using FdtFrame;
 using Xunit;
+using ZenbeFen.Frameworks.GenericUI.Presentation;
 using ZenbeFen.Frameworks.GenericUI.Presentation.Components;
+using ZenbeFen.Frameworks.GenericUI.Presentation.Controls;
 using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls;
 using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls;
 
@@ -267,10 +269,18 @@ namespace dTRANS_T07.Tests.GenericUI
             Button("Next").PerformClick();
             Assert.True(RunUntil(() => Page() == 1));
             Assert.Equal(new[] { "W silAccessCode=7452", "W silDeviceCommand=47618" }, Writes());
+            // while the wizard runs, its navigation tree and the toolbar's home are hidden; back once it ended
+            Assert.False(NavigationShown());
             Button("Next").PerformClick();
 
             Assert.True(RunUntil(() => Page() == 0));
             Assert.Equal(Transmitter.StateSilActive, Device["operationalState"]);
+            Assert.True(RunUntil(NavigationShown));
+        }
+
+        private bool NavigationShown()
+        {
+            return All<DtmNavigationArea>(_Window).Single().Visible && All<DtmToolBar>(_Window).Single().Items.Cast<IGuiBarItem>().Single(item => item is IDtmToolBarGotoHomeItem).Visible;
         }
     }
 }

@@ -518,13 +518,16 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA
 			}
 
 			/// <summary>Virtual for a variable of the DTM only (never on the device, such as a wizard's buttons; a
-			/// button only while enabled), else writable unless the data object is read-only on the device.</summary>
+			/// button only while enabled; a wizard's page pointer also readable while the wizard is not running: its
+			/// navigation area is shown), else writable unless the data object is read-only on the device.</summary>
 			public EddVariableHandling Handling
 			{
 				get
 				{
 					WizardButtonDataObject button = DataObject as WizardButtonDataObject;
 					if (button != null) return button.IsEnabled ? EddVariableHandling.Virtual : 0;
+					WizardPagePointerDataObject pagePointer = DataObject as WizardPagePointerDataObject;
+					if (pagePointer != null) return pagePointer.IsWizardRunning ? EddVariableHandling.Virtual : EddVariableHandling.Virtual | EddVariableHandling.Read;
 					return DataObject != null && DataObject.IsLocal ? EddVariableHandling.Virtual : DataObject != null && !DataObject.IsDeviceWritable ? 0 : EddVariableHandling.Write;
 				}
 			}
