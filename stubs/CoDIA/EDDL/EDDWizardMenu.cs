@@ -3,9 +3,10 @@
 // the method's page menus, then its Previous, Next and Abort button variables ("<method>_Previous",
 // ...) and its page pointer "<method>_CurrentPage", the order the wizard pages navigator reads. A button
 // variable's value is the button's command state (1, inactive), its label and enabled state are the
-// button's; writing it (0, start) presses the button. The page pointer holds the method's current page;
-// while a user interface observes it, the wizard is shown (its page is refreshed cyclically). The WIZARD
-// menu's name also names the method (EDDModel.GetMethod).
+// button's; writing it (0, start) presses the button. The page pointer holds the method's current page
+// (the wizard runs while it is off its start page); while a user interface observes it, the wizard is
+// shown (its page is refreshed cyclically). The WIZARD menu's name also names the method
+// (EDDModel.GetMethod).
 using CoDIA.BasicDataTypes;
 using CoDIA.Extension.Frameworks.DataObjects;
 using CoDIA.Extension.Frameworks.DataObjects.RulesAndDependencies;
@@ -62,6 +63,13 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.EDDL.EDDLBuilder
         }
     }
 
+    /// <summary>A wizard's page pointer as a variable of the DTM: the page the wizard is on.</summary>
+    public class WizardPagePointerDataObject : EDDU8DataObject
+    {
+        /// <summary>The wizard runs from leaving its start page until it is back there (ended or cancelled).</summary>
+        public bool IsWizardRunning { get { return Value != 0; } }
+    }
+
     internal static class EDDWizardMenu
     {
         /// <summary>The WIZARD menu of a method is named after it with this suffix.</summary>
@@ -71,7 +79,7 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.EDDL.EDDLBuilder
         internal static void Add(EDDModel model, SequenceRule method)
         {
             WizardButtonDataObject[] buttons = { new WizardButtonDataObject(method, method.Previous), new WizardButtonDataObject(method, method.Next), new WizardButtonDataObject(method, method.Abort) };
-            EDDU8DataObject pagePointer = new EDDU8DataObject { Tag = method.Name + "_CurrentPage", IsLocal = true, IsAvailable = true };
+            EDDU8DataObject pagePointer = new WizardPagePointerDataObject { Tag = method.Name + "_CurrentPage", IsLocal = true, IsAvailable = true };
             foreach (DataObjectBase dataObject in buttons) model.Add(dataObject);
             model.Add(pagePointer);
             method.PagePointer = pagePointer;
