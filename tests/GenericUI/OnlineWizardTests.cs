@@ -256,6 +256,17 @@ namespace dTRANS_T07.Tests.GenericUI
         }
 
         [Fact]
+        public void AWizardsPagesShowNoTabHeaderToClick()
+        {
+            _Window = _Frame.OpenFunction(_Server.Functions.Single(f => f.Label == "Fast SIL activation"));
+            TabControl pages = null;
+            Assert.True(RunUntil(() => (pages = All<EddMenuTabControl>(_Window).SingleOrDefault()) != null && pages.TabCount == 3));
+            System.Drawing.Rectangle header = pages.GetTabRect(2);
+            // a click on the last page's header hits the shown page
+            Assert.True(RunUntil(() => pages.GetChildAtPoint(new System.Drawing.Point(header.X + 1, header.Y + 1)) == pages.SelectedTab));
+        }
+
+        [Fact]
         public void FastSilActivationFromTheFunctionListStepsThroughItsPagesWithTheDevice()
         {
             Device["safeParaStatus"] = Transmitter.SafeParaStatusReady;
