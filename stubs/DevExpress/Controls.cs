@@ -321,14 +321,25 @@ namespace DevExpress.XtraTab
     }
     public delegate void TabPageChangedEventHandler(object sender, TabPageChangedEventArgs e);
 
-    /// <summary>A tab control of XtraTabPages; SelectedPageChanged tells the old and the new page.</summary>
+    /// <summary>A tab control of XtraTabPages; SelectedPageChanged tells the old and the new page. Without its
+    /// tab header (ShowTabHeader false) the pages fill the control, over the headers, so none can be clicked.</summary>
     public class XtraTabControl : TabControl
     {
         private XtraTabPage _Previous;
+        private bool _ShowTabHeader = true;
         public event TabPageChangedEventHandler SelectedPageChanged;
         public XtraTabPage SelectedTabPage { get { return SelectedTab as XtraTabPage; } set { SelectedTab = value; } }
         public int SelectedTabPageIndex { get { return SelectedIndex; } set { SelectedIndex = value; } }
-        public bool ShowTabHeader { get; set; } = true;
+        public bool ShowTabHeader
+        {
+            get { return _ShowTabHeader; }
+            set
+            {
+                _ShowTabHeader = value;
+                foreach (TabPage page in TabPages) page.Bounds = DisplayRectangle;
+            }
+        }
+        public override Rectangle DisplayRectangle { get { return _ShowTabHeader ? base.DisplayRectangle : ClientRectangle; } }
         protected override void OnSelectedIndexChanged(EventArgs e)
         {
             base.OnSelectedIndexChanged(e);
