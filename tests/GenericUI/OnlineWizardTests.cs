@@ -178,9 +178,9 @@ namespace dTRANS_T07.Tests.GenericUI
             Assert.Equal("W configChangeCounter=3", Writes().Last());
         }
 
-        private IEnumerable<string> Texts()
+        private IEnumerable<string> Texts(Control parent = null)
         {
-            return All<Control>(_Window).Where(c => c.Visible && !string.IsNullOrEmpty(c.Text)).Select(c => c.Text);
+            return All<Control>(parent ?? _Window).Where(c => c.Visible && !string.IsNullOrEmpty(c.Text)).Select(c => c.Text);
         }
 
         [Fact]
@@ -253,6 +253,8 @@ namespace dTRANS_T07.Tests.GenericUI
             Assert.Equal(new object[] { (byte)4, (byte)5, (byte)1 }, new[] { Device["silSensorType1"], Device["silSensorType2"], Device["silDriftMode"] });
             Assert.Equal("W silDeviceCommand=44800", Writes().Last());
             Assert.Equal(Transmitter.StateSilActive, Device["operationalState"]);
+            // the identification area shows the state the wizard's writes left the device in
+            Assert.True(RunUntil(() => Texts(All<DtmIdentificationArea>(_Window).Single()).Contains("SIL active")));
         }
 
         [Fact]
