@@ -113,10 +113,11 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.EDDL.EDDLBuilder
             foreach (SequenceRule method in dependents.OfType<SequenceRule>().Where(m => m.IsShown).ToArray()) method.RefreshPage();
         }
 
-        /// <summary>Reads again the arguments that rules asked to be kept fresh (e.g. the actual diagnostic code).</summary>
+        /// <summary>Reads again the arguments that rules asked to be kept fresh (e.g. the actual diagnostic code) and the
+        /// device values a user interface shows (the device may have changed them, e.g. on a wizard's command).</summary>
         public void Refresh()
         {
-            foreach (DataObjectBase dataObject in _CyclicRefresh.ToArray()) Read(dataObject);
+            foreach (DataObjectBase dataObject in _CyclicRefresh.Union(_DataObjects.Values.Where(o => o.IsObserved && !o.IsLocal && !(o is EDDMenuDataObject))).ToArray()) Read(dataObject);
         }
 
         /// <summary>Calculates every rule once (after the container is built).</summary>

@@ -1,7 +1,7 @@
 // Stand-in for CoDIA's rule classes (CoDIA.Extension.Frameworks.DataObjects.RulesAndDependencies):
 // AttributeDependency (a rule the runtime recalculates when one of its arguments changes),
 // SequenceRule (a wizard: pages, buttons, the queue of device reads and writes it asks for, and the
-// cyclic refresh of its page while a user interface shows it),
+// cyclic refresh of its page, and of the model, while a user interface shows it),
 // CalcInfo (what a calculation reports back to the runtime) and the button types.
 using System;
 using System.Collections.Generic;
@@ -259,7 +259,8 @@ namespace CoDIA.Extension.Frameworks.DataObjects.RulesAndDependencies
         /// <summary>
         /// The user interface opens the wizard: start page, one calculation, then the first refresh of
         /// the page. Opened on a user interface's thread, the page is refreshed cyclically on that thread
-        /// while the user interface observes the page pointer.
+        /// while the user interface observes the page pointer, after the model (EDDModel.Refresh, unless the
+        /// automatic parameter refresh is suspended).
         /// </summary>
         public void Show()
         {
@@ -288,6 +289,7 @@ namespace CoDIA.Extension.Frameworks.DataObjects.RulesAndDependencies
         {
             if (PagePointer != null && PagePointer.IsObserved)
             {
+                if (!Model.RefreshSuspended) Model.Refresh();
                 RefreshPage();
                 return;
             }
