@@ -11,7 +11,9 @@ using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.A
 using dTRANS_T07.Device;
 using FdtFrame;
 using Xunit;
+using ZenbeFen.Frameworks.GenericUI.Presentation;
 using ZenbeFen.Frameworks.GenericUI.Presentation.Components;
+using ZenbeFen.Frameworks.GenericUI.Presentation.Controls;
 using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls;
 using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls;
 
@@ -127,6 +129,21 @@ namespace dTRANS_T07.Tests.GenericUI
         }
 
         [Fact]
+        public void AnEntryShownAfterItsMenuWasLaidOutHasItsLabelOnTheScreen()
+        {
+            Select("Online parameterization", "online_diagnosis");
+            EddTextBox code = null;
+            Assert.True(RunUntil(() => (code = All<EddTextBox>(_Window).FirstOrDefault(b => b.Visible && b.Text == "0")) != null));
+
+            Enter(code, "16685");
+
+            Control label = null;
+            Assert.True(RunUntil(() => (label = All<Control>(_Window).FirstOrDefault(c => c.Visible && c.Text == "Failure:")) != null));
+            // where its panel lays it out (a window left out of the panel's stands elsewhere)
+            Assert.Equal(label.Parent.PointToScreen(label.Location), label.PointToScreen(System.Drawing.Point.Empty));
+        }
+
+        [Fact]
         public void TheWindowsShowTheLabelsOfSensorTypeOperationalStateAndUnit()
         {
             Select("Offline parameterization", "offline_parameters");
@@ -161,9 +178,9 @@ namespace dTRANS_T07.Tests.GenericUI
             Assert.Equal("W configChangeCounter=3", Writes().Last());
         }
 
-        private IEnumerable<string> Texts()
+        private IEnumerable<string> Texts(Control parent = null)
         {
-            return All<Control>(_Window).Where(c => c.Visible && !string.IsNullOrEmpty(c.Text)).Select(c => c.Text);
+            return All<Control>(parent ?? _Window).Where(c => c.Visible && !string.IsNullOrEmpty(c.Text)).Select(c => c.Text);
         }
 
         [Fact]
@@ -191,10 +208,15 @@ namespace dTRANS_T07.Tests.GenericUI
                 list.EditValue = list.Properties.Items.Cast<DevExpress.XtraEditors.Controls.ImageComboBoxItem>().Single(item => item.Description == value).Value;
                 return;
             }
-            EddTextBox text = All<EddTextBox>(page).First();
-            text.MaskBox.Focus();
-            text.MaskBox.Text = value;
-            typeof(Control).GetMethod("ProcessDialogKey", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(text.MaskBox, new object[] { Keys.Enter });
+            Enter(All<EddTextBox>(page).First(), value);
+        }
+
+        /// <summary>Types the text into the box and accepts it with Enter.</summary>
+        private static void Enter(EddTextBox box, string value)
+        {
+            box.MaskBox.Focus();
+            box.MaskBox.Text = value;
+            typeof(Control).GetMethod("ProcessDialogKey", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box.MaskBox, new object[] { Keys.Enter });
         }
 
         [Theory]
@@ -231,6 +253,19 @@ namespace dTRANS_T07.Tests.GenericUI
             Assert.Equal(new object[] { (byte)4, (byte)5, (byte)1 }, new[] { Device["silSensorType1"], Device["silSensorType2"], Device["silDriftMode"] });
             Assert.Equal("W silDeviceCommand=44800", Writes().Last());
             Assert.Equal(Transmitter.StateSilActive, Device["operationalState"]);
+            // the identification area shows the state the wizard's writes left the device in
+            Assert.True(RunUntil(() => Texts(All<DtmIdentificationArea>(_Window).Single()).Contains("SIL active")));
+        }
+
+        [Fact]
+        public void AWizardsPagesShowNoTabHeaderToClick()
+        {
+            _Window = _Frame.OpenFunction(_Server.Functions.Single(f => f.Label == "Fast SIL activation"));
+            TabControl pages = null;
+            Assert.True(RunUntil(() => (pages = All<EddMenuTabControl>(_Window).SingleOrDefault()) != null && pages.TabCount == 3));
+            System.Drawing.Rectangle header = pages.GetTabRect(2);
+            // a click on the last page's header hits the shown page
+            Assert.True(RunUntil(() => pages.GetChildAtPoint(new System.Drawing.Point(header.X + 1, header.Y + 1)) == pages.SelectedTab));
         }
 
         [Fact]
@@ -242,17 +277,23 @@ namespace dTRANS_T07.Tests.GenericUI
             EddTextBox code = null;
             Assert.True(RunUntil(() => (code = All<EddTextBox>(_Window).FirstOrDefault(b => b.Text == "0")) != null));
             Assert.False(All<WizardButton>(_Window).Single(b => b.Text == "Next").Enabled);
-            code.MaskBox.Focus();
-            code.MaskBox.Text = "7452";
-            typeof(Control).GetMethod("ProcessDialogKey", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(code.MaskBox, new object[] { Keys.Enter });
+            Enter(code, "7452");
 
             Button("Next").PerformClick();
             Assert.True(RunUntil(() => Page() == 1));
             Assert.Equal(new[] { "W silAccessCode=7452", "W silDeviceCommand=47618" }, Writes());
+            // while the wizard runs, its navigation tree and the toolbar's home are hidden; back once it ended
+            Assert.False(NavigationShown());
             Button("Next").PerformClick();
 
             Assert.True(RunUntil(() => Page() == 0));
             Assert.Equal(Transmitter.StateSilActive, Device["operationalState"]);
+            Assert.True(RunUntil(NavigationShown));
+        }
+
+        private bool NavigationShown()
+        {
+            return All<DtmNavigationArea>(_Window).Single().Visible && All<DtmToolBar>(_Window).Single().Items.Cast<IGuiBarItem>().Single(item => item is IDtmToolBarGotoHomeItem).Visible;
         }
     }
 }
