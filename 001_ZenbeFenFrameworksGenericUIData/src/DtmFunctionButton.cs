@@ -100,6 +100,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Data
 		{
 			// The finishEventArgs instance must be kept alive in order for ShowDialog to pass it to the command handler.
 			this._FunctionHandleWrappers.Add(e);
+			this._WrappedFunctionHandle = e;
 			// The handler is removed after the first Finished so a reused command does not add the
 			// same result again.
 			this._InvokeCommand.Finished -= new GuiCommandFinishedEventHandler(this.OnFunctionInvokeFinished);
