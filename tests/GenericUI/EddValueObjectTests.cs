@@ -30,7 +30,10 @@ namespace dTRANS_T07.Tests.GenericUI
             Assert.Equal(new[] { "a", "b", "a" }, Array.ConvertAll(items, i => ((IEddEntityMenuItem)i).EntityRef.EntityName));
             Assert.Equal(new EddEntityMenuItem(Var("a"), EddMenuItemQualifiers.None), new EddMethodMenuItem(Var("a"), EddMenuItemQualifiers.None, 10, 20));
             Assert.Equal(0, new EddImageMenuItem(Var("a"), 0, DisplayOptions.RegularImage).CompareTo(new EddEntityMenuItem(Var("a"), 0)));
-            Assert.Equal(1, items[0].CompareTo(new EddStaticTextMenuItem("text")));
+            // Other kinds of menu item are ordered by item type, the same way from both sides.
+            Assert.Equal(-1, items[0].CompareTo(new EddStaticTextMenuItem("text")));
+            Assert.True(items[0].CompareTo(new EddSeparatorMenuItem()) < 0);
+            Assert.True(new EddSeparatorMenuItem().CompareTo(items[0]) > 0);
             Assert.Equal(1, items[0].CompareTo(null));
             Assert.Throws<ArgumentException>(() => items[0].CompareTo("a"));
         }

@@ -103,11 +103,10 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes
 					throw new ArgumentException("The 'obj' argument must be at least of type 'IEddMenuItem' or one of its inheritors.");
 				}
 
-				// Any other kind of menu item always sorts after this one, giving 1 whatever the
-				// other item holds.
+				// Any other kind of menu item is ordered against this one by item type.
 				if (!(obj is IEddEntityMenuItem)) 
 				{
-					retVal = 1 ;
+					retVal = this.MenuItemType.CompareTo(((IEddMenuItem) obj).MenuItemType) ;
 				}
 				else
 				{
