@@ -117,6 +117,7 @@ namespace dTRANS_T07.Tests.GenericUI
 
             // Time of day in 1/32 ms: half a second is 16000.
             Assert.Equal("00:00:00.50000", Value(16000u, EddVariableTypeCode.TimeValueEDD).Convert.ToString());
+            Assert.Equal("00:00:00.01000", Value(320u, EddVariableTypeCode.TimeValueEDD).Convert.ToString());
             Assert.Equal(115200000u, Value(0u, EddVariableTypeCode.TimeValueEDD).Convert.ToNativeValue("01:00:00", "").NativeValue);
             Assert.Equal(2764816000u, Value(0u, EddVariableTypeCode.TimeValueEDD).Convert.ToNativeValue("1.00:00:00.5", "").NativeValue);
             // A 64-bit time value carries date and time (1/32 ms since 1972).
@@ -167,6 +168,7 @@ namespace dTRANS_T07.Tests.GenericUI
             Assert.Throws<GuiInvalidOperationException>(() => Value(1, EddVariableTypeCode.Integer32).Convert.ToNativeValue("twelve", ""));
             Assert.Throws<GuiInvalidOperationException>(() => Value(1, EddVariableTypeCode.Unknown).Convert.ToNativeValue("1", ""));
             Assert.Throws<GuiInvalidOperationException>(() => Value(0u, EddVariableTypeCode.TimeValueEDD).Convert.ToNativeValue("25:00:00", ""));
+            Assert.Throws<GuiInvalidOperationException>(() => Value("", EddVariableTypeCode.TimeEDD).Convert.ToNativeValue("noon", ""));
             Assert.Throws<GuiArgumentException>(() => Value(1, EddVariableTypeCode.Integer32).Convert.ToDateTime());
         }
     }

@@ -1115,8 +1115,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes
                 try
                 {
                     // Tries the culture's long time pattern first and hides the date on success; a
-                    // full date-and-time string falls back to "G", and anything else gives
-                    // DateTime default without an error.
+                    // full date-and-time string falls back to "G", and anything else raises a
+                    // format error.
                     time = DateTime.ParseExact(value, "T", CultureInfo.CurrentCulture);
                     hideDate = true;
                 }
@@ -1129,8 +1129,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes
                     }
                     catch
                     {
-                        time = new DateTime();
-                        hideDate = false;
+                        throw;
                     }
                 }
                 return new EddTime(time, hideDate);
@@ -1262,7 +1261,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes
                     // printed as ".50000".
                     milliseconds *= 100UL;
                     milliseconds /= 32UL;
-                    builder.AppendFormat(".{0:#####}", milliseconds);
+                    builder.AppendFormat(".{0:00000}", milliseconds);
                 }
                 return builder.ToString();
             }
