@@ -291,15 +291,17 @@ namespace ZenbeFen.PrintUtility.DataAquisition
 		/// </summary>
 		public string[] GetReferences()
 		{
-			// This runs without taking _Lock, so an Add running at the same moment on another
-			// thread can interleave with the copy and the clear. A reference added between CopyTo
-			// and Clear is dropped and never returned.
-			string[] result = new string[_ReferencesQueue.Count];
-			_ReferencesQueue.CopyTo(result, 0);
-			// Clearing means each reference is handed out only once. The parameter and type queues
-			// keep their entries until the matching result arrives.
-			_ReferencesQueue.Clear();
-			return result;
+			// This runs under _Lock, so an Add running at the same moment on another thread
+			// cannot interleave with the copy and the clear.
+			lock (_Lock)
+			{
+				string[] result = new string[_ReferencesQueue.Count];
+				_ReferencesQueue.CopyTo(result, 0);
+				// Clearing means each reference is handed out only once. The parameter and type queues
+				// keep their entries until the matching result arrives.
+				_ReferencesQueue.Clear();
+				return result;
+			}
 		}
 		
 		private void AddResult(Attribute attribute, CoDIAValue value)
