@@ -37,10 +37,9 @@ namespace ZenbeFen.PrintUtility.DataAquisition
 		public static Data Xml2Data(string xml)
 		{
 			Data result;
-			// The string is encoded as UTF8 before deserializing; the serializer still honours any
-			// encoding declared in the XML header.
-			byte[] bytes = System.Text.Encoding.UTF8.GetBytes(xml);
-			MemoryStream ms = new MemoryStream(bytes);
+			// The string is read as text, so any encoding declared in the XML header is not
+			// applied to it again.
+			StringReader ms = new StringReader(xml);
 			XmlSerializer serializer = new XmlSerializer(typeof(Data));
 			// Each unknown attribute, element or node, and each unreferenced object, is reported
 			// through DbC.Fail instead of being silently ignored. The handlers are removed
