@@ -242,7 +242,7 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.DatasetReader
             
             DbC.Require(this, dataFlags is CoDIA.Extension.DataTypes.DataObjectFlagsValue, "DataObjectFlagsValue expected for menu flags");
             // The flags passed in with the object give initial printable, applicable and visible
-            // values; the Flags field read later overwrites them.
+            // values; a Flags field read that returns flags later overwrites them.
             _IsPrintable = (dataFlags as CoDIA.Extension.DataTypes.DataObjectFlagsValue).IsPrintable;
             _IsNotApplicable = (dataFlags as CoDIA.Extension.DataTypes.DataObjectFlagsValue).IsNotApplicable;
             _IsVisible = (dataFlags as CoDIA.Extension.DataTypes.DataObjectFlagsValue).IsVisible;
@@ -324,9 +324,12 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.DatasetReader
                         CoDIA.Extension.DataTypes.DataObjectFlagsValue dataObjFlags = readResponseData.Flags as CoDIA.Extension.DataTypes.DataObjectFlagsValue;
                         if (!mustHandleReadingError) DbC.Assert(this, (dataObjFlags != null), "Expected that received flags id type of 'DataObjectFlagsValue'");
                 
-                        _IsPrintable = dataObjFlags.IsPrintable;
-                        _IsNotApplicable = dataObjFlags.IsNotApplicable;
-                        _IsVisible = dataObjFlags.IsVisible;
+                        if (dataObjFlags != null)
+                        {
+                            _IsPrintable = dataObjFlags.IsPrintable;
+                            _IsNotApplicable = dataObjFlags.IsNotApplicable;
+                            _IsVisible = dataObjFlags.IsVisible;
+                        }
 
 
                         if (_IsNotApplicable)
@@ -438,10 +441,13 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.DatasetReader
                     case EDDMenuDataFields.Label:
                     {
                     	if(!mustHandleReadingError) DbC.Assert(this, (paramValue is CoDIA.BasicDataTypes.LocalizedStringValue), "It is expected that received Label field must be of the LocalizedStringValue type.");
-						// Unlike the other fields, the label has no fallback on a reading error,
-						// so the received value is used as it is.
+						// When no localized string is received, the label stays unset, so Label
+						// gives an empty string.
 						CoDIA.BasicDataTypes.LocalizedStringValue localizedString = (paramValue as CoDIA.BasicDataTypes.LocalizedStringValue);
-                        _Label = _ResourceManager.GetString(localizedString.Value);
+                        if (localizedString != null)
+                        {
+                            _Label = _ResourceManager.GetString(localizedString.Value);
+                        }
                         break;
                     }
                     default :
