@@ -418,13 +418,13 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.DatasetReader
 						if (!skipCheck)
 							DbC.Assert(this, readValue is LocalizedStringValue, "It is expected that received Unit field must be of the LocalizedStringValue type.");
 						LocalizedStringValue localizedUnit = readValue as LocalizedStringValue;
-						_Unit = _ResourceManager.GetString(localizedUnit.Value);
+						_Unit = (localizedUnit != null) ? _ResourceManager.GetString(localizedUnit.Value) : null;
 						break;
 					case EDDVariableDataFields.Label:
 						if (!skipCheck)
 							DbC.Assert(this, readValue is LocalizedStringValue, "It is expected that received Label field must be of the LocalizedStringValue type.");
 						LocalizedStringValue localizedLabel = readValue as LocalizedStringValue;
-						_Label = _ResourceManager.GetString(localizedLabel.Value);
+						_Label = (localizedLabel != null) ? _ResourceManager.GetString(localizedLabel.Value) : null;
 						break;
 					case EDDVariableDataFields.Value:
 						if (!skipCheck)
