@@ -234,9 +234,9 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.DatasetReader
 				if (!inchValuePrinted && _DisplayFormat != null)
 				{
 					string format = _DisplayFormat.Value;
-                    // The stored format has no leading percent sign, so one is added; for example
+                    // A stored format without a leading percent sign gets one; for example
                     // ".2f" becomes "%.2f". An empty format is passed through unchanged.
-                    if (format != string.Empty)
+                    if (format != string.Empty && !format.StartsWith(FormatPlaceHolderPrefix))
                     {
 						format = FormatPlaceHolderPrefix + format;
 					}

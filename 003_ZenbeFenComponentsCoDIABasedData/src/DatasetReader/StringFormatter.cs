@@ -76,17 +76,20 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.DatasetReader
 					}
 
 					// Braces are doubled so the later string.Format calls on the rendered text
-					// keep literal braces; "%%" becomes "%" before matching, so "%%d" is then read
-					// as a "%d" placeholder.
-					ansicFormat = ansicFormat.Replace(@"%%", @"%");
+					// keep literal braces; "%%" is skipped while matching and becomes "%" in the
+					// surrounding text.
 					ansicFormat = ansicFormat.Replace("{", "{{");
 					ansicFormat = ansicFormat.Replace("}", "}}");
 					// Groups: 1 flags, 2 field width, 3 digits after the dot, 4 h/l length
 					// modifier (ignored), 5 conversion letter. Example "%-08.3f" gives "-0", "8",
 					// "3", none, "f".
-					string pattern = @"%{1}([-+0 #]*)(\d*)(?:\.(\d*))?([hl])?([cCdiouxXeEfgGnps]{1})";
+					string pattern = @"%%|%{1}([-+0 #]*)(\d*)(?:\.(\d*))?([hl])?([cCdiouxXeEfgGnps]{1})";
 					string outputText = string.Empty;
 					Match match = Regex.Match(ansicFormat, pattern,  RegexOptions.Singleline);
+					while (match.Success && "%%" == match.Value)
+					{
+						match = match.NextMatch();
+					}
 					
 					if (match.Success && 6 == match.Groups.Count)
 					{
@@ -547,9 +550,8 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.DatasetReader
 							outputText = value.ToString( );
 						}
 
-						// Every occurrence of the matched placeholder text is replaced, not only
-						// the first.
-						outputText = ansicFormat.Replace(match.Value, outputText);
+						// Only the matched placeholder is replaced.
+						outputText = ansicFormat.Substring(0, match.Index).Replace(@"%%", @"%") + outputText + ansicFormat.Substring(match.Index + match.Length).Replace(@"%%", @"%");
 					}
 					if (outputText != string.Empty)
 					{
