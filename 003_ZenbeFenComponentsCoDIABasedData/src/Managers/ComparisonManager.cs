@@ -441,7 +441,7 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.Managers
                 // Fallback to the label stored in the file; this expects the entry to be a
                 // LocalizedStringValue.
                 LocalizedStringValue labelValue = fileDataset.GetData(itemName) as LocalizedStringValue;
-                string fileLabel = labelValue.Value.ToString();
+                string fileLabel = labelValue != null ? labelValue.Value.ToString() : string.Empty;
                 context.SetSequenceResult(CoDIAException.Success, new object[] { fileLabel });
             }
         }
@@ -966,9 +966,9 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.Managers
                 result = new ComparisonFailedException((result as ReadingAbortedException).Message);
             }
 
-            // The extra function menu is read even when the main read failed, and its result
-            // replaces the main result, so an earlier failure can be hidden by a later success.
-            if (menuAddFct != null)
+            // The extra function menu is read only when the main read succeeded, and its result
+            // then becomes the result of this sequence.
+            if (menuAddFct != null && result.IsSuccess())
             {
                 readContext = new SequenceContext(context);
                 datasetReader.Sequence_ReadDataset(readContext, new DataObjectReferenceValue(menuAddFct, new string[0]), cmpMasterDataReferences);
@@ -1006,10 +1006,17 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.Managers
                     }
 
                     // The additional function items are added under the root menu from the main
-                    // read, so the main read must have returned at least one object.
-                    foreach (DataItemInformation addFctObject in addFctObjects)
+                    // read; when the main read returned no object, they stand alone.
+                    if (menuObjects == null || menuObjects.Length == 0)
                     {
-                        menuObjects[0].AddChild(addFctObject);
+                        menuObjects = addFctObjects;
+                    }
+                    else
+                    {
+                        foreach (DataItemInformation addFctObject in addFctObjects)
+                        {
+                            menuObjects[0].AddChild(addFctObject);
+                        }
                     }
                 }
                 else if (result is ReadingCanceledException)
