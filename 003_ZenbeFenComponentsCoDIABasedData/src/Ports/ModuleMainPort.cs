@@ -148,6 +148,12 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.Ports
             DbC.RequireMemberNotNull(this, _OnlineDataAccessRequiredService.BaseSubscriptionServer);
             DbC.RequireMemberNotNull(this, _OnlineDataAccessRequiredService.BaseSubscriptionClient);
 
+            if (_ComparisonManager == null)
+            {
+                _ComparisonManager = new ComparisonManager(this);
+                _ComparisonManager.OnComparisonCompleted += new EventHandler(_ComparisonManager_OnComparisonCompleted);
+            }
+
             //Start dataset connection
             _ComparisonManager.InitializeConnectionStateObserver(_OnlineDataAccessRequiredService);
             // Clearing any previous provider lets CreateFunctionExecutionProvidedService pass its
@@ -213,8 +219,7 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.Ports
             Log.Debug(this, "Deactivate the Module: " + _DeactivateRequestId);
 
             _ComparisonManager.ShutDown();
-             // The manager is not recreated on the next activation, since Initialize is the only
-             // place that creates it.
+             // The manager is recreated on the next activation.
              _ComparisonManager = null;
                             
            //Finalize the deactivation of the module.

@@ -50,6 +50,8 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.StateMachine.MainS
             {
                 _State = State.Ready;
                 _ShutdownRequested = false;
+                // A re-activation brings a new comparison manager, which is listened to anew.
+                _ListensToComparisons = false;
             }
             else if (signal == Signals.Module.PrepareToShutdown)
             {
