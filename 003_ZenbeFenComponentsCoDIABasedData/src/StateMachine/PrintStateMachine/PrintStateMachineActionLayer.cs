@@ -237,8 +237,8 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.StateMachine.Print
 			// Send response back to the consumer.
 			serviceProvider.Client.CancelResponse (signalContainer.SignalIdentifier, CoDIAException.Success);
 			
-			// Pass false when the caller raises PrintFinishedNotification itself; the cancel flag
-			// is cleared only on this path, so with false it stays set.
+			// Pass false when the caller raises PrintFinishedNotification itself; with false the
+			// cancel flag stays set until the next print job is prepared.
 			if (generatePrintFinishedNotification)
 			{
 				// The finished notification carries a PrintCanceledException even though the
@@ -326,6 +326,9 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.StateMachine.Print
 
 			// Update status.
 			_PrintCatalogManager.SetStatus (oneClickPrintItem.PrintItemId, PrintStatus.Queued);
+
+			// Clear any cancel request left from a previous job.
+			_UserActionsManager.Reset ();
 
 			// Create print engine.
 			_DatasetPrintEngine = new DatasetPrintEngine (_ResourceManager);

@@ -79,8 +79,8 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.StateMachine.Print
 		/// </summary>
 		internal void Reset ()
 		{
-			// The flag stays set across jobs until this is called; ProcessCancel calls it only
-			// when it raises the finished notification.
+			// The flag stays set until this is called: by ProcessCancel when it raises the finished
+			// notification, and when the next print job is prepared.
 			_IsCanceled = false;
 		}
 
