@@ -269,6 +269,7 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.GUI.StateMachine.Main
 
                 _FunctionHandle = resultResponse.FunctionHandle;
                 _ControlPort.IsCompareActive = true;
+                SingalNewState(EGuiState.ReadingData);
             }
             else
             {
@@ -282,10 +283,6 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.GUI.StateMachine.Main
                 }
                 _FunctionHandle = null;
             }
-
-            // This is reached on both success and failure, so the GUI ends in ReadingData even
-            // after an error has been signalled.
-            SingalNewState(EGuiState.ReadingData);
 
             context.ExecutionState = SequenceContext.SequenceExecutionState.Finished;
             return;
