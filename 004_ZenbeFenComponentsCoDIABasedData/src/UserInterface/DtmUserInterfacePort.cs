@@ -53,8 +53,8 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.GUI.UserInterface
         private bool                _IsCompareActive = false;
         private bool                _IsWaitingForDeactivation = false;
         /// <summary>
-        /// Holds the postponed deactivation context. It stays set after the deferred deactivation
-        /// finishes, so a second postponement would fail the contract check.
+        /// Holds the postponed deactivation context. It is cleared when the deferred deactivation
+        /// is replayed.
         /// </summary>
         private SequenceContext     _deactivationSequenceContext = null;
 
@@ -204,7 +204,9 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.GUI.UserInterface
             if(_IsWaitingForDeactivation == true)
             {
                 _IsWaitingForDeactivation = false;
-                this.OnPortDeactivate(_deactivationSequenceContext);
+                SequenceContext deactivationSequenceContext = _deactivationSequenceContext;
+                _deactivationSequenceContext = null;
+                this.OnPortDeactivate(deactivationSequenceContext);
             }
         }
 
