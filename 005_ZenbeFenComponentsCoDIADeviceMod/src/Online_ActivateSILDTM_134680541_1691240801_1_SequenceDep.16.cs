@@ -705,14 +705,14 @@ private void JumpBack_from_SILSelectDeviceSettings ()
                 SafeParameterizationGoBackXSteps(7);
             else if (tmpddo_clone_top_SILControl_SRPsensortyp2_1_cDB_TM_temp.Value == Dependencies.SENSOR_SELECTION_RESISTANCE_20000_0_150000_OHM)
             {
-                // For the resistance 20000 type with a TC first sensor, only FixedRjValue and
-                // NoCompensationRj send a command. Any other Rj value sends nothing, yet the
-                // counter is still incremented, and case 2 then jumps nowhere.
+                // For the resistance 20000 type with a TC first sensor, FixedRjValue goes back
+                // 14 steps to the fixed Rj value page; any other Rj value, like NoCompensationRj,
+                // goes back 15 steps to the Rj type page.
                 if (Dependencies.IsSensorType1_TC(tmpddo_clone_top_SILControl_SRPsensortyp1_1_cDB_TM_temp2.Value))
                 {
                     if (tmpddo_clone_top_SRPrjtyp2_1_SD_Rj00_TM_temp.Value == Dependencies.FixedRjValue)
                         SafeParameterizationGoBackXSteps(14);
-                    else if (tmpddo_clone_top_SRPrjtyp2_1_SD_Rj00_TM_temp.Value == Dependencies.NoCompensationRj)
+                    else
                         SafeParameterizationGoBackXSteps(15);
                 }
                 else
@@ -743,7 +743,7 @@ private void JumpBack_from_SILSelectDeviceSettings ()
                 {
                     if (tmpddo_clone_top_SRPrjtyp2_1_SD_Rj00_TM_temp.Value == Dependencies.FixedRjValue)
                         this.JumpTo(Dependencies.ID_FLOW_SILSelectFixedRjValue1);
-                    else if (tmpddo_clone_top_SRPrjtyp2_1_SD_Rj00_TM_temp.Value == Dependencies.NoCompensationRj)
+                    else
                         this.JumpTo(Dependencies.ID_FLOW_SILSelectRjType1);
                 }
                 else
