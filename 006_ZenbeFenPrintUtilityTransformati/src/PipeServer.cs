@@ -19,8 +19,11 @@ using System.Text;
                 Packet  p = new Packet(pipeName, text);
                 Thread  t = new Thread(p.Send);
                 t.Name    = pipeName;
-                _Threads_Packets.Add(t);
-                _Threads_Packets.Add(p);
+                lock (_Threads_Packets)
+                {
+                    _Threads_Packets.Add(t);
+                    _Threads_Packets.Add(p);
+                }
 
                 t.Start();
             }
@@ -28,6 +31,8 @@ using System.Text;
             public static void Close(string  pipeName)
             {
                 ArrayList     removePackets = new ArrayList();
+                lock (_Threads_Packets)
+                {
                 // Stepping by two relies on that pairing; adding a single item would misalign
                 // every later pair.
                 for (int   i=0;i<_Threads_Packets.Count;i+=2)
@@ -50,6 +55,7 @@ using System.Text;
                 foreach (object  o in removePackets)
                 {
                     _Threads_Packets.Remove(o);
+                }
                 }
 
             }
