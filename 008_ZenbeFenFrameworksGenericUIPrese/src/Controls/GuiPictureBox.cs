@@ -21,6 +21,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
         /// </summary>
         private static readonly string     _DefaultNullText = " ";
         private GuiPictureBoxSizeMode _SizeMode;    
+        private bool _ImageSizeLocked;
         #region FlowLayout methods
 
         /// <summary>
@@ -470,6 +471,12 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
                 if (_SizeMode != value)
                 {
                     this._SizeMode = value;
+                    if (_ImageSizeLocked)
+                    {
+                        _ImageSizeLocked = false;
+                        ArrangedElementImpl.MinimumSize = Size.Empty;
+                        ArrangedElementImpl.MaximumSize = Size.Empty;
+                    }
                     // The editor settings are applied before SizeModeChanged is raised, so
                     // handlers see the new display.
                     ApplySizeMode(value);
@@ -564,12 +571,18 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
         {
             if (SizeMode == GuiPictureBoxSizeMode.ActualSize)
             {
-                // An empty proposed size asks for the unconstrained preferred size, which is the
-                // image's best size plus padding.
-                Size preferredSize = ArrangedElementImpl.GetPreferredSize (Size.Empty);
                 // Minimum and maximum are set within one suspended block, so layout runs once with
                 // both limits in place.
                 ArrangedElementImpl.SuspendLayout ();
+                if (_ImageSizeLocked)
+                {
+                    ArrangedElementImpl.MinimumSize = Size.Empty;
+                    ArrangedElementImpl.MaximumSize = Size.Empty;
+                }
+                // An empty proposed size asks for the unconstrained preferred size, which is the
+                // image's best size plus padding.
+                Size preferredSize = ArrangedElementImpl.GetPreferredSize (Size.Empty);
+                _ImageSizeLocked = true;
                 ArrangedElementImpl.MinimumSize = preferredSize;
                 // With minimum equal to maximum, the layout cannot resize the control away from
                 // the image size. Other size modes leave these limits as they were.
