@@ -218,6 +218,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
                 ArrangedElementImpl.SuspendLayout();
                 _IsLocked = true;
                 EventHandler lockedChanged = _EvLockedChanged;
+                try
+                {
                 if (lockedChanged != null)
                 {
                     lockedChanged(this, EventArgs.Empty);
@@ -238,15 +240,19 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
                         _DataSourceVariable.EndEdit();
                     }
                 }
-                _IsLocked = false;
-                if (lockedChanged != null)
-                {
-                    lockedChanged(this, EventArgs.Empty);
                 }
+                finally
+                {
+                    _IsLocked = false;
+                    if (lockedChanged != null)
+                    {
+                        lockedChanged(this, EventArgs.Empty);
+                    }
 
-                //set the focus back to the button
-                //problem with the layout when setting back the focus
-                ArrangedElementImpl.ResumeLayout();
+                    //set the focus back to the button
+                    //problem with the layout when setting back the focus
+                    ArrangedElementImpl.ResumeLayout();
+                }
                 // ResetFocus needs a parent control. It moves focus to the parent and back,
                 // recalculates the size and repaints.
                 this.Focus();
