@@ -56,10 +56,10 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
                     var status = (EddEntityStatus) node.State;
                     if (isLogEnabledForDebug)
                         Log.Debug(s_Type, string.Format("{0}Item {1} variable '{2}' status '{3}'", new string(' ', 2 + recursionLevel * 2), i, node.Label, status));
-                    // Hidden tree nodes never count. A node whose item was made invisible but
-                    // whose status is Changed is also left out, so pending edits in hidden items
+                    // Hidden items never count. The _Visible flag is read because the tree node
+                    // may not have changed yet, so pending edits in hidden items
                     // do not mark the menu.
-                    if (!node._Node.Visible || (!node.Visible && status == EddEntityStatus.Changed)) continue;
+                    if (!node._Visible) continue;
                     retVal = CalculateMax(retVal, status);
                 }
                 var menu1 = item as EddManagedMenuItem;
