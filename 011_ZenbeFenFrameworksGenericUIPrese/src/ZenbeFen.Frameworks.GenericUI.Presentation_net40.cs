@@ -416,7 +416,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
             public IAsyncResult BeginInvoke(GuiMethodInvoker d)
             {
                 increment();
-                IAsyncResult res = _target.BeginInvoke(CombinedDelegate.Combine(started, d, decrement), null);
+                IAsyncResult res = _target.BeginInvoke(CombinedDelegate.Combine(started, d, decrement), new object[] { null });
                 return res;
             }
 
@@ -424,7 +424,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
             {
                 DbC.Assert(this, args == null, "BeginInvoke with type GuiMethodInvoker needs args==null.");
                 increment();
-                IAsyncResult res = _target.BeginInvoke(CombinedDelegate.Combine(started, d, decrement), null);
+                IAsyncResult res = _target.BeginInvoke(CombinedDelegate.Combine(started, d, decrement), new object[] { args });
                 return res;
             }
 
