@@ -83,8 +83,8 @@ namespace System.Utilities
             // uses up its alias.
             XmlSchemaCollection schematan = new XmlSchemaCollection();
             uint i = 0;
-            // Each element is cast to XmlTextReader, so other XmlReader subtypes throw here.
-            foreach (XmlTextReader schemaReader in schemas)
+            // Each element is taken as an XmlReader, so any XmlReader subtype is accepted here.
+            foreach (XmlReader schemaReader in schemas)
             {
                 string schemaAlias = alias[i++];
                 if (schemaReader != null)
@@ -138,17 +138,18 @@ namespace System.Utilities
 
         /// <summary>
         /// Return a ValidationEventArgs Instance for each record that the validation code is not happy about while 
-        /// processing. This means EITHER A Validation Errors, OR an exceptiona was thrown during processing!
+        /// processing. An exception thrown during processing is reflected in Result but is not listed here.
         /// </summary>
         public ValidationEventArgs[] Errors
         {
             get
             {
-                // The Values are copied, and the exception entry is not a ValidationEventArgs, so
-                // CopyTo throws once an exception has been recorded.
-                ValidationEventArgs[] args = new ValidationEventArgs[this._Errors.Count];
-                this._Errors.Values.CopyTo(args, 0);
-                return args;
+                // Only the ValidationEventArgs values are copied; the exception entry is skipped.
+                ArrayList list = new ArrayList();
+                foreach (object value in this._Errors.Values)
+                    if (value is ValidationEventArgs)
+                        list.Add(value);
+                return (ValidationEventArgs[])list.ToArray(typeof(ValidationEventArgs));
             }
         }
     }
