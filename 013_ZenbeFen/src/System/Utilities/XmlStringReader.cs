@@ -47,6 +47,8 @@ namespace System.Utilities
 		{
 			string parentName = Name;
 			
+			if(IsEmptyElement) return false;
+			
 			uint level = 1;
 			
 			do
@@ -56,7 +58,7 @@ namespace System.Utilities
 				
 				if(Name == parentName)
 				{
-					if(NodeType == XmlNodeType.Element)
+					if((NodeType == XmlNodeType.Element) && (!IsEmptyElement))
 					{
 						level++;
 					}
@@ -66,10 +68,10 @@ namespace System.Utilities
 					}
 				}
 			}
-			while((level > 0) && ((Name != name) || (NodeType != XmlNodeType.Element)));
+			while((level > 0) && (!EOF) && ((Name != name) || (NodeType != XmlNodeType.Element)));
 			
 			// Reaching the parent's end tag drops level to 0 and returns false.
-			return (level != 0);
+			return (level != 0) && (!EOF);
 		}
 	}
 }
