@@ -41,14 +41,14 @@ namespace System.Utilities
 			while(e.MoveNext()) returnValue += " " + e.Key + "=\"" + Escape(e.Value.ToString()) + "\"";
 
 			// A null value gives a self-closing tag; an empty string gives an element with
-			// space-padded content.
+			// empty content.
 			if(_Value == null)
 			{
 				returnValue += " />";
 			}
 			else
 			{
-				returnValue += " >" + Escape(_Value) + " </" + _Name + ">";
+				returnValue += " >" + Escape(_Value) + "</" + _Name + ">";
 			}
 			return returnValue;
 		}
