@@ -1149,6 +1149,8 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
                         result = "bitString";
                         break;
                     case DataTypeElementary.eDataType.Short_String:
+                        result = "ascii";
+                        break;
                     case DataTypeElementary.eDataType.Rtime:
                     case DataTypeElementary.eDataType.Ftime:
                         result = "duration";
