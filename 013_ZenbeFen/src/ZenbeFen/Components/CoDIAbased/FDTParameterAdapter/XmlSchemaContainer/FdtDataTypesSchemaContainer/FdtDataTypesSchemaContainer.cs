@@ -60,7 +60,7 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.XmlSchemaContainer.
 		// readAccess and writeAccess are ignored per default
 		// if neither readAccess nor writeAccess are set
 		[XmlIgnore]
-		public bool readAccess;
+		public bool readAccess = true;
 
 		/// <summary>
 		/// These two bools are kept out of the XML. Only the string properties below carry them.
