@@ -119,12 +119,12 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
 
     #region Dynamic ports
     /// <summary>
-    /// With no connection, release is acknowledged at once with the same id, so the shutdown state
-    /// machine is never left waiting.
+    /// With no services requested, release is acknowledged at once with the same id, so the shutdown
+    /// state machine is never left waiting.
     /// </summary>
     private void ReleaseDynamicServicesRequest(Int32 id)
     {
-      if (HasConnection)
+      if (!_Offline)
         Sequence_ReleaseDynamicServices(null, id);
       else
       {
@@ -264,9 +264,8 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
       // access client, which is new per call.
       if (requestedService == typeof(IBaseSubscriptionServer))
         return _BaseSubscriptionClient;
-      // Other service types are resolved against the data access port alias, whatever alias was
-      // asked for.
-      return base.GetServiceClient("DataAccessPort", requestedService);
+      // Other service types are resolved by the base against the requested port alias.
+      return base.GetServiceClient(portAliasName, requestedService);
     }
     #endregion
 
