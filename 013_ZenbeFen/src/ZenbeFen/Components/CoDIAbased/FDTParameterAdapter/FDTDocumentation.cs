@@ -315,7 +315,7 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter {
                 else if (BitEnumList != null)
                     return new EDDBitEnumerationXml(BitEnumList, manager, builder).Evaluate(Val, "Entry.xml.host");
                 else
-                    return GetValue(manager);
+                    return CoDIA.Infrastructure.Text.Xml.EscapeForXMLAttributeValue(GetValue(manager));
             }
 
             public XMLDocument[] GetAvailableValues(IResourceManager manager, XMLDocumentBuilder builder) {

@@ -87,7 +87,7 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
       AddParameter("$(Type)", type);
       AddParameter("$(Length)", BitLength(bitlen));
       AddParameter("$(Format)", Escape(format));
-      // The display value is inserted without escaping here.
+      // The display value comes escaped, or as the entry XML of an enumeration, and goes in as given.
       AddParameter("$(Value)", display);
       AddParameter("$(List)", list);
     }
