@@ -620,6 +620,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
             }
             
             Boolean childComponentsNeedUpdate = false;
+            Int32 componentPosition = 0;
             // The managed item order decides the order of the child components.
             IEddManagedItem[] managedItemCollection = ManagedItemInternal.ChildItems;
             for (Int32 i = 0; i < managedItemCollection.Length; i++)
@@ -638,34 +639,35 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
                     //Search the component which is supposed to be used in the ManagedItem's index position!
                     //(or an existing component using the ManagedItem)
                     IEddPresentationComponent childComponent = null;
-                    // Search only from position i onward. Positions before i already hold the
+                    // Search only from the next free position onward. Earlier positions already hold the
                     // components matched to earlier managed items, so an existing component is
                     // reused and moved into place instead of being created twice.
-                    int componentIndex = ChildComponentsInternal.IndexOf(currentManagedItem, i);
-                    // A hit at or after i means the item already has a component. It is moved to
-                    // position i, and it only counts as a change when it actually had to move.
-                    if (componentIndex >= i)
+                    int componentIndex = ChildComponentsInternal.IndexOf(currentManagedItem, componentPosition);
+                    // A hit at or after that position means the item already has a component. It is moved
+                    // there, and it only counts as a change when it actually had to move.
+                    if (componentIndex >= componentPosition)
                     {
                         //Change index position!
-                        ChildComponentsInternal.ChangeIndex(componentIndex, i);
-                        childComponentsNeedUpdate = childComponentsNeedUpdate || (componentIndex != i);
+                        ChildComponentsInternal.ChangeIndex(componentIndex, componentPosition);
+                        childComponentsNeedUpdate = childComponentsNeedUpdate || (componentIndex != componentPosition);
                     }
                     else
                     {
                         //Create a child component for the current ManagedItem!
                         childComponent = currentManagedItem.CreatePresentation();
-                        ChildComponentsInternal.Insert(i, childComponent);
+                        ChildComponentsInternal.Insert(componentPosition, childComponent);
                         childComponent.Parent = this;
                         childComponent.Initialize(this.DtmBridge.DtmUserInterface);
                         childComponent.Initialize(this.DtmBridge);
                     
                         childComponentsNeedUpdate = true;
                     }
+                    componentPosition++;
                 }
             }
 
             //Remove old components, if any exist!
-            while (ChildComponentsInternal.Count > managedItemCollection.Length)
+            while (ChildComponentsInternal.Count > componentPosition)
             {
                 IEddPresentationComponent oldComponent = ChildComponentsInternal[ChildComponentsInternal.Count - 1];
                 ChildComponentsInternal.RemoveAt(ChildComponentsInternal.Count - 1);
