@@ -262,8 +262,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
         {
             if (Button != null)
             {
-                // Only validity is recalculated here; the enabled state is recalculated on
-                // handling changes and function changes.
+                // Enabled state and validity are both recalculated here.
+                CalculateEnabledProperty();
                 CalculateValidityProperty();
             }
         }
