@@ -156,10 +156,11 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
             if (StaticText != null)
             {
                 StaticText.Text = ManagedItemInternal.MenuItem.Text;
-                // This sets Visible from the menu item and can override the selection-based
-                // visibility until the next selection change.
-                StaticText.Visible = ManagedItemInternal.MenuItem.IsVisible;
-                StaticText.FileName = ManagedItemInternal.MenuItem.FileName;
+                // This sets Visible from the menu item combined with the selection-based
+                // visibility.
+                UpdateVisibility();
+                this._FileName = ManagedItemInternal.MenuItem.FileName;
+                StaticText.FileName = this._FileName;
                 StaticText.UserFont = ManagedItemInternal.MenuItem.FontData;
                 RequestLayoutUpdate();
             }
@@ -210,7 +211,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
         /// </summary>
         void UpdateVisibility()
         {
-            this._StaticText.Visible = this._VisibilityCorrectParametersSelected;
+            this._StaticText.Visible = ManagedItemInternal.MenuItem.IsVisible && this._VisibilityCorrectParametersSelected;
         }
 
         /// <summary>
