@@ -945,9 +945,9 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
                         case EddVariableTypeCode.VTC_Password:
                         {
                             bool needsUpdate;
-                            // StyleHelper is used here without a null check. It is null when there
-                            // is no managed item.
-                            if (this.StyleHelper.IsMultilineStyle)
+                            // StyleHelper is null when there is no managed item, and then the
+                            // single-line style is used.
+                            if (this.StyleHelper != null && this.StyleHelper.IsMultilineStyle)
                             {
                                 // A memo editor is only reused for a multiline style, and a text
                                 // editor only for a single-line style. Anything else is replaced.
@@ -1097,8 +1097,9 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
 
                     if( this.Editor is IEddVariableTextValueEditor )
                     {
-                        // Read-only editors always use the edit format. Editable ones use it only
-                        // when edit-format validation is on.
+                        // Read-only editors always show the display format (the flag is Select's
+                        // preferDisplayFormat). Editable ones show it only when edit-format
+                        // validation is on, and the edit format otherwise.
                         bool useEditFormat = this.Editor.ReadOnly || this.Settings.UseEditFormatValidation;
                         string variableValueFormat = EddVariableFormat.Select( this.Entity, useEditFormat, this.DtmBridge.GuiConfiguration.ParameterPresentationSettings );
 
@@ -1437,9 +1438,9 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
                 case EddVariableTypeCode.VTC_Unknown:
                 case EddVariableTypeCode.VTC_Language:
                 case EddVariableTypeCode.VTC_Password:
-                    // StyleHelper is needed here, so this path only works for a component that has
-                    // a managed item.
-                    if ( this.StyleHelper.IsMultilineStyle )
+                    // A component without a managed item has no StyleHelper and gets a single-line
+                    // editor.
+                    if ( this.StyleHelper != null && this.StyleHelper.IsMultilineStyle )
                     {
                         editor = this.DtmBridge.GuiControlFactory.CreateEddMemoBox();
                         (editor as IEddVariableMemoValueEditor).AllowAcceptOutOfRangeValues = this.DtmBridge.GuiConfiguration.ParameterPresentationSettings.AllowAcceptOutOfRangeValues;
@@ -1975,7 +1976,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
                 this.Entity.StateMachine.ParallelStatesChanged -= this.OnEntityStateMachineParallelStatesChanged;
                 this.Entity.EntityStateTransitionCompleted -= this.OnEntityStateMachineTransitionCompleted;
 
-                if( this.CanAccessDtmBridge )
+                if( this.DtmBridge != null && this.DtmBridge.IsDisposed == false )
                 {
                     this.DtmBridge.DtmInfo.DataSourceChanged -= this.OnDtmInfoDataSourceChanged;
                     this.DtmBridge.DtmInfo.UserChanged -= this.OnDtmInfoUserChanged;
