@@ -93,7 +93,6 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Controls
           _RootItemPresentation.LayoutChanged -= OnRootItemPresentationLayoutChanged;
           _RootItemPresentation.LayoutControllerChanged -= OnRootItemPresentationLayoutControllerChanged;
         }
-        _RootItemPresentation = null;
 
         if (_DtmUserInterface != null)
         {
