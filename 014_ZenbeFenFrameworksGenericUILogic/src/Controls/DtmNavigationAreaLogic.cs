@@ -422,10 +422,9 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Controls
                                                 {
                                                     IEddManagedMenuItem itemScaler2 = itemScaler;
                                                     IEddManagedMenuItem itemScalerParent = itemScaler.ParentItem as IEddManagedMenuItem;
-                                                    // The parent is not checked for null here, so a
-                                                    // wizard chain reaching the root with no menu parent
-                                                    // would throw.
-                                                    if (itemScalerParent.StyleInfo.IsWizardStyle)
+                                                    // A wizard chain reaching an item with no menu
+                                                    // parent selects that item.
+                                                    if (itemScalerParent != null && itemScalerParent.StyleInfo.IsWizardStyle)
                                                     {
                                                         itemScaler = itemScalerParent;
                                                     }
