@@ -476,7 +476,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Controls
 			{
 				retVal = 4;
 			}
-			else
+			else if (button == null)
 			{
 				DbC.Fail(this, "Cannot get the priority of " + button);
 			}
@@ -849,7 +849,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Controls
 			// whether combo boxes are enabled.
 			_DtmUserRole = this.DtmBridge.DtmInfo.User.UserRole;
 			DtmUserRole newAccess   = this.DtmBridge.DtmInfo.User.UserRole;
-			if (newAccess == DtmUserRole.UNKNOWN) 
+			if (newAccess == DtmUserRole.UNKNOWN || !this.Enabled) 
 			{
 				DisableItems();
 			} 

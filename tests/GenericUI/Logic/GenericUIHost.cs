@@ -66,6 +66,12 @@ namespace dTRANS_T07.Tests.GenericUI.Logic
                 ReplaceUserRoleId(DtmUserRole.Operator);
             }
 
+            /// <summary>The frame's user changes to the role.</summary>
+            public void ChangeUserRole(DtmUserRole role)
+            {
+                ReplaceUserRoleId(role);
+            }
+
             public override GuiBarProgressItemSettings ProgressBarSettings { get { return null; } }
             public override string GetLanguageId { get { return "en"; } }
         }

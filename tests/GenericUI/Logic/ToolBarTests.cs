@@ -147,6 +147,24 @@ namespace dTRANS_T07.Tests.GenericUI.Logic
         }
 
         [Fact]
+        public void ASpecialItemSentAfterTheConfiguredItemsFollowsThemAndARoleChangeKeepsADisabledToolBarsItemsDisabled()
+        {
+            ToolBar toolBar = Start();
+            toolBar.AddItemsFromConfiguration(new Section("ToolBarItems", new ConfigurationEntity[]
+            {
+                Entry("SensorType", Value("ItemType", "ComboBox"), Value("Parameter", "sensorType_global")),
+            }));
+
+            _Host.Ui.SendMessage(new ZenbeFen.Frameworks.GenericUI.Logic.Messages.GuiDtmToolBarAddSpecialItemMessage(typeof(IDtmToolBarShowHelpItem)));
+
+            Assert.Equal(new[] { typeof(Combo), typeof(Help) }, toolBar.Items.Cast<IGuiBarItem>().Select(item => item.GetType()));
+            toolBar.Enabled = false;
+            foreach (IGuiBarItem item in toolBar.Items) item.Enabled = false;
+            ((GenericUIHost.Info)_Host.DtmBridge.DtmInfo).ChangeUserRole(ZenbeFen.Frameworks.GenericUI.DtmDataTypes.DtmUserRole.OemRole);
+            Assert.All(toolBar.Items.Cast<IGuiBarItem>(), item => Assert.False(item.Enabled));
+        }
+
+        [Fact]
         public void TheConfigurationFilesToolBarSectionIsReadThroughTheBridge()
         {
             ToolBar toolBar = Start();
