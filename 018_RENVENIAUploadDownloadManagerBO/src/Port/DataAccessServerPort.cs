@@ -58,6 +58,7 @@ namespace RENVENIA.UploadDownloadManagerBO.Port {
       // for other services.
       this._RequiredServices = services;
       base.InitializeServicesResponse();
+      this.SetInitializeServicesResponseSent();
     }
 
     #region Parts and Instances
