@@ -316,31 +316,48 @@ namespace dTRANS_T07.Tests.SaveRestore
             WriteModule("DownloadMode", new U8Value(1));
             Assert.Equal("1", Offline.Model["DatasetSelection"].CoDIAValue.ToString());
             Assert.Equal("1", Offline.Model["DownloadMode"].CoDIAValue.ToString());
+            // Both in one write: each takes its own entry's value.
+            WriteModule("DownloadMode", new U8Value(0), "DTMDatasetR", new U16Value(1));
+            Assert.Equal("1", Offline.Model["DatasetSelection"].CoDIAValue.ToString());
+            Assert.Equal("0", Offline.Model["DownloadMode"].CoDIAValue.ToString());
+            WriteModule("DTMDatasetR", new U16Value(0), "DownloadMode", new U8Value(1));
+            Assert.Equal("0", Offline.Model["DatasetSelection"].CoDIAValue.ToString());
+            Assert.Equal("1", Offline.Model["DownloadMode"].CoDIAValue.ToString());
         }
 
         [Fact]
         public void B9_ConfirmingADownloadWithWarningsClearsTheDevicesStatus()
         {
-            Device["UDL_STATUS"] = 1;
-            Assert.True(Write("OfflineDataAccessPort", "Parameters.UDL_STATUS", new U16Value(1)));
             DataAccessServerPort port = (DataAccessServerPort)Udm.GetPort("UDM_DataAccessServerPort");
             IDataAccessServer server = port.GetService(new DataClient());
-            SequenceContext write = new SequenceContext();
-            write.ContextInformation.SequenceFunction = context =>
+            WriteRequestData confirm = new WriteRequestData(new DataObjectReferenceValue("ConfirmDownload"), 7, new BooleanValue(true));
+            System.Func<WriteRequestData[], SequenceContext> confirmWith = batch =>
             {
-                if (context.ExecutionPosition == 0)
+                Device["UDL_STATUS"] = 1;
+                Device["UDL_OPCODE"] = 0;
+                Assert.True(Write("OfflineDataAccessPort", "Parameters.UDL_STATUS", new U16Value(1)));
+                SequenceContext write = new SequenceContext();
+                write.ContextInformation.SequenceFunction = context =>
                 {
-                    server.WriteDataObjectsRequest(context.RequestIdentifier, new[] { new WriteRequestData(new DataObjectReferenceValue("ConfirmDownload"), 7, new BooleanValue(true)) });
-                    context.Yield();
-                    if (context.WaitForResponse(1)) return;
-                }
-                context.SetSequenceResult(context.ExecutionResult.Result);
+                    if (context.ExecutionPosition == 0)
+                    {
+                        server.WriteDataObjectsRequest(context.RequestIdentifier, batch);
+                        context.Yield();
+                        if (context.WaitForResponse(1)) return;
+                    }
+                    context.SetSequenceResult(context.ExecutionResult.Result);
+                };
+                CoRoutine.ExecuteSequence(write);
+                return write;
             };
-            CoRoutine.ExecuteSequence(write);
-            Assert.True(write.ExecutionResult.IsSuccessful());
-            Assert.Equal((ushort)5, Device["UDL_OPCODE"]);
-            Assert.Equal("0", Offline.Model["UDL_STATUS"].CoDIAValue.ToString());
-            Assert.Equal(0, Data.UDLStatus.Value);
+            // The confirmation alone, and behind another entry of the same write.
+            foreach (WriteRequestData[] batch in new[] { new[] { confirm }, new[] { new WriteRequestData(new DataObjectReferenceValue("Download"), 6, new BooleanValue(false)), confirm } })
+            {
+                Assert.True(confirmWith(batch).ExecutionResult.IsSuccessful());
+                Assert.Equal((ushort)5, Device["UDL_OPCODE"]);
+                Assert.Equal("0", Offline.Model["UDL_STATUS"].CoDIAValue.ToString());
+                Assert.Equal(0, Data.UDLStatus.Value);
+            }
         }
     }
 }

@@ -117,7 +117,7 @@ namespace RENVENIA.UploadDownloadManagerBO.Services
             bool ignoreWriteRequest = false;
 
             // A ConfirmDownload entry anywhere in the batch suppresses the normal write; the
-            // confirmation flag is always read from the first entry, not entry i.
+            // confirmation flag is read from that same entry.
             for (int i = 0; i < writeRequestData.Length; i++)
             {
                 string WriteRequestParameter = writeRequestData[i].DataObjectReference.ToString();
@@ -130,7 +130,7 @@ namespace RENVENIA.UploadDownloadManagerBO.Services
                             ignoreWriteRequest = true;
                             // The as-cast yields null for a non-boolean value, and reading Value
                             // then throws.
-                            bool var = (writeRequestData[0].Value as BooleanValue).Value;
+                            bool var = (writeRequestData[i].Value as BooleanValue).Value;
                             if (var == true)
                             {
                                 _mainPort.Manager.Sequence_ConfirmDownload(null,
@@ -174,7 +174,7 @@ namespace RENVENIA.UploadDownloadManagerBO.Services
                 }
 
                 // As with ConfirmDownload, the value for DTMDatasetR and DownloadMode is taken
-                // from the first entry regardless of position i.
+                // from the matching entry at position i.
                 for (int i = 0; i < writeRequestData.Length; i++)
                 {
                     string WriteRequestParameter = writeRequestData[i].DataObjectReference.ToString();
@@ -182,13 +182,13 @@ namespace RENVENIA.UploadDownloadManagerBO.Services
                     {
                         case "DTMDatasetR":
                             {
-                                CoDIAValue datasetValue = writeRequestData[0].Value;
+                                CoDIAValue datasetValue = writeRequestData[i].Value;
                                 _mainPort.Manager.WriteDatasetSelectiopn(datasetValue);
                                 break;
                             }
                         case "DownloadMode":
                             {
-                                CoDIAValue downloadModeValue = writeRequestData[0].Value;
+                                CoDIAValue downloadModeValue = writeRequestData[i].Value;
                                 _mainPort.Manager.WriteDownloadMode(downloadModeValue);
                                 break;
                             }
