@@ -93,11 +93,11 @@ namespace RENVENIA.UploadDownloadManagerBO.Services
 
 
         /// <summary>
-        /// The copy keeps _number at 0 rather than taking the source's number, so it does not hash
-        /// equal to a numbered source.
+        /// The copy takes the source's number, so it hashes equal to its source.
         /// </summary>
         public UDMFunctionInstanceHandle(UDMFunctionInstanceHandle other)
         {
+            this._number = other._number;
             this._CurrentRequestID = other._CurrentRequestID;
             this._FunctionIdentifier = other._FunctionIdentifier;
             this._PrivateFunctionHandle = other._PrivateFunctionHandle;
