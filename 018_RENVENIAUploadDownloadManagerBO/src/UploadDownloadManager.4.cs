@@ -707,11 +707,13 @@ namespace RENVENIA.UploadDownloadManagerBO
 
       if (position == 5)
       {
-        // The upload start result replaces executionResult.
-        executionResult = context.ExecutionResult.Result.ResponseCode;
-        if (!executionResult.IsSuccess())
+        // The upload start result replaces executionResult only when no earlier step failed.
+        status = context.ExecutionResult.Result.ResponseCode;
+        if (!status.IsSuccess())
         {
-          Log.Error(this, "Cannot upload the UDL status from the device.", executionResult);
+          Log.Error(this, "Cannot upload the UDL status from the device.", status);
+          if (executionResult.IsSuccess())
+            executionResult = status;
         }
         else
         {
@@ -720,7 +722,7 @@ namespace RENVENIA.UploadDownloadManagerBO
 
 
         // Now wait for the UploadFinishedNotification
-        if (executionResult == CoDIAException.Success)
+        if (status == CoDIAException.Success)
         {
           Log.Debug(this, "Wait for the UploadFinishedNotification");
           WaitForUploadFinished(context.RequestIdentifier);

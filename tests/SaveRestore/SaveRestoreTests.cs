@@ -358,6 +358,11 @@ namespace dTRANS_T07.Tests.SaveRestore
                 Assert.Equal("0", Offline.Model["UDL_STATUS"].CoDIAValue.ToString());
                 Assert.Equal(0, Data.UDLStatus.Value);
             }
+            // The device refuses the confirmation: the write fails although the status is read back.
+            Device.AnswerWithError("UDL_OPCODE", dTRANS_T07.Device.Transmitter.AccessRestricted);
+            Assert.False(confirmWith(new[] { confirm }).ExecutionResult.IsSuccessful());
+            Device.AnswerWithError("UDL_OPCODE", dTRANS_T07.Device.Transmitter.Success);
+            Assert.Equal("1", Offline.Model["UDL_STATUS"].CoDIAValue.ToString());
         }
     }
 }
