@@ -477,7 +477,7 @@ namespace RENVENIA.UploadDownloadManagerBO
                 bool isTwoBufferNecessary = true;
                 ushort UDLFeatureCode = this._UDLFeature;                                   // determine UDLFeatureCode from binaryheader device object
 
-                if ((UDLFeatureCode & 0x04) == 0x01)                // is bit 2 set
+                if ((UDLFeatureCode & 0x04) == 0x04)                // is bit 2 set
                 {
                     isTwoBufferNecessary = false;
                 }
