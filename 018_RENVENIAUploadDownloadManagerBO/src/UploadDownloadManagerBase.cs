@@ -86,6 +86,7 @@ namespace RENVENIA.UploadDownloadManagerBO
 		private ArrayList _ActivationRequestIds;
 		private ArrayList _DeactivationRequestIds;
 		private ArrayList _WaitingTasksRequestIds;
+		private bool _ShutdownPendingAfterInit;
 
 		protected UploadDownloadManagerBase()
 		{
@@ -149,6 +150,8 @@ namespace RENVENIA.UploadDownloadManagerBO
 				DbC.Fail(this, "Cannot ask for shutdown if initialization is not yet finished");
 				break;
 			case State.Initializing:
+				// the shutdown is started once the running initialization is finished
+				_ShutdownPendingAfterInit = true;
 				break;
 			}
 		}
@@ -244,6 +247,15 @@ namespace RENVENIA.UploadDownloadManagerBO
 				}
 			}
 			_WaitingTasksRequestIds.Clear();
+			if (_ShutdownPendingAfterInit)
+			{
+				_ShutdownPendingAfterInit = false;
+				if (CurrentTask == Task.Idle)
+				{
+					_CurrentState = State.ShuttingDown;
+					Sequence_ShutDownBase(null);
+				}
+			}
 			context.ExecutionState = SequenceContext.SequenceExecutionState.Finished;
 		}
 
