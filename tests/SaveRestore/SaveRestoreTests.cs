@@ -254,6 +254,7 @@ namespace dTRANS_T07.Tests.SaveRestore
             public CoDIAException Subscribed;
             public void SubscribeResponse(int requestID, CoDIAException result, int[] clientReferences, int subscriptionId) { Subscribed = result; }
             public void UnsubscribeResponse(int requestID, CoDIAException result) { }
+            public void PublishResponse(int requestID, CoDIAException result, int subscriptionId, SubscriptionData[] data) { }
             public void PublishNotification(int subscriptionId, SubscriptionData[] data)
             {
                 foreach (SubscriptionData item in data) Published.Add(item.Value is LocalizedStringValue ? ((LocalizedStringValue)item.Value).DefaultText : item.Value.ToString());

@@ -131,15 +131,15 @@ namespace RENVENIA.UploadDownloadManagerGui.Port
         }
 
         /// <summary>
-        /// Sends an unsubscription request with the specified request ID.
+        /// Sends a publish request with the specified request ID.
         /// </summary>
         /// <param name="requestID">The request ID.</param>
         /// <param name="subscriptionId">The subscription ID</param>
         public void PublishRequest(int requestID, int subscriptionId)
         {
-            // PublishRequest sends an unsubscribe request to the server, the same call as
-            // UnsubscribeRequest below.
-            _BaseSubscriptionServer.UnsubscribeRequest(requestID, subscriptionId);
+            // PublishRequest sends a publish request to the server; the data arrives through
+            // PublishResponseEvent.
+            _BaseSubscriptionServer.PublishRequest(requestID, subscriptionId);
         }
 
         /// <summary>

@@ -112,6 +112,7 @@ namespace CoDIA.Frameworks.BasicDataObjects.Framework
             private readonly IDataAccessClient _Client;
             private readonly IBaseSubscriptionClient _SubscriptionClient;
             private readonly Dictionary<int, Action<BasicDataObject, bool>> _Subscriptions = new Dictionary<int, Action<BasicDataObject, bool>>();
+            private readonly Dictionary<int, Dictionary<BasicDataObject, int>> _References = new Dictionary<int, Dictionary<BasicDataObject, int>>();
             private int _LastSubscriptionId;
 
             internal Server(BasicDataset dataset, IDataAccessClient client, IBaseSubscriptionClient subscriptionClient)
@@ -181,6 +182,7 @@ namespace CoDIA.Frameworks.BasicDataObjects.Framework
                 };
                 foreach (BasicDataObject dataObject in references.Keys) dataObject.Published += publish;
                 _Subscriptions[subscriptionId] = publish;
+                _References[subscriptionId] = references;
                 _SubscriptionClient.SubscribeResponse(requestID, CoDIAException.Success, new List<int>(references.Values).ToArray(), subscriptionId);
             }
 
@@ -194,7 +196,21 @@ namespace CoDIA.Frameworks.BasicDataObjects.Framework
                 }
                 foreach (BasicDataObject dataObject in _Dataset._Objects.Values) dataObject.Published -= publish;
                 _Subscriptions.Remove(subscriptionId);
+                _References.Remove(subscriptionId);
                 _SubscriptionClient.UnsubscribeResponse(requestID, CoDIAException.Success);
+            }
+
+            public void PublishRequest(int requestID, int subscriptionId)
+            {
+                Dictionary<BasicDataObject, int> references;
+                if (!_References.TryGetValue(subscriptionId, out references))
+                {
+                    _SubscriptionClient.PublishResponse(requestID, new CoDIAException("Unknown subscription " + subscriptionId), subscriptionId, new SubscriptionData[0]);
+                    return;
+                }
+                List<SubscriptionData> current = new List<SubscriptionData>();
+                foreach (KeyValuePair<BasicDataObject, int> reference in references) current.Add(new SubscriptionData(reference.Key.CoDIAValue, reference.Value, false, null));
+                _SubscriptionClient.PublishResponse(requestID, CoDIAException.Success, subscriptionId, current.ToArray());
             }
         }
     }

@@ -33,6 +33,9 @@ namespace CoDIA.Services.Application.DataAccess.BaseSubscriptionService
         void SubscribeRequest(int requestID, DataReference[] dataReferences);
 
         void UnsubscribeRequest(int requestID, int subscriptionId);
+
+        /// <summary>Asks for the current values of a subscription; they arrive in PublishResponse.</summary>
+        void PublishRequest(int requestID, int subscriptionId);
     }
 
     public interface IBaseSubscriptionClient : IAbstractClient
@@ -42,6 +45,8 @@ namespace CoDIA.Services.Application.DataAccess.BaseSubscriptionService
         void UnsubscribeResponse(int requestID, CoDIAException result);
 
         void PublishNotification(int subscriptionId, SubscriptionData[] data);
+
+        void PublishResponse(int requestID, CoDIAException result, int subscriptionId, SubscriptionData[] data);
     }
 }
 
@@ -88,6 +93,12 @@ namespace CoDIA.Services.Implementation.Clients.Application.DataAccess.BaseSubsc
         public void UnsubscribeResponse(int requestID, CoDIAException result)
         {
             CoRoutine.ContinueSequence(requestID, new UnsubscribeResponse(requestID, result));
+        }
+
+        public void PublishResponse(int requestID, CoDIAException result, int subscriptionId, SubscriptionData[] data)
+        {
+            CoRoutine.ContinueSequence(requestID, new AsyncResult(result));
+            if (result.IsSuccess()) PublishNotification(subscriptionId, data);
         }
 
         public void PublishNotification(int subscriptionId, SubscriptionData[] data)

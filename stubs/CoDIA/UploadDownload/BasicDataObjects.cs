@@ -269,6 +269,7 @@ namespace CoDIA.Frameworks.BasicDataObjects.Framework
         private readonly DatasetSessionManager _Session;
         private readonly IBaseSubscriptionClient _Client;
         private readonly Dictionary<int, List<KeyValuePair<ValueObject, Action<ValueObject>>>> _Subscriptions = new Dictionary<int, List<KeyValuePair<ValueObject, Action<ValueObject>>>>();
+        private readonly Dictionary<int, int[]> _References = new Dictionary<int, int[]>();
 
         internal DatasetSubscriptionServer(DatasetSessionManager session, IBaseSubscriptionClient client)
         {
@@ -299,6 +300,7 @@ namespace CoDIA.Frameworks.BasicDataObjects.Framework
                 handlers.Add(new KeyValuePair<ValueObject, Action<ValueObject>>(objects[i], handler));
             }
             _Subscriptions[id] = handlers;
+            _References[id] = Array.ConvertAll(dataReferences, r => r.ClientReference);
             _Client.SubscribeResponse(requestID, CoDIAException.Success, Array.ConvertAll(dataReferences, r => r.ClientReference), id);
             SubscriptionData[] current = new SubscriptionData[objects.Count];
             for (int i = 0; i < objects.Count; i++)
@@ -322,6 +324,22 @@ namespace CoDIA.Frameworks.BasicDataObjects.Framework
             }
             _Subscriptions.Remove(subscriptionId);
             _Client.UnsubscribeResponse(requestID, CoDIAException.Success);
+        }
+
+        public void PublishRequest(int requestID, int subscriptionId)
+        {
+            List<KeyValuePair<ValueObject, Action<ValueObject>>> handlers;
+            if (!_Subscriptions.TryGetValue(subscriptionId, out handlers))
+            {
+                _Client.PublishResponse(requestID, new CoDIAException("Unknown subscription " + subscriptionId), subscriptionId, new SubscriptionData[0]);
+                return;
+            }
+            SubscriptionData[] current = new SubscriptionData[handlers.Count];
+            for (int i = 0; i < handlers.Count; i++)
+            {
+                current[i] = new SubscriptionData(handlers[i].Key.VariantValue, _References[subscriptionId][i], false, null);
+            }
+            _Client.PublishResponse(requestID, CoDIAException.Success, subscriptionId, current);
         }
     }
 }

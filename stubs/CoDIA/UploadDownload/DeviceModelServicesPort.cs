@@ -270,6 +270,7 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
         private readonly DeviceModelServicesPort _Port;
         private readonly IBaseSubscriptionClient _Client;
         private readonly Dictionary<int, Action<string>> _Subscriptions = new Dictionary<int, Action<string>>();
+        private readonly Dictionary<int, DataReference[]> _References = new Dictionary<int, DataReference[]>();
 
         internal DeviceModelSubscriptionServer(DeviceModelServicesPort port, IBaseSubscriptionClient client)
         {
@@ -296,6 +297,7 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
                 }
             };
             _Subscriptions[id] = handler;
+            _References[id] = dataReferences;
             _Port.Changed += handler;
             _Client.SubscribeResponse(requestID, CoDIAException.Success, dataReferences.Select(r => r.ClientReference).ToArray(), id);
             CoRoutine.Post(delegate { _Client.PublishNotification(id, dataReferences.Select(r => new SubscriptionData(_Port.Read(r.DataObjectReference.Value), r.ClientReference, false, null)).ToArray()); });
@@ -311,7 +313,19 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
             }
             _Port.Changed -= handler;
             _Subscriptions.Remove(subscriptionId);
+            _References.Remove(subscriptionId);
             _Client.UnsubscribeResponse(requestID, CoDIAException.Success);
+        }
+
+        public void PublishRequest(int requestID, int subscriptionId)
+        {
+            DataReference[] references;
+            if (!_References.TryGetValue(subscriptionId, out references))
+            {
+                _Client.PublishResponse(requestID, new CoDIAException("Unknown subscription " + subscriptionId), subscriptionId, new SubscriptionData[0]);
+                return;
+            }
+            _Client.PublishResponse(requestID, CoDIAException.Success, subscriptionId, references.Select(r => new SubscriptionData(_Port.Read(r.DataObjectReference.Value), r.ClientReference, false, null)).ToArray());
         }
     }
 

@@ -58,6 +58,18 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
             _Client.UnsubscribeResponse(requestID, _Subscriptions.Remove(subscriptionId) ? CoDIAException.Success : new CoDIAException("Unknown subscription " + subscriptionId));
         }
 
+        public void PublishRequest(int requestID, int subscriptionId)
+        {
+            DataReference[] references;
+            if (!_Subscriptions.TryGetValue(subscriptionId, out references))
+            {
+                _Client.PublishResponse(requestID, new CoDIAException("Unknown subscription " + subscriptionId), subscriptionId, new SubscriptionData[0]);
+                return;
+            }
+            _Client.PublishResponse(requestID, CoDIAException.Success, subscriptionId, references
+                .Select(r => new SubscriptionData(Value(r.DataObjectReference.Value), r.ClientReference, false, new DataObjectFlagsValue { IsVisible = true, IsPrintable = true })).ToArray());
+        }
+
         private void PublishConnection()
         {
             foreach (KeyValuePair<int, DataReference[]> subscription in _Subscriptions.ToArray())

@@ -56,6 +56,16 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
       _Client.UnsubscribeResponse(requestID, _Subscriptions.Remove(subscriptionId) ? CoDIAException.Success : new CoDIAException("Unknown subscription " + subscriptionId));
     }
 
+    public void PublishRequest(int requestID, int subscriptionId)
+    {
+      if (!_Subscriptions.ContainsKey(subscriptionId))
+      {
+        _Client.PublishResponse(requestID, new CoDIAException("Unknown subscription " + subscriptionId), subscriptionId, new SubscriptionData[0]);
+        return;
+      }
+      _Client.PublishResponse(requestID, CoDIAException.Success, subscriptionId, Values(subscriptionId));
+    }
+
     /// <summary>Publishes the current values of every subscription.</summary>
     public void Publish()
     {
@@ -64,6 +74,11 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
 
     private void Publish(int subscriptionId)
     {
+      _Client.PublishNotification(subscriptionId, Values(subscriptionId));
+    }
+
+    private SubscriptionData[] Values(int subscriptionId)
+    {
       List<SubscriptionData> data = new List<SubscriptionData>();
       foreach (DataReference reference in _Subscriptions[subscriptionId])
       {
@@ -71,7 +86,7 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
         CoDIAValue value = FDTParameterDataAccess.Read(_Main, reference.DataObjectReference.Value, out error);
         if (error.IsSuccess()) data.Add(new SubscriptionData(value, reference.ClientReference, true, null));
       }
-      _Client.PublishNotification(subscriptionId, data.ToArray());
+      return data.ToArray();
     }
   }
 }
