@@ -373,7 +373,7 @@ namespace RENVENIA.UploadDownloadManagerGui.RemakeControls
             set
             {
                 textEdit1.Text = value;
-                textEdit1.ErrorText = value;
+                textEdit1.ErrorText = _UDLInfoClassification == InfoTextClassification.Normal ? "" : value;
             }
         }
 
