@@ -642,11 +642,12 @@ namespace RENVENIA.UploadDownloadManagerGui
                 case 2:
 
                     // A failed write throws out of the sequence, so the function is not invoked.
-                    // _isSaveRestoreActive stays true and CurrentFunctionState stays Started on
+                    // _isSaveRestoreActive is cleared and CurrentFunctionState stays Started on
                     // this path.
                     if (!context.ExecutionResult.IsSuccessful())
                     {
                         Cursor.Current = Cursors.Default;
+                        _isSaveRestoreActive = false;
                         throw new DataAccessService.CannotWriteDataObjectException();
                     }
 
@@ -991,13 +992,14 @@ namespace RENVENIA.UploadDownloadManagerGui
 
                 case 2:
 
-                    // On failure the sequence throws: _isSaveRestoreActive stays true and
+                    // On failure the sequence throws: _isSaveRestoreActive is cleared and
                     // CurrentFunctionState stays Started.
                     if (!context.ExecutionResult.IsSuccessful())
                     {
                         // log the sending of a failed FunctionExecutionRequest
                         Log.Trace(this, "Sending a FunctionExecutionRequest for Save Sequence failed!");
                         Cursor.Current = Cursors.Default;
+                        _isSaveRestoreActive = false;
                         throw new FunctionExecutionService.CannotExecuteFunctionException();
                     }
 
