@@ -77,6 +77,7 @@ namespace dTRANS_T07.Tests.GenericUI
             Assert.Equal(0, text.CompareTo(new EddStaticTextMenuItem("Note", null, new[] { "level" }, "a.rtf", null, true)));
             Assert.Equal(1, text.CompareTo(new EddStaticTextMenuItem("Note", null, new[] { "level" }, "b.rtf", null, true)));
             Assert.Equal(1, text.CompareTo(new EddStaticTextMenuItem("Note", null, new[] { "unit" }, "a.rtf", null, true)));
+            Assert.True(text.CompareTo(new EddSeparatorMenuItem()) < 0);
             Assert.True(text.Equals(new EddStaticTextMenuItem("Note")));
         }
 

@@ -95,7 +95,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes
 					"The 'obj' argument must be at least of type 'IEddMenuItem' or one of its inheritors."); }
 
 				if (! (obj is IEddStaticTextMenuItem))
-				{ result = 1; }	// This object is greater
+				{ result = this.MenuItemType.CompareTo(((IEddMenuItem) obj).MenuItemType); }	// Other kinds of item by type
 				else
 				{
 					IEddStaticTextMenuItem item = (IEddStaticTextMenuItem) obj;
