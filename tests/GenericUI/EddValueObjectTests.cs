@@ -61,6 +61,7 @@ namespace dTRANS_T07.Tests.GenericUI
             Assert.True(bit3.Equals(new EddBitEnumeratedMenuItem(Var("status"), 0, 8UL)));
             Assert.True(bit3.CompareTo(new EddBitEnumeratedMenuItem(Var("status"), 0, (byte)16)) < 0);
             Assert.Equal(1, bit3.CompareTo(new EddEntityMenuItem(Var("status"), 0)));
+            Assert.True(bit3.CompareTo(new EddSeparatorMenuItem()) < 0);
             Assert.ThrowsAny<DesignByContractException>(() => new EddBitEnumeratedMenuItem(new EddEntityRef("m", EddEntityType.Method), 0, 8));
             Assert.ThrowsAny<DesignByContractException>(() => new EddBitEnumeratedMenuItem(Var("status"), 0, "8"));
         }

@@ -61,7 +61,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes
 					"The 'obj' argument must be at least of type 'IEddMenuItem' or one of its inheritors."); }
 
 				if (! (obj is IEddBitEnumeratedMenuItem))
-				{ result = 1; }	// This object is greater
+				{ result = (obj is IEddEntityMenuItem) ? 1 : this.MenuItemType.CompareTo(((IEddMenuItem) obj).MenuItemType); }	// Greater than other entity items, other kinds of item by type
 				else
 				{
 					IEddBitEnumeratedMenuItem item = (IEddBitEnumeratedMenuItem) obj;
