@@ -23,8 +23,15 @@ namespace ZenbeFen.PrintUtility.DataAquisition
 		public static string LoadTextFile(string filename)
 		{
 			string result = null;
+			// The file is read in the encoding its XML header declares; a byte order mark still wins.
+			System.Text.Encoding encoding;
+			using (System.Xml.XmlTextReader reader = new System.Xml.XmlTextReader(filename))
+			{
+				reader.MoveToContent();
+				encoding = reader.Encoding;
+			}
 			// open file
-			using (StreamReader sr = new StreamReader(filename))
+			using (StreamReader sr = new StreamReader(filename, encoding))
 			{
 				// read into result string
 				result = sr.ReadToEnd();

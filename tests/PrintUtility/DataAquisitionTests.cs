@@ -158,6 +158,26 @@ namespace dTRANS_T07.Tests.PrintUtility
         }
 
         [Fact]
+        public void Create_ReadsATemplateFileInTheEncodingItsHeaderNames()
+        {
+            string file = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(file, "<?xml version='1.0' encoding='iso-8859-1'?><Data><Attribute ID='Messstelle \u00fcber' /></Data>", System.Text.Encoding.GetEncoding("iso-8859-1"));
+                ValuePlugin plugin = new ValuePlugin();
+                plugin.Values["Messstelle \u00fcber"] = new StringValue("Tank 3");
+                bool? success;
+                string xml = Fill(DataAquisition.CreateDataAquisitionFromFile(file, "en"), plugin, out success);
+                Assert.True(success);
+                Assert.Contains("<Attribute ID=\"Messstelle \u00fcber\">", xml);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void Create_RejectsAnUnknownElementInTheTemplate()
         {
             Exception ex = Assert.ThrowsAny<Exception>(() => DataAquisition.CreateDataAquisitionFromData("<Data><Parameters ID='x' /></Data>", "en"));
