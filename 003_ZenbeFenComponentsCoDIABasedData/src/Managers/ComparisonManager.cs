@@ -401,8 +401,8 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.BO.Managers
                 else
                 {
                     // Last fallback: the file's own entry under the first form of the name,
-                    // converted with ToString rather than read as a localized string.
-                    context.SetSequenceResult(CoDIAException.Success, new object[] { fileDataset.GetData(itemName).ToString() });
+                    // converted to a string (empty when it is missing) rather than read as a localized string.
+                    context.SetSequenceResult(CoDIAException.Success, new object[] { Convert.ToString(fileDataset.GetData(itemName)) });
                 }
             }
         }
