@@ -271,7 +271,7 @@ namespace dTRANS_T07.Tests.ComparisonGui
             Assert.NotEmpty(Labels);
         }
 
-        /// <summary>J8: the control port reads the filter when it is activated (the box shows it) and waits for a running comparison when it is deactivated.</summary>
+        /// <summary>J8: the control port reads the filter when it is activated (the box shows it) and waits for a running comparison when it is deactivated, also when reopened.</summary>
         [Fact]
         public void ActivationReadsTheFilterAndDeactivationWaitsForARunningComparison()
         {
@@ -281,6 +281,18 @@ namespace dTRANS_T07.Tests.ComparisonGui
             Assert.True(Port.ComparisonConfiguration.ShowOnlyDifferences);
             Assert.True(Field<CheckEdit>("_ShowOnlyDiffFilterCheckEdit").Checked);
 
+            SelectMode("Offline dataset with online dataset");
+            CompareButton.PerformClick();
+            Assert.True(Port.IsCompareActive);
+            _Window.Close();
+
+            Assert.False(Port.IsCompareActive);
+            Assert.False(Port.IsWaitingForDeactivation);
+            Assert.True(_Panel.IsDisposed);
+            Pump();
+
+            // The reopened screen's deactivation during a comparison waits for it as the first did.
+            Open();
             SelectMode("Offline dataset with online dataset");
             CompareButton.PerformClick();
             Assert.True(Port.IsCompareActive);
