@@ -60,6 +60,9 @@ namespace dTRANS_T07.Tests.DeviceModel
         // resistance, polynomial copper as sensor 2
         [InlineData(12, 247, 0, 0, 1, "0 1 2 3 4 5 6 11 12 17 18 23 24 29 30 31 32 33 34 35 36 37 38 39 40 41 42",
             "42 41 39 37 35 33 31 29 17 11 4 1", "44033 44035 44033 44034 44033 44037 44045 44035 44042 44034")]
+        // thermocouple, resistance (20000 Ohm) as sensor 2, reference junction not fixed: back from the device settings to its type
+        [InlineData(128, 12, 0, 0, 1, "0 1 2 3 4 11 12 13 14 17 18 29 30 31 32 33 34 35 36 37 38 39 40 41 42",
+            "42 41 39 37 35 33 31 29 13 11 3 1", "44033 44035 44033 44034 44033 44037 44047 44033 44044 44033")]
         public void ActivationWalksThePagesTheDeviceAnswersForwardAndBackAndEndsWithTheSafeParametersStored(
             byte sensorType1, byte sensorType2, byte rjType1, byte rjType2, byte driftMode, string forward, string back, string goBackCommands)
         {
