@@ -6,6 +6,7 @@ using Xunit;
 using ZenbeFen.Frameworks.GenericUI.Logic.Components;
 using ZenbeFen.Frameworks.GenericUI.Logic.Messages;
 using ZenbeFen.Frameworks.GenericUI.Presentation.Components;
+using ZenbeFen.Frameworks.GenericUI.Presentation.Controls;
 using ZenbeFen.Frameworks.GenericUI.Presentation;
 using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls;
 using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls;
@@ -64,6 +65,22 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
                 Assert.NotNull(picture.Image);
                 Assert.True(picture.Width > 0 && picture.Height > 0);
             }
+        }
+
+        [Fact]
+        public void APictureAtItsActualSizeTakesTheSizeOfEachNewImageAndIsFreedInAnotherSizeMode()
+        {
+            GuiPictureBox picture = (GuiPictureBox)new GuiHost().Factory.CreatePictureBox();
+            picture.Image = new Bitmap(120, 80);
+            Size large = picture.ArrangedElementImpl.MaximumSize;
+            picture.Image = new Bitmap(30, 20);
+            Size small = picture.ArrangedElementImpl.MaximumSize;
+            Assert.True(small.Width < large.Width && small.Height < large.Height, large + " then " + small);
+            Assert.Equal(small, picture.ArrangedElementImpl.MinimumSize);
+
+            picture.SizeMode = GuiPictureBoxSizeMode.Zoom;
+            Assert.Equal(Size.Empty, picture.ArrangedElementImpl.MinimumSize);
+            Assert.Equal(Size.Empty, picture.ArrangedElementImpl.MaximumSize);
         }
 
         [Fact]
