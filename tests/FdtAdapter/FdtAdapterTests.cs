@@ -191,6 +191,8 @@ namespace dTRANS_T07.Tests.FdtAdapter
             Assert.Contains("<fdt:Variable name=\"Lower range value\"", offline);
             Assert.Contains("format=\"%.2f\" value=\"-20.50\"", offline);
             Assert.Contains("<fdt:Variable name=\"sensorOffset\"", offline);
+            Assert.Contains("value=\"Loop 1 &amp; 2 &lt;east&gt;\"", offline);
+            System.Xml.Linq.XDocument.Parse(offline);
 
             Transmitter device = (Transmitter)((CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework.DatasetMenuContainerBase)((CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules.DirectDataAccessProviderPortBase)Server.GetModule("DeviceModel").GetPort("OnlineDataAccessPort")).Dataset).Model.Session.Communication;
             device["sensorType"] = (byte)4;
