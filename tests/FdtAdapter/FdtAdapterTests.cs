@@ -30,6 +30,7 @@ namespace dTRANS_T07.Tests.FdtAdapter
         [InlineData("DeviceDtm", "ModbusTCP", "mb:ModbusTCP")]
         [InlineData("DeviceDtm", "ModbusSerial", "mb:ModbusSerial")]
         [InlineData("DeviceDtm", "CIP", "productName=\"CIP test transmitter\"")]
+        [InlineData("DeviceDtm", "CIP", "cip:dataType=\"ascii\"")]
         [InlineData("CommunicationDtm", "HART", "<BusInformation")]
         public void TheModuleStartsForEachBusAddressAndDtmKindAndTheFrameReadsItsBusInformation(string dtmKind, string busAddress, string busInformation)
         {
@@ -141,6 +142,7 @@ namespace dTRANS_T07.Tests.FdtAdapter
             Start("DtmKind", "CommunicationDtm");
             string parameters = Document(ChannelParameters("CH-1", null));
             Assert.Contains("FDTBasicChannel", parameters);
+            Assert.DoesNotContain("readAccess=\"0\"", parameters);
 
             Assert.True(ChannelParameters("CH-1", parameters.Replace("fdt:tag=\"\"", "fdt:tag=\"Loop 1\"")).IsSuccessful());
             Assert.Contains("fdt:tag=\"Loop 1\"", Document(ChannelParameters("CH-1", null)));
