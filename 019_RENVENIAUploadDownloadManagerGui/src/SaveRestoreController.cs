@@ -671,6 +671,7 @@ namespace RENVENIA.UploadDownloadManagerGui
                     {
                         // log the sending of a failed FunctionExecutionRequest                         
                         Log.Trace(this, "Sending a FunctionExecutionRequest for Save Sequence failed!");
+                        _isSaveRestoreActive = false;
                         throw new FunctionExecutionService.CannotExecuteFunctionException();
                     }
 
