@@ -64,7 +64,7 @@ namespace dTRANS_T07.Tests.AboutBox
         }
 
         [Fact]
-        public void A1_ThePanelShowsTheDeviceApplicationAndProductDataAndTheInformationFile()
+        public void ThePanelShowsTheDeviceApplicationAndProductDataAndTheInformationFile()
         {
             WithAboutBox((server, window) =>
             {
@@ -80,7 +80,7 @@ namespace dTRANS_T07.Tests.AboutBox
         }
 
         [Fact]
-        public void A1_ADamagedInformationFileShowsUnknownInTheSetupFieldsAndTheConfigurationHidesTheCopyright()
+        public void ADamagedInformationFileShowsUnknownInTheSetupFieldsAndTheConfigurationHidesTheCopyright()
         {
             string folder = Path.Combine(Path.GetTempPath(), "dtrans-aboutbox-damaged");
             Directory.CreateDirectory(folder);
@@ -104,7 +104,7 @@ namespace dTRANS_T07.Tests.AboutBox
         }
 
         [Fact]
-        public void A2_TheCopyButtonPutsTheAboutBoxInformationRecordOnTheClipboard()
+        public void TheCopyButtonPutsTheAboutBoxInformationRecordOnTheClipboard()
         {
             WithAboutBox((server, window) =>
             {
@@ -119,7 +119,7 @@ namespace dTRANS_T07.Tests.AboutBox
         }
 
         [Fact]
-        public void A3_TheInformationFileIsReadIntoItsObjectsAndWrittenBack()
+        public void TheInformationFileIsReadIntoItsObjectsAndWrittenBack()
         {
             WithAboutBox((server, window) =>
             {
@@ -140,7 +140,7 @@ namespace dTRANS_T07.Tests.AboutBox
         }
 
         [Fact]
-        public void A4_ThePortLinksTheUserInterfaceOnActivationAndHandsTheDeactivationToItsSubscriber()
+        public void ThePortLinksTheUserInterfaceOnActivationAndHandsTheDeactivationToItsSubscriber()
         {
             WithAboutBox((server, window) =>
             {

@@ -6,7 +6,7 @@ using ZenbeFen.Components.CoDIABased.DatasetComparison.Service.Exceptions;
 
 namespace dTRANS_T07.Tests.Comparison
 {
-    /// <summary>J1: CMP_StartCompare through the comparison module as the application server joins it.</summary>
+    /// <summary>CMP_StartCompare through the comparison module as the application server joins it.</summary>
     public class ComparisonTests : ComparisonServer
     {
         [Fact]
@@ -26,7 +26,7 @@ namespace dTRANS_T07.Tests.Comparison
             Assert.Equal(ComparisonTreeNode.ParityState.dynamic, Parameter(Client.Tree.TreeRootNode, "DV_Var1_Value").Parity);
         }
 
-        /// <summary>J1 online: the values are the device's; a device that stops answering during a comparison, or before it, fails it until it answers again.</summary>
+        /// <summary>Online: the values are the device's; a device that stops answering during a comparison, or before it, fails it until it answers again.</summary>
         [Fact]
         public void TheOnlineDataSetIsReadFromTheDeviceAndADeviceThatDoesNotAnswerFailsTheComparison()
         {
@@ -84,7 +84,6 @@ namespace dTRANS_T07.Tests.Comparison
             Assert.Contains(Messages, message => message.Contains("does not belong to this device"));
         }
 
-        /// <summary>J2</summary>
         [Fact]
         public void ACancelDuringTheComparisonEndsItCanceledAndAnUnknownHandleIsRefused()
         {
@@ -99,7 +98,6 @@ namespace dTRANS_T07.Tests.Comparison
             Assert.Null(Client.Tree);
         }
 
-        /// <summary>J3</summary>
         [Fact]
         public void TheModuleIsActiveAfterTheStartAndAShutdownDuringAComparisonAbortsItBeforeTheModuleStops()
         {

@@ -5,7 +5,7 @@ using ZenbeFen.Components.CoDIABased.DatasetComparison.Service.ComparisonTree;
 
 namespace dTRANS_T07.Tests.Comparison
 {
-    /// <summary>J9: the comparison core of folder 010 as the comparison uses it (values of the master and the slave).</summary>
+    /// <summary>The comparison core of folder 010 as the comparison uses it (values of the master and the slave).</summary>
     public class ComparisonTreeTests
     {
         private static ComparisonTreeNodeParameter Parameter(string name, bool isDynamic, ComparisonDataValue master, ComparisonDataValue slave)

@@ -20,7 +20,7 @@ using ZenbeFen.Components.CoDIABased.EH.OneClickPrint.Services;
 
 namespace dTRANS_T07.Tests.Comparison
 {
-    /// <summary>J4-J6: the settings data set, the one-click print catalog and the print (with each data set's device tag), through the frame's print port.</summary>
+    /// <summary>The settings data set, the one-click print catalog and the print (with each data set's device tag), through the frame's print port.</summary>
     public class PrintTests : ComparisonServer
     {
         private FramePrintPort Frame { get { return (FramePrintPort)Server.GetModule("Frame").GetPort("PrintPort"); } }
@@ -54,7 +54,6 @@ namespace dTRANS_T07.Tests.Comparison
             return data.Tables["crystal"].Rows[0].ItemArray.Take(2).Cast<string>().ToArray();
         }
 
-        /// <summary>J4</summary>
         [Fact]
         public void TheSettingsAreReadAndWrittenAndAShownResultMakesThePrintItemReady()
         {
@@ -72,7 +71,6 @@ namespace dTRANS_T07.Tests.Comparison
             Assert.Equal(PrintStatus.Ready, Frame.Status[Frame.Catalog.RootPrintItem.PrintItemId]);
         }
 
-        /// <summary>J5</summary>
         [Fact]
         public void TheCatalogOpensOnceTakesAConfigurationAndResetsStatusForItsHandleOnlyAndCloses()
         {
@@ -94,7 +92,6 @@ namespace dTRANS_T07.Tests.Comparison
             Assert.True(Frame.OpenCatalog().IsSuccess());
         }
 
-        /// <summary>J6</summary>
         [Fact]
         public void TheLastResultIsPrintedPageByPageIntoImagesAndAPrintCanBeCanceled()
         {

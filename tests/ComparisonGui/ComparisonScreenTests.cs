@@ -26,7 +26,7 @@ using ZenbeFen.Components.CoDIABased.DatasetComparison.Service;
 namespace dTRANS_T07.Tests.ComparisonGui
 {
     /// <summary>
-    /// J7, J8: the comparison screen as the frame opens it ("Compare datasets" in a window of its own),
+    /// The comparison screen as the frame opens it ("Compare datasets" in a window of its own),
     /// driven through its controls.
     /// </summary>
     public class ComparisonScreenTests : Comparison.ComparisonServer, IDisposable
@@ -146,7 +146,7 @@ namespace dTRANS_T07.Tests.ComparisonGui
             return ((ReadDataObjectsResponse)context.ExecutionResult.Result).GetValue(0).BoxedValue;
         }
 
-        /// <summary>J7: offline with online, the filter, the frame's print of the result.</summary>
+        /// <summary>Offline with online, the filter, the frame's print of the result.</summary>
         [Fact]
         public void OfflineAgainstOnlineShowsProgressParityIconsAndHeadersTheFilterReachesTheModuleAndTheFramePrintsTheResult()
         {
@@ -180,7 +180,7 @@ namespace dTRANS_T07.Tests.ComparisonGui
             Assert.True(new FileInfo(pages[0]).Length > 0);
         }
 
-        /// <summary>J7: files (a file's device tag, its enumeration texts), a missing file.</summary>
+        /// <summary>Files (a file's device tag, its enumeration texts), a missing file.</summary>
         [Fact]
         public void FilesAreComparedWithTheOfflineDataSetAndWithEachOtherAndAMissingFileIsReported()
         {
@@ -215,7 +215,7 @@ namespace dTRANS_T07.Tests.ComparisonGui
             Assert.True(CompareButton.Enabled);
         }
 
-        /// <summary>J7: Cancel while the comparison's answers are on their way.</summary>
+        /// <summary>Cancel while the comparison's answers are on their way.</summary>
         [Fact]
         public void CancelStopsARunningComparison()
         {
@@ -233,7 +233,7 @@ namespace dTRANS_T07.Tests.ComparisonGui
             Assert.False(CancelButton.Enabled);
         }
 
-        /// <summary>J7: an online comparison shows the device's values; one that finds the device not answering shows none and the online mode can no longer be compared.</summary>
+        /// <summary>An online comparison shows the device's values; one that finds the device not answering shows none and the online mode can no longer be compared.</summary>
         [Fact]
         public void TheOnlineColumnShowsTheDevicesValuesAndADeviceThatDoesNotAnswerEndsTheOnlineMode()
         {
@@ -251,7 +251,7 @@ namespace dTRANS_T07.Tests.ComparisonGui
             Assert.False(CompareButton.Enabled);
         }
 
-        /// <summary>J8: the online modes follow the device's connection; closing the screen ends its observation of the connection, and the reopened screen compares as the first.</summary>
+        /// <summary>The online modes follow the device's connection; closing the screen ends its observation of the connection, and the reopened screen compares as the first.</summary>
         [Fact]
         public void TheOnlineModesFollowTheDeviceAndAReopenedScreenComparesAsTheFirst()
         {
@@ -271,7 +271,7 @@ namespace dTRANS_T07.Tests.ComparisonGui
             Assert.NotEmpty(Labels);
         }
 
-        /// <summary>J8: the control port reads the filter when it is activated (the box shows it) and waits for a running comparison when it is deactivated, also when reopened.</summary>
+        /// <summary>The control port reads the filter when it is activated (the box shows it) and waits for a running comparison when it is deactivated, also when reopened.</summary>
         [Fact]
         public void ActivationReadsTheFilterAndDeactivationWaitsForARunningComparison()
         {

@@ -6,11 +6,11 @@ using ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07;
 
 namespace dTRANS_T07.Tests.DeviceModel
 {
-    /// <summary>J1/J2: the device model's data sets as the application server builds them from the configuration.</summary>
+    /// <summary>The device model's data sets as the application server builds them from the configuration.</summary>
     public class DatasetTests : DeviceModelServer
     {
         [Fact]
-        public void J1_OfflineDatasetHoldsTheDescriptionWithoutTheDevice()
+        public void OfflineDatasetHoldsTheDescriptionWithoutTheDevice()
         {
             Assert.IsType<Dataset>(DeviceModel.Dataset);
             Assert.Same(Offline.Parameters["Tag"], Offline.Model["Tag"]);
@@ -25,7 +25,7 @@ namespace dTRANS_T07.Tests.DeviceModel
         }
 
         [Fact]
-        public void J2_OnlineDatasetReadsAndWritesTheDeviceSessionStaysOffline()
+        public void OnlineDatasetReadsAndWritesTheDeviceSessionStaysOffline()
         {
             Assert.IsType<DatasetOnlineMenuContainer>(Online.Model.Session);
             Assert.Contains("R Tag=TT-101", Device.Communication);

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace dTRANS_T07.Tests.DeviceModel
 {
-    /// <summary>J3-J6: the device model's rules as the EDD runtime attaches them, driven by device and user values.</summary>
+    /// <summary>The device model's rules as the EDD runtime attaches them, driven by device and user values.</summary>
     public class DependencyTests : DeviceModelServer
     {
         private static readonly string[] Entries =
@@ -30,7 +30,7 @@ namespace dTRANS_T07.Tests.DeviceModel
         }
 
         [Fact]
-        public void J3_DiagnosisEntriesOfTheActualCodesCategoryBecomeVisible()
+        public void DiagnosisEntriesOfTheActualCodesCategoryBecomeVisible()
         {
             Assert.Equal(new[] { "diagnosisCheck_Local", "diagnosisCheck_Local_MI" }, VisibleEntriesFor(74211));
             Assert.Equal(new[] { "diagnosisFailure_Local", "diagnosisFailure_Local_MI" }, VisibleEntriesFor(868396));
@@ -53,7 +53,7 @@ namespace dTRANS_T07.Tests.DeviceModel
         }
 
         [Fact]
-        public void J4_MenuItemsFollowTheSensorTypeOnlineAndOffline()
+        public void MenuItemsFollowTheSensorTypeOnlineAndOffline()
         {
             foreach (string port in new[] { "OnlineDataAccessPort", "OfflineDataAccessPort" })
             {
@@ -78,7 +78,7 @@ namespace dTRANS_T07.Tests.DeviceModel
         }
 
         [Fact]
-        public void J5_UnitLabelsFollowTheUnitEnumeration()
+        public void UnitLabelsFollowTheUnitEnumeration()
         {
             Assert.Equal("°C", Get<EDDFloatDataObject>(Online, "DV_Var1_Value").Unit.DefaultText);
 
@@ -101,7 +101,7 @@ namespace dTRANS_T07.Tests.DeviceModel
         }
 
         [Fact]
-        public void J6_NoYesListOfTheDeviceModel()
+        public void NoYesListOfTheDeviceModel()
         {
             EDDEnumerated16DataObject silActivated = Get<EDDEnumerated16DataObject>(Offline, "silActivated");
             Assert.Equal(new[] { "0 32979 No", "1 33138 Yes" },

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace dTRANS_T07.Tests.DeviceModel
 {
-    /// <summary>J11: the full SIL activation wizard (47 pages) on the device behind the online container.</summary>
+    /// <summary>The full SIL activation wizard (47 pages) on the device behind the online container.</summary>
     public class SilActivationTests : DeviceModelServer
     {
         private const ushort SelectUnit = 1, StepSummaryUserSRPs = 42, ErrorDialog = 46;

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace dTRANS_T07.Tests.DeviceModel
 {
-    /// <summary>J7-J10: the device model's wizards shown and pressed as the user interface does, against the device.</summary>
+    /// <summary>The device model's wizards shown and pressed as the user interface does, against the device.</summary>
     public class WizardTests : DeviceModelServer
     {
         private string[] Writes()
@@ -16,7 +16,7 @@ namespace dTRANS_T07.Tests.DeviceModel
         }
 
         [Fact]
-        public void J7_RestartDeviceWritesTheResetActionAndStartsAgain()
+        public void RestartDeviceWritesTheResetActionAndStartsAgain()
         {
             foreach (string name in new[] { "Online_RestartDevice", "Online_RestartDevice_1392430034" })
             {
@@ -49,7 +49,7 @@ namespace dTRANS_T07.Tests.DeviceModel
         }
 
         [Fact]
-        public void J8_ResetConfigurationChangedFlag()
+        public void ResetConfigurationChangedFlag()
         {
             Assert.True(Write("OnlineDataAccessPort", "Parameters.Tag", new StringValue("TT-808")));
             Assert.Equal(Transmitter.ConfigurationChanged, (ushort)Device["fieldDeviceStatus"]);
@@ -79,7 +79,7 @@ namespace dTRANS_T07.Tests.DeviceModel
         }
 
         [Fact]
-        public void J9_SilDeactivationWaitsForTheSafeState()
+        public void SilDeactivationWaitsForTheSafeState()
         {
             Device["operationalState"] = Transmitter.StateSilActive;
             SequenceRule wizard = Wizard("Online_Menu_DeActivateSILDTM");
@@ -149,7 +149,7 @@ namespace dTRANS_T07.Tests.DeviceModel
         }
 
         [Fact]
-        public void J10_FastSilActivation()
+        public void FastSilActivation()
         {
             SequenceRule wizard = ShowFastSil();
             Assert.True(wizard.Next.Enabled);

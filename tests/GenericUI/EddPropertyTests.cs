@@ -19,7 +19,7 @@ using ZenbeFen.Frameworks.GenericUI.Presentation;
 
 namespace dTRANS_T07.Tests.GenericUI
 {
-    /// <summary>J11: observer values reach the observable properties of EDD entities (001 EddEntities).</summary>
+    /// <summary>Observer values reach the observable properties of EDD entities (001 EddEntities).</summary>
     public class EddPropertyTests
     {
         private class Observer<T> : IObserver

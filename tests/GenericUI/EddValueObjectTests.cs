@@ -8,7 +8,7 @@ using ZenbeFen.Frameworks.GenericUI.EddDataTypes.MenuItems;
 
 namespace dTRANS_T07.Tests.GenericUI
 {
-    /// <summary>J10: ordering and equality of the EDD value objects (001 EddDataTypes).</summary>
+    /// <summary>Ordering and equality of the EDD value objects (001 EddDataTypes).</summary>
     public class EddValueObjectTests
     {
         private static EddEntityRef Var(string name)

@@ -10,7 +10,7 @@ using ZenbeFen.Frameworks.GenericUI.EddEntities;
 
 namespace dTRANS_T07.Tests.GenericUI
 {
-    /// <summary>J9: choosing the display or edit format of a variable, with the ft-in units (001 EddVariableFormat).</summary>
+    /// <summary>Choosing the display or edit format of a variable, with the ft-in units (001 EddVariableFormat).</summary>
     public class EddVariableFormatTests
     {
         private sealed class Variable : IEddVariable

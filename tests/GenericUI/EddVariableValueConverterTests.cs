@@ -10,7 +10,7 @@ using Converter = ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes.EddVariableVal
 
 namespace dTRANS_T07.Tests.GenericUI
 {
-    /// <summary>J8: EDD variable values to display text and back (001 EddVariableValueConverter).</summary>
+    /// <summary>EDD variable values to display text and back (001 EddVariableValueConverter).</summary>
     public class EddVariableValueConverterTests
     {
         internal sealed class VariableType : IEddVariableType

@@ -9,7 +9,7 @@ using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
 
 namespace dTRANS_T07.Tests.GenericUI
 {
-    /// <summary>J14: the DTM's GUI configuration file into the settings objects (007).</summary>
+    /// <summary>The DTM's GUI configuration file into the settings objects (007).</summary>
     public class GuiConfigurationTests : IDisposable
     {
         internal static readonly string ConfigurationFile =

@@ -51,7 +51,7 @@ namespace dTRANS_T07.Tests.GenericUI
         }
 
         [Fact]
-        public void J1_TheFrameOpensTheOfflineUserInterfaceOnTheRootMenuAndClosingDeactivatesItsPort()
+        public void TheFrameOpensTheOfflineUserInterfaceOnTheRootMenuAndClosingDeactivatesItsPort()
         {
             Module module = _Server.GetModule("Offline parameterization");
             Form window = _Frame.OpenUserInterface(module);
@@ -252,7 +252,7 @@ namespace dTRANS_T07.Tests.GenericUI
         }
 
         [Fact]
-        public void J7_AToolbarFunctionButtonRunsTheDtmFunctionAndIsDisabledUntilItStarted()
+        public void AToolbarFunctionButtonRunsTheDtmFunctionAndIsDisabledUntilItStarted()
         {
             RENVENIA.UploadDownloadManagerBO.Data.UDMDataRoot data = ((RENVENIA.UploadDownloadManagerBO.Data.UDMDataSet)_Server.GetModule("UploadDownloadManagerBO").Dataset).Root;
             // The file the Save/Restore assistant would have chosen.
@@ -326,7 +326,7 @@ namespace dTRANS_T07.Tests.GenericUI
         private static readonly string HelpFile = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config", "dTRANS_T07_Help.html");
 
         [Fact]
-        public void J2_F1ShowsTheHelpFileOfTheConfiguration()
+        public void F1ShowsTheHelpFileOfTheConfiguration()
         {
             string shown = HelpShown();
             DtmUserInterface ui = Open();
@@ -359,7 +359,7 @@ namespace dTRANS_T07.Tests.GenericUI
         }
 
         [Fact]
-        public void J3_TheGuiLockCountsNestedLocksAndGivesTheFocusBackWhenTheLastEnds()
+        public void TheGuiLockCountsNestedLocksAndGivesTheFocusBackWhenTheLastEnds()
         {
             DtmUserInterface ui = Open();
             Control identification = (Control)Find<IDtmIdentificationArea>(ui);
@@ -388,7 +388,7 @@ namespace dTRANS_T07.Tests.GenericUI
         }
 
         [Fact]
-        public void J5_J6_WorkFromAnotherThreadRunsOnTheUserInterfaceThreadAndTheDisposeFollowsIt()
+        public void WorkFromAnotherThreadRunsOnTheUserInterfaceThreadAndTheDisposeFollowsIt()
         {
             DtmUserInterface ui = Open();
             int uiThread = Thread.CurrentThread.ManagedThreadId, ranOn = 0, emptySignals = 0;

@@ -115,7 +115,7 @@ namespace dTRANS_T07.Tests.SaveRestore
         }
 
         [Fact]
-        public void G1_G2_TheFrameOpensTheAssistantWhichProposesAFileAndFollowsTheBusinessObject()
+        public void TheFrameOpensTheAssistantWhichProposesAFileAndFollowsTheBusinessObject()
         {
             Assert.Equal("Save / Restore", _Frame.Controls.OfType<TreeView>().Single().Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Tag is Module && ((Module)n.Tag).Name == "Save / Restore").Text);
             Assert.NotNull(_Assistant);
@@ -132,21 +132,21 @@ namespace dTRANS_T07.Tests.SaveRestore
         }
 
         [Fact]
-        public void G3_SaveWithUploadBeforeWritesTheDevicesValuesToTheNamedFile()
+        public void SaveWithUploadBeforeWritesTheDevicesValuesToTheNamedFile()
         {
             Device.WriteVariable("Tag", "TT-GUI-DEVICE");
             string path = Save("gui-upload.deh", true);
             FileDataset file = new FileDataset(new Hashtable());
             Assert.True(file.LoadFile(path, Protocol.HART).IsSuccess());
             Assert.Equal("TT-GUI-DEVICE", file.GetData("$.Tag").ToString());
-            // G5: the business object's info text of the finished function, in the normal colour without an icon.
+            // The business object's info text of the finished function, in the normal colour without an icon.
             Assert.Equal("Saving finished successfully", InfoText("_SavePage"));
             Assert.Equal(SystemColors.ControlText, InfoBox("_SavePage").Properties.Appearance.ForeColor);
             Assert.Null(InfoBox("_SavePage").ErrorIcon);
         }
 
         [Fact]
-        public void G4_RestoreBringsTheSavedValuesBackAndWithDownloadAfterToTheDevice()
+        public void RestoreBringsTheSavedValuesBackAndWithDownloadAfterToTheDevice()
         {
             Assert.True(Write("OfflineDataAccessPort", "Parameters.Tag", new StringValue("TT-GUI-SAVED")));
             string path = Save("gui-restore.deh", false);
@@ -167,7 +167,7 @@ namespace dTRANS_T07.Tests.SaveRestore
         }
 
         [Fact]
-        public void G4_G5_AFileOfAnotherDeviceIsRefusedWithItsInfoTextInTheErrorColourAndIcon()
+        public void AFileOfAnotherDeviceIsRefusedWithItsInfoTextInTheErrorColourAndIcon()
         {
             HeaderData header = new HeaderData();
             header.Sequence_ReadHeaderData(new SequenceContext(), null, null, "", 0, FileType.Binary, new string[0], "99", new StringValue("1"), "1", "1",
@@ -186,7 +186,7 @@ namespace dTRANS_T07.Tests.SaveRestore
         }
 
         [Fact]
-        public void G6_AfterASuccessTheFinishButtonClosesTheAssistantAndItsPortIsDeactivated()
+        public void AfterASuccessTheFinishButtonClosesTheAssistantAndItsPortIsDeactivated()
         {
             Save("gui-finish.deh", false);
             Click(Page("_SavePage"), "buttonStartAction");

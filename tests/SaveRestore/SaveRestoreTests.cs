@@ -98,7 +98,7 @@ namespace dTRANS_T07.Tests.SaveRestore
         }
 
         [Fact]
-        public void B12_TheModuleStartsWithItsPortsProposesAFileAndShutsDown()
+        public void TheModuleStartsWithItsPortsProposesAFileAndShutsDown()
         {
             Assert.True(Udm.Activated);
             Assert.EndsWith(".deh", Data.ProposedFile.FileName.Value);
@@ -110,7 +110,7 @@ namespace dTRANS_T07.Tests.SaveRestore
         }
 
         [Fact]
-        public void B1_SaveWritesTheDeviceModelsValuesToAFile()
+        public void SaveWritesTheDeviceModelsValuesToAFile()
         {
             Assert.True(Write("OfflineDataAccessPort", "Parameters.Tag", new StringValue("TT-SAVED")));
             FileDataset file = Load(Save("saved.deh"));
@@ -120,7 +120,7 @@ namespace dTRANS_T07.Tests.SaveRestore
         }
 
         [Fact]
-        public void B1_SaveWithUploadFirstWritesTheDevicesValues()
+        public void SaveWithUploadFirstWritesTheDevicesValues()
         {
             Device.WriteVariable("Tag", "TT-DEVICE");
             WriteModule("Upload", new BooleanValue(true));
@@ -135,7 +135,7 @@ namespace dTRANS_T07.Tests.SaveRestore
         }
 
         [Fact]
-        public void B2_RestoreWritesTheFilesValuesBackIntoTheDeviceModel()
+        public void RestoreWritesTheFilesValuesBackIntoTheDeviceModel()
         {
             Assert.True(Write("OfflineDataAccessPort", "Parameters.Tag", new StringValue("TT-FILE")));
             string path = Save("restore.deh");
@@ -147,7 +147,7 @@ namespace dTRANS_T07.Tests.SaveRestore
         }
 
         [Fact]
-        public void B2_RestoreWithDownloadAfterWritesTheValuesToTheDevice()
+        public void RestoreWithDownloadAfterWritesTheValuesToTheDevice()
         {
             Assert.True(Write("OfflineDataAccessPort", "Parameters.Tag", new StringValue("TT-FILE")));
             string path = Save("download.deh");
@@ -159,7 +159,7 @@ namespace dTRANS_T07.Tests.SaveRestore
         }
 
         [Fact]
-        public void B3_VerifyingAChosenFileTellsARightAnotherAndADamagedFile()
+        public void VerifyingAChosenFileTellsARightAnotherAndADamagedFile()
         {
             ChooseFile(Save("right.deh"));
             Assert.NotEqual(2, Data.UDMgrInfoClassification.Value);
@@ -184,7 +184,7 @@ namespace dTRANS_T07.Tests.SaveRestore
         private FdtUploadDownload Frame { get { return ((FrameMainPort)Server.GetModule("Frame").MainPort).UploadDownload; } }
 
         [Fact]
-        public void B4_DtmSpecificUploadReadsTheDeviceIntoTheOfflineDataset()
+        public void DtmSpecificUploadReadsTheDeviceIntoTheOfflineDataset()
         {
             Device.WriteVariable("Tag", "TT-UPLOADED");
             FunctionClient client = Invoke("DTM_Upload");
@@ -193,7 +193,7 @@ namespace dTRANS_T07.Tests.SaveRestore
         }
 
         [Fact]
-        public void B5_DtmSpecificDownloadWritesTheOfflineDatasetToTheDevice()
+        public void DtmSpecificDownloadWritesTheOfflineDatasetToTheDevice()
         {
             Assert.True(Write("OfflineDataAccessPort", "Parameters.Tag", new StringValue("TT-DOWNLOADED")));
             FunctionClient client = Invoke("DTM_Download");
@@ -202,7 +202,7 @@ namespace dTRANS_T07.Tests.SaveRestore
         }
 
         [Fact]
-        public void B6_FdtUploadFromTheFrameReadsTheDevice()
+        public void FdtUploadFromTheFrameReadsTheDevice()
         {
             Device.WriteVariable("Tag", "TT-FDT-UP");
             Frame.Upload();
@@ -212,7 +212,7 @@ namespace dTRANS_T07.Tests.SaveRestore
         }
 
         [Fact]
-        public void B7_FdtDownloadFromTheFrameWritesTheDevice()
+        public void FdtDownloadFromTheFrameWritesTheDevice()
         {
             Assert.True(Write("OfflineDataAccessPort", "Parameters.Tag", new StringValue("TT-FDT-DOWN")));
             Frame.Download();
@@ -221,7 +221,7 @@ namespace dTRANS_T07.Tests.SaveRestore
         }
 
         [Fact]
-        public void B8_CancelStopsARunningFdtUploadAndIsRefusedWhenNothingRuns()
+        public void CancelStopsARunningFdtUploadAndIsRefusedWhenNothingRuns()
         {
             Device.WriteVariable("Tag", "TT-NOT-UPLOADED");
             System.Action cancel = null;
@@ -236,7 +236,7 @@ namespace dTRANS_T07.Tests.SaveRestore
         }
 
         [Fact]
-        public void B8_CancelOfARunningFunctionFinishesItForItsClient()
+        public void CancelOfARunningFunctionFinishesItForItsClient()
         {
             IFunctionExecutionServer functions = ((FunctionExecutionServerPort)Udm.GetPort("FunctionExecutionPort")).GetService(_FunctionClient);
             _FunctionClient.OnProgress = () => functions.CancelRequest(2, _FunctionClient.Handle);
@@ -262,7 +262,7 @@ namespace dTRANS_T07.Tests.SaveRestore
         }
 
         [Fact]
-        public void B11_TheModulesInfoTextIsReadAndPublishedToItsSubscriber()
+        public void TheModulesInfoTextIsReadAndPublishedToItsSubscriber()
         {
             SubscriptionClient subscriber = new SubscriptionClient();
             DataAccessServerPort port = (DataAccessServerPort)Udm.GetPort("UDM_DataAccessServerPort");
@@ -279,7 +279,7 @@ namespace dTRANS_T07.Tests.SaveRestore
         }
 
         [Fact]
-        public void B13_TheDeviceModelsStatusAndTextsAreMirroredIntoTheModule()
+        public void TheDeviceModelsStatusAndTextsAreMirroredIntoTheModule()
         {
             Assert.Equal(CoDIA.Extension.DataTypes.EConnectionState.Online, Data.ConnectionState.Value);
             Assert.Equal("dTRANS T07", Data.DeviceTypeInformation.DeviceName.Value);
@@ -289,7 +289,7 @@ namespace dTRANS_T07.Tests.SaveRestore
         }
 
         [Fact]
-        public void B14_TheFileAccessPortReadsASavedFile()
+        public void TheFileAccessPortReadsASavedFile()
         {
             Assert.True(Write("OfflineDataAccessPort", "Parameters.Tag", new StringValue("TT-READ")));
             string path = Save("read.deh");
@@ -310,7 +310,7 @@ namespace dTRANS_T07.Tests.SaveRestore
         }
 
         [Fact]
-        public void B10_DatasetSelectionAndDownloadModeAreWrittenToTheDeviceModel()
+        public void DatasetSelectionAndDownloadModeAreWrittenToTheDeviceModel()
         {
             Assert.Equal(2, Data.DTMDatasetRList.Value.Count);
             WriteModule("DTMDatasetR", new U16Value(1));
@@ -327,7 +327,7 @@ namespace dTRANS_T07.Tests.SaveRestore
         }
 
         [Fact]
-        public void B9_ConfirmingADownloadWithWarningsClearsTheDevicesStatus()
+        public void ConfirmingADownloadWithWarningsClearsTheDevicesStatus()
         {
             DataAccessServerPort port = (DataAccessServerPort)Udm.GetPort("UDM_DataAccessServerPort");
             IDataAccessServer server = port.GetService(new DataClient());

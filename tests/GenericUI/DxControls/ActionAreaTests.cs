@@ -8,7 +8,7 @@ using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls;
 
 namespace dTRANS_T07.Tests.GenericUI.DxControls
 {
-    /// <summary>J10: the action area shows its logic's command buttons at 75×30, laid out from the right.</summary>
+    /// <summary>The action area shows its logic's command buttons at 75×30, laid out from the right.</summary>
     public class ActionAreaTests
     {
         [Fact]

@@ -12,7 +12,7 @@ using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls;
 
 namespace dTRANS_T07.Tests.GenericUI.DxControls
 {
-    /// <summary>J3/J4/J12: a menu of the device description's variables in the display area's grid.</summary>
+    /// <summary>A menu of the device description's variables in the display area's grid.</summary>
     public class DisplayAreaTests
     {
         internal static IEnumerable<Control> All(Control control)
@@ -51,7 +51,7 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
             Assert.True(editorAt.X > tagAt.X + tag.Width, "the editor stands right of its label");
         }
     
-        /// <summary>J5: a sub-menu of the menu is shown as a group box holding its variables.</summary>
+        /// <summary>A sub-menu of the menu is shown as a group box holding its variables.</summary>
         [Fact]
         public void ASubMenuIsShownAsAGroupBoxWithItsVariables()
         {
@@ -71,7 +71,7 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
             Assert.True(group.Height > 40, "the group box grows to its content");
         }
     
-        /// <summary>J3/J5: a root menu of MENU style is docked in the display area as a bar of its sub-menus.</summary>
+        /// <summary>A root menu of MENU style is docked in the display area as a bar of its sub-menus.</summary>
         [Fact]
         public void AMenuStyleRootIsShownAsABarOfItsMenus()
         {
@@ -100,7 +100,7 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
             Assert.Equal("Parameters", bar.Items.Cast<GuiBarButtonItem>().Single().Text);
         }
 
-        /// <summary>J3/J12: the display area shows the DTM's root menu; one larger than the area scrolls.</summary>
+        /// <summary>The display area shows the DTM's root menu; one larger than the area scrolls.</summary>
         [Theory]
         [InlineData(520, 300)]
         [InlineData(250, 120)]

@@ -10,7 +10,7 @@ using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls;
 
 namespace dTRANS_T07.Tests.GenericUI.DxControls
 {
-    /// <summary>J6: the text editor as the factory makes it: Enter accepts, Esc cancels (keys pressed in its
+    /// <summary>The text editor as the factory makes it: Enter accepts, Esc cancels (keys pressed in its
     /// text box), a wrong value is shown pink.</summary>
     public class EditorTests
     {

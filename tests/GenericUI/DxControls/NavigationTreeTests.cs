@@ -10,7 +10,7 @@ using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls;
 
 namespace dTRANS_T07.Tests.GenericUI.DxControls
 {
-    /// <summary>J1/J2: the navigation tree shows a menu tree of the description (a group sub-menu's variables
+    /// <summary>The navigation tree shows a menu tree of the description (a group sub-menu's variables
     /// under its parent); Right expands a menu, Down selects the next item and the tree tells the selection.</summary>
     public class NavigationTreeTests
     {

@@ -7,7 +7,7 @@ using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls;
 
 namespace dTRANS_T07.Tests.GenericUI.DxControls
 {
-    /// <summary>J11: the plot axes of EDD data and the time scale.</summary>
+    /// <summary>The plot axes of EDD data and the time scale.</summary>
     public class PlotAxisTests
     {
         [Fact]

@@ -13,7 +13,7 @@ using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls;
 
 namespace dTRANS_T07.Tests.GenericUI.DxControls
 {
-    /// <summary>J8: static text and labels in a menu; the online protector overlay takes the shape of its image
+    /// <summary>Static text and labels in a menu; the online protector overlay takes the shape of its image
     /// and stays centred in its parent.</summary>
     public class StaticContentTests
     {

@@ -10,7 +10,7 @@ using ZenbeFen.Frameworks.GenericUI.Presentation.Messages;
 
 namespace dTRANS_T07.Tests.GenericUI.DxControls
 {
-    /// <summary>J9: the tool bar gets its items from the DTM's configuration; offline, the home button asks the
+    /// <summary>The tool bar gets its items from the DTM's configuration; offline, the home button asks the
     /// navigation areas to select the root menu.</summary>
     public class ToolBarTests
     {

@@ -10,7 +10,7 @@ using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls;
 
 namespace dTRANS_T07.Tests.GenericUI.DxControls
 {
-    /// <summary>J7: a wizard menu in the display area: its pages as tabs with the wizard navigator's buttons (bound
+    /// <summary>A wizard menu in the display area: its pages as tabs with the wizard navigator's buttons (bound
     /// to virtual variables: pressing one writes its start value), the page pointer variable choosing the page.</summary>
     public class WizardTests
     {

@@ -15,7 +15,7 @@ using ZenbeFen.Frameworks.GenericUI.Presentation.Components;
 
 namespace dTRANS_T07.Tests.GenericUI.Logic
 {
-    /// <summary>J7/J12, J8, J9, J10, J15: the menu manager of the started user interface over the device model's data.</summary>
+    /// <summary>The menu manager of the started user interface over the device model's data.</summary>
     public class MenuManagerTests : IDisposable
     {
         private GenericUIHost _Host;
@@ -45,7 +45,7 @@ namespace dTRANS_T07.Tests.GenericUI.Logic
         }
 
         [Fact]
-        public void J7_J12_TheDeviceMenuBecomesManagedItemsInMenuOrderVisibleByItemValidity()
+        public void TheDeviceMenuBecomesManagedItemsInMenuOrderVisibleByItemValidity()
         {
             EddManagedMenuItem root = Root("OfflineDataAccessPort", EddAccessType.Offline);
 
@@ -69,7 +69,7 @@ namespace dTRANS_T07.Tests.GenericUI.Logic
         }
 
         [Fact]
-        public void J8_AnEditIsCheckedWrittenThroughTheDataAccessOrCancelled()
+        public void AnEditIsCheckedWrittenThroughTheDataAccessOrCancelled()
         {
             EddManagedMenuItem root = Root("OfflineDataAccessPort", EddAccessType.Offline);
             EddVariable lower = ((EddManagedVariableItem)root.ChildItems[3]).Entity;
@@ -97,7 +97,7 @@ namespace dTRANS_T07.Tests.GenericUI.Logic
         }
 
         [Fact]
-        public void J9_ExecuteRunsTheDeviceModelsMethodAndHandsItsResultOn()
+        public void ExecuteRunsTheDeviceModelsMethodAndHandsItsResultOn()
         {
             EddManagedMenuItem root = Root("OnlineDataAccessPort", EddAccessType.Read);
             EddMethod method = root.ChildItems.OfType<EddManagedMethodItem>().Single().Entity;
@@ -113,7 +113,7 @@ namespace dTRANS_T07.Tests.GenericUI.Logic
         }
 
         [Fact]
-        public void J15_TheComponentCollectionFindsAndMovesComponentsByManagedItem()
+        public void TheComponentCollectionFindsAndMovesComponentsByManagedItem()
         {
             EddManagedMenuItem root = Root("OfflineDataAccessPort", EddAccessType.Offline);
             IEddPresentationComponent separator = root.ChildItems[4].CreatePresentation();
@@ -131,7 +131,7 @@ namespace dTRANS_T07.Tests.GenericUI.Logic
         }
 
         [Fact]
-        public void J10_AnImageIsShownWhileOneOfItsParametersIsSelectedWithAValueInItsRanges()
+        public void AnImageIsShownWhileOneOfItsParametersIsSelectedWithAValueInItsRanges()
         {
             EddManagedMenuItem root = Root("OfflineDataAccessPort", EddAccessType.Offline);
             IEddManagedItem imageItem = Assert.IsType<EddManagedImageItem>(root.ChildItems[6]);
@@ -179,7 +179,7 @@ namespace dTRANS_T07.Tests.GenericUI.Logic
         }
 
         [Fact]
-        public void J12_TheNavigationTreeNodesFollowTheMenuItsGroupsAndTheirEntities()
+        public void TheNavigationTreeNodesFollowTheMenuItsGroupsAndTheirEntities()
         {
             EddManagedMenuItem root = Root("OfflineDataAccessPort", EddAccessType.Offline);
             TreeNode tree = new TreeNode(root);

@@ -11,7 +11,7 @@ using System.Drawing;
 
 namespace dTRANS_T07.Tests.GenericUI.Logic
 {
-    /// <summary>J6: the toolbar's items from the GUI configuration (DtmToolBarLogic).</summary>
+    /// <summary>The toolbar's items from the GUI configuration (DtmToolBarLogic).</summary>
     public class ToolBarTests : IDisposable
     {
         private GenericUIHost _Host;
@@ -121,7 +121,7 @@ namespace dTRANS_T07.Tests.GenericUI.Logic
         }
 
         [Fact]
-        public void J6_TheToolBarItemsSectionBecomesComboBoxFunctionSpecialAndHomeButtonsScaledToTheHeight()
+        public void TheToolBarItemsSectionBecomesComboBoxFunctionSpecialAndHomeButtonsScaledToTheHeight()
         {
             ToolBar toolBar = Start();
             Section section = new Section("ToolBarItems", new ConfigurationEntity[]
