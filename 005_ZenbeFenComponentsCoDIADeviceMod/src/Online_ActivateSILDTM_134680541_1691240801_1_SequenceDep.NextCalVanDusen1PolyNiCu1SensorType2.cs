@@ -50,7 +50,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
         default: 
           // Reached once the counter has passed 2, and also on a first call whose counter is not
           // 1.
-          JumpTo(11); 
+          JumpTo(Dependencies.ID_FLOW_SILSelectSensorType2); 
           break; 
       } 
 
@@ -86,7 +86,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
 
         // All actions are complete, jump to the next sequence 
         default: 
-          JumpTo(11); 
+          JumpTo(Dependencies.ID_FLOW_SILSelectSensorType2); 
           break; 
       } 
 

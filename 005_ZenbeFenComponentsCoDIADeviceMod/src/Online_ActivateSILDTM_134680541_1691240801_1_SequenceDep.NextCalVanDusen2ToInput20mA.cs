@@ -28,7 +28,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
         private void JumpToNext_from_SILSelectCalVanDusen2()
 		{
             // "Verify Cal.Van Dusen"
-			JumpTo(PointNumber: 22);
+			JumpTo(PointNumber: Dependencies.ID_FLOW_SILVerifyCalVanDusen2);
 			// Select pages never touch the device. They just move to their matching verify point.
 			return;
 		}
@@ -82,7 +82,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
 					ReadParameter(value, EButtonType.EB_Realize);
 				    return; 
 				 default:
-					JumpTo(PointNumber: 29);
+					JumpTo(PointNumber: Dependencies.ID_FLOW_SILSelectDeviceSettings);
 					return;
 			}
 		}
@@ -91,7 +91,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
         private void JumpToNext_from_SILSelectPolyNiCu2()
 		{
             // "Verify PolyNiCu"
-			JumpTo(PointNumber: 24);
+			JumpTo(PointNumber: Dependencies.ID_FLOW_SILVerifyPolyNiCu2);
 			return;
 		}
 		
@@ -188,7 +188,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
 					((U8DataObject)value4).Value = ((U8DataObject)value3).Value;
 				    return; 
 				 default:
-					JumpTo(PointNumber: 29);
+					JumpTo(PointNumber: Dependencies.ID_FLOW_SILSelectDeviceSettings);
 					return;
 			}
 		}
@@ -197,7 +197,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
         private void JumpToNext_from_SILSelectRjType2()
 		{
             // "Verify Rj_type"
-			JumpTo(PointNumber: 26);
+			JumpTo(PointNumber: Dependencies.ID_FLOW_SILVerifyRjType2);
 			return;
 		}
 		
@@ -238,7 +238,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
 						((FloatDataObject)value).Value = ((FloatDataObject)iDForPartN).Value;
 					    return; 
 					 default:
-						JumpTo(PointNumber: 27);
+						JumpTo(PointNumber: Dependencies.ID_FLOW_SILSelectFixedRjValue2);
 						return;
 				}
 			else
@@ -310,7 +310,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
 						((U8DataObject)value4).Value = ((U8DataObject)value3).Value;
 					    return; 
 					 default:
-						JumpTo(PointNumber: 29);
+						JumpTo(PointNumber: Dependencies.ID_FLOW_SILSelectDeviceSettings);
 						return;
 				}
 		}
@@ -319,7 +319,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
         private void JumpToNext_from_SILSelectFixedRjValue2()
 		{
             // "Verify Fixed Rj value"
-			JumpTo(PointNumber: 28);
+			JumpTo(PointNumber: Dependencies.ID_FLOW_SILVerifyFixedRjValue2);
 			return;
 		}
 		
@@ -327,7 +327,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
         private void JumpToNext_from_SILVerifyFixedRjValue2()
 		{
             // "Select Device Settings"
-			JumpTo(PointNumber: 29);
+			JumpTo(PointNumber: Dependencies.ID_FLOW_SILSelectDeviceSettings);
 			return;
 		}
 		
@@ -335,7 +335,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
         private void JumpToNext_from_SILSelectDeviceSettings()
 		{
             // "Verify Device Settings"
-			JumpTo(PointNumber: 30);
+			JumpTo(PointNumber: Dependencies.ID_FLOW_SILVerifyDeviceSettings);
 			return;
 		}
 		
@@ -358,7 +358,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
 					((FloatDataObject)analogOut0mASet).Value = ((FloatDataObject)analogOut0mAFloat).Value;
 				    return; 
 				 default:
-					JumpTo(PointNumber: 31);
+					JumpTo(PointNumber: Dependencies.ID_FLOW_SILSelectInput04mA);
 					return;
 			}
 		}
@@ -367,7 +367,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
         private void JumpToNext_from_SILSelectInput04mA()
 		{
             // "Verify Input 4..20mA"
-			JumpTo(PointNumber: 32);
+			JumpTo(PointNumber: Dependencies.ID_FLOW_SILVerifyInput04mA);
 			return;
 		}
 		
@@ -400,7 +400,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
 					((U8DataObject)analogInSimuUnit).Value = ((U8DataObject)analogInSimuUnitVal).Value;
 				    return; 
 				 default:
-					JumpTo(PointNumber: 33);
+					JumpTo(PointNumber: Dependencies.ID_FLOW_SILSelectInput20mA);
 					return;
 			}
 		}
@@ -410,7 +410,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
 		{
 			// Unlike the other select pages, this one has no label comment. It always jumps to
 			// point 34.
-			JumpTo(PointNumber: 34);
+			JumpTo(PointNumber: Dependencies.ID_FLOW_SILVerifyInput20mA);
 			return;
 		}
 		#endregion

@@ -139,7 +139,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
                     // spot: loopBlock`55
                     default:
                         // spot: loopExit of loopBlock`55
-                        JumpTo(0x27);
+                        JumpTo(Dependencies.ID_FLOW_SILSelectSilDeviceSettings);
                         return;
                 }
             }
@@ -161,7 +161,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
                     // spot: loopBlock`55
                     default:
                         // spot: loopExit of loopBlock`55
-                        JumpTo(0x23);
+                        JumpTo(Dependencies.ID_FLOW_SILSelectDriftMode);
                         return;
                 }
             }
@@ -172,7 +172,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
         /// </summary>
         private void JumpToNext_from_SILSelectDriftMode()
         {
-            JumpTo(0x24);
+            JumpTo(Dependencies.ID_FLOW_SILVerifyDriftMode);
         }
 
         /// <summary>
@@ -281,7 +281,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
                     // spot: loopBlock`98
                     default:
                         // spot: loopExit of loopBlock`98
-                        JumpTo(0x27);
+                        JumpTo(Dependencies.ID_FLOW_SILSelectSilDeviceSettings);
                         return;
                 }
             }
@@ -328,7 +328,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
                     // spot: loopBlock`98
                     default:
                         // spot: loopExit of loopBlock`98
-                        JumpTo(0x25);
+                        JumpTo(Dependencies.ID_FLOW_SILSelectDriftSettings);
                         return;
                 }
             }
@@ -339,7 +339,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
         /// </summary>
         private void JumpToNext_from_SILSelectDriftSettings()
         {
-            JumpTo(0x26);
+            JumpTo(Dependencies.ID_FLOW_SILVerifyDriftSettings);
         }
 
         /// <summary>
@@ -376,7 +376,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
                     return;
                 default:
                     // spot: 144, goto JumpTo_SILSelectSilDeviceSettings
-                    JumpTo(0x27);
+                    JumpTo(Dependencies.ID_FLOW_SILSelectSilDeviceSettings);
                     return;
             }
         }
@@ -386,7 +386,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
         /// </summary>
         private void JumpToNext_from_SILSelectSilDeviceSettings()
         {
-            JumpTo(0x28);
+            JumpTo(Dependencies.ID_FLOW_SILVerifySilDeviceSettings);
         }
 
         /// <summary>
@@ -394,14 +394,14 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
         /// </summary>
         private void JumpToNext_from_SILVerifySilDeviceSettings()
         {
-            JumpTo(0x29);
+            JumpTo(Dependencies.ID_FLOW_SILSummaryFixedSRPs);
         }
         /// <summary>
         /// Nothing is read or written; this page always continues to 0x2a.
         /// </summary>
         private void JumpToNext_from_SILSummaryFixedSRPs()
         {
-            JumpTo(0x2a);
+            JumpTo(Dependencies.ID_FLOW_SILStepSummaryUserSRPs);
         }
 
         /// <summary>

@@ -23,7 +23,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
 		{
 			// Moves the sequence straight to step 16 and skips the steps in between. This is the
 			// method the mapping names for source index 1 having the value true.
-			JumpTo(16);
+			JumpTo(Dependencies.ID_FLOW_SILVerifyFixedRjValue1);
 		}
 	}
 }

@@ -22,7 +22,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07 {
         /// </summary>
         private void JumpToNext_from_SILSelectRjType1() {
             // 14 is the index of the target step in this sequence.
-            JumpTo(14);
+            JumpTo(Dependencies.ID_FLOW_SILVerifyRjType1);
         }
 
     }

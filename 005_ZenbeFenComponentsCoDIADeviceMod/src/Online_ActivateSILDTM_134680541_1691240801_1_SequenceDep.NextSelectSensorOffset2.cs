@@ -15,7 +15,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
         {                                             
             // Always targets step 18; if the sequence's steps are renumbered, this index must be
             // updated or the sequence will resume at the wrong step.
-            this.JumpTo(18); 
+            this.JumpTo(Dependencies.ID_FLOW_SILVerifySensorOffset2); 
         }
     }
 }

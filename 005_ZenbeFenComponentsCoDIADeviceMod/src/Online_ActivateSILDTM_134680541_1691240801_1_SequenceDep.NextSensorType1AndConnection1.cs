@@ -60,7 +60,7 @@ public partial class Online_ActivateSILDTM_134680541_1691240801_1_SequenceDep : 
 				temp.Value = rTD.Value;
 				break;
 			default:
-				JumpTo((ushort)5);
+				JumpTo(Dependencies.ID_FLOW_SILSelectSensorConnection1);
 				break;
 			}
 		}
@@ -221,7 +221,7 @@ public partial class Online_ActivateSILDTM_134680541_1691240801_1_SequenceDep : 
 				sensorConnection1.Value = dummyGlobalVariable1_SensorConnection12.Value;
 				break;
 			default:
-				JumpTo((ushort)11);
+				JumpTo(Dependencies.ID_FLOW_SILSelectSensorType2);
 				break;
 			}
 		}
@@ -229,6 +229,6 @@ public partial class Online_ActivateSILDTM_134680541_1691240801_1_SequenceDep : 
 
 	private void JumpToNext_from_SILSelectSensorConnection1()
 	{
-		JumpTo((ushort)6);
+		JumpTo(Dependencies.ID_FLOW_SILVerifySensorConnection1);
 	}
 }

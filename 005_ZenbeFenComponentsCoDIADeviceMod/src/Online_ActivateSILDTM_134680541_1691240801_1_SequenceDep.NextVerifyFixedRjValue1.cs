@@ -357,7 +357,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
                     default:
                         // Once the counter passes 51, the sequence hands over to step 0x1D. The
                         // counter is not reset here.
-                        JumpTo(0x1D);
+                        JumpTo(Dependencies.ID_FLOW_SILSelectDeviceSettings);
                         return;
                 }
             }
@@ -381,7 +381,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
                 default:
                     // After two steps the short path hands over to step 0x11, which is a different
                     // target from the 251 path.
-                    JumpTo(0x11);
+                    JumpTo(Dependencies.ID_FLOW_SILSelectSensorOffset2);
                     return;
             };
         }

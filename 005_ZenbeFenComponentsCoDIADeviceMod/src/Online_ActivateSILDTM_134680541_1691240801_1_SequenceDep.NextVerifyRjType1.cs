@@ -92,7 +92,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
                     default:
                 		// This is reached only when the counter is 3 or higher, and also when it
                 		// is 0 or negative.
-                		JumpTo(15);
+                		JumpTo(Dependencies.ID_FLOW_SILSelectFixedRjValue1);
                         break;
                 }
             }
@@ -344,7 +344,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
                     default:
                 		// This branch ends at step 29. The other two branches end at steps 15 and
                 		// 17.
-                		JumpTo(29);
+                		JumpTo(Dependencies.ID_FLOW_SILSelectDeviceSettings);
                         break;
                 }
             }
@@ -387,7 +387,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
                         _WindowRangeSetting1_.Value = _OperatingMode2__SensorUpperLimit_.Value;
                 		break;
                     default:
-                		JumpTo(17);
+                		JumpTo(Dependencies.ID_FLOW_SILSelectSensorOffset2);
                         break;
                 }
             }

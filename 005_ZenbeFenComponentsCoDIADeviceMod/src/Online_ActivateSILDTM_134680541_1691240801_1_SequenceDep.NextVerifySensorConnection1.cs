@@ -128,7 +128,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
                         // nothing to the device. It leaves to step 7 once all twelve cases have
                         // run. A counter at 0 or any other value outside 1 to 12 also lands here
                         // and jumps straight away.
-                        JumpTo(7);
+                        JumpTo(Dependencies.ID_FLOW_SILSelectCalVanDusen1);
                         break;
                 };
             }
@@ -254,7 +254,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
                         // Each sensor branch leaves to a different step: 7, 9, 11 or 46. Changing
                         // the number of cases in a branch changes only when the jump happens, not
                         // where it goes.
-                        JumpTo(9);
+                        JumpTo(Dependencies.ID_FLOW_SILSelectPolyNiCu1);
                         break;
                 };
 
@@ -402,7 +402,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
                         CH1_ST2.Value = CH1_LS.Value;
                         break;
                     default:
-                        JumpTo(11);
+                        JumpTo(Dependencies.ID_FLOW_SILSelectSensorType2);
                         break;
                 };
             }

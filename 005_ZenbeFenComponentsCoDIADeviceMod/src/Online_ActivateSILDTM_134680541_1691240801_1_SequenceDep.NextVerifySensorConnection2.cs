@@ -123,7 +123,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
       else
       {
          // Reached on the call after step 8, once all four read-and-copy pairs have finished.
-         JumpTo(21);
+         JumpTo(Dependencies.ID_FLOW_SILSelectCalVanDusen2);
       }
    }
    else if((loc_2.Value == 247) || (loc_2.Value == 240))
@@ -208,7 +208,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
       }
       else
       {
-         JumpTo(23);
+         JumpTo(Dependencies.ID_FLOW_SILSelectPolyNiCu2);
       }
    }
    else 
@@ -456,7 +456,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
       else
       {
          // Reached on the call after step 45. The next call jumps to step 29.
-         JumpTo(29);
+         JumpTo(Dependencies.ID_FLOW_SILSelectDeviceSettings);
       }
    }
                                                 

@@ -169,7 +169,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
                 default:
                   // Counter 18 or above ends this branch at sequence step 21. The target differs
                   // from the other branches (23, 29, 25), so each branch resumes at its own place.
-                  JumpTo(21);
+                  JumpTo(Dependencies.ID_FLOW_SILSelectCalVanDusen2);
                   return;
               }
             }
@@ -297,7 +297,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
                     return;
                   default:
                     // Counter 28 or above ends this branch at sequence step 23.
-                    JumpTo(23);
+                    JumpTo(Dependencies.ID_FLOW_SILSelectPolyNiCu2);
                     return;
                 }
               }
@@ -513,7 +513,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
                     atomicISSWUncertainity.Value = atomicISSWQuality.Value;
                     return;
                   default:
-                    JumpTo(29);
+                    JumpTo(Dependencies.ID_FLOW_SILSelectDeviceSettings);
                     return;
                 }
               }
@@ -668,7 +668,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07
                 return;
               default:
                 // Counter 35 or above ends this branch at sequence step 25.
-                JumpTo(25);
+                JumpTo(Dependencies.ID_FLOW_SILSelectRjType2);
                 return;
             }
           }

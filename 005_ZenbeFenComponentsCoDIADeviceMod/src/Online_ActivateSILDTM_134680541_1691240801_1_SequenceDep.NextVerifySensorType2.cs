@@ -90,7 +90,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07 {
                             TempSequenceCounterIn_SM.Value = SequenceCounterIn_SM.Value;
                             break;
                         default:
-                            base.JumpTo(((ushort)(13)));
+                            base.JumpTo(Dependencies.ID_FLOW_SILSelectRjType1);
                             break;
                     }
                 }
@@ -365,7 +365,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07 {
                         default:
                             // This is reached on the 58th call, or right away if the counter is
                             // outside 1..57 when the method is entered.
-                            base.JumpTo(((ushort)(29)));
+                            base.JumpTo(Dependencies.ID_FLOW_SILSelectDeviceSettings);
                             break;
                     }
                 }
@@ -390,12 +390,12 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07 {
                         default:
                             // This is reached on the third call, or when the counter is outside
                             // 1..2 on entry.
-                            base.JumpTo(((ushort)(5)));
+                            base.JumpTo(Dependencies.ID_FLOW_SILSelectSensorConnection1);
                             break;
                     }
                     // This statement sits outside the switch, so it runs on every call through
                     // this branch, after whichever case ran.
-                    base.JumpTo(((ushort)(13)));
+                    base.JumpTo(Dependencies.ID_FLOW_SILSelectRjType1);
                 }
                 else {
                     // This is the short path. It makes the same first SILActivation write and
@@ -456,7 +456,7 @@ namespace ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07 {
                         default:
                             // This is reached on the 11th call, or when the counter is outside
                             // 1..10 on entry.
-                            base.JumpTo(((ushort)(17)));
+                            base.JumpTo(Dependencies.ID_FLOW_SILSelectSensorOffset2);
                             break;
                     }
                 }
