@@ -58,7 +58,7 @@ namespace ZenbeFen.PrintUtility.Transformation
             // Transform XSL
             StringWriter stringWriter = new StringWriter();
             XmlWriter writer = new XmlTextWriter(stringWriter);
-            myXslTransform.Transform((IXPathNavigable)xdoc, null, writer, null);
+            myXslTransform.Transform(xdoc, null, writer, null);
             return stringWriter.ToString();
         }
 
