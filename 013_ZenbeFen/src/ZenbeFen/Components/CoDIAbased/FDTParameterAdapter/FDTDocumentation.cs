@@ -212,7 +212,7 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter {
             }
 
             private bool UseInchDisplayFormat(LocalizedString unit, IResourceManager manager, CoDIAValue value) {
-                // see PR #87897: some devices return an inch unit for float variables. Workaround: such values
+                // some devices return an inch unit for float variables. Workaround: such values
                 // are printed in inch notation and the unit itself is suppressed.
 
                 bool isInch = false;
@@ -285,12 +285,10 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter {
                     value = PrintInch(_Unit.Value, manager, Val);
                 }
                 else if (DisplayFormat != null) {
-                    // PR #39
                     // Do not use ValueHelper.AnsiPrintf directly, because in contrast to Enumeration and BitEnumeration any exception thrown by BoxedValue is caught in AnsiPrintf !
                     if (DisplayFormat.Value != String.Empty) {
                         string displayFormat = DisplayFormat.Value;
-                        // PR #71878
-                        //    some devices return "8.3f" instead of "%8.3f" as display format
+                        // some devices return "8.3f" instead of "%8.3f" as display format
                         if (displayFormat.Substring(0,1) != "%") {
                             displayFormat = "%" + displayFormat;
                         }
