@@ -197,17 +197,17 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter {
             /// The result is a byte count: 4 for 32-bit, 2 for 16-bit and 1 for 8-bit integer
             /// values, and 0 for any other value type, floats included.
             /// </summary>
-            public uint Bitlen {
+            public uint ByteLength {
                 get {
-                    uint bitlen;
-                    if      (Val is IU32DataType) bitlen = 4;
-                    else if (Val is II32DataType) bitlen = 4;
-                    else if (Val is IU16DataType) bitlen = 2;
-                    else if (Val is II16DataType) bitlen = 2;
-                    else if (Val is IU8DataType ) bitlen = 1;
-                    else if (Val is II8DataType ) bitlen = 1;
-                    else bitlen = 0;
-                    return bitlen;
+                    uint byteLength;
+                    if      (Val is IU32DataType) byteLength = 4;
+                    else if (Val is II32DataType) byteLength = 4;
+                    else if (Val is IU16DataType) byteLength = 2;
+                    else if (Val is II16DataType) byteLength = 2;
+                    else if (Val is IU8DataType ) byteLength = 1;
+                    else if (Val is II8DataType ) byteLength = 1;
+                    else byteLength = 0;
+                    return byteLength;
                 }
             }
 
@@ -361,7 +361,7 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter {
                 }
 
                 String value = GetValue(resources);
-                XMLDocument doc = builder.GetDocument(Schema, new FDTVariantParameters(Basetype, Bitlen, GetVariantValue(resources, builder), GetDisplayFormat(), GetAvailableValues(resources, builder)));
+                XMLDocument doc = builder.GetDocument(Schema, new FDTVariantParameters(Basetype, ByteLength, GetVariantValue(resources, builder), GetDisplayFormat(), GetAvailableValues(resources, builder)));
                 // When the chosen schema yields no document, as with an empty schema name, the
                 // formatted value is shown through the display template instead.
                 if (doc == null)

@@ -70,10 +70,9 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
   class FDTVariantParameters : XMLDocumentEscapeParameters
   {
     /// <summary>
-    /// Despite the method's name, the output attribute is byteLength; a value of 0 leaves the
-    /// attribute out, e.g. 16 gives byteLength="16".
+    /// A value of 0 leaves the byteLength attribute out, e.g. 16 gives byteLength="16".
     /// </summary>
-    String BitLength(uint argument)
+    String ByteLength(uint argument)
     {
       if (argument != 0)
       {
@@ -82,10 +81,10 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter
       return null;
     }
 
-    internal FDTVariantParameters(String type, uint bitlen, String display, String format, XMLDocument[] list)
+    internal FDTVariantParameters(String type, uint byteLength, String display, String format, XMLDocument[] list)
     {
       AddParameter("$(Type)", type);
-      AddParameter("$(Length)", BitLength(bitlen));
+      AddParameter("$(Length)", ByteLength(byteLength));
       AddParameter("$(Format)", Escape(format));
       // The display value comes escaped, or as the entry XML of an enumeration, and goes in as given.
       AddParameter("$(Value)", display);
