@@ -583,11 +583,11 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
             XmlNode userDefinedBusNode, cipNodeNode, cipNodeIDNode, node;
             XmlSerializer serializer;
             string src;
-            CIPNodeID node2;
+            CIPNodeID cipNodeID;
 
             if (context.ExecutionPosition != 0) {
                 // pop local variables
-                node2 = (CIPNodeID)context.PopObject();
+                cipNodeID = (CIPNodeID)context.PopObject();
                 src = (string)context.PopObject();
                 serializer = (XmlSerializer)context.PopObject();
                 node = (XmlNode)context.PopObject();
@@ -619,11 +619,11 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
                 cipNodeIDNode = null;
                 // Every CIPNode under UserDefinedBus is searched. The first CIPNodeID found is
                 // used, and any further ones are only logged.
-                foreach (XmlNode node1 in userDefinedBusNode.ChildNodes)
+                foreach (XmlNode childNode in userDefinedBusNode.ChildNodes)
                 {
-                    if (node1.LocalName == "CIPNode")
+                    if (childNode.LocalName == "CIPNode")
                     {
-                        foreach (XmlNode theNodeID in node1.ChildNodes)
+                        foreach (XmlNode theNodeID in childNode.ChildNodes)
                         {
                             if (theNodeID.LocalName == "CIPNodeID")
                             {
@@ -646,10 +646,10 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
                     // used.
                     serializer = new XmlSerializer(typeof(CIPNodeID), "");
                     src = cipNodeIDNode.OuterXml;
-                    node2 = Deserialize(serializer, src) as CIPNodeID;
+                    cipNodeID = Deserialize(serializer, src) as CIPNodeID;
                     // The whole CIPPath is replaced by one built from the received node ID, so
                     // later calls to GetCIPNodeID return the host's addressing.
-                    _datasetContainer.CIPPath.Value = new CIPPath(node2);
+                    _datasetContainer.CIPPath.Value = new CIPPath(cipNodeID);
                 }
                 else
                 {
@@ -767,11 +767,11 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
 
 			CoDIAException coDIAException;
 			string memoryParams;
-			string str2;
+			string assemblyName;
 			EDSAssembly assembly;
 			AssemblyMember[] assemblyMemberContainers;
 			int j;
-			string str3;
+			string name;
             EDSParam edsParam;
 
             FDTChannel channel;
@@ -794,11 +794,11 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
 				versionInformation = (ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.XmlSchemaContainer.FdtDataTypesSchemaContainer.VersionInformation)context.PopObject();
 				channel = (FDTChannel)context.PopObject();
                 edsParam = (EDSParam)context.PopObject();
-				str3 = (string)context.PopObject();
+				name = (string)context.PopObject();
 				j = (int)context.PopObject();
 				assemblyMemberContainers = (AssemblyMember[])context.PopObject();
 				assembly = (EDSAssembly)context.PopObject();
-				str2 = (string)context.PopObject();
+				assemblyName = (string)context.PopObject();
 				memoryParams = (string)context.PopObject();
 				coDIAException = (CoDIAException)context.PopObject();
 			}
@@ -812,8 +812,8 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
 			memoryParams = string.Empty;
 
 			if (dtmChannel != null) {
-				str2 = dtmChannel.Identifier;
-				assembly = _EDSFile.GetAssembly(str2);
+				assemblyName = dtmChannel.Identifier;
+				assembly = _EDSFile.GetAssembly(assemblyName);
 				if (assembly != null) {
 					#region Assembly member
 
@@ -839,11 +839,11 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
 
 								case EDSAssemblyMember.eValueType.EDSParam: {
 										//get the path of the parameter
-										str3 = assembly.Members[j].Value;
-										edsParam = _EDSFile.GetParameter(str3);
+										name = assembly.Members[j].Value;
+										edsParam = _EDSFile.GetParameter(name);
 										// Every parameter referenced by an assembly member must
 										// exist in the EDS.
-										DbC.Require(this, edsParam != null, "Parameter not found in EDS: " + str3);
+										DbC.Require(this, edsParam != null, "Parameter not found in EDS: " + name);
                                         assemblyMemberContainers[j] = new AssemblyMember((uint)j, assembly.Members[j].Size,
                                             new CIPObjectAddress(new HexAddress(edsParam.LinkPath.Replace(" ", ""))));
                                         break;
@@ -864,12 +864,12 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
 
 					#region Channel
 
-					str3 = assembly.Name;
-                    string str5 = assembly.Descriptor;
-					bool boiolianSigned = false;
+					name = assembly.Name;
+                    string descriptor = assembly.Descriptor;
+					bool protectedByChannelAssignment = false;
                     int num4 = 12;
                     // The assembly size is cast to a byte, so any size above 255 wraps around.
-                    byte num5 = (byte)assembly.Size;
+                    byte assemblySize = (byte)assembly.Size;
 					int num6 = 0;
 					string abbreviation = "xxx";
 					string description = "xy";
@@ -880,8 +880,8 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
                     SemanticInformation[] semanticInformationContainer = semanticInformation;
                     service = new Service[] { new Service(0x12) };
 
-                    channel = new FDTChannel(str3, str5, boiolianSigned, (ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.XmlSchemaContainer.FdtDataTypesSchemaContainer.dataType)num4,
-                        num5, (ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.XmlSchemaContainer.FdtDataTypesSchemaContainer.signalType)num6, abbreviation, description, semanticInformationContainer,
+                    channel = new FDTChannel(name, descriptor, protectedByChannelAssignment, (ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.XmlSchemaContainer.FdtDataTypesSchemaContainer.dataType)num4,
+                        assemblySize, (ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.XmlSchemaContainer.FdtDataTypesSchemaContainer.signalType)num6, abbreviation, description, semanticInformationContainer,
                         new ServiceSet(service), new CIPObjectAddress(new HexAddress(assembly.Path.ValueAsBinHex)), new AssemblyMembers(assemblyMemberContainers));
                     #endregion
 
@@ -901,8 +901,8 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
 					#endregion
 				}
 				else {
-					Log.Error(this, "Cannot find assembly: " + str2);
-					coDIAException = new InvalidParameterException("EDSAssembly not defined: " + str2);
+					Log.Error(this, "Cannot find assembly: " + assemblyName);
+					coDIAException = new InvalidParameterException("EDSAssembly not defined: " + assemblyName);
 				}
 			}
 			else {
