@@ -867,10 +867,8 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
 					name = assembly.Name;
                     string descriptor = assembly.Descriptor;
 					bool protectedByChannelAssignment = false;
-                    int num4 = 12;
                     // The assembly size is cast to a byte, so any size above 255 wraps around.
                     byte assemblySize = (byte)assembly.Size;
-					int num6 = 0;
 					string abbreviation = "xxx";
 					string description = "xy";
                     // The channel identity fields and semantic information here are fixed and do
@@ -880,8 +878,8 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
                     SemanticInformation[] semanticInformationContainer = semanticInformation;
                     service = new Service[] { new Service(0x12) };
 
-                    channel = new FDTChannel(name, descriptor, protectedByChannelAssignment, (ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.XmlSchemaContainer.FdtDataTypesSchemaContainer.dataType)num4,
-                        assemblySize, (ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.XmlSchemaContainer.FdtDataTypesSchemaContainer.signalType)num6, abbreviation, description, semanticInformationContainer,
+                    channel = new FDTChannel(name, descriptor, protectedByChannelAssignment, ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.XmlSchemaContainer.FdtDataTypesSchemaContainer.dataType.hexString,
+                        assemblySize, ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.XmlSchemaContainer.FdtDataTypesSchemaContainer.signalType.input, abbreviation, description, semanticInformationContainer,
                         new ServiceSet(service), new CIPObjectAddress(new HexAddress(assembly.Path.ValueAsBinHex)), new AssemblyMembers(assemblyMemberContainers));
                     #endregion
 
