@@ -875,11 +875,10 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.ProvidedService.Pro
                     // not depend on the assembly. Only name, descriptor, size, path and members
                     // come from the EDS.
                     semanticInformation = new SemanticInformation[] { new SemanticInformation("FDT_CIP", "CLASS4.INSTANCE605.ATTRIBUTE3") };
-                    SemanticInformation[] semanticInformationContainer = semanticInformation;
                     service = new Service[] { new Service(0x12) };
 
                     channel = new FDTChannel(name, descriptor, protectedByChannelAssignment, ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.XmlSchemaContainer.FdtDataTypesSchemaContainer.dataType.hexString,
-                        assemblySize, ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.XmlSchemaContainer.FdtDataTypesSchemaContainer.signalType.input, abbreviation, description, semanticInformationContainer,
+                        assemblySize, ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.XmlSchemaContainer.FdtDataTypesSchemaContainer.signalType.input, abbreviation, description, semanticInformation,
                         new ServiceSet(service), new CIPObjectAddress(new HexAddress(assembly.Path.ValueAsBinHex)), new AssemblyMembers(assemblyMemberContainers));
                     #endregion
 
