@@ -41,10 +41,10 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter.Basics.DataAccessUs
             //Assign to us just what we are told to, within the limits of the underlying base class.
             StringValue cast = val as StringValue;
             // A localized string is accepted and reduced to its default text.
-            LocalizedStringValue cast1 = val as LocalizedStringValue;
-            if (cast == null && cast1 != null)
+            LocalizedStringValue localizedCast = val as LocalizedStringValue;
+            if (cast == null && localizedCast != null)
             {
-                cast = new StringValue(cast1.DefaultText);
+                cast = new StringValue(localizedCast.DefaultText);
             }
             // Any other type fails the assertion; Value is assigned whether or not the check
             // passes.
