@@ -81,16 +81,16 @@ namespace System.Utilities
         {
             // Alias and reader arrays are matched by position; a null reader is skipped but still
             // uses up its alias.
-            XmlSchemaCollection schematan = new XmlSchemaCollection();
+            XmlSchemaCollection schemaCollection = new XmlSchemaCollection();
             uint i = 0;
             // Each element is taken as an XmlReader, so any XmlReader subtype is accepted here.
             foreach (XmlReader schemaReader in schemas)
             {
                 string schemaAlias = alias[i++];
                 if (schemaReader != null)
-                    schematan.Add(schemaAlias, schemaReader);
+                    schemaCollection.Add(schemaAlias, schemaReader);
             }
-            return this.Validate(type, schematan);
+            return this.Validate(type, schemaCollection);
         }
 
         /// <summary>
