@@ -26,7 +26,7 @@ namespace RENVENIA.UploadDownloadManagerBO
 {
     /// <summary>
     /// The bodies of Initialize, DTMSpecificDownload and ValidateLastUDLStatus, whose generated
-    /// wrappers are in UploadDownloadManager.RestoreHeaderOptionsAndConfirmDownload.cs, .6.cs and UploadDownloadManagerBO_Partial_Sequences_EH.cs.
+    /// wrappers are in UploadDownloadManager.RestoreHeaderOptionsAndConfirmDownload.cs, .DTMSpecificDownloadWrapper.cs and UploadDownloadManagerBO_Partial_Sequences_EH.cs.
     /// </summary>
     public partial class UploadDownloadManager
     {
