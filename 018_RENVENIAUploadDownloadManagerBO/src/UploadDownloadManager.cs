@@ -162,7 +162,7 @@ namespace RENVENIA.UploadDownloadManagerBO
         /// parked through Wait_ShutDown and the sequence yields, so teardown never runs underneath
         /// a running upload, download or function.
         /// </summary>
-#if SEQUENCE_SOURCE_FORM // expanded in UploadDownloadManager.10.cs
+#if SEQUENCE_SOURCE_FORM // expanded in UploadDownloadManager.ShutDownAndStartFunction.cs
         [Sequence()]
         [SynchronousExecutionAllowed]
         protected override void Sequence_ShutDown(SequenceContext context)
@@ -492,7 +492,7 @@ namespace RENVENIA.UploadDownloadManagerBO
         /// Checks whether the requested function may start, then runs it as a child sequence. Save,
         /// Restore and the FDT transfers need an Idle manager.
         /// </summary>
-#if SEQUENCE_SOURCE_FORM // expanded in UploadDownloadManager.10.cs
+#if SEQUENCE_SOURCE_FORM // expanded in UploadDownloadManager.ShutDownAndStartFunction.cs
         [Sequence()]
         public void Sequence_StartFunction(SequenceContext context,
                                         Function startFunction,
