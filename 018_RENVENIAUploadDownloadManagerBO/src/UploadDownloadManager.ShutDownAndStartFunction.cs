@@ -26,10 +26,8 @@ using RENVENIA.UploadDownloadManagerBO.Services;
 namespace RENVENIA.UploadDownloadManagerBO
 {
     /// <summary>
-    /// The sequences of the UploadDownloadManager whose generated form is not in the repository:
-    /// ShutDown and StartFunction (source form in UploadDownloadManager.cs), FDTUpload and
-    /// FDTDownload (source form in RENVENIA.UploadDownloadManagerBO.cs), and the bodies of
-    /// Initialize, DTMSpecificDownload and ValidateLastUDLStatus, expanded in the generated form.
+    /// The sequences ShutDown and StartFunction, whose generated form is not in the repository,
+    /// expanded in the generated form from their source form in UploadDownloadManager.cs.
     /// </summary>
     public partial class UploadDownloadManager
     {
