@@ -169,7 +169,7 @@ namespace ZenbeFen.Components.CoDIAbased.RENVENIA.AboutBoxDialog
 
             // The module config has to be set before localization, since the panel reads it during
             // initialization.
-            this._MainContentPanel.SetModuleConfig(((CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules.AbstractPort)controlPort).ModuleConfig);
+            this._MainContentPanel.SetModuleConfig(controlPort.ModuleConfig);
 
             this._MainContentPanel.InitializeLocalization(_DtmBridge.ResourceManager, _DtmBridge.ServiceManager.DataAccessService.Server);
 
