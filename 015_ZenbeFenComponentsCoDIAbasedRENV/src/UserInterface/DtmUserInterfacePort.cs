@@ -82,9 +82,7 @@ namespace ZenbeFen.Components.CoDIAbased.RENVENIA.AboutBoxDialog.UserInterface
 
         public override IAbstractClient GetServiceClient(string portAliasName, Type requestedService)
         {
-            IAbstractClient abstractClient = null;
-            abstractClient = base.GetServiceClient(portAliasName, requestedService);
-            return abstractClient;
+            return base.GetServiceClient(portAliasName, requestedService);
         }
 
         #endregion overrides
