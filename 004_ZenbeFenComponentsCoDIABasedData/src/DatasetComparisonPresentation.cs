@@ -164,8 +164,7 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.GUI
             //
             //_CompareGuiPanel
             //
-            object instance = new ComparisonDxPanel.CompareMainPanelDx(_synchronizeInvoke);
-            _CompareGuiPanel = (instance as Control);
+            _CompareGuiPanel = new ComparisonDxPanel.CompareMainPanelDx(_synchronizeInvoke);
             SuspendLayout();
             _CompareGuiPanel.Name = "CompareGuiPanel";
 
