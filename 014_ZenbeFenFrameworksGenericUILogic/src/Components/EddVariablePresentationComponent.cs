@@ -1097,11 +1097,10 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
 
                     if( this.Editor is IEddVariableTextValueEditor )
                     {
-                        // Read-only editors always show the display format (the flag is Select's
-                        // preferDisplayFormat). Editable ones show it only when edit-format
-                        // validation is on, and the edit format otherwise.
-                        bool useEditFormat = this.Editor.ReadOnly || this.Settings.UseEditFormatValidation;
-                        string variableValueFormat = EddVariableFormat.Select( this.Entity, useEditFormat, this.DtmBridge.GuiConfiguration.ParameterPresentationSettings );
+                        // Read-only editors always show the display format. Editable ones show it
+                        // only when edit-format validation is on, and the edit format otherwise.
+                        bool preferDisplayFormat = this.Editor.ReadOnly || this.Settings.UseEditFormatValidation;
+                        string variableValueFormat = EddVariableFormat.Select( this.Entity, preferDisplayFormat, this.DtmBridge.GuiConfiguration.ParameterPresentationSettings );
 
                         this.Editor.Value = this.Entity.VariableValue.Convert.ToString( variableValueFormat );
                     }
@@ -1132,8 +1131,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
                     if( this.Editor is IEddVariableTextValueEditor )
                     {
                         this.SetState( EddVariableComponentStates.EntityValueChanged, false );
-                        bool useEditFormat = this.Editor.ReadOnly || this.Settings.UseEditFormatValidation;
-                        string variableValueFormat =  EddVariableFormat.Select( this.Entity, useEditFormat, this.DtmBridge.GuiConfiguration.ParameterPresentationSettings );
+                        bool preferDisplayFormat = this.Editor.ReadOnly || this.Settings.UseEditFormatValidation;
+                        string variableValueFormat =  EddVariableFormat.Select( this.Entity, preferDisplayFormat, this.DtmBridge.GuiConfiguration.ParameterPresentationSettings );
 
                         this.Editor.Value = this.Entity.VariableValue.Convert.ToString( variableValueFormat );
                     }
