@@ -372,13 +372,13 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Controls
 		{
 			DbC.RequireParameterNotNull(this,msg);
 			DbC.RequireParameterNotNull(this,msg.Items);
-			foreach (IGuiBarItem noob in msg.Items)
+			foreach (IGuiBarItem item in msg.Items)
 			{
 				// Membership is checked before adding, so the same item sent twice appears only
 				// once.
-				if (!Items.Contains(noob))
+				if (!Items.Contains(item))
 				{
-					this.Items.Add(noob);
+					this.Items.Add(item);
 				}
 			}
 		}
