@@ -420,7 +420,6 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Controls
                                             {
                                                 while (itemScaler != null)
                                                 {
-                                                    IEddManagedMenuItem itemScaler2 = itemScaler;
                                                     IEddManagedMenuItem itemScalerParent = itemScaler.ParentItem as IEddManagedMenuItem;
                                                     // A wizard chain reaching an item with no menu
                                                     // parent selects that item.
@@ -430,7 +429,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Controls
                                                     }
                                                     else
                                                     {
-                                                        this.SelectedNavigationTree.SelectedItem = itemScaler2;
+                                                        this.SelectedNavigationTree.SelectedItem = itemScaler;
                                                         done = true;
                                                         break; //Exit the first cycle
                                                     }
