@@ -64,7 +64,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
                 {
                     // Detach the handlers before dropping the reference, so the memo edit no
                     // longer calls back into this panel. The button has no handlers attached here.
-                    textBox.SizeChanged -= textBox_SizeChanged_1;
+                    textBox.SizeChanged -= textBox_SizeChanged;
                     textBox.OnEnterKey -= textBox_OnEnterKey;
                     // After this, TextBox returns null, and a later size change or Enter key
                     // cannot reach this panel through the removed handlers.
@@ -108,7 +108,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
             this.textBox.Properties.ScrollBars = System.Windows.Forms.ScrollBars.None;
             this.textBox.Size = new System.Drawing.Size(152, 152);
             this.textBox.TabIndex = 0;
-            this.textBox.SizeChanged += new EventHandler(textBox_SizeChanged_1);
+            this.textBox.SizeChanged += new EventHandler(textBox_SizeChanged);
             this.textBox.Properties.ReadOnly = true;
             this.textBox.Properties.Appearance.BackColor = System.Drawing.SystemColors.Control;
             this.textBox.OnEnterKey += new GuiMemoEdit.EnterKeyDelegate(textBox_OnEnterKey);
@@ -168,7 +168,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
             }
         }
 
-        private void textBox_SizeChanged_1(object sender, EventArgs e)
+        private void textBox_SizeChanged(object sender, EventArgs e)
         {
             // Puts the button's bottom-right corner on the text box's bottom-right corner. For
             // example, a text box at (0,0) sized 152x152 and a button sized 152x18 give (0,134).
