@@ -29,7 +29,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
         private bool _Visible;
         private readonly string _NodeKind;
 
-        private static string GetStateName2(int imageIndex)
+        private static string GetStateName(int imageIndex)
         {
             return ((EddEntityStatus)imageIndex).ToString();
         }
