@@ -53,7 +53,6 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
             remove { _EvLockedChanged -= value; }
         }
 
-        // begin bug 25587
         private const int c_Start = 0;
 
         private EventHandler        _EvLockedChanged;
@@ -67,7 +66,6 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
         private EddVariable         _DataSourceVariable;
         private string              _statusHelp;
         private EventHandler        _EvValueChanged;
-        // end bug 25587
 
         public WizardButton()
         {
@@ -86,7 +84,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
             Visible                 = false;                    // visible only if event is valid
             Enabled                 = true;
             Click                   += new EventHandler(OnButtonClick);
-            _statusHelp             = String.Empty;             // bug 25587
+            _statusHelp             = String.Empty;
             ArrangedElementImpl.ResumeLayout();
 
             // Stays Inactive until the bound variable delivers a readable value.
@@ -165,8 +163,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
             _DataSourceVariable.VariableValueChanged+= new EventHandler(OnValueChanged);
             _DataSourceVariable.ValidityChanged     += new EventHandler(OnValidityChanged);
             _DataSourceVariable.ParameterImageChanged += new EventHandler(OnImageChanged);
-            _DataSourceVariable.StatusHelpChanged   += new EventHandler(OnStatusHelpChanged);  // bug 25587
-            _DataSourceVariable.HelpChanged         += new EventHandler(OnHelpChanged);        // bug 25587
+            _DataSourceVariable.StatusHelpChanged   += new EventHandler(OnStatusHelpChanged);
+            _DataSourceVariable.HelpChanged         += new EventHandler(OnHelpChanged);
 
             // OnValueChanged below raises ValueChanged during Bind. OnImageChanged sets Text again
             // from the label.
@@ -175,8 +173,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
             OnValueChanged(this, EventArgs.Empty);
             OnValidityChanged(this, EventArgs.Empty);
             OnImageChanged(this, EventArgs.Empty);
-            OnStatusHelpChanged(this, EventArgs.Empty);      // bug 25587
-            OnHelpChanged(this, EventArgs.Empty);           // bug 25587
+            OnStatusHelpChanged(this, EventArgs.Empty);
+            OnHelpChanged(this, EventArgs.Empty);
         }
 
 
@@ -184,7 +182,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
         /// trigger for locking buttons (is implemented by the Widget)
         /// </summary>
         /// <param name="button"></param>
-        public void Lock(WizardButton button)       // bug 25587 - implement new locking concept
+        public void Lock(WizardButton button)       // implement new locking concept
         {
             // Copies the lock flag of the button that raised LockedChanged, which may be this one.
             // Enabled is touched only while _IsEnabled is true, so a button disabled by its
@@ -229,9 +227,9 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
                 {
                     // Same conditions as enabling the button, except the Virtual handling check.
                     if ((_DataSourceVariable.VariableValue != null) &&
-                        (_DataSourceVariable.StateMachine.ParallelStates.Enabled) && // bug 31107
-                        (!_DataSourceVariable.StateMachine.ParallelStates.Readonly) && // bug 31107
-                        (_DataSourceVariable.StateMachine.ParallelStates.Valid)) // bug 31107
+                        (_DataSourceVariable.StateMachine.ParallelStates.Enabled) &&
+                        (!_DataSourceVariable.StateMachine.ParallelStates.Readonly) &&
+                        (_DataSourceVariable.StateMachine.ParallelStates.Valid))
                     {
                         _DataSourceVariable.BeginEdit();
                         // The value is built through the variable's own converter so it has the
@@ -282,7 +280,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
         /// <summary>
         /// status help will be displayed on status bar
         /// </summary>
-        private void OnStatusHelpChanged(object sender, EventArgs e)     // bug 25587
+        private void OnStatusHelpChanged(object sender, EventArgs e)
         {
             if (_DataSourceVariable != null)
             {
@@ -299,7 +297,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
             }
         }
 
-        private void OnHelpChanged(object sender, EventArgs e)     // bug 25587
+        private void OnHelpChanged(object sender, EventArgs e)
         {
             if (_DataSourceVariable != null)
             {
@@ -439,8 +437,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
             {
                 ArrangedElementImpl.SuspendLayout();
                 // The label is applied again here so the text is set after the image.
-                Image               = (Image)_DataSourceVariable.ParameterImage; // bug 25587 - only this triggers the generation of disabled image
-                String  text        = RemoveTrailingColon(_DataSourceVariable.Label);   // bug#27621
+                Image               = (Image)_DataSourceVariable.ParameterImage; // only this triggers the generation of disabled image
+                String  text        = RemoveTrailingColon(_DataSourceVariable.Label);
                 Text                = text;
                 ArrangedElementImpl.ResumeLayout();
             }
