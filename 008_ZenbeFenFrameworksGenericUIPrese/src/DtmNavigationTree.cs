@@ -1243,7 +1243,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
        * and the profession selectable menu (is-el3-menu) of this may has to be marked as UNselected as well */
       if (sm.IsDisposed)
       {
-        return; // workaround for doBug: 3526062
+        return;
       }
 
       sm.Unselect();
