@@ -1115,7 +1115,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls.Layout 
             // Invalidation comes before the event only for controls with ResizeRedraw; others are
             // not repainted here.
             if (ControlReflector.GetStyle(Control, ControlStyles.ResizeRedraw) == true) {
-                // VSWhidbey 356473 - invalidate after layout is performed.
+                // invalidate after layout is performed.
                 Control.Invalidate();
             }
 
