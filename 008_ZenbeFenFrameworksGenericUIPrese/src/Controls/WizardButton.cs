@@ -437,7 +437,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
             {
                 ArrangedElementImpl.SuspendLayout();
                 // The label is applied again here so the text is set after the image.
-                Image               = (Image)_DataSourceVariable.ParameterImage; // only this triggers the generation of disabled image
+                Image               = _DataSourceVariable.ParameterImage; // only this triggers the generation of disabled image
                 String  text        = RemoveTrailingColon(_DataSourceVariable.Label);
                 Text                = text;
                 ArrangedElementImpl.ResumeLayout();
