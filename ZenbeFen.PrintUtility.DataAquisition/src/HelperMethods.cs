@@ -245,19 +245,17 @@ namespace ZenbeFen.PrintUtility.DataAquisition
 				{
 					if (desc != string.Empty)
 						desc += '|';
-					// The flag is true while the bit has not been matched, despite its name. It is
-					// cleared once a list item matches.
-					bool bitfound = true;
+					bool bitNotFound = true;
 					foreach (IBitEnumListItem item in bitenumlist)
 					{
 						if (item.Value == bit)
 						{
 							desc += GetTranslation(plugin, new LocalizedStringValue(item.Description), errorContext);
-							bitfound = false;
+							bitNotFound = false;
 							break;
 						}
 					}
-					if (bitfound)
+					if (bitNotFound)
 						desc += bit + "?";
 				}
 			}
