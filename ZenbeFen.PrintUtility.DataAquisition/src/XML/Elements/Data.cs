@@ -63,9 +63,7 @@ namespace ZenbeFen.PrintUtility.DataAquisition.XML.Elements
                 {
                     bitmap.Save(fileStream, System.Drawing.Imaging.ImageFormat.Png);
 
-                    byte[] temp = fileStream.ToArray();
-
-                    this.Value = temp;
+                    this.Value = fileStream.ToArray();
                     this.ValueHeader = "data:image/png;base64,";
                 }
             }
