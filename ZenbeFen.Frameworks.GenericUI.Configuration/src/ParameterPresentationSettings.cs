@@ -28,7 +28,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Configuration
         /// Widths and flags are stored as given, with no range or ordering check between the
         /// minimum and maximum width.
         /// </summary>
-        public ParameterPresentationSettings(int maximumWidth, int minimumWidth, int minimumWidthOnMethodGUI, bool useLabelOverEditorLayout, bool defaultStatusIconPosition, bool alingNumericValues, bool bestFitComboBoxPopup, bool bestFitComboBoxControl, bool allowAcceptOutOfRangeValues, bool useEditFormatValidation, bool showStaticHintOnEdit, bool ShowFDTErrorMessageOnWrite, string UnitForDisplay_ft_in_16, string UnitForDisplay_ft_in_8)
+        public ParameterPresentationSettings(int maximumWidth, int minimumWidth, int minimumWidthOnMethodGUI, bool useLabelOverEditorLayout, bool defaultStatusIconPosition, bool alingNumericValues, bool bestFitComboBoxPopup, bool bestFitComboBoxControl, bool allowAcceptOutOfRangeValues, bool useEditFormatValidation, bool showStaticHintOnEdit, bool showFDTErrorMessageOnWrite, string unitForDisplay_ft_in_16, string unitForDisplay_ft_in_8)
         {
             _MaximumWidth = maximumWidth;
             _MinimumWidth = minimumWidth;
@@ -41,12 +41,10 @@ namespace ZenbeFen.Frameworks.GenericUI.Configuration
             _AllowAcceptOutOfRangeValues = allowAcceptOutOfRangeValues;
             _UseEditFormatValidation = useEditFormatValidation;
             _ShowStaticHintOnEdit = showStaticHintOnEdit;
-            // This parameter has the same name as the property, so the assignment inside the class
-            // binds to the parameter.
-            _ShowFDTErrorMessageOnWrite = ShowFDTErrorMessageOnWrite;
+            _ShowFDTErrorMessageOnWrite = showFDTErrorMessageOnWrite;
             // These strings can be null; callers that format units have to allow for that.
-            _UnitForDisplay_ft_in_16 = UnitForDisplay_ft_in_16;
-            _UnitForDisplay_ft_in_8 = UnitForDisplay_ft_in_8;
+            _UnitForDisplay_ft_in_16 = unitForDisplay_ft_in_16;
+            _UnitForDisplay_ft_in_8 = unitForDisplay_ft_in_8;
            
         }
 
