@@ -9,7 +9,7 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.Service
         /// <summary>
         /// Later members count up from 0, so FileVsFile has the value 3.
         /// </summary>
-        OfflineVsOnline = 0, // Source and target in app are identical #4311
+        OfflineVsOnline = 0, // Source and target in app are identical
         OfflineVsFile,
         OnlineVsFile,
         FileVsFile,      

@@ -254,7 +254,7 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.Service.ComparisonTre
         }
 
         /// <summary>
-        /// For unknown/curropted values column always is displayed, #8089
+        /// For unknown/curropted values column always is displayed
         /// </summary>
         public bool MasterValueIsValid
         {
