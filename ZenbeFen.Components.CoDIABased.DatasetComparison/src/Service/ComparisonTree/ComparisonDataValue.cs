@@ -142,8 +142,8 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.Service.ComparisonTre
                         // Only spaces are trimmed, so "ab " and " ab" match, but tabs or other
                         // whitespace still make values differ.
                         string srcValue = ((String) Value.BoxedValue).TrimStart(' ').TrimEnd(' '); // Values aren't consistent with ' ' so we trim them
-                        string ref2Value = ((String) targetValue.Value.BoxedValue).TrimStart(' ').TrimEnd(' '); // Values aren't consistent with ' ' so we trim them
-                        if (srcValue == ref2Value)
+                        string targetStringValue = ((String) targetValue.Value.BoxedValue).TrimStart(' ').TrimEnd(' '); // Values aren't consistent with ' ' so we trim them
+                        if (srcValue == targetStringValue)
                         {
                             parity = ComparisonTreeNode.ParityState.parity;
                         }                        
