@@ -134,8 +134,7 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.Service.ComparisonTre
                     {
                         Single first = (Single) Value.BoxedValue;
                         Single second = (Single) targetValue.Value.BoxedValue;
-                        bool ok = SingleIsEqual(first, second);
-                        if (ok) { parity = ComparisonTreeNode.ParityState.parity; }
+                        if (SingleIsEqual(first, second)) { parity = ComparisonTreeNode.ParityState.parity; }
                     }
                     else if (selfType == typeof (String))
                     {
