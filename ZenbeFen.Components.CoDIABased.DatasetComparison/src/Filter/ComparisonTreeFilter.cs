@@ -24,28 +24,28 @@ namespace ZenbeFen.Components.CoDIABased.DatasetComparison.Filter
             {
                 if (data[i] is ComparisonTree.ComparisonTreeNodeParameter)
                 {
-                    ComparisonTree.ComparisonTreeNodeParameter tmpDataItem = (data[i] as ComparisonTree.ComparisonTreeNodeParameter);
-                    if (showEqual && tmpDataItem.Parity == ComparisonTree.ComparisonTreeNode.ParityState.parity ||
-                        showDifferences && tmpDataItem.Parity == ComparisonTree.ComparisonTreeNode.ParityState.nonParity ||
-                        showNonComparable && tmpDataItem.Parity == ComparisonTree.ComparisonTreeNode.ParityState.notComparable ||
-                        showDynamic && tmpDataItem.IsDynamic == true)
+                    ComparisonTree.ComparisonTreeNodeParameter parameter = (data[i] as ComparisonTree.ComparisonTreeNodeParameter);
+                    if (showEqual && parameter.Parity == ComparisonTree.ComparisonTreeNode.ParityState.parity ||
+                        showDifferences && parameter.Parity == ComparisonTree.ComparisonTreeNode.ParityState.nonParity ||
+                        showNonComparable && parameter.Parity == ComparisonTree.ComparisonTreeNode.ParityState.notComparable ||
+                        showDynamic && parameter.IsDynamic == true)
                     {
-                        filteredResult.Add(tmpDataItem);
+                        filteredResult.Add(parameter);
                     }
                 }
                 else if (data[i] is ComparisonTree.ComparisonTreeNodeMenu)
                 {
-                    ComparisonTree.ComparisonTreeNodeMenu tmpDataItem = (data[i] as ComparisonTree.ComparisonTreeNodeMenu);
+                    ComparisonTree.ComparisonTreeNodeMenu menu = (data[i] as ComparisonTree.ComparisonTreeNodeMenu);
 
-                    ComparisonTree.ComparisonTreeNode[] childs = Filter(tmpDataItem.Children, showEqual, showDifferences, showNonComparable, showDynamic);
+                    ComparisonTree.ComparisonTreeNode[] childs = Filter(menu.Children, showEqual, showDifferences, showNonComparable, showDynamic);
 
                     // Menus with no children left after filtering are dropped, because the menu
                     // constructor rejects an empty child array.
                     if (childs != null && childs.Length > 0)
                     {
-                        filteredResult.Add(new ComparisonTree.ComparisonTreeNodeMenu(tmpDataItem.IsValid,
-                                                                                     tmpDataItem.ItemLabel,
-                                                                                     tmpDataItem.ReferenceValue,
+                        filteredResult.Add(new ComparisonTree.ComparisonTreeNodeMenu(menu.IsValid,
+                                                                                     menu.ItemLabel,
+                                                                                     menu.ReferenceValue,
                                                                                      childs));
                     }
 
