@@ -732,8 +732,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes
             }
             public static GuiKFloat64 Parse(string value)
             {
-                double _value = double.Parse(value);
-                byte _precision = 0;
+                double number = double.Parse(value);
+                byte precision = 0;
                 // Precision is taken from the number of digits after the last culture decimal
                 // separator, so "21.50" gives Value 21.5 and Precision 2; no separator gives
                 // precision 0.
@@ -743,10 +743,10 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes
                     string str = value.Substring(dotPos);
                     Match match = Regex.Match(str, @"^[^\d]*(\d+)[^\d]*$", RegexOptions.Singleline | RegexOptions.IgnorePatternWhitespace);
                     if (match.Success && match.Groups.Count == 2 && match.Groups[1].Success)
-                        _precision = Convert.ToByte(match.Groups[1].Value.Length);
+                        precision = Convert.ToByte(match.Groups[1].Value.Length);
                 }
 
-                return new GuiKFloat64(_value, _precision);
+                return new GuiKFloat64(number, precision);
             }
             public static GuiKFloat64 Parse(string value, double scalingFactor)
             {
@@ -1068,11 +1068,11 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes
 
             public EddTime(int days, int milliseconds)
             {
-                DateTime _value = new DateTime(1984, 1, 1, 0, 0, 0);
-                _value = _value.AddDays(days);
-                _value = _value.AddMilliseconds(milliseconds);
+                DateTime time = new DateTime(1984, 1, 1, 0, 0, 0);
+                time = time.AddDays(days);
+                time = time.AddMilliseconds(milliseconds);
 
-                _Value = _value;
+                _Value = time;
                 _HideDate = false;
             }
             public EddTime(DateTime time, bool hideDate)
