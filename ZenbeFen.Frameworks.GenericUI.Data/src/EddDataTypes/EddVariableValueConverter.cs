@@ -157,10 +157,10 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes
                                     rv = NegativeInfinitySymbol;
                                     break;
                                 }
-                                string s = GuiHelper.PrintInch(ansicFormat, value);
-                                if (s != null)
+                                string inch = GuiHelper.PrintInch(ansicFormat, value);
+                                if (inch != null)
                                 {
-                                    rv = s;
+                                    rv = inch;
                                     break;
                                 }
                                 if (Value.VariableType.ScalingFactorEnabled)
@@ -740,8 +740,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes
                 int dotPos = value.LastIndexOf(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator);
                 if (dotPos != -1)
                 {
-                    string str = value.Substring(dotPos);
-                    Match match = Regex.Match(str, @"^[^\d]*(\d+)[^\d]*$", RegexOptions.Singleline | RegexOptions.IgnorePatternWhitespace);
+                    string decimals = value.Substring(dotPos);
+                    Match match = Regex.Match(decimals, @"^[^\d]*(\d+)[^\d]*$", RegexOptions.Singleline | RegexOptions.IgnorePatternWhitespace);
                     if (match.Success && match.Groups.Count == 2 && match.Groups[1].Success)
                         precision = Convert.ToByte(match.Groups[1].Value.Length);
                 }
