@@ -462,8 +462,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes
                             
             // Create and return variable value...
             object nativeValue = (Value.NativeValue != null) ? Convert.ChangeType(value, Value.NativeValue.GetType()) : value;
-            IEddVariableValue rv = new EddVariableValue(nativeValue, Value.VariableType);
-            return rv;
+            return new EddVariableValue(nativeValue, Value.VariableType);
         }
 
         // Public methods...
@@ -509,8 +508,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes
                 return ToNativeValue((TimeSpan)value);
             try
             {
-                IEddVariableValue rv = CreateVariableValue(value);
-                return rv;
+                return CreateVariableValue(value);
             }
             catch (Exception ex)
             {
@@ -630,8 +628,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes
         {
             try
             {
-                IEddVariableValue rv = CreateVariableValue(value);
-                return rv;
+                return CreateVariableValue(value);
             }
             catch(Exception e)
             {
@@ -642,8 +639,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes
         {
             try
             {
-                IEddVariableValue rv = CreateVariableValue(value);
-                return rv;
+                return CreateVariableValue(value);
             }
             catch(Exception e)
             {
