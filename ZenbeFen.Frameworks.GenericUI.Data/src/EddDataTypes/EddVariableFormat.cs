@@ -32,26 +32,26 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes {
 			IParameterPresentationSettings settings) {
 			DbC.RequireParameterNotNull(typeof(EddVariableFormat), variable);
 
-			support_ft_in_x r = support_ft_in_x.no;
+			support_ft_in_x ftInFormat = support_ft_in_x.no;
 			// The variable check repeats the contract above; without settings the ft_in handling
 			// is skipped and the variable's own formats apply.
 			if (settings != null && variable != null && variable.Unit != null) {
 				if (variable.Unit == settings.UnitForDisplay_ft_in_16) {
-					r = support_ft_in_x.ft_in_16;
+					ftInFormat = support_ft_in_x.ft_in_16;
 				} else if (variable.Unit == settings.UnitForDisplay_ft_in_8) {
-					r = support_ft_in_x.ft_in_8;
+					ftInFormat = support_ft_in_x.ft_in_8;
 				}
 			}
 
 			string result = (preferDisplayFormat) ? variable.DisplayFormat : variable.EditFormat;
 			// A ft_in unit overrides both display and edit format, so the preference flag has no
 			// effect for such variables.
-			switch(r) {
+			switch(ftInFormat) {
 				case support_ft_in_x.ft_in_16:
 				case support_ft_in_x.ft_in_8:
 					// The enum member name is the format string itself, so renaming ft_in_16 or
 					// ft_in_8 changes the format passed on to formatting.
-					result = r.ToString();
+					result = ftInFormat.ToString();
 					break;
 				default:
 					break;
