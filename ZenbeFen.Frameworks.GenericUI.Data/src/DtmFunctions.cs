@@ -57,8 +57,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Data
 			{
 				DbC.Require(this, 0 <= index && index < this._FunctionsList.Count, 
 					"index is out of range");
-				DtmFunctionButton retVal = this._FunctionsList[index] as DtmFunctionButton;
-				return retVal;
+				return this._FunctionsList[index] as DtmFunctionButton;
 			}
 		}
 
