@@ -302,11 +302,7 @@ namespace CoDIA.Frameworks.BasicDataObjects.Framework
             _Subscriptions[id] = handlers;
             _References[id] = Array.ConvertAll(dataReferences, r => r.ClientReference);
             _Client.SubscribeResponse(requestID, CoDIAException.Success, Array.ConvertAll(dataReferences, r => r.ClientReference), id);
-            SubscriptionData[] current = new SubscriptionData[objects.Count];
-            for (int i = 0; i < objects.Count; i++)
-            {
-                current[i] = new SubscriptionData(objects[i].VariantValue, dataReferences[i].ClientReference, false, null);
-            }
+            SubscriptionData[] current = Current(id);
             CoRoutine.Post(delegate { _Client.PublishNotification(id, current); });
         }
 
@@ -323,6 +319,7 @@ namespace CoDIA.Frameworks.BasicDataObjects.Framework
                 handler.Key.Changed -= handler.Value;
             }
             _Subscriptions.Remove(subscriptionId);
+            _References.Remove(subscriptionId);
             _Client.UnsubscribeResponse(requestID, CoDIAException.Success);
         }
 
@@ -334,12 +331,19 @@ namespace CoDIA.Frameworks.BasicDataObjects.Framework
                 _Client.PublishResponse(requestID, new CoDIAException("Unknown subscription " + subscriptionId), subscriptionId, new SubscriptionData[0]);
                 return;
             }
+            _Client.PublishResponse(requestID, CoDIAException.Success, subscriptionId, Current(subscriptionId));
+        }
+
+        /// <summary>The current values of the subscription's data objects.</summary>
+        private SubscriptionData[] Current(int subscriptionId)
+        {
+            List<KeyValuePair<ValueObject, Action<ValueObject>>> handlers = _Subscriptions[subscriptionId];
             SubscriptionData[] current = new SubscriptionData[handlers.Count];
             for (int i = 0; i < handlers.Count; i++)
             {
                 current[i] = new SubscriptionData(handlers[i].Key.VariantValue, _References[subscriptionId][i], false, null);
             }
-            _Client.PublishResponse(requestID, CoDIAException.Success, subscriptionId, current);
+            return current;
         }
     }
 }

@@ -300,7 +300,7 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
             _References[id] = dataReferences;
             _Port.Changed += handler;
             _Client.SubscribeResponse(requestID, CoDIAException.Success, dataReferences.Select(r => r.ClientReference).ToArray(), id);
-            CoRoutine.Post(delegate { _Client.PublishNotification(id, dataReferences.Select(r => new SubscriptionData(_Port.Read(r.DataObjectReference.Value), r.ClientReference, false, null)).ToArray()); });
+            CoRoutine.Post(delegate { _Client.PublishNotification(id, Current(dataReferences)); });
         }
 
         public void UnsubscribeRequest(int requestID, int subscriptionId)
@@ -325,7 +325,12 @@ namespace CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules
                 _Client.PublishResponse(requestID, new CoDIAException("Unknown subscription " + subscriptionId), subscriptionId, new SubscriptionData[0]);
                 return;
             }
-            _Client.PublishResponse(requestID, CoDIAException.Success, subscriptionId, references.Select(r => new SubscriptionData(_Port.Read(r.DataObjectReference.Value), r.ClientReference, false, null)).ToArray());
+            _Client.PublishResponse(requestID, CoDIAException.Success, subscriptionId, Current(references));
+        }
+
+        private SubscriptionData[] Current(DataReference[] references)
+        {
+            return references.Select(r => new SubscriptionData(_Port.Read(r.DataObjectReference.Value), r.ClientReference, false, null)).ToArray();
         }
     }
 

@@ -44,7 +44,7 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
                     _Client.SubscribeResponse(requestID, new CoDIAException("Unknown data object " + reference.DataObjectReference), new int[0], 0);
                     return;
                 }
-                values.Add(new SubscriptionData(value, reference.ClientReference, true, new DataObjectFlagsValue { IsVisible = true, IsPrintable = true }));
+                values.Add(Data(value, reference.ClientReference, true));
                 clientReferences.Add(reference.ClientReference);
             }
             int subscriptionId = ++_LastSubscriptionId;
@@ -66,8 +66,7 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
                 _Client.PublishResponse(requestID, new CoDIAException("Unknown subscription " + subscriptionId), subscriptionId, new SubscriptionData[0]);
                 return;
             }
-            _Client.PublishResponse(requestID, CoDIAException.Success, subscriptionId, references
-                .Select(r => new SubscriptionData(Value(r.DataObjectReference.Value), r.ClientReference, false, new DataObjectFlagsValue { IsVisible = true, IsPrintable = true })).ToArray());
+            _Client.PublishResponse(requestID, CoDIAException.Success, subscriptionId, references.Select(r => Data(Value(r.DataObjectReference.Value), r.ClientReference, false)).ToArray());
         }
 
         private void PublishConnection()
@@ -75,9 +74,14 @@ namespace CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework
             foreach (KeyValuePair<int, DataReference[]> subscription in _Subscriptions.ToArray())
             {
                 SubscriptionData[] values = subscription.Value.Where(r => r.DataObjectReference.Value.StartsWith(CommunicationInformation))
-                    .Select(r => new SubscriptionData(Value(r.DataObjectReference.Value), r.ClientReference, true, new DataObjectFlagsValue { IsVisible = true, IsPrintable = true })).ToArray();
+                    .Select(r => Data(Value(r.DataObjectReference.Value), r.ClientReference, true)).ToArray();
                 if (values.Length > 0) _Client.PublishNotification(subscription.Key, values);
             }
+        }
+
+        private static SubscriptionData Data(CoDIAValue value, int clientReference, bool valueChanged)
+        {
+            return new SubscriptionData(value, clientReference, valueChanged, new DataObjectFlagsValue { IsVisible = true, IsPrintable = true });
         }
 
         private CoDIAValue Value(string name)
