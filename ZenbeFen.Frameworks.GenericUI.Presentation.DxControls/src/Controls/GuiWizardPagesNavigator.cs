@@ -433,6 +433,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
             be = new WizardButton();
             bf = new WizardButton();
             bg = new WizardButton();
+            l.Visible = d.Visible = false;
             tlp.Controls.Add(l, 1, 1);
             tlp.Controls.Add(d, 3, 1);
             tlp.Controls.Add(be, 5, 1);

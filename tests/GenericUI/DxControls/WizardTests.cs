@@ -34,6 +34,7 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
             EddMenuTabControl tabs = null;
             WizardButton[] buttons = null;
             bool[] enabled = null;
+            string[] shown = null;
             System.Collections.Generic.List<int> pages = new System.Collections.Generic.List<int>();
             GuiHost.Show(area, new Size(520, 300), () =>
                 {
@@ -48,6 +49,7 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
                 {
                     buttons = DisplayAreaTests.All(area).OfType<WizardButton>().Where(b => b.Text.Length > 0).ToArray();
                     enabled = buttons.Select(b => b.Enabled).ToArray();
+                    shown = DisplayAreaTests.All(area).OfType<GuiWizardPagesNavigator>().First().Controls.Cast<Control>().Where(c => c.Visible && c.Text.Length > 0).Select(c => c.Text).ToArray();
                     buttons[1].PerformClick();
                     // The wizard's method answers by moving the page pointer.
                     foreach (uint page in new[] { 1u, 0u })
@@ -60,6 +62,8 @@ namespace dTRANS_T07.Tests.GenericUI.DxControls
 
             Assert.Equal(new[] { "silCodingKey", "silAccessCode", "silDeviceCommand" }, buttons.Select(b => b.Text));
             Assert.Equal(new[] { true, true, true }, enabled);
+            // The navigator shows no text but its three buttons (and the busy text, empty here).
+            Assert.Equal(new[] { "silCodingKey", "silAccessCode", "silDeviceCommand" }, shown);
             Assert.Equal(0u, host.ValueOf("silAccessCode"));
             Assert.Equal(new[] { 1, 0 }, pages);
             Assert.Equal(2, tabs.TabCount);
