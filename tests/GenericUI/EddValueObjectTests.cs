@@ -97,6 +97,7 @@ namespace dTRANS_T07.Tests.GenericUI
             EddVectorItem one = new EddVectorItem { Value = 1 };
             Assert.True(EddVector.Equals(new EddVector("v", new IEddVectorItem[] { one }), new EddVector("v", new IEddVectorItem[] { new EddVectorItem { Value = 1 } })));
             Assert.False(EddVector.Equals(new EddVector("v", new IEddVectorItem[] { one }), new EddVector("w", new IEddVectorItem[] { one })));
+            Assert.False(EddVector.Equals(new EddVector("v", new IEddVectorItem[] { one }), new EddVector("v", new IEddVectorItem[] { new EddVectorItem { Value = 2 } })));
 
             EddWaveFormPoint p = new EddWaveFormPoint { X = 1, Y = 2 };
             Assert.True(p.CompareTo(new EddWaveFormPoint { X = 1, Y = 3 }) < 0);

@@ -120,12 +120,12 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes {
 			if (!found) {
 				if (left != null && right != null) {
 					// Two EddVectorItems match by the same variable object or by equal EntityRef;
-					// their fixed values are never compared. If exactly one has a variable they
-					// are not equal.
+					// two without a variable match by equal fixed values. If exactly one has a
+					// variable they are not equal.
 					if (left is EddVectorItem && right is EddVectorItem) {
 						EddVectorItem leftItem = (EddVectorItem)left;
 						EddVectorItem rightItem = (EddVectorItem)right;
-						found = object.ReferenceEquals(leftItem.Variable, rightItem.Variable);
+						found = object.ReferenceEquals(leftItem.Variable, rightItem.Variable) && (leftItem.Variable != null || object.Equals(leftItem.Value, rightItem.Value));
 						if (!found && leftItem.Variable != null && rightItem.Variable != null) {
 							found = (leftItem.Variable.EntityRef.CompareTo(rightItem.Variable.EntityRef) == 0);
 						}
