@@ -98,6 +98,8 @@ namespace dTRANS_T07.Tests.GenericUI
             Assert.True(EddVector.Equals(new EddVector("v", new IEddVectorItem[] { one }), new EddVector("v", new IEddVectorItem[] { new EddVectorItem { Value = 1 } })));
             Assert.False(EddVector.Equals(new EddVector("v", new IEddVectorItem[] { one }), new EddVector("w", new IEddVectorItem[] { one })));
             Assert.False(EddVector.Equals(new EddVector("v", new IEddVectorItem[] { one }), new EddVector("v", new IEddVectorItem[] { new EddVectorItem { Value = 2 } })));
+            IEddEnumItem[] sensors = { new EddEnumItem(1, "Pt100", ""), new EddEnumItem(2, "Pt500", "") };
+            Assert.Equal("Pt500", new EddVectorItem { Variable = new EddVariableFormatTests.Variable("", "", "", EddVariableValueConverterTests.Value((byte)2, EddVariableTypeCode.Enum), sensors) }.Value);
 
             EddWaveFormPoint p = new EddWaveFormPoint { X = 1, Y = 2 };
             Assert.True(p.CompareTo(new EddWaveFormPoint { X = 1, Y = 3 }) < 0);

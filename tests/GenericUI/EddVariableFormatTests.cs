@@ -13,10 +13,11 @@ namespace dTRANS_T07.Tests.GenericUI
     /// <summary>Choosing the display or edit format of a variable, with the ft-in units (001 EddVariableFormat).</summary>
     public class EddVariableFormatTests
     {
-        private sealed class Variable : IEddVariable
+        internal sealed class Variable : IEddVariable
         {
-            public Variable(string unit, string displayFormat, string editFormat, IEddVariableValue value = null)
+            public Variable(string unit, string displayFormat, string editFormat, IEddVariableValue value = null, IEddEnumItem[] enumItems = null)
             {
+                EnumItems = enumItems ?? new IEddEnumItem[0];
                 Unit = unit;
                 DisplayFormat = displayFormat;
                 EditFormat = editFormat;
@@ -26,7 +27,7 @@ namespace dTRANS_T07.Tests.GenericUI
             public string DisplayFormat { get; private set; }
             public string EditFormat { get; private set; }
             public string Unit { get; private set; }
-            public IEddEnumItem[] EnumItems { get { return new IEddEnumItem[0]; } }
+            public IEddEnumItem[] EnumItems { get; private set; }
             public EddVariableHandling Handling { get { return 0; } }
             public IEddVariableValue VariableValue { get; private set; }
             public IEddEntityRef EntityRef { get { return new EddEntityRef("level", EddEntityType.Var); } }

@@ -339,6 +339,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes
                             }
                             break;
                         case EddVariableTypeCode.Enumerated:
+                        case EddVariableTypeCode.Enum:
                         case EddVariableTypeCode.AsciiString:
                             {
                                 long l = Convert.ToInt64(nativeValue);

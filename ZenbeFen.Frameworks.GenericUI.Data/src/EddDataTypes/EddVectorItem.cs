@@ -29,9 +29,9 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes {
 				if (_Variable != null) {
 					string result;
 					// Integer-like types format without a format string, floating types with the
-					// variable's display format, and string types through the enum items.
+					// variable's display format, and enumerated and string types through the enum
+					// items.
 					switch (_Variable.VariableValue.VariableTypeCode) {
-						case EddVariableTypeCode.Enum:
 						case EddVariableTypeCode.Long:
 						case EddVariableTypeCode.Char:
 						case EddVariableTypeCode.Short:
@@ -55,6 +55,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes {
 						case EddVariableTypeCode.Single:
 							result = _Variable.VariableValue.Convert.ToString(EddVariableFormat.Select(_Variable, null));
 							break;
+						case EddVariableTypeCode.Enum:
 						case EddVariableTypeCode.Ascii:
 						case EddVariableTypeCode.ASCII:
 						case EddVariableTypeCode.String:
