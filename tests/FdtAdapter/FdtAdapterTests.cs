@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using CoDIA.BasicDataTypes;
 using CoDIA.Infrastructure.AsynchronousExecution;
 using CoDIA.Infrastructure.DesignByContractExceptions;
+using CoDIA.Services.Application.DataAccess;
 using CoDIA.Services.Extension.Fdt.Application.DataAccess.FdtChannelParameterService;
 using dTRANS_T07.Device;
 using FdtFrame;
@@ -195,6 +196,8 @@ namespace dTRANS_T07.Tests.FdtAdapter
             Assert.Contains("<fdt:Variable name=\"sensorOffset\"", offline);
             Assert.Contains("value=\"Loop 1 &amp; 2 &lt;east&gt;\"", offline);
             System.Xml.Linq.XDocument.Parse(offline);
+            Assert.Contains("DOCUMENTATION ERROR", Documentation(false, "lowerRange"));
+            Assert.False(((FDTDocumentationPort)Adapter.GetPort("OfflineDocumentationPort")).DataAccess.IsFrozen());
 
             Transmitter device = (Transmitter)((CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework.DatasetMenuContainerBase)((CoDIA.Frameworks.DeviceApplicationModules.BasicBaseModules.DirectDataAccessProviderPortBase)Server.GetModule("DeviceModel").GetPort("OnlineDataAccessPort")).Dataset).Model.Session.Communication;
             device["sensorType"] = (byte)4;
@@ -205,6 +208,7 @@ namespace dTRANS_T07.Tests.FdtAdapter
 
             device.Connected = false;
             Assert.Contains("DOCUMENTATION ERROR", Documentation(true, "Setup"));
+            Assert.False(((FDTDocumentationPort)Adapter.GetPort("OnlineDocumentationPort")).DataAccess.IsFrozen());
         }
 
         [Fact]

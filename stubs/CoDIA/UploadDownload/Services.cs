@@ -218,14 +218,19 @@ namespace CoDIA.Services.Application.DataAccess
 
     /// <summary>
     /// The access mode and transaction requests of a data-access server. A server that keeps no
-    /// modes or transactions (every write takes effect at once) accepts them at once.
+    /// modes or transactions (every write takes effect at once) accepts them at once; a server stays
+    /// frozen from its freeze to its commit or rollback (IsFrozen).
     /// </summary>
     public static class DataAccessServerModes
     {
+        private static readonly global::System.Runtime.CompilerServices.ConditionalWeakTable<IDataAccessServer, object> _Frozen = new global::System.Runtime.CompilerServices.ConditionalWeakTable<IDataAccessServer, object>();
+
         public static void SetAccessModeRequest(this IDataAccessServer server, int requestID, DataAccessMode accessMode) { CoRoutine.ContinueSequence(requestID, CoDIAException.Success); }
-        public static void FreezeRequest(this IDataAccessServer server, int requestID) { CoRoutine.ContinueSequence(requestID, CoDIAException.Success); }
-        public static void CommitRequest(this IDataAccessServer server, int requestID) { CoRoutine.ContinueSequence(requestID, CoDIAException.Success); }
-        public static void RollbackRequest(this IDataAccessServer server, int requestID) { CoRoutine.ContinueSequence(requestID, CoDIAException.Success); }
+        public static void FreezeRequest(this IDataAccessServer server, int requestID) { lock (_Frozen) { _Frozen.Remove(server); _Frozen.Add(server, null); } CoRoutine.ContinueSequence(requestID, CoDIAException.Success); }
+        public static void CommitRequest(this IDataAccessServer server, int requestID) { lock (_Frozen) _Frozen.Remove(server); CoRoutine.ContinueSequence(requestID, CoDIAException.Success); }
+        public static void RollbackRequest(this IDataAccessServer server, int requestID) { lock (_Frozen) _Frozen.Remove(server); CoRoutine.ContinueSequence(requestID, CoDIAException.Success); }
+
+        public static bool IsFrozen(this IDataAccessServer server) { object frozen; lock (_Frozen) return _Frozen.TryGetValue(server, out frozen); }
     }
 }
 

@@ -1361,8 +1361,9 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter {
             }
             else {
                 // The exception carries the inner response code. The same code is also placed as
-                // the help text of the empty root document.
+                // the help text of the empty root document. The freeze is discarded here too.
                 result=new FunctionExecutionCanceledException("abort because kind of inner errors makes further processing senseless",context.ExecutionResult.Result.ResponseCode);
+                DataAccess.RollbackRequest(context.RequestIdentifier);
                 DocumentNotification(result,handle,builder.GetDocument("Root.xml.host",new FDTMenuParameters(
                     new XMLDocument[0],
                     Resources.GetString(Local,"DocumentationError","bc134b7a-f97c-4bfb-936b-9c8ad4663fa4","DOCUMENTATION ERROR",Meta),
