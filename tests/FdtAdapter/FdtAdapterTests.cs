@@ -212,6 +212,24 @@ namespace dTRANS_T07.Tests.FdtAdapter
         }
 
         [Fact]
+        public void AMenuThatIsNotApplicableIsLeftOutOfTheDocumentationAndTheItemsOfItsSiblingStayInTheirMenu()
+        {
+            string overview = OverviewWith(limits => typeof(CoDIA.Extension.Frameworks.DataObjects.DataObjectBase).GetProperty("IsAvailable").SetValue(limits, false));
+
+            Assert.Equal("Names(Tag,Loop name)", overview);
+        }
+
+        /// <summary>The offline documentation of the menu Overview (Limits, Names) after the change of the menu Limits: each menu with its variables.</summary>
+        private string OverviewWith(System.Action<CoDIA.Extension.Frameworks.EDDDataObjects.DataObjects.EDDMenuDataObject> change)
+        {
+            StartWithDescription(Path.Combine("FdtAdapter", "data", "description"));
+            change((CoDIA.Extension.Frameworks.EDDDataObjects.DataObjects.EDDMenuDataObject)((CoDIA.Extension.Frameworks.DataObjects.DataObjects.Framework.DatasetMenuContainerBase)((ZenbeFen.Components.CoDIA.DeviceModel.dTRANS_T07.Dataset)Server.GetModule("DeviceModel").Dataset).DataObjectContainer).Model["Limits"]);
+            System.Xml.Linq.XNamespace fdt = "x-schema:FDTDataTypesSchema.xml";
+            return string.Join(" ", System.Xml.Linq.XDocument.Parse(Documentation(false, "Overview")).Root.Elements(fdt + "Menu")
+                .Select(menu => (string)menu.Attribute("name") + "(" + string.Join(",", menu.Elements(fdt + "Variable").Select(v => (string)v.Attribute("name"))) + ")"));
+        }
+
+        [Fact]
         public void TheFramesDocumentationWindowShowsTheDocumentThatComesThroughItsMessageLoop()
         {
             SynchronizationContext previous = SynchronizationContext.Current;

@@ -1038,9 +1038,10 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter {
                         flags=(values.Next() as DataObjectFlagsValue);
                         label=(values.Next() as LocalizedStringValue);
                         help=(values.Next() as LocalizedStringValue);
-                        // A menu whose flags are not printable leaves a null slot in
-                        // menuParameters. Callers skip null entries.
-                        if(flags.IsPrintable) {
+                        // A menu that is not printable, not applicable or invalid at the user
+                        // level leaves a null slot in menuParameters, as its items were not
+                        // gathered. Callers skip null entries.
+                        if(flags.IsPrintable&&!flags.IsNotApplicable&&!flags.IsUserLevelValidityFalse) {
                             documents=new System.Collections.ArrayList();
                             itemEnumerator=itemsList.GetEnumerator();
                             try {
