@@ -219,6 +219,12 @@ namespace dTRANS_T07.Tests.FdtAdapter
             Assert.Equal("Names(Tag,Loop name)", overview);
         }
 
+        [Fact]
+        public void AnItemThatIsNotPrintableInItsMenuIsLeftOutOfTheDocumentationAndTheItemsAfterItStayInTheirMenu()
+        {
+            Assert.Equal("Sensor limits(deviceStatus,sensorOffset) Names(Tag,Loop name)", OverviewWith(limits => limits.SetItemPrintability(0, false)));
+        }
+
         /// <summary>The offline documentation of the menu Overview (Limits, Names) after the change of the menu Limits: each menu with its variables.</summary>
         private string OverviewWith(System.Action<CoDIA.Extension.Frameworks.EDDDataObjects.DataObjects.EDDMenuDataObject> change)
         {

@@ -1044,10 +1044,11 @@ namespace ZenbeFen.Components.CoDIAbased.FDTParameterAdapter {
                         if(flags.IsPrintable&&!flags.IsNotApplicable&&!flags.IsUserLevelValidityFalse) {
                             documents=new System.Collections.ArrayList();
                             itemEnumerator=itemsList.GetEnumerator();
+                            int itemIndex=0;
                             try {
                                 while(itemEnumerator.MoveNext()) {
                                     listItem=(MenuListItem)itemEnumerator.Current;
-                                    if(Check(listItem)) {
+                                    if(itemsList.IsPrintable(itemIndex++)&&Check(listItem)) {
                                         if(listItem is MenuMenuListItem) {
                                             if(menuResults.MoveNext()&&menuResults.Current!=null) {
                                                 menuParameter=(menuResults.Current as XMLDocumentParameters);
