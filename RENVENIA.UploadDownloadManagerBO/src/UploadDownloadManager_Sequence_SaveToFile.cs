@@ -795,6 +795,10 @@ namespace RENVENIA.UploadDownloadManagerBO
                             else
                             {
                                 Log.Error(this, "File could not be saved");
+                                executionState = new CannotExecuteFunctionException("File could not be saved: " + path);
+
+                                errorHint = this.GetErrorHint(executionState);
+                                this.SetInfoText(new LocalizedString("Resource.UploadDownloadManagerBO.Resources.Strings", "INFO_SAVING_FAILED", "02c5a9bc-4064-4223-9e3f-f89f6a5e02c1", "Saving failed.", "Cannot write the file.", new object[0]), InfoTextClassification.Error, errorHint);
                             }
                         }
 

@@ -120,6 +120,17 @@ namespace dTRANS_T07.Tests.SaveRestore
         }
 
         [Fact]
+        public void SaveIntoAFolderThatDoesNotExistReportsAFailure()
+        {
+            string missing = Path.Combine(_Directory, "missing");
+            WriteModule("SaveFile.FileName", new StringValue("lost.deh"), "SaveFile.DirectoryName", new StringValue(missing));
+            FunctionClient client = Invoke("SaveFile");
+            Assert.False(client.Finished.IsSuccess());
+            Assert.Equal(2, Data.UDMgrInfoClassification.Value);
+            Assert.False(File.Exists(Path.Combine(missing, "lost.deh")));
+        }
+
+        [Fact]
         public void SaveWithUploadFirstWritesTheDevicesValues()
         {
             Device.WriteVariable("Tag", "TT-DEVICE");
