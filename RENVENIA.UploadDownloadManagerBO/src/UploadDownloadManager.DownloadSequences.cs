@@ -220,17 +220,17 @@ namespace RENVENIA.UploadDownloadManagerBO
                 }
                 else
                 {
-                    // The server is recorded only once the device model has accepted the start, so
-                    // a deferred cancel below has a target.
+                    // The server is recorded only once the device model has accepted the start.
                     _CurrentUploadDownloadServer = ServerClientManager.UploadDownloadServerDeviceModel;
                 }
 
                 // A cancel that arrived while the start request was still outstanding is held and
-                // forwarded only now. It runs in its own new context, not as a child of this one,
-                // and the handle is cleared so it is forwarded only once.
+                // forwarded only now, to the device model's server that got the start request. It
+                // runs in its own new context, not as a child of this one, and the handle is
+                // cleared so it is forwarded only once.
                 if (_PendingCancelDownloadHandle != null)
                 {
-                    Sequence_CancelUploadDownload(new SequenceContext(), _CurrentUploadDownloadServer, _PendingCancelDownloadHandle);
+                    Sequence_CancelUploadDownload(new SequenceContext(), ServerClientManager.UploadDownloadServerDeviceModel, _PendingCancelDownloadHandle);
                     _PendingCancelDownloadHandle = null;
                 }
 

@@ -468,11 +468,12 @@ namespace RENVENIA.UploadDownloadManagerBO
                         this._CurrentUploadDownloadServer = this.ServerClientManager.UploadDownloadServerDeviceModel;
 
                     // A cancel that was requested before the start response arrived is replayed
-                    // here. It runs in a fresh context and is cleared so it is sent only once.
+                    // here, to the device model's server that got the start request. It runs in a
+                    // fresh context and is cleared so it is sent only once.
                     // This happens even when the start failed.
                     if (this._PendingCancelUploadHandle != null)
                     {
-                        this.Sequence_CancelUploadDownload(new SequenceContext(), this._CurrentUploadDownloadServer, _PendingCancelUploadHandle);
+                        this.Sequence_CancelUploadDownload(new SequenceContext(), this.ServerClientManager.UploadDownloadServerDeviceModel, _PendingCancelUploadHandle);
                         this._PendingCancelUploadHandle = null;
                     }
                     // The sequence waits for the finished notification only when the start
