@@ -224,6 +224,17 @@ namespace RENVENIA.UploadDownloadManagerBO.Port
 			switch (context.ExecutionPosition)
 			{
 				case 0:
+					// Started from the idle handler, the shutdown takes the mutex as registration
+					// does; an unregistration that shuts down holds it already.
+					if (requestID != CoRoutine.UndefinedRequestIdentifier && this._InitializeShutDownMutex.WaitOne(context.RequestIdentifier))
+					{
+						context.Yield();
+						// check the answer
+						if (context.WaitForResponse(3))
+							break;
+					}
+					goto case 3;
+				case 3:
 					Log.Debug(this, "Sequence_UnregisterDynamicPort() will release dynamic services");
 					this._UploadDownloadManager.Shutdown(context.RequestIdentifier);
 					context.Yield();
@@ -241,10 +252,11 @@ namespace RENVENIA.UploadDownloadManagerBO.Port
 				case 2:
 					this._UploadDownloadManager.Dispose();
 					this._UploadDownloadManager = null;
-					// When shutdown was started from the idle handler, the sequence that was
-					// waiting on that request is resumed here.
+					// When shutdown was started from the idle handler, it releases the mutex and
+					// the sequence that was waiting on that request is resumed here.
 					if (requestID != CoRoutine.UndefinedRequestIdentifier)
 					{
+						this._InitializeShutDownMutex.ReleaseMutex();
 						CoRoutine.ContinueSequence(requestID);
 					}
 					return; // sequence finished
