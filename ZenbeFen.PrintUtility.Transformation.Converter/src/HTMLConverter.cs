@@ -77,8 +77,6 @@ namespace ZenbeFen.PrintUtility.Transformation.Converter
                 // Output is read only after the wait, so a tool that fills its redirected stdout
                 // or stderr buffer can stall until the thirty seconds run out.
                 process.WaitForExit(30000); // miliseconds
-                string exeStdOut = process.StandardOutput.ReadToEnd();
-                string exeStdErr = process.StandardError.ReadToEnd();
                 // Exit code zero counts as success; any other code, or still running after the
                 // wait, makes the result false.
                 if (true == process.HasExited)
@@ -96,6 +94,8 @@ namespace ZenbeFen.PrintUtility.Transformation.Converter
                     result = false;
                 }
 
+                string exeStdOut = process.StandardOutput.ReadToEnd();
+                string exeStdErr = process.StandardError.ReadToEnd();
                 if (result == false)
                 {
                     Log.Error(LoggerName, exeStdOut + exeStdErr);
