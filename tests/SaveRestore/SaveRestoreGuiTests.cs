@@ -6,6 +6,9 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using CoDIA.BasicDataTypes;
+using CoDIA.Extension.EDDDataTypes.List;
+using CoDIA.Extension.EDDDataTypes.ListItem;
+using CoDIA.Infrastructure.Localization;
 using CoDIA.Infrastructure.AsynchronousExecution;
 using CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.ApplicationModuleBuilder;
 using DevExpress.XtraEditors;
@@ -15,6 +18,8 @@ using EH.DeviceModel.DataAccess.Data.BinaryHeader;
 using EH.DeviceModel.DataAccess.Data.FileStructure;
 using FdtFrame;
 using RENVENIA.UploadDownloadManagerGui;
+using RENVENIA.UploadDownloadManagerGui.UDMControl;
+using ZenbeFen.Frameworks.GenericUI.DtmBridge.CoDIA;
 using Xunit;
 using Module = CoDIA.Frameworks.DeviceApplicationModules.DeviceApplicationModuleBuilder.ApplicationModuleBuilder.Module;
 
@@ -164,6 +169,18 @@ namespace dTRANS_T07.Tests.SaveRestore
             Click(Page("_RestorePage"), "buttonStartAction");
             Assert.Equal("TT-GUI-SAVED", Offline.Model["Tag"].CoDIAValue.ToString());
             Assert.Equal("TT-GUI-SAVED", Device["Tag"]);
+        }
+
+        [Fact]
+        public void ADatasetChoiceWhoseValueExceedsAByteIsReportedWhenTheUserSelectsIt()
+        {
+            RadioEnum choice = new RadioEnum();
+            choice.SetEnumList(new EnumItemsList(new IEnumListItem[] { new EnumListItem(0, 300, new LocalizedString("", "", "", "Copy", "")) }),
+                ((CodiaDtmBridge)Field(_Assistant, "_DtmBridge")).ResourceManager);
+            CoDIAValue reported = null;
+            choice.ValueChangedEvent += value => reported = value;
+            ((RadioGroup)Field(choice, "radiogroup")).SelectedIndex = 0;
+            Assert.Equal("300", reported.ToString());
         }
 
         [Fact]

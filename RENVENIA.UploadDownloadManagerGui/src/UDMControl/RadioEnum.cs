@@ -251,8 +251,8 @@ namespace RENVENIA.UploadDownloadManagerGui.UDMControl
         public event ValueChanged ValueChangedEvent;
 
         /// <summary>
-        /// Raised only for changes made by the user. The item value is converted to a byte, so a
-        /// value such as 300 throws an OverflowException instead of being cut down.
+        /// Raised only for changes made by the user. The item value is converted to a 16-bit value,
+        /// as SetEnumValue takes it, so a value such as 300 is reported whole.
         /// </summary>
         private void SelectedIndexChanged(object sender, EventArgs e)
         {
@@ -262,8 +262,8 @@ namespace RENVENIA.UploadDownloadManagerGui.UDMControl
                 // and changing to -1 is what reaches it.
                 int newIndex = radiogroup.SelectedIndex;
                 object newValue = this.radiogroup.Properties.Items[newIndex].Value;
-                Byte val = Convert.ToByte(newValue);
-                this.ValueChangedEvent(new U8Value(val));
+                UInt16 val = Convert.ToUInt16(newValue);
+                this.ValueChangedEvent(new U16Value(val));
             }
         }
         #endregion
